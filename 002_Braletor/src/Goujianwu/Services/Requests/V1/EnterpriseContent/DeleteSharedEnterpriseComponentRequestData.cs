@@ -1,0 +1,18 @@
+namespace Braletor.Goujianwu.Services.Requests.V1.EnterpriseContent
+{
+    #region
+
+    using global::Braletor.Goujianwu.Core.Resource.v1;
+    using global::Braletor.Goujianwu.Services.Requests.Content;
+    using global::Braletor.Goujianwu.Tools.Rest;
+
+    #endregion
+
+    /// <summary>
+    ///     The Delete Content from Enterprise Space Request Data
+    /// </summary>
+    [RequestData("/entr/v1/components/{0}", RequestMethod.HttpDelete)]
+    internal class DeleteSharedEnterpriseComponentRequestData : ContentRequestData
+    {
+    }
+}

@@ -1,0 +1,27 @@
+using System;
+
+namespace Braletor.JalneBex.Goujianwu.Services.Annotations
+{
+    /// <summary>
+    /// <para>Should be used on attributes and causes ReSharper
+    /// to not mark symbols marked with such attributes as unused
+    /// (as well as by other usage inspections).</para>
+    /// </summary>
+    [Flags]
+    public enum ImplicitUseKindFlags
+    {
+        /// <summary>Only entity marked with attribute considered used.</summary>
+        Default = Access | Assign | InstantiatedWithFixedConstructorSignature,
+        /// <summary>Indicates implicit access to a member.</summary>
+        Access = 1,
+        /// <summary>Indicates implicit assignment to a member.</summary>
+        Assign = 2,
+        /// <summary>
+        /// Indicates implicit instantiation of a type with fixed constructor signature.
+        /// That means any unused constructor parameters won't be reported as such.
+        /// </summary>
+        InstantiatedWithFixedConstructorSignature = 4,
+        /// <summary>Indicates implicit instantiation of a type.</summary>
+        InstantiatedNoFixedConstructorSignature = 8
+    }
+}

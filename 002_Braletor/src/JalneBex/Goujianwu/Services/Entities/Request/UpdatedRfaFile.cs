@@ -1,0 +1,11 @@
+using Braletor.JalneBex.Goujianwu.Services.Entities.Response;
+
+namespace Braletor.JalneBex.Goujianwu.Services.Entities.Request
+{
+    /// <summary>
+    ///     更新族文件
+    /// </summary>
+    internal class UpdatedRfaFile : RfaFileEntity
+    {
+    }
+}

@@ -1,0 +1,11 @@
+using System;
+
+namespace Braletor.JalneBex.Goujianwu.Services.Services
+{
+    /// <summary>
+    /// Declares no properties, so it can only mark a member.
+    /// </summary>
+    internal class ServicePathAttribute : Attribute
+    {
+    }
+}

@@ -1,0 +1,8 @@
+namespace Braletor.JalneBex.Goujianwu.Services.Services
+{
+    /// <summary>
+    /// Service groups that ServiceTypeAttribute can refer to.
+    /// </summary>
+    internal enum ServiceType
+    { Category, Feedback, Go, MachineInfo, RfaInfo, RfaDownload, RfaList, RfaListCategory, RfaProperty, RfaTypes, Upgrade }
+}

@@ -1,0 +1,26 @@
+using System;
+using Braletor.Goujianwu.Core.Interfaces;
+using Braletor.Goujianwu.Revit.Commands;
+
+namespace Braletor.RalreNix.Commands
+{
+    internal class BrandLibraryCommand : GoujianwuButtonCommand
+    {
+        private IViewService _viewService;
+
+        private IViewService ViewService => _viewService ?? (_viewService = Container.GetService<IViewService>());
+
+        protected override void RunCommand(object parameter)
+        {
+            try
+            {
+                ViewService.ShowPath("/public/brand/brands");
+                ModulesClickRecordService.TryRecordClick("/public/brand/brands");
+            }
+            catch (Exception e)
+            {
+                Error(e);
+            }
+        }
+    }
+}

@@ -1,0 +1,26 @@
+using System;
+using Braletor.Goujianwu.Core.Interfaces;
+using Braletor.Goujianwu.Revit.Commands;
+
+namespace Braletor.RalreNix.Commands
+{
+    internal class CollectedLibraryCommand : GoujianwuButtonCommand
+    {
+        private IViewService _viewService;
+
+        private IViewService ViewService => _viewService ?? (_viewService = Container.GetService<IViewService>());
+
+        protected override void RunCommand(object parameter)
+        {
+            try
+            {
+                ViewService.ShowPath("/private/collected");
+                ModulesClickRecordService.TryRecordClick("/private/collected");
+            }
+            catch (Exception e)
+            {
+                Error(e);
+            }
+        }
+    }
+}

@@ -1,0 +1,26 @@
+using System;
+using Braletor.Goujianwu.Core.Interfaces;
+using Braletor.Goujianwu.Revit.Commands;
+
+namespace Braletor.RalreNix.Commands
+{
+    internal class EnterpriseSharedResourcesCommand : GoujianwuButtonCommand
+    {
+        private IViewService _viewService;
+
+        private IViewService ViewService => _viewService ?? (_viewService = Container.GetService<IViewService>());
+
+        protected override void RunCommand(object parameter)
+        {
+            try
+            {
+                ViewService.ShowPath("/enterprise/resources");
+                ModulesClickRecordService.TryRecordClick("/enterprise/resources");
+            }
+            catch (Exception e)
+            {
+                Error(e);
+            }
+        }
+    }
+}

@@ -1,0 +1,24 @@
+using Braletor.Goujianwu.Core.Interfaces;
+
+namespace Braletor.RalreNix.Commands
+{
+
+	internal class RecentLibraryCommand : GoujianwuButtonCommand
+	{
+		private IViewService _viewService;
+		private IViewService ViewService => _viewService ?? (_viewService = Container.GetService<IViewService>());
+
+		/// <summary>
+		/// Opens /local/home, the same path LocalLibraryCommand opens. Errors are logged here.
+		/// </summary>
+		protected override void RunCommand(object parameter)
+		{
+			try {
+				ViewService.ShowPath("/local/home");
+			}
+			catch (System.Exception e) {
+				Error(e);
+			}
+		}
+	}
+}

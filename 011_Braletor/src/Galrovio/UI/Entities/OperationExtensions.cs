@@ -1,0 +1,21 @@
+using System;
+using Braletor.Galrovio.Core.Entities.Authentication;
+using Braletor.Galrovio.Core.Entities.Domain;
+using Braletor.Galrovio.Core.Entities.Misc;
+using Braletor.Galrovio.Core.Interfaces;
+using Braletor.Galrovio.Tools.Extensions;
+
+namespace Braletor.Galrovio.UI.Entities
+{
+    public static class OperationExtensions
+    {
+        /// <summary>
+        /// Returns the member name, or null when the value matches no defined member of
+        /// AvailableOperations.
+        /// </summary>
+        internal static string Name(this AvailableOperations operation)
+        {
+            return Enum.GetName(typeof(AvailableOperations), operation);
+        }
+    }
+}

@@ -1,0 +1,18 @@
+using Braletor.Galrovio.Core.Entities.Authentication;
+using Braletor.Galrovio.Core.Entities.Domain;
+using Braletor.Galrovio.Core.Entities.Misc;
+using Braletor.Galrovio.Core.Helpers;
+using Braletor.Galrovio.Core.Interfaces;
+
+namespace Braletor.Galrovio.UI.Extensions
+{
+    internal static class UserEntityExtensions
+    {
+        internal static UserStatus GetStatus(this UserEntity user)
+        {
+            // Any user type other than Visitor, including a null user, maps to OnLine. Only
+            // Visitor maps to Offline.
+            return user?.UserType != UserType.Visitor ? UserStatus.OnLine : UserStatus.Offline;
+        }
+    }
+}

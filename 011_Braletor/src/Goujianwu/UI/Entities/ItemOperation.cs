@@ -1,0 +1,13 @@
+namespace Braletor.Goujianwu.UI.Entities
+{
+	/// <summary>
+	/// Marks how an item changed.
+	/// </summary>
+	public enum ItemOperation
+	{
+		Add,
+		Delete,
+		None,
+		Update
+	}
+}

@@ -1,0 +1,13 @@
+using System.Windows.Media;
+using Braletor.Goujianwu.UI.Entities;
+
+namespace Braletor.Goujianwu.UI.Interfaces
+{
+    /// <summary>
+    /// Supplies category icons for given options.
+    /// </summary>
+    public interface ICategoryIconProvider
+    {
+        ImageSource GetIcon(IconOptions options);
+    }
+}

@@ -1,0 +1,10 @@
+namespace Braletor.Goujianwu.UI.Interfaces
+{
+    /// <summary>
+    /// Implemented by views that can be folded.
+    /// </summary>
+    internal interface IFoldable 
+    {
+        bool IsFolded { get; set; }
+    }
+}

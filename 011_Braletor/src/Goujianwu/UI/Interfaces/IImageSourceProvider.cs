@@ -1,0 +1,18 @@
+using System.Windows.Media;
+
+namespace Braletor.Goujianwu.UI.Interfaces
+{
+	/// <summary>
+	/// Contravariant in the parameter. The optional name is passed along to both methods.
+	/// </summary>
+	internal interface IImageSourceProvider<in TParameter>
+	{
+		#region Methods
+
+		ImageSource ProvideImageSource(TParameter parameter, System.Windows.Size size, string name = null);
+
+		bool HasThumbnail(TParameter parameter, System.Windows.Size size, string name = null);
+
+		#endregion
+	}
+}

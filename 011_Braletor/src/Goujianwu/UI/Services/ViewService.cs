@@ -1,0 +1,42 @@
+using Braletor.Goujianwu.Core;
+using Braletor.Goujianwu.Core.Entities.Misc;
+using Braletor.Goujianwu.Core.Interfaces;
+using Braletor.Goujianwu.Tools.Basic;
+using Braletor.Goujianwu.Tools.Interfaces;
+using Braletor.Goujianwu.Tools.Logger;
+using Braletor.Goujianwu.Tools.Threading;
+using Braletor.Goujianwu.UI.Entities;
+using Braletor.Goujianwu.UI.Extensions;
+using Braletor.Goujianwu.UI.Interfaces;
+using Braletor.Goujianwu.UI.Views;
+using System;
+using System.Windows;
+
+namespace Braletor.Goujianwu.UI.Services
+{
+    internal partial class ViewService : RuntimeObject, IViewService, IDisposable
+    {
+        private IDispatcherService _dispatcherService;
+
+        private MainWindow _mainWindow;
+
+        /// <summary>
+        /// Created lazily on first access, which has to happen on the UI thread because it
+        /// constructs a WPF window.
+        /// </summary>
+        internal MainWindow MainWindow => _mainWindow ?? (_mainWindow = new MainWindow());
+
+        private IDispatcherService DispatcherService => _dispatcherService ?? (_dispatcherService = Container.GetService<IDispatcherService>());
+
+        public void Dispose()
+        {
+            // Closes the selection channel, waiting up to 30000 ms, in case it was started by
+            // SelectFamilyTypeFromExternalProcess.
+            var service = Container.GetService<SelectFamilyTypeCommunicationService>();
+            if (service != null)
+            {
+                service.Close(30000);
+            }
+        }
+    }
+}

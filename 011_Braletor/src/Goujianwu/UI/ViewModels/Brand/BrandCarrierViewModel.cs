@@ -1,0 +1,35 @@
+using Braletor.Goujianwu.Core.Interfaces;
+using Braletor.Goujianwu.UI.Attributes;
+using Braletor.Goujianwu.UI.Commands;
+using Braletor.Goujianwu.UI.Entities;
+using Braletor.Goujianwu.UI.Views.Brand;
+
+namespace Braletor.Goujianwu.UI.ViewModels.Brand
+{
+    /// <summary>
+    /// Host view model that owns the brand list. It creates a new BrandsViewModel when initialised.
+    /// </summary>
+    [TargetView(typeof(BrandCarrierView))]
+    internal class BrandCarrierViewModel : BaseViewModel
+    {
+        private BrandsViewModel _brandsViewModel;
+        public BrandsViewModel BrandsViewModel
+        {
+            get => _brandsViewModel;
+            set
+            {
+                _brandsViewModel = value;
+                this.OnPropertyChanged();
+            }
+        }
+
+        public override string Name { get; } = nameof(BrandCarrierViewModel);
+
+        public override void OnInitialized()
+        {
+            // Each initialisation creates a new list. Loading happens only through that model's
+            // Refresh.
+            this.BrandsViewModel = new BrandsViewModel();
+        }
+    }
+}

@@ -1,0 +1,13 @@
+namespace Braletor.Goujianwu.UI.ViewModels
+{
+    class PartitionViewModel : BaseViewModel
+    {
+        /// <summary>
+        /// Returns the same constant name on every read.
+        /// </summary>
+        public override string Name
+        {
+            get { return "Partition"; }
+        }
+    }
+}

@@ -1,0 +1,64 @@
+using System.Windows;
+using System.Windows.Input;
+using Braletor.Goujianwu.UI.Commands;
+using Braletor.Goujianwu.UI.FileSystem.Entities;
+using Braletor.Goujianwu.UI.Interfaces;
+
+namespace Braletor.Goujianwu.UI.Views
+{
+    public partial class DirectoryBrowserDialog : ModalWindow
+    {
+        /// <summary>
+        /// Binds two-way by default so a selection in the tree flows back to the bound source
+        /// without an explicit Mode.
+        /// </summary>
+        public static readonly DependencyProperty SelectedDirectoryProperty =
+            DependencyProperty.Register("SelectedDirectory", typeof(DirectoryItem), typeof(DirectoryBrowserDialog),
+                new FrameworkPropertyMetadata(null)
+                {
+                    BindsTwoWayByDefault = true
+                });
+
+        private bool _isEditing;
+
+        public DirectoryBrowserDialog()
+        {
+            InitializeComponent();
+        }
+
+        public DirectoryItem SelectedDirectory
+        {
+            get => (DirectoryItem) GetValue(SelectedDirectoryProperty);
+            set => SetValue(SelectedDirectoryProperty, value);
+        }
+
+        /// <summary>
+        /// Wraps the base confirm command so confirming is blocked while a directory name is being
+        /// edited; a new wrapper is built on every get.
+        /// </summary>
+        public override ICommand ConfirmCommand
+        {
+            get
+            {
+                ICommand command = base.ConfirmCommand;
+
+                return new DelegateCommand(
+                    parameter => command.Execute(parameter),
+                    parameter => !IsEditing
+                );
+            }
+        }
+
+        public bool IsEditing
+        {
+            get => _isEditing;
+            set
+            {
+                // The field is updated before raising CanExecuteChanged so the re-query sees the
+                // new editing state.
+                _isEditing = value;
+                (ConfirmCommand as IRaiseCanExecuteChanged)?.RaiseCanExecuteChanged();
+            }
+        }
+    }
+}

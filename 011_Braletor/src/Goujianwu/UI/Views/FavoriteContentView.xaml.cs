@@ -1,0 +1,34 @@
+using System.Windows;
+using System.Windows.Controls;
+using Braletor.Goujianwu.UI.Interfaces;
+
+namespace Braletor.Goujianwu.UI.Views
+{
+    public partial class FavoriteContentView : UserControl
+    {
+        static FavoriteContentView()
+        {
+            // Overriding Visibility metadata for this type makes every switch to Visible trigger a
+            // refresh, so the favourites list is reloaded each time it is shown.
+            VisibilityProperty.OverrideMetadata(typeof(FavoriteContentView), new FrameworkPropertyMetadata(
+                Visibility.Visible, (o, e) =>
+                {
+                    if (o is FavoriteContentView view &&
+                        (Visibility) e.NewValue == Visibility.Visible)
+                    {
+                        // No refresh happens when the DataContext is not IRefreshable, including
+                        // when it is still null.
+                        if (view.DataContext is IRefreshable refreshable)
+                        {
+                            refreshable.Refresh();
+                        }
+                    }
+                }));
+        }
+
+        public FavoriteContentView()
+        {
+            InitializeComponent();
+        }
+    }
+}

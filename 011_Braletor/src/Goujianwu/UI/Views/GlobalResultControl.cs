@@ -1,0 +1,8 @@
+using System.Windows;
+using System.Windows.Controls;
+using Braletor.Goujianwu.UI.Interfaces;
+using Braletor.Goujianwu.UI.ViewModels;
+
+namespace Braletor.Goujianwu.UI.Views
+{
+}

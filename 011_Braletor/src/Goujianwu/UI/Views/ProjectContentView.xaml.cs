@@ -1,0 +1,31 @@
+using System.Diagnostics.CodeAnalysis;
+using System.Windows;
+using System.Windows.Controls;
+using Braletor.Goujianwu.UI.Interfaces;
+
+namespace Braletor.Goujianwu.UI.Views
+{
+    /// <summary>
+    ///     ProjectContentView.xaml 的交互逻辑
+    /// </summary>
+    [SuppressMessage("ReSharper", "InconsistentNaming")]
+    public partial class ProjectContentView
+    {
+        static ProjectContentView()
+        {
+            // The default is Hidden here, so the first time the view is made visible counts as a
+            // change and the IRefreshable DataContext reloads on every show.
+            VisibilityProperty.OverrideMetadata(typeof (ProjectContentView),
+                new FrameworkPropertyMetadata(Visibility.Hidden, (o, e) =>
+                {
+                    if ((((ProjectContentView) o).DataContext is IRefreshable) && ((Visibility) e.NewValue)==Visibility.Visible)
+                        ((IRefreshable) ((ProjectContentView) o).DataContext).Refresh();
+                }));
+        }
+
+        public ProjectContentView()
+        {
+            InitializeComponent();
+        }
+    }
+}

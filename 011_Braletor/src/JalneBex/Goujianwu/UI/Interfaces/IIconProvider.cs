@@ -1,0 +1,16 @@
+using System.Windows.Media;
+
+namespace Braletor.JalneBex.Goujianwu.UI.Interfaces
+{
+    /// <summary>
+    /// Provides icons for the active, disabled and normal states of an item.
+    /// </summary>
+    public interface IIconProvider
+    {
+        ImageSource GetIconActive(object parameter);
+
+        ImageSource GetIconDisabled(object parameter);
+
+        ImageSource GetIconNormal(object parameter);
+    }
+}

@@ -1,0 +1,11 @@
+namespace Braletor.Goujianwu.Core.Entities.Domain
+{
+	/// <summary>
+	/// Which property an alteration changes.
+	/// </summary>
+	public enum AlterableProperty
+	{
+		Name,
+		Parent
+	}
+}

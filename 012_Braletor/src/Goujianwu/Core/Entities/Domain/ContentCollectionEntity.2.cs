@@ -1,0 +1,5 @@
+using Braletor.Goujianwu.Core.Entities;
+
+namespace Braletor.Goujianwu.Core.Entities.Domain
+{
+}

@@ -1,0 +1,10 @@
+namespace Braletor.Goujianwu.Core.Entities.Domain.Creation
+{
+	/// <summary>
+	/// Batch creation supports copying only.
+	/// </summary>
+	public enum ContentsCreationAction
+	{
+		Copy
+	}
+}

@@ -1,0 +1,13 @@
+namespace Braletor.Goujianwu.Core.Entities.Domain
+{
+	/// <summary>
+	/// Same numbers as RfaJobStatus without NotTranslated, fitting a signed byte.
+	/// </summary>
+	public enum ProcessStatus : sbyte
+	{
+		Prepare = 0,
+		Processing = 1,
+		Success = 99,
+		Failed = -1
+	}
+}

@@ -1,0 +1,12 @@
+using Braletor.Goujianwu.Core.Entities.Misc;
+
+namespace Braletor.Goujianwu.Core.Interfaces
+{
+	/// <summary>
+	/// Sends user interface events for usage tracking.
+	/// </summary>
+	public interface IAnalyzeService
+	{
+		void SendUIEvent(UIEventEntity uiEvent);
+	}
+}

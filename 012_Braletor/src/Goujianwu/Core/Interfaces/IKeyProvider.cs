@@ -1,0 +1,10 @@
+namespace Braletor.Goujianwu.Core.Interfaces
+{
+	/// <summary>
+	/// Supplies a key identifying its owner.
+	/// </summary>
+	public interface IKeyProvider<out TKey>
+	{
+		TKey ProvideKey();
+	}
+}

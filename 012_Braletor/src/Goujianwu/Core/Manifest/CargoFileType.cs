@@ -1,0 +1,15 @@
+namespace Braletor.Goujianwu.Core.Manifest
+{
+    /// <summary>
+    /// Unknown is -1 so it never collides with a real type value.
+    /// </summary>
+    public enum CargoFileType
+    {
+        Unknown = -1,
+        Entrance = 0,
+        Executive = 1,
+        Library = 2,
+        Manifest = 3,
+        Plugin = 4
+    }
+}

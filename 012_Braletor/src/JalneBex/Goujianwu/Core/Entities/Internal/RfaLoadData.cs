@@ -1,0 +1,7 @@
+namespace Braletor.JalneBex.Goujianwu.Core.Entities.Internal {
+    /// <summary>
+    /// Holds no members.
+    /// </summary>
+    public class RfaLoadData {
+    }
+}

@@ -1,0 +1,7 @@
+namespace Braletor.JalneBex.Goujianwu.Core.Entities.Internal {
+    /// <summary>
+    /// Holds no members, and is only visible inside its assembly.
+    /// </summary>
+    internal class RfaPlaceData {
+    }
+}

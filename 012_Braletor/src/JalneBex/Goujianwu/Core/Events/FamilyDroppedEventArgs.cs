@@ -1,0 +1,17 @@
+using System;
+
+namespace Braletor.JalneBex.Goujianwu.Core.Events
+{
+    /// <summary>
+    /// Carries the id of the dropped family as a string.
+    /// </summary>
+    public class FamilyDroppedEventArgs : EventArgs
+    {
+        public string Id { get; }
+
+        public FamilyDroppedEventArgs(string id)
+        {
+            Id = id;
+        }
+    }
+}

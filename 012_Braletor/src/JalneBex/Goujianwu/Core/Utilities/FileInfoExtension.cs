@@ -1,0 +1,17 @@
+using System.IO;
+
+namespace Braletor.JalneBex.Goujianwu.Core.Utilities
+{
+    public static class FileInfoExtension
+    {
+        /// <summary>
+        /// Inserts the temp marker before the extension. For example, "a.rfa" with "_tmp" gives
+        /// "a_tmp.rfa".
+        /// </summary>
+        public static FileInfo GenerateTempFile(this FileInfo fileName, string temp)
+        {
+            var extension = fileName.Extension;
+            return new FileInfo(Path.ChangeExtension(fileName.FullName, temp + extension));
+        }
+    }
+}
