@@ -1,6 +1,6 @@
 using Autodesk.Windows;
-using Braletor.Galrovio.Core.Entities.Recent;
-using Braletor.Galrovio.Core.Interfaces;
+using Braletor.Goujianwu.Core.Entities.Recent;
+using Braletor.Goujianwu.Core.Interfaces;
 using Braletor.RalreNix.Interfaces;
 using Braletor.Galrovio.Revit.UI.Interfaces;
 using Braletor.Galrovio.Tools.IoC.Attributes;

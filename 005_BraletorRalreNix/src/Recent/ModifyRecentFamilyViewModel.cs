@@ -1,7 +1,7 @@
 using System;
 using Autodesk.Revit.DB;
-using Braletor.Galrovio.Core.Entities.Recent;
-using Braletor.Galrovio.Core.Interfaces;
+using Braletor.Goujianwu.Core.Entities.Recent;
+using Braletor.Goujianwu.Core.Interfaces;
 using Braletor.RalreNix.Interfaces;
 using Braletor.Galrovio.Tools.Interfaces;
 using Braletor.Galrovio.Tools.IoC.Attributes;

@@ -1,10 +1,10 @@
 using Autodesk.Revit.DB;
-using Braletor.Galrovio.Core.Entities;
-using Braletor.Galrovio.Core.Entities.Domain;
-using Braletor.Galrovio.Core.Entities.Favorite;
-using Braletor.Galrovio.Core.Entities.Recent;
-using Braletor.Galrovio.Core.Interfaces;
-using Braletor.Galrovio.Core.Interfaces.Model;
+using Braletor.Goujianwu.Core.Entities;
+using Braletor.Goujianwu.Core.Entities.Domain;
+using Braletor.Goujianwu.Core.Entities.Favorite;
+using Braletor.Goujianwu.Core.Entities.Recent;
+using Braletor.Goujianwu.Core.Interfaces;
+using Braletor.Goujianwu.Core.Interfaces.Model;
 using Braletor.Galrovio.Revit.Extensions;
 using Braletor.Galrovio.Revit.Interfaces;
 using Braletor.RalreNix.Entities;

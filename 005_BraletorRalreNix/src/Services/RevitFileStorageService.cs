@@ -1,7 +1,7 @@
 using System;
 using System.Threading.Tasks;
 using System.Windows.Media;
-using Braletor.Galrovio.Core.Interfaces;
+using Braletor.Goujianwu.Core.Interfaces;
 using Braletor.Galrovio.Tools.Basic;
 using Braletor.Galrovio.Tools.Extensions;
 using Braletor.Galrovio.Tools.Revit.RevitFileSSViewer;

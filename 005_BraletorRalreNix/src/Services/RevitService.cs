@@ -1,5 +1,5 @@
 using Autodesk.Revit.UI;
-using Braletor.Galrovio.Core;
+using Braletor.Goujianwu.Core;
 
 namespace Braletor.RalreNix.Services
 {

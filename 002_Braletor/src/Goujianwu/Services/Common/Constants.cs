@@ -21,9 +21,16 @@ namespace Braletor.Goujianwu.Services.Common
         internal const string BusinessRestServiceType = "business";
         internal const string AccountRestServiceType = "account";
 
-        public static string ServiceHost { get; } = "https://api.componentcloud.example";
-        public static string AccountHost { get; } = "https://account.componentcloud.example";
-        public static string StaticHost { get; } = "https://static.componentcloud.example";
+        public static string ServiceHost { get; } = Host("https://api.componentcloud.example");
+        public static string AccountHost { get; } = Host("https://account.componentcloud.example");
+        public static string StaticHost { get; } = Host("https://static.componentcloud.example");
+
+        /// <summary>
+        /// GOUJIANWU_SERVER (e.g. http://127.0.0.1:5080, the stand-in in stubs/GoujianwuServer), when set,
+        /// replaces all three hosts; unset, the hosts above stay.
+        /// </summary>
+        private static string Host(string host) =>
+            System.Environment.GetEnvironmentVariable("GOUJIANWU_SERVER")?.Trim().TrimEnd('/') is string s && s.Length > 0 ? s : host;
     }
 
     /// <summary>

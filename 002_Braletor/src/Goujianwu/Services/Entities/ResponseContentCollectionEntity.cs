@@ -3,7 +3,7 @@ namespace Braletor.Goujianwu.Services.Entities
     using System.Collections.Generic;
     using JetBrains.Annotations;
     using Newtonsoft.Json;
-    using Services.Interfaces;
+    using Braletor.Goujianwu.Services.Interfaces;
     using Tools.Basic;
 
     /// <summary>

@@ -20,5 +20,12 @@ namespace Braletor.Goujianwu.Services.Entities
         [JsonProperty(PropertyName = "formParameters")]
         [DataMember(Name = "formParameters")]
         internal IDictionary<string, string> FormParameters { [UsedImplicitly] get; set; }
+
+        /// <summary>
+        /// Key of the uploaded object, under which the store id is asked for afterwards.
+        /// </summary>
+        [JsonProperty(PropertyName = "objectKey")]
+        [DataMember(Name = "objectKey")]
+        internal string ObjectKey { get; set; }
     }
 }

@@ -11,7 +11,10 @@ using Braletor.Goujianwu.Services.Entities;
 using Braletor.Goujianwu.Services.Entities.Detail;
 using Braletor.Goujianwu.Services.Interfaces;
 using Braletor.Goujianwu.Services.Services;
+using Braletor.Goujianwu.Services.Services.Downgrade;
 using Braletor.Goujianwu.Services.Services.SearchEngines;
+using Braletor.Goujianwu.Services.Services.Store;
+using Braletor.Goujianwu.Services.Services.Translators;
 using Braletor.Goujianwu.Tools.Interfaces;
 using Braletor.Goujianwu.Tools.IoC.Extensions;
 using Braletor.Goujianwu.Tools.IoC.Interfaces;
@@ -119,6 +122,28 @@ namespace Braletor.Goujianwu.Services.Extensions
 
 			//场景
 			container.Singleton<ISceneService, SceneService>();
+
+			//企业空间、品牌、店铺、网盘
+			container.Singleton<IEnterpriseSpaceService, EnterpriseSpaceService>();
+			container.Singleton<IBrandService, BrandService>();
+			container.Singleton<IShopInfoService, ShopInfoService>();
+			container.Singleton<INetDiskContentService, NetDiskContentService>();
+
+			//上传、存储、降版本
+			container.Singleton<IUploadServiceManager, UploadServiceManager>();
+			container.Singleton<IStoreService, StoreService>();
+			container.Singleton<IDowngradeService, DowngradeService>();
+			container.Singleton<IDowngradeStorage, DowngradeStorage>();
+			container.Singleton<IDowngradeMonitor, DowngradeMonitor>();
+
+			//反馈、翻译、校验、模块点击、文件混淆
+			container.Singleton<IFeedbackService, FeedbackService>();
+			container.Singleton<ITranslator, TranslatorFactory>();
+			container.Singleton<IStringValidator, StringValidator>();
+			container.Singleton<IModulesClickRecordService, ModulesClickRecordService>();
+			container.Singleton<IContentFileMixService, ContentFileMixService>();
+			// RemoteEndpointTemplateService asks for the concrete StaticFileService.
+			container.Singleton<StaticFileService, StaticFileService>();
 		}
 	}
 }

@@ -2,6 +2,7 @@ using System;
 using Braletor.Goujianwu.Core.Entities.Business.Detail;
 using Braletor.Goujianwu.Core.Entities.Domain;
 using Braletor.Goujianwu.Core.Interfaces;
+using Braletor.Goujianwu.Tools.Interfaces;
 using Braletor.Goujianwu.Core.Interfaces.Model;
 using Braletor.Goujianwu.Services.Converters;
 using Braletor.Goujianwu.Services.Entities;

@@ -60,6 +60,17 @@ namespace Braletor.Goujianwu.Services.Properties {
         }
 
         /// <summary>
+        ///   Looks up a localized resource of type System.Byte[]: the default module click counts
+        ///   of a user (UserModuleClickRecord.json).
+        /// </summary>
+        internal static byte[] UserModuleClickRecord {
+            get {
+                object obj = ResourceManager.GetObject("UserModuleClickRecord", resourceCulture);
+                return ((byte[])(obj));
+            }
+        }
+
+        /// <summary>
         ///   Looks up the public key string.
         /// </summary>
         internal static string PublicKey {

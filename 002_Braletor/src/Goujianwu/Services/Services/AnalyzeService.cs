@@ -2,7 +2,7 @@ using System;
 using System.Threading.Tasks;
 using Braletor.Goujianwu.Core.Entities.Misc;
 using Braletor.Goujianwu.Core.Interfaces;
-using Braletor.Goujianwu.Services.Requests.Analyze;
+using Braletor.Goujianwu.Services.Requests.Analyse;
 using Braletor.Goujianwu.Tools.Basic;
 
 namespace Braletor.Goujianwu.Services.Services

@@ -4,6 +4,7 @@ using Braletor.Goujianwu.Core.Entities.Business;
 using Braletor.Goujianwu.Core.Entities.Misc;
 using Braletor.Goujianwu.Core.Interfaces;
 using Braletor.Goujianwu.Services.Entities;
+using Braletor.Goujianwu.Services.Requests.Analyze;
 using Braletor.Goujianwu.Services.Requests.Application;
 using Braletor.Goujianwu.Tools.Basic;
 using Braletor.Goujianwu.Tools.Interfaces;

@@ -6,6 +6,7 @@ using Braletor.Goujianwu.Core;
 using Braletor.Goujianwu.Core.Config;
 using Braletor.Goujianwu.Core.Entities.Misc;
 using Braletor.Goujianwu.Core.Interfaces;
+using Braletor.Goujianwu.Tools.Interfaces;
 using Braletor.Goujianwu.Tools.Basic;
 using Braletor.Goujianwu.Tools.Message;
 using Braletor.Goujianwu.Tools.OS;

@@ -1,8 +1,8 @@
 using System;
-using Braletor.Galrovio.Core.Entities.Authentication;
-using Braletor.Galrovio.Core.Entities.Domain;
-using Braletor.Galrovio.Core.Entities.Misc;
-using Braletor.Galrovio.Core.Interfaces;
+using Braletor.Goujianwu.Core.Entities.Authentication;
+using Braletor.Goujianwu.Core.Entities.Domain;
+using Braletor.Goujianwu.Core.Entities.Misc;
+using Braletor.Goujianwu.Core.Interfaces;
 using Braletor.Galrovio.Tools.Extensions;
 
 namespace Braletor.Galrovio.UI.Entities

@@ -2,9 +2,9 @@ using System;
 using System.IO;
 using System.Windows;
 using System.Windows.Controls;
-using Braletor.Galrovio.Core;
-using Braletor.Galrovio.Core.Folders;
-using Braletor.Galrovio.Core.Helpers;
+using Braletor.Goujianwu.Core;
+using Braletor.Goujianwu.Core.Folders;
+using Braletor.Goujianwu.Core.Helpers;
 using Braletor.Galrovio.Tools.Extensions;
 using Braletor.Galrovio.UI.DependencyProperties;
 

@@ -1,8 +1,8 @@
-using Braletor.Galrovio.Core.Entities.Authentication;
-using Braletor.Galrovio.Core.Entities.Domain;
-using Braletor.Galrovio.Core.Entities.Misc;
-using Braletor.Galrovio.Core.Helpers;
-using Braletor.Galrovio.Core.Interfaces;
+using Braletor.Goujianwu.Core.Entities.Authentication;
+using Braletor.Goujianwu.Core.Entities.Domain;
+using Braletor.Goujianwu.Core.Entities.Misc;
+using Braletor.Goujianwu.Core.Helpers;
+using Braletor.Goujianwu.Core.Interfaces;
 
 namespace Braletor.Galrovio.UI.Extensions
 {

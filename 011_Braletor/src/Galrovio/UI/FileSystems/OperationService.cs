@@ -1,6 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
-using Braletor.Galrovio.Core;
+using Braletor.Goujianwu.Core;
 using Braletor.Galrovio.UI.Entities;
 using Braletor.Galrovio.UI.Entities.FileSystem;
 using Braletor.Galrovio.UI.Facades;

@@ -3,7 +3,7 @@ using System.Collections.Concurrent;
 using System.Drawing;
 using System.IO;
 using System.Windows.Media;
-using Braletor.Galrovio.Core.Folders;
+using Braletor.Goujianwu.Core.Folders;
 using Braletor.Galrovio.Tools.Mixins;
 using Braletor.Galrovio.UI.Entities;
 using Braletor.Galrovio.UI.Interfaces;

@@ -4,7 +4,7 @@ using System.Globalization;
 using System.Linq;
 using System.Net;
 using System.Text.RegularExpressions;
-using Braletor.Galrovio.Core;
+using Braletor.Goujianwu.Core;
 using Braletor.Galrovio.UI.Interfaces;
 using Braletor.Galrovio.UI.Properties;
 

@@ -5,6 +5,7 @@ using System.Threading.Tasks;
 using Braletor.Goujianwu.Core.Entities;
 using Braletor.Goujianwu.Core.Entities.Favorite;
 using Braletor.Goujianwu.Core.Interfaces;
+using Braletor.Goujianwu.Tools.Interfaces;
 using Braletor.Goujianwu.Tools.Basic;
 using Braletor.Goujianwu.Tools.Logger;
 using Braletor.Goujianwu.UI.FileSystem.Entities;

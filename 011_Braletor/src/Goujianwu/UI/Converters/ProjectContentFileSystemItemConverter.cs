@@ -1,5 +1,6 @@
 using Braletor.Goujianwu.Core.Entities.Project;
 using Braletor.Goujianwu.Core.Interfaces;
+using Braletor.Goujianwu.Tools.Interfaces;
 using Braletor.Goujianwu.Tools.Basic;
 using Braletor.Goujianwu.Tools.Logger;
 using Braletor.Goujianwu.UI.FileSystem.Entities;

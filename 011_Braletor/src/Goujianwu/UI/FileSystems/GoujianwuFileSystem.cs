@@ -9,6 +9,7 @@ using Braletor.Goujianwu.Core.Entities.Domain;
 using Braletor.Goujianwu.Core.Entities.Domain.Creation;
 using Braletor.Goujianwu.Core.Entities.Misc;
 using Braletor.Goujianwu.Core.Interfaces;
+using Braletor.Goujianwu.Tools.Interfaces;
 using Braletor.Goujianwu.Core.Interfaces.Model;
 using Braletor.Goujianwu.Tools.Basic;
 using Braletor.Goujianwu.Tools.IoC;

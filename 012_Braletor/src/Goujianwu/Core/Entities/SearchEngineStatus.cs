@@ -10,6 +10,14 @@ namespace Braletor.Goujianwu.Core.Entities
 		Committing,
 		Succeeded,
 		Stopped,
-		Failed
+		Failed,
+
+		/// <summary>
+		/// Other names callers use for the same states.
+		/// </summary>
+		ToSearch = Searching,
+		Searched = Succeeded,
+		Error = Failed,
+		Faulty = Failed
 	}
 }

@@ -7,6 +7,11 @@ namespace Braletor.Goujianwu.Core.Events
 	{
 		Add,
 		Delete,
-		Modify
+		Modify,
+
+		/// <summary>
+		/// One or more properties of an existing item changed.
+		/// </summary>
+		Update
 	}
 }

@@ -5,6 +5,12 @@ namespace Braletor.Goujianwu.Core.Interfaces
 		Mobile,
 		MobileCaptcha,
 		Numbers,
+
+		/// <summary>
+		/// Other names callers use.
+		/// </summary>
+		Code = MobileCaptcha,
+		Number = Numbers
 	}
 
     /// <summary>

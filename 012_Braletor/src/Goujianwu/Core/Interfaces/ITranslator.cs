@@ -6,7 +6,7 @@ namespace Braletor.Goujianwu.Core.Interfaces
     /// <summary>
     /// Only English and Simplified Chinese are supported.
     /// </summary>
-    public enum Language { ENG, CHS }
+    public enum Language { ENG, CHS, EN = ENG, English = ENG, ZH = CHS, Chinese = CHS }
 
     public interface ITranslator
     {

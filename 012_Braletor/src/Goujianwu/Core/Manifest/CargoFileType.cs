@@ -7,6 +7,10 @@ namespace Braletor.Goujianwu.Core.Manifest
     {
         Unknown = -1,
         Entrance = 0,
+        /// <summary>
+        /// The upgrade's name for the entrance file (the add-in entry point); same value.
+        /// </summary>
+        EntryLocation = Entrance,
         Executive = 1,
         Library = 2,
         Manifest = 3,

@@ -4,7 +4,7 @@ namespace Braletor.Goujianwu.Services.Entities.V1
     using System.ComponentModel;
     using System.Runtime.CompilerServices;
     using System.Runtime.Serialization;
-    using Annotations;
+    using JetBrains.Annotations;
     using Newtonsoft.Json;
     using Tools.Basic;
 

@@ -2,29 +2,6 @@ using Braletor.Goujianwu.Tools.Rest;
 
 namespace Braletor.Goujianwu.Services.Requests.Content
 {
-   /// <summary>
-   /// A type with this same name exists in the V1.PublicContent namespace; the two are told apart
-   /// only by namespace.
-   /// </summary>
-   [RequestData("/public/contents/subject", "GET", false, "")]
-   internal class PublicContentSubjectsRequestData : Authorization.AuthorizationRequestData
-   {
-        [RequestDataProperty(Alias = "category_id")]
-        public int? CategoryId { get; set; }
-
-        [RequestDataProperty(Alias = "keyword")]
-        public string Keyword { get; set; }
-
-        [RequestDataProperty(Alias = "is_parametric")]
-        public bool? Parametric { get; set; }
-
-        [RequestDataProperty(Alias = "platform")]
-        public string Platform { get; set; }
-
-        [RequestDataProperty(Alias = "version")]
-        public string Version { get; set; }
-    }
-
     /// <summary>
     /// Adds the "analyzerIOMark" query value on top of the path id for look-up requests.
     /// </summary>

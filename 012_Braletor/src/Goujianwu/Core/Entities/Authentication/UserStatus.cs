@@ -6,6 +6,14 @@ namespace Braletor.Goujianwu.Core.Entities.Authentication
 	public enum UserStatus
 	{
 		LoggedIn,
-		LoggedOut
+		LoggedOut,
+
+		/// <summary>
+		/// Other names callers use for the same states.
+		/// </summary>
+		SignedIn = LoggedIn,
+		OnLine = LoggedIn,
+		SignedOut = LoggedOut,
+		Offline = LoggedOut
 	}
 }

@@ -8,6 +8,11 @@ namespace Braletor.Goujianwu.Core.Entities.Business
 		Invalid = -1,
 		Iteration = 1,
 		BugFix = 2,
-		InsiderPreview = 3
+		InsiderPreview = 3,
+
+		/// <summary>
+		/// A hot upgrade is the bug-fix kind.
+		/// </summary>
+		HotUpgrade = BugFix
 	}
 }

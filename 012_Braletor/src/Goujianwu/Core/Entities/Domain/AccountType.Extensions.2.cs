@@ -12,7 +12,7 @@ namespace Braletor.Goujianwu.Core.Entities.Domain
 		/// A null input gives null; any other integer is cast to FileType, so values outside the
 		/// named members are passed through unchanged.
 		/// </summary>
-		public static FileType? FromValueInt(int? integer)
+		public static FileType? FromValueInt(this int? integer)
 		{
 			if (!integer.HasValue)
 			{

@@ -8,6 +8,17 @@ namespace Braletor.Goujianwu.Core.Entities.Domain
 		Invalid = -1,
 		Personal = 0,
 		EnterpriseMain = 1,
-		EnterpriseSub = 2
+		EnterpriseSub = 2,
+
+		/// <summary>
+		/// Other names callers use for the enterprise main and sub accounts.
+		/// </summary>
+		Enterprise = EnterpriseMain,
+		EnterpriseAccount = EnterpriseMain,
+		ENTERPRISE = EnterpriseMain,
+		Employee = EnterpriseSub,
+		SubOrganization = EnterpriseSub,
+		EnterpriseSubAccount = EnterpriseSub,
+		ENTERPRISE_SUB = EnterpriseSub
 	}
 }

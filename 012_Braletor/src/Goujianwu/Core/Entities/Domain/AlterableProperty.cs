@@ -6,6 +6,12 @@ namespace Braletor.Goujianwu.Core.Entities.Domain
 	public enum AlterableProperty
 	{
 		Name,
-		Parent
+		Parent,
+
+		/// <summary>
+		/// Other names callers use.
+		/// </summary>
+		ParentId = Parent,
+		ParentContentId = Parent
 	}
 }

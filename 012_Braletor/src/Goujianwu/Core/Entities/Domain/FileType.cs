@@ -10,5 +10,16 @@ namespace Braletor.Goujianwu.Core.Entities.Domain
         Rfa = 1,
         Rvt = 2,
         Rte = 8,
+
+        /// <summary>
+        /// Other names callers use; All (no type filter) shares Unknown's value.
+        /// </summary>
+        All = Unknown,
+        Component = Rfa,
+        RfaFamily = Rfa,
+        Model = Rvt,
+        RvtProject = Rvt,
+        Template = Rte,
+        Graf = Rte
     }
 }

@@ -8,6 +8,22 @@ namespace Braletor.Goujianwu.Core.Entities.Domain
 		General = 0,
 		MostlyUsed = 1,
 		MostlyCollected = 2,
-		Latest = 3
+		Latest = 3,
+
+		/// <summary>
+		/// Other names callers use, then the orders only the enterprise lists offer.
+		/// </summary>
+		Default = General,
+		DownloadCount = MostlyUsed,
+		ByDownloads = MostlyUsed,
+		ByDownloadCountDescending = MostlyUsed,
+		CreateTimeDescending = Latest,
+		CreatedTimeDescending = Latest,
+		Publish = Latest,
+		DownloadCountInWeek = 4,
+		CreateTimeAscending = 5,
+		UpdateTimeDescending = 6,
+		UpdateTimeAscending = 7,
+		DownloadTime = 8
 	}
 }

@@ -6,6 +6,18 @@ namespace Braletor.Goujianwu.Core.Entities.Domain
 	public enum UserType
 	{
 		RegisteredUser,
-		VirtualUser
+		VirtualUser,
+
+		/// <summary>
+		/// Other names callers use: the registered (signed-in) user and the virtual (visitor) one.
+		/// </summary>
+		Group = RegisteredUser,
+		Guest = RegisteredUser,
+		User = RegisteredUser,
+		LoggedIn = RegisteredUser,
+		Personal = RegisteredUser,
+		LimeClick = RegisteredUser,
+		Individual = VirtualUser,
+		Visitor = VirtualUser
 	}
 }

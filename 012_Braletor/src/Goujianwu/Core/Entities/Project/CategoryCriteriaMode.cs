@@ -6,6 +6,12 @@ namespace Braletor.Goujianwu.Core.Entities.Project
 	public enum CategoryCriteriaMode
 	{
 		EqualTo = 1,
-		BelongTo
+		BelongTo,
+
+		/// <summary>
+		/// Other names callers use.
+		/// </summary>
+		Exact = EqualTo,
+		Recursive = BelongTo
 	}
 }

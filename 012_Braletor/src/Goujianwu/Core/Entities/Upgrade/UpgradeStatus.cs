@@ -7,6 +7,14 @@ namespace Braletor.Goujianwu.Core.Entities.Upgrade
 	{
 		NoUpgrade,
 		Quiet,
-		Significant
+		Significant,
+
+		/// <summary>
+		/// Names the upgrade program uses: a failed check leaves nothing to upgrade, a hot
+		/// upgrade runs quietly, a normal one is shown.
+		/// </summary>
+		Fail = NoUpgrade,
+		HotUpgrade = Quiet,
+		NormalUpgrade = Significant
 	}
 }

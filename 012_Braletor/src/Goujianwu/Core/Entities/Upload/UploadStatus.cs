@@ -13,6 +13,16 @@ namespace Braletor.Goujianwu.Core.Entities.Upload
 		Pending = 2,
 		Failed = 3,
 		FileNotExist = 4,
-		Uploaded = 5
+		Uploaded = 5,
+
+		/// <summary>
+		/// Other names callers use for the same states; a queued upload whose file is gone is
+		/// interrupted.
+		/// </summary>
+		Queueing = Pending,
+		Downloading = Uploading,
+		Completed = Uploaded,
+		UploadFailed = Failed,
+		Interrupt = FileNotExist
 	}
 }

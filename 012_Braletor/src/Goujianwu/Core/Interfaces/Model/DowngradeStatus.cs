@@ -11,6 +11,14 @@ namespace Braletor.Goujianwu.Core.Interfaces.Model
 
         Success = 2,
 
-        Failed = 3
+        Failed = 3,
+
+        /// <summary>
+        /// Other names callers use, and Cancel for a polling given up.
+        /// </summary>
+        Waiting = Processing,
+        Reported = Success,
+        Error = Failed,
+        Cancel = 4
     }
 }

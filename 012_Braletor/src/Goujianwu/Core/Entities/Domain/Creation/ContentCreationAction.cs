@@ -8,6 +8,17 @@ namespace Braletor.Goujianwu.Core.Entities.Domain.Creation
 		MakeDirectory,
 		Upload,
 		Collect,
-		Copy
+		Copy,
+
+		/// <summary>
+		/// Other names callers use for the same actions.
+		/// </summary>
+		Directory = MakeDirectory,
+		Create = MakeDirectory,
+		NewAndPopulate = MakeDirectory,
+		File = Upload,
+		CreateFile = Upload,
+		Analysis = Collect,
+		Clone = Collect
 	}
 }

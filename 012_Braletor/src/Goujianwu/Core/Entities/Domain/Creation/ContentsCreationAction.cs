@@ -5,6 +5,11 @@ namespace Braletor.Goujianwu.Core.Entities.Domain.Creation
 	/// </summary>
 	public enum ContentsCreationAction
 	{
-		Copy
+		Copy,
+
+		/// <summary>
+		/// Other name callers use.
+		/// </summary>
+		Move = Copy
 	}
 }
