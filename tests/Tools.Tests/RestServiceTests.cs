@@ -55,7 +55,7 @@ namespace Tools.Tests
             }
         }
 
-        private class Reply
+        private class ReceivedRequest
         {
             public string Method;
             public string Path;
@@ -64,28 +64,37 @@ namespace Tools.Tests
             public string Body;
         }
 
+        private class Server : IDisposable
+        {
+            public HttpListener Listener;
+            public string BaseUrl;
+            public List<ReceivedRequest> Received = new List<ReceivedRequest>();
+            public Task Served;
+
+            public void Dispose() => Listener.Close();
+        }
+
         /// <summary>
         /// Serves the given number of requests on 127.0.0.1, answering each with the status and
         /// text given, and records what arrived.
         /// </summary>
-        private static (string BaseUrl, List<Reply> Received, Task Served) Serve(int requests, int status, string text)
+        private static Server Serve(int requests, int status, string text)
         {
             var probe = new TcpListener(IPAddress.Loopback, 0);
             probe.Start();
             var port = ((IPEndPoint)probe.LocalEndpoint).Port;
             probe.Stop();
-            var listener = new HttpListener();
-            listener.Prefixes.Add($"http://127.0.0.1:{port}/");
-            listener.Start();
-            var received = new List<Reply>();
-            var served = Task.Run(async () =>
+            var server = new Server { Listener = new HttpListener(), BaseUrl = $"http://127.0.0.1:{port}" };
+            server.Listener.Prefixes.Add($"http://127.0.0.1:{port}/");
+            server.Listener.Start();
+            server.Served = Task.Run(async () =>
             {
                 for (var i = 0; i < requests; i++)
                 {
-                    var context = await listener.GetContextAsync();
+                    var context = await server.Listener.GetContextAsync();
                     using (var reader = new StreamReader(context.Request.InputStream, Encoding.UTF8))
                     {
-                        received.Add(new Reply
+                        server.Received.Add(new ReceivedRequest
                         {
                             Method = context.Request.HttpMethod,
                             Path = context.Request.Url.AbsolutePath,
@@ -99,61 +108,66 @@ namespace Tools.Tests
                     context.Response.ContentLength64 = bytes.Length;
                     context.Response.AddHeader("X-Pagination-Total-Count", "42");
                     context.Response.OutputStream.Write(bytes, 0, bytes.Length);
-                    context.Response.Close();
+                    context.Response.OutputStream.Close();
                 }
-                listener.Close();
             });
-            return ($"http://127.0.0.1:{port}", received, served);
+            return server;
         }
 
         [Fact]
         public async Task Invoke_SendsDescribedRequestAndHandsReplyToHandler()
         {
-            var server = Serve(1, 200, "{\"code\":\"success\"}");
-            var handler = new RecordingHandler();
-            var request = new ItemsRequestData { ContentId = 7, PageSize = 30, Item = new Entity { Name = "duct" } };
+            using (var server = Serve(1, 200, "{\"code\":\"success\"}"))
+            {
+                var handler = new RecordingHandler();
+                var request = new ItemsRequestData { ContentId = 7, PageSize = 30, Item = new Entity { Name = "duct" } };
 
-            var result = await new RestClient(server.BaseUrl).Invoke<string>(request, handler, false);
-            await server.Served;
+                var result = await new RestClient(server.BaseUrl).Invoke<string>(request, handler, false);
+                await server.Served;
 
-            var received = server.Received[0];
-            Assert.Equal("POST", received.Method);
-            Assert.Equal("/contents/7/items", received.Path);
-            Assert.Equal("?page_size=30", received.Query);
-            Assert.Equal("call 1", received.Trigger);
-            Assert.Equal("{\"name\":\"duct\"}", received.Body);
-            Assert.Equal("handled {\"code\":\"success\"}", result);
-            Assert.Equal("42", handler.Headers["x-pagination-total-count"]);
+                var received = server.Received[0];
+                Assert.Equal("POST", received.Method);
+                Assert.Equal("/contents/7/items", received.Path);
+                Assert.Equal("?page_size=30", received.Query);
+                Assert.Equal("call 1", received.Trigger);
+                Assert.Equal("{\"name\":\"duct\"}", received.Body);
+                Assert.Equal("handled {\"code\":\"success\"}", result);
+                Assert.Equal("42", handler.Headers["x-pagination-total-count"]);
+            }
         }
 
         [Fact]
         public async Task Invoke_ConfiguresOnceUntilReset()
         {
-            var server = Serve(3, 200, "ok");
-            var client = new RestClient(server.BaseUrl);
-            var request = new ItemsRequestData { ContentId = 1 };
+            using (var server = Serve(3, 200, "ok"))
+            {
+                var client = new RestClient(server.BaseUrl);
+                var request = new ItemsRequestData { ContentId = 1 };
 
-            await client.Invoke<string>(request, new RecordingHandler(), false);
-            await client.Invoke<string>(request, new RecordingHandler(), false);
-            await client.Invoke<string>(request.Reset(), new RecordingHandler(), false);
-            await server.Served;
+                await client.Invoke<string>(request, new RecordingHandler(), false);
+                await client.Invoke<string>(request, new RecordingHandler(), false);
+                await client.Invoke<string>(request.Reset(), new RecordingHandler(), false);
+                await server.Served;
 
-            Assert.Equal(new[] { "call 1", "call 1", "call 2" }, server.Received.ConvertAll(r => r.Trigger));
+                Assert.Equal(new[] { "call 1", "call 1", "call 2" }, server.Received.ConvertAll(r => r.Trigger));
+            }
         }
 
         [Fact]
         public async Task Invoke_NonSuccessStatusThrowsWithoutCallingHandler()
         {
-            var server = Serve(1, 404, "no such endpoint");
-            var handler = new RecordingHandler();
+            using (var server = Serve(1, 404, "no such endpoint"))
+            {
+                var handler = new RecordingHandler();
 
-            var error = await Record.ExceptionAsync(() =>
-                new RestClient(server.BaseUrl).Invoke<string>(new ItemsRequestData { ContentId = 1 }, handler, false));
-            await server.Served;
+                var error = await Record.ExceptionAsync(() =>
+                    new RestClient(server.BaseUrl).Invoke<string>(new ItemsRequestData { ContentId = 1 }, handler, false));
+                await server.Served;
 
-            Assert.Equal("System.Net.Http.HttpRequestException", error?.GetType().FullName);
-            Assert.Contains("404", error.Message);
-            Assert.Null(handler.Headers);
+                Assert.Equal("System.Net.Http.HttpRequestException", error?.GetType().FullName);
+                Assert.Contains("404", error.Message);
+                Assert.Null(handler.Headers);
+            }
         }
     }
 }

@@ -1,7 +1,6 @@
 using System;
 using Autodesk.Revit.UI;
 using Braletor.Goujianwu.Core.Interfaces;
-using Braletor.Goujianwu.Core.Messages;
 using Braletor.Goujianwu.Tools.Logger;
 
 namespace Braletor.RalreNix.EventHandlers

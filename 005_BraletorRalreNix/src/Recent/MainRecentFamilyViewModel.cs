@@ -3,7 +3,7 @@ using Braletor.Goujianwu.Core.Entities.Recent;
 using Braletor.Goujianwu.Core.Interfaces;
 using Braletor.RalreNix.Interfaces;
 using Braletor.Galrovio.Revit.UI.Interfaces;
-using Braletor.Galrovio.Tools.IoC.Attributes;
+using Braletor.Goujianwu.Tools.IoC.Attributes;
 
 namespace Braletor.RalreNix.Recent
 {

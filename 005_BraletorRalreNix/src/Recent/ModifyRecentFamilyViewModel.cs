@@ -3,8 +3,8 @@ using Autodesk.Revit.DB;
 using Braletor.Goujianwu.Core.Entities.Recent;
 using Braletor.Goujianwu.Core.Interfaces;
 using Braletor.RalreNix.Interfaces;
-using Braletor.Galrovio.Tools.Interfaces;
-using Braletor.Galrovio.Tools.IoC.Attributes;
+using Braletor.Goujianwu.Tools.Interfaces;
+using Braletor.Goujianwu.Tools.IoC.Attributes;
 
 namespace Braletor.RalreNix.Recent
 {

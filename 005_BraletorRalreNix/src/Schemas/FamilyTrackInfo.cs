@@ -1,5 +1,5 @@
 using System;
-using Braletor.Galrovio.Tools.Serialization;
+using Braletor.Goujianwu.Tools.Serialization;
 namespace Braletor.RalreNix.Schemas
 {
     public class FamilyTrackInfo 

@@ -4,9 +4,9 @@ using System.Threading.Tasks;
 using System.Windows;
 using System.Windows.Media;
 using Autodesk.Revit.DB;
-using Braletor.Galrovio.Tools.Extensions;
-using Braletor.Galrovio.Tools.Interfaces;
-using Braletor.Galrovio.Tools.Logger;
+using Braletor.Goujianwu.Tools.Extensions;
+using Braletor.Goujianwu.Tools.Interfaces;
+using Braletor.Goujianwu.Tools.Logger;
 using Braletor.Galrovio.UI.Interfaces;
 using Size = System.Windows.Size;
 

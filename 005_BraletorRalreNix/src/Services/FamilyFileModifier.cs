@@ -8,7 +8,6 @@ using Braletor.RalreNix.EventHandlers;
 using Braletor.RalreNix.Interfaces;
 using Braletor.RalreNix.Schemas;
 using Braletor.Goujianwu.Revit.Schemas;
-using Braletor.Goujianwu.Tools.Extension.UtilEx;
 using Braletor.Goujianwu.Tools.IoC;
 using Braletor.Goujianwu.Tools.Logger;
 using Braletor.Goujianwu.Tools.Threading;

@@ -6,9 +6,9 @@ using Autodesk.Revit.DB;
 using Braletor.Galrovio.Revit.Addin.Extensions;
 using Braletor.RalreNix.Entities;
 using Braletor.RalreNix.Interfaces;
-using Braletor.Galrovio.Tools.Basic;
-using Braletor.Galrovio.Tools.Logger;
-using Braletor.Galrovio.Tools.OS;
+using Braletor.Goujianwu.Tools.Basic;
+using Braletor.Goujianwu.Tools.Logger;
+using Braletor.Goujianwu.Tools.OS;
 
 namespace Braletor.RalreNix.Services
 {

@@ -9,8 +9,8 @@ using Autodesk.Revit.DB.Events;
 using Autodesk.Revit.UI;
 using Braletor.Galrovio.Revit.Extensions;
 using Braletor.RalreNix.Interfaces;
-using Braletor.Galrovio.Tools.Interfaces;
-using Braletor.Galrovio.Tools.Logger;
+using Braletor.Goujianwu.Tools.Interfaces;
+using Braletor.Goujianwu.Tools.Logger;
 using UIFrameworkServices;
 
 namespace Braletor.RalreNix.Services

@@ -1,7 +1,7 @@
 using Autodesk.Revit.DB;
 using Braletor.Galrovio.Revit.Extensions;
-using Braletor.Galrovio.Tools.Interfaces;
-using Braletor.Galrovio.Tools.Logger;
+using Braletor.Goujianwu.Tools.Interfaces;
+using Braletor.Goujianwu.Tools.Logger;
 using Braletor.Galrovio.UI.Interfaces;
 using System;
 using System.Linq;

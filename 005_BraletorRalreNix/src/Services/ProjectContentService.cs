@@ -5,7 +5,6 @@ using System.Text.RegularExpressions;
 using System.Threading.Tasks;
 using Autodesk.Revit.DB;
 using Braletor.Goujianwu.Core.Entities;
-using Braletor.Goujianwu.Core.Entities.BCF;
 using Braletor.Goujianwu.Core.Entities.Domain;
 using Braletor.Goujianwu.Core.Entities.Project;
 using Braletor.Goujianwu.Core.Interfaces;
@@ -15,11 +14,11 @@ using Braletor.Galrovio.Revit.Interfaces;
 using Braletor.RalreNix.Entities;
 using Braletor.RalreNix.EventHandlers;
 using Braletor.RalreNix.Interfaces;
-using Braletor.Galrovio.Tools.Basic;
-using Braletor.Galrovio.Tools.Extensions;
-using Braletor.Galrovio.Tools.Interfaces;
-using Braletor.Galrovio.Tools.Logger;
-using Braletor.Galrovio.Tools.Threading;
+using Braletor.Goujianwu.Tools.Basic;
+using Braletor.Goujianwu.Tools.Extensions;
+using Braletor.Goujianwu.Tools.Interfaces;
+using Braletor.Goujianwu.Tools.Logger;
+using Braletor.Goujianwu.Tools.Threading;
 using Braletor.Galrovio.UI.Interfaces;
 
 namespace Braletor.RalreNix.Services

@@ -2,9 +2,9 @@ using System;
 using System.Threading.Tasks;
 using System.Windows.Media;
 using Braletor.Goujianwu.Core.Interfaces;
-using Braletor.Galrovio.Tools.Basic;
-using Braletor.Galrovio.Tools.Extensions;
-using Braletor.Galrovio.Tools.Logger;
+using Braletor.Goujianwu.Tools.Basic;
+using Braletor.Goujianwu.Tools.Extensions;
+using Braletor.Goujianwu.Tools.Logger;
 using Kennan.Revit.File;
 
 namespace Braletor.RalreNix.Services

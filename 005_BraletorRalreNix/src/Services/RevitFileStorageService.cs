@@ -2,9 +2,9 @@ using System;
 using System.Threading.Tasks;
 using System.Windows.Media;
 using Braletor.Goujianwu.Core.Interfaces;
-using Braletor.Galrovio.Tools.Basic;
-using Braletor.Galrovio.Tools.Extensions;
-using Braletor.Galrovio.Tools.Revit.RevitFileSSViewer;
+using Braletor.Goujianwu.Tools.Basic;
+using Braletor.Goujianwu.Tools.Extensions;
+using Braletor.Goujianwu.Tools.Revit.RevitFileSSViewer;
 
 namespace Braletor.RalreNix.Services
 {

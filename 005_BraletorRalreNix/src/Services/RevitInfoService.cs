@@ -15,9 +15,9 @@ using Braletor.Goujianwu.Core.Interfaces;
 using Braletor.Goujianwu.Core.Interfaces.Model;
 using Braletor.Galrovio.Revit.Extensions;
 using Braletor.RalreNix.Interfaces;
-using Braletor.Galrovio.Tools.Basic;
-using Braletor.Galrovio.Tools.Interfaces;
-using Braletor.Galrovio.Tools.IoC.Attributes;
+using Braletor.Goujianwu.Tools.Basic;
+using Braletor.Goujianwu.Tools.Interfaces;
+using Braletor.Goujianwu.Tools.IoC.Attributes;
 using Document = Autodesk.Revit.DB.Document;
 
 namespace Braletor.RalreNix.Services

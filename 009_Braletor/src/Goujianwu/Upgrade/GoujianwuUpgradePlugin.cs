@@ -17,7 +17,6 @@ namespace Braletor.Goujianwu.Upgrade
     using Braletor.Goujianwu.Tools;
     using Braletor.Goujianwu.Tools.Basic;
     using Braletor.Goujianwu.Tools.Exceptions;
-    using Braletor.Goujianwu.Tools.Framework;
     using Braletor.Goujianwu.Tools.IoC.Interfaces;
     using Braletor.Goujianwu.Tools.Logger;
     using Braletor.Goujianwu.Tools.Serialization;

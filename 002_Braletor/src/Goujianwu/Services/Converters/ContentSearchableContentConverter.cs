@@ -1,6 +1,5 @@
 using System;
 
-using Braletor.Goujianwu.Core.Entities.Taxonomy;
 using Braletor.Goujianwu.Core.Interfaces.Model;
 using Braletor.Goujianwu.Tools.Interfaces;
 using Braletor.Goujianwu.Tools.Logger;

@@ -1,3 +1,4 @@
+using Braletor.Goujianwu.Core.Resource.v1;
 using Braletor.Goujianwu.Services.Requests.Authorization;
 using Braletor.Goujianwu.Tools.Rest;
 
@@ -11,5 +12,12 @@ namespace Braletor.Goujianwu.Services.Requests
     {
         [RequestDataProperty(RequestDataType = RequestDataType.Header, Alias = "X-Analyzer-Trigger-Region")]
         public string AnalyzerTriggerRegion { get; set; }
+
+        /// <summary>
+        /// Whether the listing reads from the resource database; the v1 collection requests set it
+        /// to Yes, the others leave it null and do not send it.
+        /// </summary>
+        [RequestDataProperty(Alias = "data_house")]
+        public ResourceDataBase? DataHouse { get; set; }
     }
 }

@@ -1,5 +1,6 @@
 namespace Braletor.Goujianwu.Services.Services {
     using System;
+    using System.Linq;
     using System.Threading.Tasks;
 
     using Braletor.Goujianwu.Core.Entities;
@@ -24,6 +25,20 @@ namespace Braletor.Goujianwu.Services.Services {
             // This is resolved from the container on every access rather than stored, so it picks
             // up whatever registration is current.
             get { return this.Container.GetService<IContentService>(); }
+        }
+
+        /// <summary>
+        /// Looks the code up among the aggregated brands; null when no brand has that code.
+        /// </summary>
+        public async Task<IBrand> GetBrandByCode(string code) {
+            try {
+                var brands = await this.GetBrands();
+
+                return brands?.FirstOrDefault(brand => brand.Code == code);
+            } catch (Exception ex) {
+                Error(ex);
+                return null;
+            }
         }
 
         public async Task<IBrand[]> GetBrands() {

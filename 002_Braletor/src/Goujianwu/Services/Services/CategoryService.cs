@@ -1,6 +1,10 @@
+using Braletor.Goujianwu.Core.Compatibility;
+using Braletor.Goujianwu.Core.Entities.Domain;
 using Braletor.Goujianwu.Core.Interfaces;
 using Braletor.Goujianwu.Core.Interfaces.Model;
+using Braletor.Goujianwu.Core.Util;
 using Braletor.Goujianwu.Services.Entities.V1;
+using Braletor.Goujianwu.Services.Requests;
 using Braletor.Goujianwu.Services.Requests.V1.Category;
 using Braletor.Goujianwu.Tools.Basic;
 using System;
@@ -20,6 +24,12 @@ namespace Braletor.Goujianwu.Services.Services
         }
 
         private List<ICategory> Categories { get; set; }
+
+        /// <summary>
+        /// The categories of each space as GetCategory(spaceId, criteria) last loaded them, so
+        /// UpdateCategories(spaceId, criteria) can rewrite their filtered counts.
+        /// </summary>
+        private ConcurrentDictionary<EntityId, List<ICategory>> SpaceCategories { get; } = new ConcurrentDictionary<EntityId, List<ICategory>>();
 
         public EntityId RootCategoryId { get; } = new EntityId(0);
 
@@ -202,6 +212,54 @@ namespace Braletor.Goujianwu.Services.Services
             });
         }
 
+        public async Task<ResultWrapper<List<ICategory>>> GetCategories(EntityId spaceId, ListCategoryCriteriaEntity criteria)
+        {
+            return await SpecifyTime(async () =>
+            {
+                try
+                {
+                    var categories = await FetchSpaceCategories(spaceId, criteria).ConfigureAwait(false);
+                    return ResultWrapper<List<ICategory>>.CreateByBoolean(categories != null, categories, categories == null ? "Invalid Space" : "");
+                }
+                catch (Exception e)
+                {
+                    Error(e);
+                    return ResultWrapper<List<ICategory>>.CreateByBoolean(false, null, e.Message);
+                }
+            });
+        }
+
+        /// <summary>
+        /// The tree of the space's categories under criteria.CategoryId (the root category when
+        /// unset); the loaded categories are kept for UpdateCategories.
+        /// </summary>
+        public async Task<ResultWrapper<ICategory>> GetCategory(EntityId spaceId, ListCategoryCriteriaEntity criteria)
+        {
+            return await SpecifyTime(async () =>
+            {
+                try
+                {
+                    var categories = await FetchSpaceCategories(spaceId, criteria).ConfigureAwait(false);
+                    if (categories == null)
+                    {
+                        return ResultWrapper<ICategory>.CreateByBoolean(false, null, "Invalid Space");
+                    }
+
+                    categories.ForEach(category => category.FilteredCount = category.TotalCount);
+                    SpaceCategories[spaceId] = categories;
+
+                    var rootId = criteria?.CategoryId ?? RootCategoryId;
+                    var tree = AssembleToCategoryTree(categories, categories.FirstOrDefault(node => node.Id == rootId));
+                    return ResultWrapper<ICategory>.CreateByBoolean(tree != null, tree, "");
+                }
+                catch (Exception e)
+                {
+                    Error(e);
+                    return ResultWrapper<ICategory>.CreateByBoolean(false, null, e.Message);
+                }
+            });
+        }
+
         public Task<ResultWrapper<int>> GetCategoryContentCount(EntityId categoryId)
         {
             return Task.FromResult(ResultWrapper<int>.CreateByBoolean(true, 0, ""));
@@ -248,6 +306,82 @@ namespace Braletor.Goujianwu.Services.Services
                 // refreshed.
                 Error(e);
             }
+        }
+
+        /// <summary>
+        /// Rewrites the filtered counts of the categories GetCategory(spaceId, criteria) loaded;
+        /// categories missing from the filtered answer get 0. Failures are logged and swallowed.
+        /// </summary>
+        public async Task UpdateCategories(EntityId spaceId, ListCategoryCriteriaEntity criteria)
+        {
+            try
+            {
+                var updatedCategories = await FetchSpaceCategories(spaceId, criteria).ConfigureAwait(false);
+
+                if (SpaceCategories.TryGetValue(spaceId, out var categories))
+                {
+                    categories.ForEach(category =>
+                    {
+                        var node = updatedCategories?.FirstOrDefault(c => c.Id == category.Id);
+                        category.FilteredCount = node?.TotalCount ?? 0;
+                    });
+                }
+            }
+            catch (Exception e)
+            {
+                Error(e);
+            }
+        }
+
+        /// <summary>
+        /// The flat category list of an enterprise space, or of the components or templates shared
+        /// to it, ordered by Weight; null for any other space.
+        /// </summary>
+        private async Task<List<ICategory>> FetchSpaceCategories(EntityId spaceId, ListCategoryCriteriaEntity criteria)
+        {
+            BaseRequestData request = null;
+            var version = int.TryParse(criteria?.PlatformVersion, out var v) ? v : (int?)null;
+
+            if (Constant.EnterpriseSpaceId.Equals(spaceId))
+            {
+                request = new EnterpriseCategoryCollectionRequestData
+                {
+                    CategoryId = criteria?.CategoryId?.AsInt32(),
+                    UploadUserId = criteria?.UploadUserId?.AsInt64(),
+                    IsParametric = criteria?.IsParametric,
+                    Keyword = criteria?.Keyword,
+                    Version = criteria?.PlatformVersion
+                };
+            }
+
+            if (SpaceEntityMixin.SharedComponentsSpaceId.Equals(spaceId))
+            {
+                request = new SharedComponentCategoryCollectionRequestData
+                {
+                    Keyword = criteria?.Keyword,
+                    Status = criteria?.Status,
+                    UploadUserId = criteria?.UploadUserId?.AsInt64(),
+                    Version = version
+                };
+            }
+
+            if (SpaceEntityMixin.SharedTemplatesSpaceId.Equals(spaceId))
+            {
+                request = new SharedTempletCategoryCollectionRequestData
+                {
+                    Keyword = criteria?.Keyword,
+                    Status = criteria?.Status,
+                    UploadUserId = criteria?.UploadUserId?.AsInt64(),
+                    Version = version
+                };
+            }
+
+            if (request == null)
+            {
+                return null;
+            }
+
+            return (await FetchAsync<List<ResponseCategoryEntity>>(request).ConfigureAwait(false))?.OrderBy(entity => entity.Weight).Cast<ICategory>().ToList();
         }
     }
 }

@@ -15,9 +15,12 @@ using Braletor.Goujianwu.Core.Interfaces.Model;
 using Braletor.Goujianwu.Services.Entities;
 using Braletor.Goujianwu.Services.Entities.V1;
 using Braletor.Goujianwu.Services.Requests;
+using Braletor.Goujianwu.Services.Requests.CollectedContent;
 using Braletor.Goujianwu.Services.Requests.Content;
 using Braletor.Goujianwu.Services.Requests.Operation;
 using Braletor.Goujianwu.Services.Requests.Store;
+using Braletor.Goujianwu.Services.Requests.V1.EnterpriseContent;
+using Braletor.Goujianwu.Services.Requests.V1.EnterpriseTemplet;
 using Braletor.Goujianwu.Services.Requests.V1.PublicContent;
 using Braletor.Goujianwu.Tools.Basic;
 using Braletor.Goujianwu.Tools.Extensions;
@@ -161,6 +164,32 @@ namespace Braletor.Goujianwu.Services.Services
 				}
 
 				return ResultWrapper.CreateByBoolean(false, "Invalid Space");
+			}).ConfigureAwait(false);
+		}
+
+		/// <summary>
+		/// Removes the contents from the user's collection in one request; Data is true when the
+		/// server accepted it.
+		/// </summary>
+		public async Task<ResultWrapper<bool>> BatchRemoveContentFromCollectedZone(IEnumerable<string> contentIds)
+		{
+			return await SpecifyTime(async () =>
+			{
+				try
+				{
+					var request = new BatchRemoveContentFromCollectedRequestData
+					{
+						Ids = contentIds?.ToList()
+					};
+
+					var fetchResult = await FetchAsync<object>(request).ConfigureAwait(false);
+					return ResultWrapper<bool>.CreateByBoolean(fetchResult != null, fetchResult != null, "");
+				}
+				catch (Exception e)
+				{
+					Error(e);
+					return ResultWrapper<bool>.CreateByBoolean(false, false, e.Message);
+				}
 			}).ConfigureAwait(false);
 		}
 
@@ -553,6 +582,67 @@ namespace Braletor.Goujianwu.Services.Services
 				}
 
 				return ResultWrapper<ContentCollectionEntity>.CreateByBoolean(false, null, "Invalid Space");
+			}).ConfigureAwait(false);
+		}
+
+		/// <summary>
+		/// Lists the resources shared to the enterprise space: components for the shared components
+		/// space, templates for the shared templates space. Other spaces hold no shared resources.
+		/// </summary>
+		public async Task<ResultWrapper<ResourceCollectionEntity>> ListAllResource(EntityId spaceId, EntityId partitionId, ListContentCriteriaEntity criteria)
+		{
+			return await SpecifyTime(async () =>
+			{
+				try
+				{
+					BaseRequestData requestData = null;
+
+					if (SpaceEntityMixin.SharedComponentsSpaceId.Equals(spaceId))
+					{
+						requestData = new SharedEnterpriseComponentCollectionRequestData
+						{
+							CategoryId = criteria.CategoryId?.AsInt32(),
+							Keyword = criteria.Keyword,
+							Page = criteria.Page,
+							PageSize = criteria.PageCapacity,
+							Status = criteria.Status,
+							UploadUserId = criteria.UploadUserId?.AsInt64(),
+							Version = criteria.Version,
+							AnalyzerTriggerRegion = criteria.TriggerRegion
+						};
+					}
+
+					if (SpaceEntityMixin.SharedTemplatesSpaceId.Equals(spaceId))
+					{
+						requestData = new SharedEnterpriseTempletCollectionRequestData
+						{
+							CategoryId = criteria.CategoryId?.AsInt32(),
+							Keyword = criteria.Keyword,
+							Page = criteria.Page,
+							PageSize = criteria.PageCapacity,
+							Status = criteria.Status,
+							UploadUserId = criteria.UploadUserId?.AsInt64(),
+							Version = criteria.Version,
+							AnalyzerTriggerRegion = criteria.TriggerRegion
+						};
+					}
+
+					if (requestData != null)
+					{
+						var serverCollection = await FetchAsync<ResponseContentCollectionEntity>(requestData).ConfigureAwait(false);
+						var resources = serverCollection == null
+							? null
+							: new ResourceCollectionEntity(serverCollection.Select(ContentConverter.Convert).ToList(), serverCollection.TotalCount);
+						return ResultWrapper<ResourceCollectionEntity>.CreateByBoolean(resources != null, resources, "");
+					}
+				}
+				catch (Exception e)
+				{
+					Error(e);
+					return ResultWrapper<ResourceCollectionEntity>.CreateByBoolean(false, null, e.Message);
+				}
+
+				return ResultWrapper<ResourceCollectionEntity>.CreateByBoolean(false, null, "Invalid Space");
 			}).ConfigureAwait(false);
 		}
 

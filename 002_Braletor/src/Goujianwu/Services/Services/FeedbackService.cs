@@ -25,7 +25,7 @@ namespace Braletor.Goujianwu.Services.Services {
                     var result = await this.FetchAsync<string>(requestData).ConfigureAwait(false);
 
                     // Any call that does not throw counts as success, even when the reply is null.
-                    return ResultWrapper.CreateByBoolean(true, result);
+                    return ResultWrapper<string>.CreateByBoolean(true, result);
                 } catch (Exception ex) {
                     Error(ex);
                     // On failure the data is an empty string rather than null, and the message is

@@ -10,7 +10,6 @@ using Braletor.Goujianwu.Services.Requests.Authorization;
 using Braletor.Goujianwu.Tools.Extensions;
 using Braletor.Goujianwu.Tools.Basic;
 using Braletor.Goujianwu.Tools.Rest;
-using DomainServer = Braletor.Goujianwu.Core.Entities.Domain.Server;
 
 namespace Braletor.Goujianwu.Services.Services
 {

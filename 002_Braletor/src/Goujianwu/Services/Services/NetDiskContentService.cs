@@ -10,7 +10,6 @@ using Braletor.Goujianwu.Services.Requests.NetDisk;
 using Braletor.Goujianwu.Tools.Basic;
 using Newtonsoft.Json;
 using Braletor.Goujianwu.Core.Entities.NetDisk;
-using Braletor.Goujianwu.Core.Interfaces.Data;
 
 namespace Braletor.Goujianwu.Services.Services
 { 

@@ -7,5 +7,9 @@ namespace Braletor.Goujianwu.Services.Services
     {
         Directory = 0,
         File = 1,
+        /// <summary>
+        /// A component file (.rfa) found by a search: the File kind.
+        /// </summary>
+        Content = File,
     }
 }

@@ -43,6 +43,19 @@ namespace Braletor.Goujianwu.Services.Services
             UserService.UserSignedIn += UserService_UserSignedIn;
         }
 
+        /// <summary>
+        /// The upload service of one space; UploadServiceManager keeps one of these per space.
+        /// </summary>
+        internal UploadService(EntityId spaceId) : this()
+        {
+            SpaceId = spaceId;
+        }
+
+        /// <summary>
+        /// The space given to the per-space constructor; null for the container's instance.
+        /// </summary>
+        private EntityId SpaceId { get; }
+
         private IContentService ContentService => _contentService ?? (_contentService = Container.GetService<IContentService>());
 
         private EntityId RootContentId { get; set; }

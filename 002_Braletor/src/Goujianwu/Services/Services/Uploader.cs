@@ -3,6 +3,7 @@
 using System;
 using System.ComponentModel;
 using System.IO;
+using Braletor.Goujianwu.Core.Compatibility;
 using Braletor.Goujianwu.Core.Entities.Domain.Creation;
 using Braletor.Goujianwu.Core.Entities.Upload;
 using Braletor.Goujianwu.Core.Interfaces;

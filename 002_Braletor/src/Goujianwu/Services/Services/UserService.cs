@@ -102,6 +102,20 @@ namespace Braletor.Goujianwu.Services.Services
         /// </summary>
         private SemaphoreSlim Semaphore { get; } = new SemaphoreSlim(1, 1);
 
+        private IEnterpriseSpaceService _enterpriseSpaceService;
+        private IEnterpriseSpaceService EnterpriseSpaceService
+        {
+            get { return _enterpriseSpaceService ?? (_enterpriseSpaceService = Container.GetService<IEnterpriseSpaceService>()); }
+        }
+
+        /// <summary>
+        /// When the last SMS captcha was sent from this client, and how long the server said to wait
+        /// before the next; both stay null until one is sent.
+        /// </summary>
+        private DateTime? LastSmsSentTime { get; set; }
+
+        private TimeSpan? SmsCaptchaCoolingTime { get; set; }
+
         #endregion
 
         #region Public methods
@@ -138,6 +152,52 @@ namespace Braletor.Goujianwu.Services.Services
                     return ResultWrapper<UserEntity>.CreateByBoolean(false, null, e.Message);
                 }
             });
+        }
+
+        public async Task<ResultWrapper<byte[]>> GetImageCaptcha()
+        {
+            return await SpecifyTime(async () =>
+            {
+                try
+                {
+                    var image = await FetchAsync<byte[]>(new ImageCaptchaRequestData()).ConfigureAwait(false);
+                    return ResultWrapper<byte[]>.CreateByBoolean(image != null && image.Length > 0, image);
+                }
+                catch (Exception e)
+                {
+                    Error(e);
+                    return ResultWrapper<byte[]>.CreateByBoolean(false, null, e.Message);
+                }
+            });
+        }
+
+        /// <summary>
+        /// Fails while no SMS captcha has been sent from this client.
+        /// </summary>
+        public Task<ResultWrapper<DateTime>> GetLastSmsSentTime()
+        {
+            var sent = LastSmsSentTime;
+            return Task.FromResult(ResultWrapper<DateTime>.CreateByBoolean(sent.HasValue, sent ?? default(DateTime)));
+        }
+
+        /// <summary>
+        /// The wait the server gave with the last SMS captcha; fails while none has been sent.
+        /// </summary>
+        public Task<ResultWrapper<TimeSpan>> GetSmsCaptchaCoolingTime()
+        {
+            var cooling = SmsCaptchaCoolingTime;
+            return Task.FromResult(ResultWrapper<TimeSpan>.CreateByBoolean(cooling.HasValue, cooling ?? TimeSpan.Zero));
+        }
+
+        /// <summary>
+        /// True when the current user is a signed-in (registered) user rather than this machine's
+        /// virtual user.
+        /// </summary>
+        public async Task<ResultWrapper<bool>> IsUserLoggedIn()
+        {
+            var user = await GetUser().ConfigureAwait(false);
+            return ResultWrapper<bool>.CreateByBoolean(user.Result == Result.Success,
+                user.Result == Result.Success && user.Data.UserType == UserType.Group, user.Reason);
         }
 
         public void RegisterHandler(Action<UserEntity> handler)
@@ -201,6 +261,116 @@ namespace Braletor.Goujianwu.Services.Services
             });
         }
 
+        /// <summary>
+        /// The same steps as the password sign-in, with the mobile number and its SMS captcha.
+        /// </summary>
+        public async Task<ResultWrapper<UserEntity>> SignIn(SmsSignInEntity signin)
+        {
+            var uploads = await UploadService.GetUploads(UploadStatus.Uploading);
+            if (uploads.Any())
+            {
+                return ResultWrapper<UserEntity>.CreateByBoolean(false, null, "file.uploading");
+            }
+
+            return await SpecifyTime(async () =>
+            {
+                try
+                {
+                    var request = new SmsSignInRequestData
+                    {
+                        Mobile = signin?.Mobile,
+                        SmsCaptcha = signin?.SmsCaptcha
+                    };
+                    var authcode = await FetchAsync<string>(request).ConfigureAwait(false);
+
+                    var result = (await CredentialManager.SetAuthCode(authcode)).Result;
+                    if (result == Result.Succeeded)
+                    {
+                        result = (await AuthorizationService.ClearToken()).Result;
+                    }
+
+                    if (result == Result.Succeeded)
+                    {
+                        var user = await InnerGetUser().ConfigureAwait(false);
+                        if (user.Result == Result.Succeeded)
+                        {
+                            User = user.Data;
+                        }
+                    }
+                }
+                catch (GoujianwuServiceException e)
+                {
+                    Error(e);
+                    return ResultWrapper<UserEntity>.CreateByBoolean(false, null, e.Code);
+                }
+                catch (Exception e)
+                {
+                    Error(e);
+                    return ResultWrapper<UserEntity>.CreateByBoolean(false, null, e.Message);
+                }
+
+                return ResultWrapper<UserEntity>.CreateByBoolean(null != User && User.UserType == UserType.Group, User);
+            });
+        }
+
+        /// <summary>
+        /// Signs in as SignIn does, then asks for the user's enterprise space. A user without one is
+        /// signed out again and the result fails with the code "enterprise.space.absent".
+        /// </summary>
+        public async Task<ResultWrapper<UserEntity>> SignInToEnterpriseSpace(DomainSignInEntity signin)
+        {
+            var signInResult = await SignIn(signin).ConfigureAwait(false);
+            if (signInResult.Result != Result.Success)
+            {
+                return signInResult;
+            }
+
+            try
+            {
+                var enterpriseResult = await EnterpriseSpaceService.GetEnterpriseSpaceInfoByUserId(signInResult.Data.Id?.ToString()).ConfigureAwait(false);
+                if (enterpriseResult.Result == Result.Success && enterpriseResult.Data?.EnterpriseSpaceId?.IsValid == true)
+                {
+                    return signInResult;
+                }
+            }
+            catch (Exception e)
+            {
+                Error(e);
+            }
+
+            await SignOut().ConfigureAwait(false);
+            return ResultWrapper<UserEntity>.CreateByBoolean(false, null, "enterprise.space.absent");
+        }
+
+        public async Task<ResultWrapper> SendSmsCaptcha(string mobile, string imageCaptcha)
+        {
+            return await SpecifyTime(async () =>
+            {
+                try
+                {
+                    var request = new SmsCaptchaRequestData
+                    {
+                        Mobile = mobile,
+                        ImageCaptcha = imageCaptcha
+                    };
+                    var coolingSeconds = await FetchAsync<int>(request).ConfigureAwait(false);
+                    LastSmsSentTime = DateTime.Now;
+                    SmsCaptchaCoolingTime = TimeSpan.FromSeconds(coolingSeconds);
+                    return ResultWrapper.CreateByBoolean(true, "");
+                }
+                catch (GoujianwuServiceException e)
+                {
+                    Error(e);
+                    return ResultWrapper.CreateByBoolean(false, e.Code);
+                }
+                catch (Exception e)
+                {
+                    Error(e);
+                    return ResultWrapper.CreateByBoolean(false, e.Message);
+                }
+            });
+        }
+
         public async Task<ResultWrapper> SignOut()
         {
             return await SpecifyTime(async () =>
@@ -246,6 +416,24 @@ namespace Braletor.Goujianwu.Services.Services
             });
         }
         
+        public async Task<ResultWrapper<bool>> ValidateImageCaptcha(string imageCaptcha)
+        {
+            return await SpecifyTime(async () =>
+            {
+                try
+                {
+                    var request = new ImageCaptchaValidationRequestData { ImageCaptcha = imageCaptcha };
+                    var valid = await FetchAsync<bool>(request).ConfigureAwait(false);
+                    return ResultWrapper<bool>.CreateByBoolean(true, valid);
+                }
+                catch (Exception e)
+                {
+                    Error(e);
+                    return ResultWrapper<bool>.CreateByBoolean(false, false, e.Message);
+                }
+            });
+        }
+
         #endregion
 
         public event EventHandler<Tools.Events.GeneralChangedEventArgs<EntityId>>

@@ -3,7 +3,7 @@ using Braletor.Goujianwu.Core.Entities.Authentication;
 using Braletor.Goujianwu.Core.Entities.Domain;
 using Braletor.Goujianwu.Core.Entities.Misc;
 using Braletor.Goujianwu.Core.Interfaces;
-using Braletor.Galrovio.Tools.Extensions;
+using Braletor.Goujianwu.Tools.Extensions;
 
 namespace Braletor.Galrovio.UI.Entities
 {

@@ -4,8 +4,7 @@ using System.Windows;
 using System.Windows.Controls;
 using Braletor.Goujianwu.Core;
 using Braletor.Goujianwu.Core.Folders;
-using Braletor.Goujianwu.Core.Helpers;
-using Braletor.Galrovio.Tools.Extensions;
+using Braletor.Goujianwu.Tools.Extensions;
 using Braletor.Galrovio.UI.DependencyProperties;
 
 namespace Braletor.Galrovio.UI.Extensions

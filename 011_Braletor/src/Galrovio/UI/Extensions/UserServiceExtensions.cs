@@ -2,7 +2,6 @@ using System;
 using Braletor.Goujianwu.Core.Entities.Authentication;
 using Braletor.Goujianwu.Core.Entities.Domain;
 using Braletor.Goujianwu.Core.Entities.Misc;
-using Braletor.Goujianwu.Core.Helpers;
 using Braletor.Goujianwu.Core.Interfaces;
 
 namespace Braletor.Galrovio.UI.Extensions

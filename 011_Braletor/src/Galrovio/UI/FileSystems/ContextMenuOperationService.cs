@@ -1,5 +1,5 @@
 using System.Collections.Generic;
-using Braletor.Galrovio.Tools.Collection;
+using Braletor.Goujianwu.Tools.Collection;
 using Braletor.Galrovio.UI.Entities;
 using Braletor.Galrovio.UI.Interfaces;
 

@@ -4,7 +4,7 @@ using System.Drawing;
 using System.IO;
 using System.Windows.Media;
 using Braletor.Goujianwu.Core.Folders;
-using Braletor.Galrovio.Tools.Mixins;
+using Braletor.Goujianwu.Tools.Mixins;
 using Braletor.Galrovio.UI.Entities;
 using Braletor.Galrovio.UI.Interfaces;
 

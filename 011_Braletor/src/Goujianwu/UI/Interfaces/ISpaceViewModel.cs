@@ -1,5 +1,4 @@
 using Braletor.Goujianwu.Tools.Basic;
-using Braletor.Goujianwu.Tools.Command;
 using Braletor.Goujianwu.UI.Interfaces;
 
 namespace Braletor.Goujianwu.UI.Interfaces

@@ -1,7 +1,6 @@
 using System.ComponentModel;
 using Braletor.Goujianwu.Core.Interfaces.Model;
 using Braletor.Goujianwu.UI.Entities;
-using Braletor.Goujianwu.Core.Utils;
 using Braletor.Goujianwu.Tools.Basic;
 using Braletor.Goujianwu.UI.Interfaces;
 using System.Runtime.CompilerServices;

@@ -16,6 +16,10 @@ namespace Braletor.Goujianwu.Core.Compatibility
 
 		private static EntityId _scenicId;
 
+		private static EntityId _sharedComponentsSpaceId;
+
+		private static EntityId _sharedTemplatesSpaceId;
+
 		/// <summary>
 		/// Each id is built lazily without a lock, so two threads may each build an equal id.
 		/// </summary>
@@ -26,6 +30,13 @@ namespace Braletor.Goujianwu.Core.Compatibility
 		public static EntityId PublicId => _publicId ?? (_publicId = new EntityId("public"));
 
 		public static EntityId ScenicId => _scenicId ?? (_scenicId = new EntityId("scenic"));
+
+		/// <summary>
+		/// The enterprise spaces of shared components and of shared templates.
+		/// </summary>
+		public static EntityId SharedComponentsSpaceId => _sharedComponentsSpaceId ?? (_sharedComponentsSpaceId = new EntityId("shared_components"));
+
+		public static EntityId SharedTemplatesSpaceId => _sharedTemplatesSpaceId ?? (_sharedTemplatesSpaceId = new EntityId("shared_templates"));
 
 
 		/// <summary>

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
 using System.Reflection;
+using System.Runtime.Serialization;
 using Braletor.Goujianwu.Tools.Text;
 
 namespace Braletor.Goujianwu.Core.Config
@@ -11,6 +12,7 @@ namespace Braletor.Goujianwu.Core.Config
 	/// Base for settings files. Instances are cached per file path in Configs, so each path maps to
 	/// one shared instance.
 	/// </summary>
+	[DataContract]
 	public abstract class ConfigBase
 	{
 		private static readonly object Lockobject = new object();
@@ -44,7 +46,7 @@ namespace Braletor.Goujianwu.Core.Config
 			else
 			{
 				configBase =
-					Activator.CreateInstance(typeof(T), BindingFlags.Instance | BindingFlags.NonPublic, null, new object[] { fileName }, CultureInfo.InvariantCulture) as T;
+					Activator.CreateInstance(typeof(T), BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, new object[] { fileName }, CultureInfo.InvariantCulture) as T;
 				
 				// If T cannot be built this way, nothing is cached and null is returned.
 				if (configBase != null)

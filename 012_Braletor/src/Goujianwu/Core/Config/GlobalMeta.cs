@@ -16,6 +16,13 @@ namespace Braletor.Goujianwu.Core.Config
 		[DataMember(Name = "email")]
 		public string Email { get; set; }
 
+		/// <summary>
+		/// Web page of the enterprise space, a format string whose {0} names where it is opened
+		/// from.
+		/// </summary>
+		[DataMember(Name = "enterpriseSpaceLink")]
+		public string EnterpriseSpaceLink { get; set; }
+
 		[DataMember(Name = "fax")]
 		public string Fax { get; set; }
 

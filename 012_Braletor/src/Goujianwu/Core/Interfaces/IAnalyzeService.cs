@@ -8,5 +8,10 @@ namespace Braletor.Goujianwu.Core.Interfaces
 	public interface IAnalyzeService
 	{
 		void SendUIEvent(UIEventEntity uiEvent);
+
+		/// <summary>
+		/// Sends one tracked event by name; the parameter object carries its details.
+		/// </summary>
+		void Track(string eventName, object eventParam);
 	}
 }

@@ -18,9 +18,9 @@ namespace Braletor.Goujianwu.Core.Interfaces
 		/// Finds the content by space, partition and id. triggerRegion names where the action
 		/// began, as in AnalyzerTriggerRegions.
 		/// </summary>
-		Task<ContentApplyData> Apply(EntityId spaceId, EntityId partitionId, EntityId contentId, string triggerRegion);
+		Task<ContentApplyData> Apply(EntityId spaceId, EntityId partitionId, EntityId contentId, string triggerRegion = null);
 
-		Task<ContentApplyData> Apply(IContent content, string triggerRegion);
+		Task<ContentApplyData> Apply(IContent content, string triggerRegion = null);
 
 		Task<FileApplyData> Apply(FileInfo file);
 

@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.IO;
 using System.Threading.Tasks;
 using Braletor.Goujianwu.Core.Entities.Domain;
@@ -12,6 +13,12 @@ namespace Braletor.Goujianwu.Core.Interfaces
 	/// </summary>
 	public interface IContentService
 	{
+		/// <summary>
+		/// Removes the contents with these ids from the user's collection; Data tells whether they
+		/// were removed.
+		/// </summary>
+		Task<ResultWrapper<bool>> BatchRemoveContentFromCollectedZone(IEnumerable<string> contentIds);
+
 		Task<ResultWrapper> Alter(
 			EntityId spaceId,
 			EntityId partitionId,
@@ -76,6 +83,14 @@ namespace Braletor.Goujianwu.Core.Interfaces
 		Task<ResultWrapper<string[]>> GetContentVersions(EntityId contentId, string platform);
 
 		Task<ResultWrapper<ContentCollectionEntity>> ListAll(
+			EntityId spaceId,
+			EntityId partitionId,
+			ListContentCriteriaEntity criteria);
+
+		/// <summary>
+		/// Lists the resources (shared components or templates) of an enterprise space.
+		/// </summary>
+		Task<ResultWrapper<ResourceCollectionEntity>> ListAllResource(
 			EntityId spaceId,
 			EntityId partitionId,
 			ListContentCriteriaEntity criteria);

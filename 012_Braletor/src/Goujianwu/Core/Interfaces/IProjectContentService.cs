@@ -2,6 +2,7 @@ using Braletor.Goujianwu.Core.Entities.Project;
 using Braletor.Goujianwu.Core.Interfaces.Model;
 using Braletor.Goujianwu.Tools.Basic;
 using System;
+using System.Collections.Generic;
 using System.Threading.Tasks;
 
 namespace Braletor.Goujianwu.Core.Interfaces
@@ -28,6 +29,12 @@ namespace Braletor.Goujianwu.Core.Interfaces
 
         Task<ProjectContentEntity> GetContent(EntityId projectId, EntityId contentId);
 
+        /// <summary>
+        /// Names of the project's contents matching the criteria, so a new name can be checked
+        /// against them.
+        /// </summary>
+        Task<IEnumerable<string>> GetContentNames(EntityId projectId, ListProjectContentCriteriaEntity criteria);
+
         Task<ProjectContentEntityCollection> GetContents(EntityId projectId, ListProjectContentCriteriaEntity criteria);
 
         /// <summary>
@@ -35,6 +42,8 @@ namespace Braletor.Goujianwu.Core.Interfaces
         /// the content's own project.
         /// </summary>
         Task<bool> LoadContent(ProjectContentEntity content, EntityId targetProjectId);
+
+        Task<bool> RenameContent(ProjectContentEntity content, string name);
 
         Task<bool> SaveContent(ProjectContentEntity content, string filePath);
     }

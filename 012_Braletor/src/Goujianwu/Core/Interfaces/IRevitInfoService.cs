@@ -26,6 +26,8 @@ namespace Braletor.Goujianwu.Core.Interfaces
         /// </summary>
         Task<ResultWrapper> AddLocalContentRoot(FavoriteContentRootEntity root);
 
+        Task<ResultWrapper<ICategory>> GetCategoryById(EntityId id);
+
         Task<ResultWrapper<ICategory>> GetCategoryTree(int depth);
 
         Task<ResultWrapper<ProjectEntity>> GetCurrentProject();

@@ -21,9 +21,36 @@ namespace Braletor.Goujianwu.Core.Interfaces
 
         event EventHandler<GeneralEventArgs<UserStatus>> UserStatusChanged;
 
+        /// <summary>
+        /// The picture of an image captcha, as image file bytes.
+        /// </summary>
+        Task<ResultWrapper<byte[]>> GetImageCaptcha();
+
+        Task<ResultWrapper<DateTime>> GetLastSmsSentTime();
+
+        /// <summary>
+        /// How long after one SMS captcha the next can be sent.
+        /// </summary>
+        Task<ResultWrapper<TimeSpan>> GetSmsCaptchaCoolingTime();
+
         Task<ResultWrapper<UserEntity>> GetUser();
 
+        Task<ResultWrapper<bool>> IsUserLoggedIn();
+
+        /// <summary>
+        /// Sends an SMS captcha to the mobile number; imageCaptcha is the answer to the image
+        /// captcha shown before.
+        /// </summary>
+        Task<ResultWrapper> SendSmsCaptcha(string mobile, string imageCaptcha);
+
         Task<ResultWrapper<UserEntity>> SignIn(SignInEntity signin);
+
+        /// <summary>
+        /// Signs in with a mobile number and the SMS captcha sent to it.
+        /// </summary>
+        Task<ResultWrapper<UserEntity>> SignIn(SmsSignInEntity signin);
+
+        Task<ResultWrapper<UserEntity>> SignInToEnterpriseSpace(SignInEntity signin);
 
         Task<ResultWrapper> SignOut();
 
@@ -36,5 +63,7 @@ namespace Braletor.Goujianwu.Core.Interfaces
         /// Registers a callback that receives the user entity.
         /// </summary>
         void RegisterHandler(Action<UserEntity> handler);
+
+        Task<ResultWrapper<bool>> ValidateImageCaptcha(string imageCaptcha);
     }
 }

@@ -1,6 +1,7 @@
 using Braletor.Goujianwu.Core.Entities.Misc;
 using Braletor.Goujianwu.Core.Interfaces.Model;
 using Braletor.Goujianwu.Tools.Basic;
+using System;
 using System.IO;
 using System.Threading.Tasks;
 using System.Windows;
@@ -14,6 +15,8 @@ namespace Braletor.Goujianwu.Core.Interfaces
     public interface IViewService
     {
         Task<EntityId> BrowseDirectory();
+
+        void CloseDetail();
 
         void CloseMainView();
 
@@ -44,6 +47,12 @@ namespace Braletor.Goujianwu.Core.Interfaces
         Task<string> SelectSavePath(string name);
 
         void ShowDetail(IDetailedContent content);
+
+        /// <summary>
+        /// resolved runs after an enterprise sign-in, rejected when the dialog is closed without
+        /// one; either may be null.
+        /// </summary>
+        void ShowEnterpriseLoginDialog(Action resolved = null, Action rejected = null);
 
         void ShowLoginDialog();
 

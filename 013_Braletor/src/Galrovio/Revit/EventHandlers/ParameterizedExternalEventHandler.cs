@@ -1,5 +1,5 @@
 using Autodesk.Revit.UI;
-using Braletor.Galrovio.Tools.Logger;
+using Braletor.Goujianwu.Tools.Logger;
 
 namespace Braletor.Galrovio.Revit.EventHandlers
 {

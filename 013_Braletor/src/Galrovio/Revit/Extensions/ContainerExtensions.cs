@@ -1,8 +1,8 @@
 using Autodesk.Revit.DB;
-using Braletor.Galrovio.Tools.IoC.Interfaces;
+using Braletor.Goujianwu.Tools.IoC.Interfaces;
 using Braletor.Galrovio.Revit.Interfaces;
 using Braletor.BelbeNo;
-using Braletor.Galrovio.Tools.IoC.Extensions;
+using Braletor.Goujianwu.Tools.IoC.Extensions;
 
 namespace Braletor.Galrovio.Revit.Extensions
 {

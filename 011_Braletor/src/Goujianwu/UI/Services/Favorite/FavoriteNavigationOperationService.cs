@@ -2,7 +2,6 @@ using System;
 using System.Threading.Tasks;
 using System.Windows;
 using System.Windows.Media;
-using Braletor.Goujianwu.Core.Entities.Storage;
 using Braletor.Goujianwu.Tools.Basic;
 using Braletor.Goujianwu.UI.Commands;
 using Braletor.Goujianwu.UI.Entities;

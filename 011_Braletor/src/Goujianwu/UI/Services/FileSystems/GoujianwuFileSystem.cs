@@ -11,9 +11,6 @@ using System.Windows.Media;
 
 namespace Braletor.Goujianwu.UI.Services.FileSystems
 {
-    using Braletor.Goujianwu.Core.Entities.Commands.Content;
-    using Braletor.Goujianwu.Core.Entities.Commands.Content.Query;
-    using Braletor.Goujianwu.Core.Entities.Common;
     using Braletor.Goujianwu.Core.Entities.Domain;
     using Braletor.Goujianwu.Core.Entities.Domain.Creation;
     using Braletor.Goujianwu.Core.Entities.Misc;

@@ -6,7 +6,6 @@ using System.Windows;
 using System.Windows.Media;
 using Braletor.Goujianwu.Core.Entities.Domain;
 using Braletor.Goujianwu.Core.Interfaces;
-using Braletor.Goujianwu.Core.Managers;
 using Braletor.Goujianwu.Tools.Basic;
 using Braletor.Goujianwu.Tools.Extensions;
 using Braletor.Goujianwu.Tools.Logger;

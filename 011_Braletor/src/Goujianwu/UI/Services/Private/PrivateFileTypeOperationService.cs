@@ -1,7 +1,6 @@
 using System;
 using System.Threading.Tasks;
 using System.Windows.Media;
-using Braletor.Goujianwu.Core.Entities.Diagnostics;
 using Braletor.Goujianwu.Core.Entities.Domain;
 using Braletor.Goujianwu.Core.Interfaces;
 using Braletor.Goujianwu.Tools.Extensions;

@@ -8,7 +8,6 @@ using System.Windows.Input;
 
 using Braletor.Goujianwu.Core.Compatibility;
 using Braletor.Goujianwu.Core.Entities.Domain;
-using Braletor.Goujianwu.Core.Entities.EnterpriseSpace;
 using Braletor.Goujianwu.Core.Entities.Upload;
 using Braletor.Goujianwu.Core.Interfaces;
 using Braletor.Goujianwu.Core.Interfaces.Model;

@@ -13,7 +13,6 @@ using Braletor.Goujianwu.Core.Interfaces;
 using Braletor.Goujianwu.Service.FileServer;
 using Braletor.Goujianwu.Service.FileServer.Config;
 using Braletor.Goujianwu.Tools.Basic;
-using Braletor.Goujianwu.Tools.IO;
 using Braletor.Goujianwu.Tools.Events;
 using Braletor.Goujianwu.UI.Extensions;
 using Braletor.Goujianwu.UI.ViewModels.Login;

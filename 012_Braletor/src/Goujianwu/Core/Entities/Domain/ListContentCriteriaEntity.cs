@@ -9,6 +9,8 @@ namespace Braletor.Goujianwu.Core.Entities.Domain
     {
         #region Property
 
+        public string BrandCode { get; set; }
+
         public EntityId CategoryId { get; set; }
 
         /// <summary>
@@ -39,7 +41,25 @@ namespace Braletor.Goujianwu.Core.Entities.Domain
 
         public SortType? Sort { get; set; }
 
+        /// <summary>
+        /// Server field and direction to sort by (see AdvancedView.SortField and SortOrder), for the
+        /// lists that take them instead of Sort.
+        /// </summary>
+        public string SortField { get; set; }
+
+        public string SortOrder { get; set; }
+
+        /// <summary>
+        /// Review status of enterprise resources to list; null lists every status.
+        /// </summary>
+        public string Status { get; set; }
+
         public string Subject { get; set; }
+
+        /// <summary>
+        /// Lists only what this user uploaded; null lists every uploader's contents.
+        /// </summary>
+        public EntityId UploadUserId { get; set; }
 
         public string Version { get; set; }
 

@@ -23,6 +23,8 @@ namespace Braletor.Goujianwu.Core.Entities.Domain
 
         #region Properties
 
+        public AccountType AccountType { get; set; }
+
         public UserType UserType { get; set; }
 
         #endregion

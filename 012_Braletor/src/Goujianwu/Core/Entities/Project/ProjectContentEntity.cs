@@ -1,9 +1,10 @@
 namespace Braletor.Goujianwu.Core.Entities.Project
 {
     using Entities;
+    using Interfaces.Model;
     using Tools.Basic;
 
-    public class ProjectContentEntity : LoadedContentEntity
+    public class ProjectContentEntity : LoadedContentEntity, ISearchableContent
     {
         #region Constructor
 
@@ -20,6 +21,13 @@ namespace Braletor.Goujianwu.Core.Entities.Project
         #region properties
 
         public EntityId ProjectId { get; }
+
+        /// <summary>
+        /// As a search result: where it was found ("project") and its rank, null until set.
+        /// </summary>
+        public double? Sort { get; set; }
+
+        public string Source { get; set; } = "project";
 
         #endregion
     }

@@ -1,0 +1,8 @@
+namespace Braletor.Goujianwu.Revit.Enums
+{
+    public enum SelectionMode
+    {
+        Single,
+        Multiple
+    }
+}

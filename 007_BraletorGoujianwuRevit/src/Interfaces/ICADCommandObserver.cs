@@ -1,0 +1,7 @@
+namespace Braletor.Goujianwu.Revit.Interfaces
+{
+    public interface ICADCommandObserver
+    {
+        bool IsAnyCommandRunning();
+    }
+}

@@ -1,0 +1,149 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Threading.Tasks;
+using Braletor.Goujianwu.Core.Compatibility;
+using Braletor.Goujianwu.Core.Entities.Domain;
+using Braletor.Goujianwu.Core.Entities.Domain.Creation;
+using Braletor.Goujianwu.Core.Entities.Feedback;
+using Braletor.Goujianwu.Core.Interfaces;
+using Braletor.Goujianwu.Tools.Basic;
+using Xunit;
+
+namespace Services.Tests
+{
+    /// <summary>
+    /// One job a test, through the services the container hands out, against the server stand-in.
+    /// </summary>
+    [Collection("Services")]
+    public class ServiceJobTests
+    {
+        private readonly ServicesFixture _fixture;
+
+        public ServiceJobTests(ServicesFixture fixture)
+        {
+            _fixture = fixture;
+        }
+
+        private T Get<T>() => _fixture.Container.GetService<T>();
+
+        private async Task<UserEntity> SignIn()
+        {
+            var result = await Get<IUserService>().SignIn(new SignInEntity
+            {
+                UserName = "designer",
+                Password = "design123",
+                VirtualUserId = EntityId.InvalidEntityId
+            });
+            Assert.True(result.Ok(), result.Reason);
+            return result.Data;
+        }
+
+        [Fact]
+        public async Task SignsInWithNameAndPassword()
+        {
+            var user = await SignIn();
+
+            Assert.Equal("王设计", user.Name);
+            Assert.Equal(UserType.Group, user.UserType);
+            var current = await Get<IUserService>().GetUser();
+            Assert.Equal(user.Id, current.Data.Id);
+        }
+
+        [Fact]
+        public async Task WrongPasswordIsRefusedWithTheServerCode()
+        {
+            var result = await Get<IUserService>().SignIn(new SignInEntity
+            {
+                UserName = "designer",
+                Password = "not-the-password",
+                VirtualUserId = EntityId.InvalidEntityId
+            });
+
+            Assert.False(result.Ok());
+            Assert.Equal("illegal.argument", result.Reason);
+        }
+
+        [Fact]
+        public async Task ListsTheCategoryTree()
+        {
+            var categories = Get<ICategoryService>();
+
+            var result = await categories.GetCategory(categories.RootCategoryId, "2020", "revit", true);
+
+            Assert.True(result.Ok(), result.Reason);
+            var doors = result.Data.Children.Single(c => c.Name == "门");
+            Assert.Equal(new[] { "平开门", "推拉门" }, doors.Children.Select(c => c.Name).ToArray());
+        }
+
+        [Fact]
+        public async Task SearchesPublicContentByKeyword()
+        {
+            var result = await Get<IContentService>().ListAll(SpaceEntityMixin.PublicId, PartitionEntityMixin.DefaultPartitionId,
+                new ListContentCriteriaEntity { Keyword = "窗", Page = 1, PageCapacity = 30 });
+
+            Assert.True(result.Ok(), result.Reason);
+            var names = result.Data.Select(c => c.Name).ToArray();
+            Assert.Contains("铝合金平开窗", names);
+            Assert.Contains("固定百叶窗", names);
+            Assert.DoesNotContain("会议桌", names);
+        }
+
+        [Fact]
+        public async Task DownloadsTheFileBehindTheDownloadUrl()
+        {
+            using (var stream = new MemoryStream())
+            {
+                var result = await Get<IContentService>().FetchData(SpaceEntityMixin.PublicId, PartitionEntityMixin.DefaultPartitionId,
+                    new EntityId(1001L), stream, null, "revit", "2020");
+
+                Assert.True(result.Ok(), result.Reason);
+                var expected = File.ReadAllBytes(Path.Combine(_fixture.DataFolder, "files", "1001-2020.rfa"));
+                Assert.Equal(expected, stream.ToArray());
+            }
+        }
+
+        [Fact]
+        public async Task CollectsAndUncollectsAComponent()
+        {
+            await SignIn();
+            var contents = Get<IContentService>();
+
+            var collected = await contents.Create(SpaceEntityMixin.PrivateId, PartitionEntityMixin.DefaultPartitionId,
+                new ContentCreationData(ContentCreationAction.Analysis) { SourceContentId = new EntityId(1005L) });
+            Assert.True(collected.Ok(), collected.Reason);
+            Assert.Equal("固定百叶窗.rfa", collected.Data.Name);
+
+            var listed = await ListPrivateRoot(contents);
+            Assert.Contains(listed, c => c.Id == collected.Data.Id);
+
+            var removed = await contents.Delete(SpaceEntityMixin.PrivateId, PartitionEntityMixin.DefaultPartitionId, new[] { collected.Data.Id });
+            Assert.True(removed.Ok(), removed.Reason);
+            listed = await ListPrivateRoot(contents);
+            Assert.DoesNotContain(listed, c => c.Id == collected.Data.Id);
+        }
+
+        private static async Task<Braletor.Goujianwu.Core.Interfaces.Model.IContent[]> ListPrivateRoot(IContentService contents)
+        {
+            var result = await contents.ListAll(SpaceEntityMixin.PrivateId, PartitionEntityMixin.DefaultPartitionId,
+                new ListContentCriteriaEntity { CategoryId = new EntityId(null), ParentId = new EntityId(null), Page = 1, PageCapacity = 100 });
+            Assert.True(result.Ok(), result.Reason);
+            return result.Data.ToArray();
+        }
+
+        [Fact]
+        public async Task SendsContentFeedback()
+        {
+            var result = await Get<IFeedbackService>().FeedbackContent(new ContentFeedbackEntity
+            {
+                Title = "参数错误",
+                Description = "宽度参数不可改",
+                ShopComponentId = 1001,
+                Type = 1
+            });
+
+            Assert.True(result.Ok(), result.Reason);
+            Assert.False(string.IsNullOrWhiteSpace(result.Data));
+        }
+    }
+}
