@@ -1,4 +1,5 @@
 // Stand-in for the Revit API (AdWindows, Autodesk.Windows): the ribbon's tabs, panels and items kept in lists, and its dispatcher.
+using System;
 using System.Collections.ObjectModel;
 using System.Windows.Input;
 using System.Windows.Threading;
@@ -8,6 +9,19 @@ namespace Autodesk.Windows
     public static class ComponentManager
     {
         public static RibbonControl Ribbon { get; } = new RibbonControl();
+
+        /// <summary>Raised when the user executes a ribbon item; there is no user, so the stand-in never raises it.</summary>
+        public static event EventHandler<RibbonItemExecutedEventArgs> ItemExecuted;
+    }
+
+    public class RibbonItemExecutedEventArgs : EventArgs
+    {
+        internal RibbonItemExecutedEventArgs(RibbonItem item)
+        {
+            Item = item;
+        }
+
+        public RibbonItem Item { get; }
     }
 
     public class RibbonControl

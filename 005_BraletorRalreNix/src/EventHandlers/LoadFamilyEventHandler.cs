@@ -4,7 +4,7 @@ using System.Threading.Tasks;
 using Autodesk.Revit.DB;
 using Autodesk.Revit.UI;
 using Braletor.Goujianwu.Core.Interfaces;
-using Braletor.Goujianwu.Revit.EventHandlers;
+using Braletor.Galrovio.Revit.EventHandlers;
 using Braletor.Goujianwu.Revit.Extensions;
 using Braletor.RalreNix.Entities;
 using Braletor.RalreNix.Interfaces;

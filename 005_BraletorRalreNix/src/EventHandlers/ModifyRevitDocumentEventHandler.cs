@@ -1,6 +1,6 @@
 using Autodesk.Revit.DB;
 using Autodesk.Revit.UI;
-using Braletor.Goujianwu.Revit.EventHandlers;
+using Braletor.Galrovio.Revit.EventHandlers;
 using Braletor.RalreNix.Interfaces;
 using Braletor.Goujianwu.Tools.IoC;
 using Braletor.Goujianwu.Tools.Logger;

@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using System.IO;
 using Autodesk.Revit.DB;
 using Autodesk.Revit.UI;
-using Braletor.Goujianwu.Revit.EventHandlers;
+using Braletor.Galrovio.Revit.EventHandlers;
 using Braletor.Goujianwu.Revit.Interfaces;
 using Braletor.RalreNix.Entities;
 using Braletor.RalreNix.Interfaces;

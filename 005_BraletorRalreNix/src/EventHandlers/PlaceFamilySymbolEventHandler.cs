@@ -4,7 +4,7 @@ using System.Windows;
 using Autodesk.Revit.DB;
 using Autodesk.Revit.UI;
 using Braletor.Goujianwu.Core.Interfaces;
-using Braletor.Goujianwu.Revit.EventHandlers;
+using Braletor.Galrovio.Revit.EventHandlers;
 using Braletor.Goujianwu.Revit.Extensions;
 using Braletor.Goujianwu.Revit.Options;
 using Braletor.RalreNix.Entities;

@@ -1,7 +1,7 @@
 using System;
 using Autodesk.Revit.DB;
 using Autodesk.Revit.UI;
-using Braletor.Goujianwu.Revit.EventHandlers;
+using Braletor.Galrovio.Revit.EventHandlers;
 using Braletor.RalreNix.Entities;
 using Braletor.RalreNix.Extensions;
 using Braletor.RalreNix.Interfaces;

@@ -2,7 +2,7 @@ using System;
 using System.IO;
 using Autodesk.Revit.DB;
 using Autodesk.Revit.UI;
-using Braletor.Goujianwu.Revit.EventHandlers;
+using Braletor.Galrovio.Revit.EventHandlers;
 using Braletor.RalreNix.Entities;
 using Braletor.RalreNix.Interfaces;
 

@@ -3,7 +3,7 @@ using System.Linq;
 using Autodesk.Revit.DB;
 using Autodesk.Revit.UI;
 using Braletor.Goujianwu.Core.Interfaces;
-using Braletor.Goujianwu.Revit.EventHandlers;
+using Braletor.Galrovio.Revit.EventHandlers;
 using Braletor.Goujianwu.Revit.Extensions;
 using Braletor.RalreNix.Entities;
 using Braletor.RalreNix.Interfaces;

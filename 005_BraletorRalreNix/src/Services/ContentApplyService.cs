@@ -5,7 +5,7 @@ using Braletor.Goujianwu.Core.Entities.Favorite;
 using Braletor.Goujianwu.Core.Entities.Recent;
 using Braletor.Goujianwu.Core.Interfaces;
 using Braletor.Goujianwu.Core.Interfaces.Model;
-using Braletor.Galrovio.Revit.Extensions;
+using Braletor.Goujianwu.Revit.Extensions;
 using Braletor.Galrovio.Revit.Interfaces;
 using Braletor.RalreNix.Entities;
 using Braletor.RalreNix.EventHandlers;

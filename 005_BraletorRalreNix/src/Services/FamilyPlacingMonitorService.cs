@@ -7,7 +7,7 @@ using Autodesk.Revit.ApplicationServices;
 using Autodesk.Revit.DB;
 using Autodesk.Revit.DB.Events;
 using Autodesk.Revit.UI;
-using Braletor.Galrovio.Revit.Extensions;
+using Braletor.Goujianwu.Revit.Extensions;
 using Braletor.RalreNix.Interfaces;
 using Braletor.Goujianwu.Tools.Interfaces;
 using Braletor.Goujianwu.Tools.Logger;

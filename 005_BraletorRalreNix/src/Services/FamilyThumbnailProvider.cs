@@ -1,5 +1,5 @@
 using Autodesk.Revit.DB;
-using Braletor.Galrovio.Revit.Extensions;
+using Braletor.Goujianwu.Revit.Extensions;
 using Braletor.Goujianwu.Tools.Interfaces;
 using Braletor.Goujianwu.Tools.Logger;
 using Braletor.Galrovio.UI.Interfaces;

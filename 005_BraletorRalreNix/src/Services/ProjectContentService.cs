@@ -9,7 +9,7 @@ using Braletor.Goujianwu.Core.Entities.Domain;
 using Braletor.Goujianwu.Core.Entities.Project;
 using Braletor.Goujianwu.Core.Interfaces;
 using Braletor.Goujianwu.Core.Interfaces.Model;
-using Braletor.Galrovio.Revit.Extensions;
+using Braletor.Goujianwu.Revit.Extensions;
 using Braletor.Galrovio.Revit.Interfaces;
 using Braletor.RalreNix.Entities;
 using Braletor.RalreNix.EventHandlers;

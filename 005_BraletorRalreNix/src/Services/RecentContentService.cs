@@ -9,6 +9,7 @@ using Braletor.Goujianwu.Core.Entities.Recent;
 using Braletor.Goujianwu.Core.Interfaces;
 using Braletor.Goujianwu.Revit.Extensions;
 using Braletor.Goujianwu.Revit.Interfaces;
+using Braletor.Galrovio.Revit.Interfaces;
 using Braletor.RalreNix.Entities;
 using Braletor.RalreNix.EventHandlers;
 using Braletor.RalreNix.Interfaces;

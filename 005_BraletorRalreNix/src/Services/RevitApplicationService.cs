@@ -2,7 +2,7 @@ using Autodesk.Revit.DB;
 using Autodesk.Revit.UI;
 using Braletor.Goujianwu.Core.Interfaces;
 using Braletor.Goujianwu.Revit.Extensions;
-using Braletor.Goujianwu.Revit.Interfaces;
+using Braletor.Galrovio.Revit.Interfaces;
 using Braletor.RalreNix.Entities;
 using Braletor.RalreNix.EventHandlers;
 using Braletor.RalreNix.Interfaces;

@@ -13,7 +13,7 @@ using Braletor.Goujianwu.Core.Entities.Domain;
 using Braletor.Goujianwu.Core.Entities.Favorite;
 using Braletor.Goujianwu.Core.Interfaces;
 using Braletor.Goujianwu.Core.Interfaces.Model;
-using Braletor.Galrovio.Revit.Extensions;
+using Braletor.Goujianwu.Revit.Extensions;
 using Braletor.RalreNix.Interfaces;
 using Braletor.Goujianwu.Tools.Basic;
 using Braletor.Goujianwu.Tools.Interfaces;

@@ -25,6 +25,11 @@ namespace Braletor.Goujianwu.VisualLib.Pictures
             get { return "pack://application:,,,/Goujianwu.VisualLib;component/Resources/pic_folder_default_thumbnail.png"; }
         }
 
+        public static string PicQuestionMarkUri
+        {
+            get { return "pack://application:,,,/Goujianwu.VisualLib;component/Resources/pic_question_mark.png"; }
+        }
+
         public static Bitmap Empty
         {
             get { return Resources.pic_empty; }

@@ -305,11 +305,23 @@ namespace Autodesk.Revit.DB
         public byte Blue { get; }
     }
 
-    /// <summary>Moves and rotates an element's location (its point or its line); nothing else of the element changes.</summary>
+    /// <summary>Moves and rotates an element's location (its point or its line), nothing else of the element; copies MEP curves.</summary>
     public static class ElementTransformUtils
     {
         public static void MoveElement(Document document, ElementId elementId, XYZ translation) =>
             Relocate(document, elementId, p => p + translation);
+
+        /// <summary>Copies an MEP curve (the only element the stand-in copies) and moves the copy by the translation.</summary>
+        public static ICollection<ElementId> CopyElement(Document document, ElementId elementId, XYZ translation)
+        {
+            var curve = document.GetElement(elementId) as MEPCurve ?? throw new ArgumentException("The stand-in copies MEP curves only.", nameof(elementId));
+            using (document.Edit("Copy"))
+            {
+                var copy = curve.Copy();
+                MoveElement(document, copy.Id, translation);
+                return new List<ElementId> { copy.Id };
+            }
+        }
 
         public static void RotateElement(Document document, ElementId elementId, Line axis, double angle)
         {

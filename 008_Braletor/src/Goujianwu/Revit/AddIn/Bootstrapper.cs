@@ -10,7 +10,7 @@ using Braletor.Goujianwu.Revit.AddIn.Plugins;
 using Braletor.Goujianwu.Revit.Addin.AssemblyResolve;
 using Braletor.Goujianwu.Revit.Addin.Exceptions;
 using Braletor.Goujianwu.Revit.Addin.Interfaces;
-using Braletor.Goujianwu.Revit.Extensions;
+using Braletor.Galrovio.Revit.Extensions;
 using Braletor.Goujianwu.Revit.UI.Extensions;
 using Braletor.Goujianwu.Tools.Exceptions;
 using Braletor.Goujianwu.Tools.IoC.Extensions;
