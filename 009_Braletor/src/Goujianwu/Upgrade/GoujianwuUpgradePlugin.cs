@@ -13,7 +13,6 @@ namespace Braletor.Goujianwu.Upgrade
     using Braletor.Goujianwu.Core.Interfaces;
     using Braletor.Goujianwu.Core.Manifest;
     using Braletor.Goujianwu.Revit.AddIn.Plugins;
-    using Braletor.Goujianwu.Revit.AddIn.Plugins.Base;
     using Braletor.Goujianwu.Tools;
     using Braletor.Goujianwu.Tools.Basic;
     using Braletor.Goujianwu.Tools.Exceptions;

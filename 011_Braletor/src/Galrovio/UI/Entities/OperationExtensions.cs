@@ -4,6 +4,7 @@ using Braletor.Goujianwu.Core.Entities.Domain;
 using Braletor.Goujianwu.Core.Entities.Misc;
 using Braletor.Goujianwu.Core.Interfaces;
 using Braletor.Goujianwu.Tools.Extensions;
+using Braletor.Goujianwu.UI.Entities;
 
 namespace Braletor.Galrovio.UI.Entities
 {

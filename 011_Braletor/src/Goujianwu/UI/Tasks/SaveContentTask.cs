@@ -51,13 +51,18 @@ namespace Braletor.Goujianwu.UI.Tasks
                 PopupMessage.Message = $"正在另存为\"{task.Name}\"";
                 // The cast is guarded by the type check, so a missing or non-bool option counts as
                 // failure rather than throwing.
-                return (options is bool && (bool)options) ? await SaveContent(task, Path.Combine(SavePath, task.Name)) : false;
+                return (options is bool && (bool)options) ? await SaveContent(task, Path.Combine(await GetSavePath(task), task.Name)) : false;
             } catch (System.Exception ex)
             {
                 Error(ex);
                 return false;
             }
         }
+
+        /// <summary>
+        /// The folder the content is saved in: SavePath itself here.
+        /// </summary>
+        protected virtual Task<string> GetSavePath(ProjectContentEntity content) => Task.FromResult(SavePath);
 
         private async Task<bool> SaveContent(ProjectContentEntity content, string path)
         {

@@ -106,6 +106,8 @@ namespace Braletor.Goujianwu.UI.ViewModels
         {
         }
 
+        void IRefreshable.Refresh(bool force) => Refresh();
+
         /// <summary>
         /// Currently does exactly what Refresh does; it does not reset Page itself.
         /// </summary>

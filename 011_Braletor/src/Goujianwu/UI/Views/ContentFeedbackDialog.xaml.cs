@@ -2,7 +2,7 @@ using System.Runtime.CompilerServices;
 using System.Windows;
 using System.Windows.Input;
 using Braletor.Goujianwu.Core.Entities.Feedback;
-using Braletor.Goujianwu.Services.Annotations;
+using Braletor.Goujianwu.UI.Annotations;
 using Braletor.Goujianwu.Tools.Basic;
 using Braletor.Goujianwu.Tools.IoC;
 using Braletor.Goujianwu.UI.Commands;

@@ -1,7 +1,7 @@
 using Braletor.Goujianwu.Core.Entities.Domain;
 using Braletor.Goujianwu.Core.Entities.NetDisk;
 using Braletor.Goujianwu.Tools.Extensions;
-using Braletor.Goujianwu.UI.FileSystem.Annotations;
+using Braletor.Goujianwu.UI.Annotations;
 using Braletor.Goujianwu.UI.Commands;
 using Braletor.Goujianwu.UI.DependencyProperties;
 using Braletor.Goujianwu.UI.FileSystem.Entities;

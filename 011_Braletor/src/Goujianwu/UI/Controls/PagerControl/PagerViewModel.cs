@@ -6,7 +6,6 @@ namespace Braletor.Goujianwu.UI.Controls.PagerControl
     using System.Windows.Input;
 
     using Braletor.Goujianwu.UI.Attributes;
-    using Braletor.Goujianwu.UI.Commands;
     using Braletor.Goujianwu.UI.Models;
     using Braletor.Goujianwu.UI.ViewModels;
 
@@ -34,6 +33,8 @@ namespace Braletor.Goujianwu.UI.Controls.PagerControl
         public int FirstPage { get; } = 1;
 
         public PagerModel Model { get; } = new PagerModel();
+
+        private new Pager View => (Pager)base.View;
 
         public override string Name { get; } = "Pager";
 

@@ -3,7 +3,6 @@ using System.Collections;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
-using Braletor.Goujianwu.UI.Commands;
 
 namespace Braletor.Goujianwu.UI.Controls.PickerControl
 {

@@ -20,7 +20,7 @@ using Braletor.Goujianwu.UI.Interfaces;
 using Braletor.Goujianwu.UI.Services;
 using Braletor.Goujianwu.UI.Views.Enterprise;
 using Braletor.Goujianwu.UI.Views.Enterprise.EnterpriseRteUpload;
-using Braletor.Goujianwu.Services.Annotations;
+using Braletor.Goujianwu.UI.Annotations;
 using System.Windows.Input;
 using Braletor.Goujianwu.Core.AdvancedView;
 using Braletor.Goujianwu.Core.Util;

@@ -9,7 +9,7 @@ using Braletor.Goujianwu.Core.Entities.Authentication;
 using Braletor.Goujianwu.Core.Entities.Domain;
 using Braletor.Goujianwu.Core.Interfaces;
 using Braletor.Goujianwu.Core.Interfaces.Model;
-using Braletor.Goujianwu.Services.Annotations;
+using Braletor.Goujianwu.UI.Annotations;
 using Braletor.Goujianwu.Tools.Basic;
 using Braletor.Goujianwu.Tools.Events;
 using Braletor.Goujianwu.UI.Attributes;

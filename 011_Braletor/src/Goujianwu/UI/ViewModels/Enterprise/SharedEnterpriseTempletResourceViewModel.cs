@@ -17,7 +17,7 @@ using System.Collections.Generic;
 using System.Threading.Tasks;
 using Braletor.Goujianwu.UI.Attributes;
 using Braletor.Goujianwu.Core.Interfaces.Model;
-using Braletor.Goujianwu.Services.Annotations;
+using Braletor.Goujianwu.UI.Annotations;
 
 namespace Braletor.Goujianwu.UI.ViewModels.Enterprise
 {

@@ -248,6 +248,8 @@ namespace Braletor.Goujianwu.UI.ViewModels.Local
             }
         }
 
+        void IRefreshable.Refresh(bool force) => Refresh();
+
         public void RefreshToFirstPage()
         {
             // Same as Refresh; no separate paging reset is done here.

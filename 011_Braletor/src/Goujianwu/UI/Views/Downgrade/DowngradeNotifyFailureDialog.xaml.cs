@@ -7,7 +7,7 @@ using System.Windows.Interop;
 using Braletor.Goujianwu.Tools.Extensions;
 using Braletor.Goujianwu.UI.Commands;
 using Braletor.Goujianwu.UI.Extensions;
-using Braletor.Goujianwu.UI.FileSystem.Annotations;
+using Braletor.Goujianwu.UI.Annotations;
 using Braletor.Goujianwu.VisualLib.Icons;
 
 namespace Braletor.Goujianwu.UI.Views.Downgrade

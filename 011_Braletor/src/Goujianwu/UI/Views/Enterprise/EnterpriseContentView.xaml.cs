@@ -7,7 +7,7 @@ namespace Braletor.Goujianwu.UI.Views.Enterprise
 	/// EnterpriseContentView.xaml 的交互逻辑
 	/// </summary>
 	public partial class EnterpriseContentView : UserControl,
-		UI.Interfaces.IView
+		IView
 	{
 		static EnterpriseContentView()
 		{

@@ -1,9 +1,11 @@
-namespace Braletor.JalneBex.Goujianwu.UI.Models
+using Braletor.Goujianwu.UI.Entities;
+
+namespace Braletor.Goujianwu.UI.Models
 {
 	/// <summary>
 	/// Holds the texts for the loading, loaded and failed states of a message.
 	/// </summary>
-	public class LoadingPopupMessageModel : PopupMessageModel
+	internal class LoadingPopupMessageModel : PopupMessage
 	{
 		public LoadingPopupMessageModel(string loadingMessage, string loadedMessage, string failedMessage)
 		{

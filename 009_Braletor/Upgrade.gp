@@ -1,0 +1,6 @@
+{
+  "Name": "GoujianwuUpgrade",
+  "Assembly": "Braletor.Goujianwu.Upgrade.dll",
+  "Enabled": true,
+  "Priority": 10
+}

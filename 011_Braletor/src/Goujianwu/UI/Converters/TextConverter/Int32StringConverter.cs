@@ -1,0 +1,23 @@
+using System;
+using System.Globalization;
+using System.Windows;
+using System.Windows.Data;
+
+namespace Braletor.Goujianwu.UI.Converters.TextConverter
+{
+    /// <summary>
+    /// Shows a int as text and reads it back from the text; text that is no int leaves the bound value unchanged.
+    /// </summary>
+    public class Int32StringConverter : IValueConverter
+    {
+        public object Convert(object value, Type targetType, object parameter, CultureInfo culture)
+        {
+            return value is int number ? number.ToString(culture) : null;
+        }
+
+        public object ConvertBack(object value, Type targetType, object parameter, CultureInfo culture)
+        {
+            return int.TryParse(value as string, NumberStyles.Integer, culture, out var number) ? (object)number : DependencyProperty.UnsetValue;
+        }
+    }
+}
