@@ -108,7 +108,7 @@ namespace Braletor.Goujianwu.Services.Services
             // inside the business delegate.
             var requestTime = DateTime.Now;
             var result = await business.Invoke().ConfigureAwait(false);
-            return result.RequestTime(requestTime).RespondTime(DateTime.Now);
+            return result.SetTime(requestTime);
         }
 
         /// <summary>
@@ -120,7 +120,7 @@ namespace Braletor.Goujianwu.Services.Services
         {
             var requestTime = DateTime.Now;
             var result = await business.Invoke().ConfigureAwait(false);
-            return result.RequestTime(requestTime).RespondTime(DateTime.Now);
+            return result.SetTime(requestTime);
         }
 
         protected Task ThrowAsync(RequestData request)

@@ -31,11 +31,9 @@ namespace Braletor.Goujianwu.Tools.Basic
 		/// <summary>
 		/// Stays DateTime.MinValue (default) until SetTime is called.
 		/// </summary>
-		public DateTime RequestTime { get; set; }
+		public DateTime RequestTime { get; protected set; }
 
 		public int RequestSequence { get; set; }
-
-		public DateTime RespondTime { get; set; }
 
 		public bool Ok() => Result == Result.Success;
 

@@ -1,0 +1,11 @@
+using System.Windows.Controls;
+
+namespace Braletor.Goujianwu.UI.Views.Login
+{
+    /// <summary>
+    /// The sign-in form LoginDialog holds; LoginViewModel serves it. No file gives it a layout yet.
+    /// </summary>
+    public partial class LoginView : UserControl, IView
+    {
+    }
+}
