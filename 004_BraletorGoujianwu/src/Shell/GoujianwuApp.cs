@@ -20,6 +20,7 @@ using Braletor.Goujianwu.Tools.IoC.Interfaces;
 using Braletor.Goujianwu.Tools.Logger;
 using Braletor.Goujianwu.Tools.OS;
 using Braletor.Goujianwu.Tools.Revit;
+using Braletor.Goujianwu.Tools.Revit.RevitAddinDetector;
 using Braletor.Goujianwu.Tools.Serialization;
 using Braletor.Goujianwu.UI.Extensions;
 
@@ -168,7 +169,7 @@ namespace Braletor.Goujianwu.Shell {
             container.Singleton<IRuntime>(this);
             // This may register null when neither the download nor the cache yields meta.
             container.Singleton(GetGlobalMeta(container.GetService<IStaticFileService>()));
-            container.Singleton(GetMachineInformation);
+            container.Singleton(GetMachineInformation());
             InitializerList.ForEach(x => x.Initialize(container));
             container.InjectProperties(this);
             // A failing analytics call is only printed and does not abort initialization.

@@ -5,7 +5,7 @@ using System.Windows.Controls;
 using Braletor.Goujianwu.Core;
 using Braletor.Goujianwu.Core.Folders;
 using Braletor.Goujianwu.Tools.Extensions;
-using Braletor.Galrovio.UI.DependencyProperties;
+using Braletor.Goujianwu.UI.DependencyProperties;
 
 namespace Braletor.Galrovio.UI.Extensions
 {

@@ -1,6 +1,6 @@
 using System.Collections.Generic;
-using Braletor.Galrovio.UI.Entities;
-using Braletor.Galrovio.UI.Interfaces;
+using Braletor.Goujianwu.UI.Entities;
+using Braletor.Goujianwu.UI.Interfaces;
 
 namespace Braletor.Galrovio.UI.FileSystems
 {

@@ -1,7 +1,7 @@
 using System.Collections.Generic;
 using Braletor.Goujianwu.Tools.Collection;
-using Braletor.Galrovio.UI.Entities;
-using Braletor.Galrovio.UI.Interfaces;
+using Braletor.Goujianwu.UI.Entities;
+using Braletor.Goujianwu.UI.Interfaces;
 
 namespace Braletor.Galrovio.UI.FileSystems
 {

@@ -1,10 +1,10 @@
 using System.Collections.Generic;
 using System.Linq;
 using Braletor.Goujianwu.Core;
-using Braletor.Galrovio.UI.Entities;
-using Braletor.Galrovio.UI.Entities.FileSystem;
-using Braletor.Galrovio.UI.Facades;
-using Braletor.Galrovio.UI.Interfaces;
+using Braletor.Goujianwu.UI.Entities;
+using Braletor.Goujianwu.UI.Entities.FileSystem;
+using Braletor.Goujianwu.UI.Facades;
+using Braletor.Goujianwu.UI.Interfaces;
 
 namespace Braletor.Galrovio.UI.FileSystems
 {

@@ -5,7 +5,6 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
 using System.Windows.Media;
-using Braletor.Goujianwu.UI.Mixins;
 using MahApps.Metro.Specialized.Controls;
 
 namespace Braletor.Goujianwu.UI.DependencyProperties

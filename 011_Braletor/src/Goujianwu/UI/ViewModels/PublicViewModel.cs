@@ -15,7 +15,6 @@ using Braletor.Goujianwu.Tools.Basic;
 using Braletor.Goujianwu.UI.Attributes;
 using Braletor.Goujianwu.UI.Commands;
 using Braletor.Goujianwu.UI.Facades;
-using Braletor.Goujianwu.UI.Helpers;
 using Braletor.Goujianwu.UI.Interfaces;
 using Braletor.Goujianwu.UI.Models;
 using Braletor.Goujianwu.UI.Services;

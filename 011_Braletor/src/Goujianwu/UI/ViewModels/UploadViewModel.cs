@@ -2,6 +2,7 @@ using System;
 using System.Collections.ObjectModel;
 using System.Linq;
 using Braletor.Goujianwu.Core.Entities.Upload;
+using Braletor.Goujianwu.Core.Events;
 using Braletor.Goujianwu.Core.Interfaces;
 using Braletor.Goujianwu.Tools.Basic;
 using Braletor.Goujianwu.Tools.Events;

@@ -1,8 +1,5 @@
 using System.Windows;
 using System.Windows.Controls;
-using Braletor.Goujianwu.Communication.ConvertUtils;
-using Braletor.Goujianwu.Communication.RequestObjects;
-using Braletor.Goujianwu.Communication.ResponseObjects;
 using Braletor.Goujianwu.UI.Events;
 using Braletor.Goujianwu.UI.Extensions;
 using Braletor.Goujianwu.UI.Interfaces;

@@ -1,10 +1,7 @@
 using System.Windows;
 using System.Windows.Controls;
-using Braletor.Goujianwu.Communication.RequestObjects;
-using Braletor.Goujianwu.Communication.ResponseObjects;
 using Braletor.Goujianwu.UI.Events;
 using Braletor.Goujianwu.UI.Interfaces;
-using Braletor.Goujianwu.UI.Presenters;
 using Braletor.Goujianwu.UI.ViewModels;
 
 namespace Braletor.Goujianwu.UI.Views

@@ -6,7 +6,7 @@ namespace Braletor.Goujianwu.UI.Views
 {
     public class ModalWindow : BaseWindow
     {
-        protected ModalWindow()
+        public ModalWindow()
         {
             this.TitlebarHeight = 32;
             this.ResizeMode = ResizeMode.NoResize;

@@ -9,7 +9,6 @@ using Braletor.Goujianwu.Core.Interfaces;
 using Braletor.Goujianwu.Tools.Basic;
 using Braletor.Goujianwu.Tools.Extensions;
 using Braletor.Goujianwu.Tools.Logger;
-using Braletor.Goujianwu.UI.Dialogs;
 using Braletor.Goujianwu.UI.Entities;
 using Braletor.Goujianwu.UI.Extensions;
 using Braletor.Goujianwu.UI.FileSystem.Entities;

@@ -9,7 +9,6 @@ using Braletor.Goujianwu.Core.Interfaces;
 using Braletor.Goujianwu.Tools.Extensions;
 using Braletor.Goujianwu.Tools.Logger;
 using Braletor.Goujianwu.Tools.Storage;
-using Braletor.Goujianwu.UI.Common;
 using Braletor.Goujianwu.UI.Interfaces;
 
 

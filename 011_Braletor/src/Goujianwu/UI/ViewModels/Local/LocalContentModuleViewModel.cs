@@ -3,10 +3,8 @@ using Braletor.Goujianwu.Core.Interfaces;
 using Braletor.Goujianwu.UI.Entities;
 using Braletor.Goujianwu.UI.FileSystem.Interfaces;
 
-using Braletor.Goujianwu.UI.Dependency;
 using Braletor.Goujianwu.UI.FileSystem.Services;
 using Braletor.Goujianwu.UI.FileSystem.Constants;
-using Braletor.Goujianwu.UI.Constants;
 using Braletor.Goujianwu.UI.FileSystem.Entities;
 using Braletor.Goujianwu.UI.FileSystem.Operation;
 

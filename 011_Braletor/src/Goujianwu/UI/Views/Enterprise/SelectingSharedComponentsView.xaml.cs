@@ -11,8 +11,6 @@ using Braletor.Goujianwu.UI.Facades;
 using System.ComponentModel;
 using System.Windows.Controls;
 using System.Windows.Interop;
-using Braletor.Goujianwu.Business.Entity.Enterprise;
-using Braletor.Goujianwu.Business.Interfaces;
 
 namespace Braletor.Goujianwu.UI.Views.Enterprise
 {

@@ -4,19 +4,14 @@ using System.Windows;
 using System.Windows.Input;
 using System.Windows.Threading;
 using Braletor.Goujianwu.Tools.Logger;
-using Braletor.Goujianwu.VisualLib.Enums;
 using Braletor.Goujianwu.UI.Commands;
-using Braletor.Goujianwu.UI.Facades.Login;
 using Braletor.Goujianwu.UI.Interfaces;
 using System.Windows.Controls;
 using Braletor.Goujianwu.Core.Interfaces;
-using Braletor.Goujianwu.Service.FileServer;
-using Braletor.Goujianwu.Service.FileServer.Config;
 using Braletor.Goujianwu.Tools.Basic;
 using Braletor.Goujianwu.Tools.Events;
 using Braletor.Goujianwu.UI.Extensions;
 using Braletor.Goujianwu.UI.ViewModels.Login;
-using Braletor.Goujianwu.VisualLib.ValueObjects;
 
 namespace Braletor.Goujianwu.UI.Views.Login
 {

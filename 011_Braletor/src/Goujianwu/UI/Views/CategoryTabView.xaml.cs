@@ -3,9 +3,13 @@ using System.Windows.Controls;
 namespace Braletor.Goujianwu.UI.Views
 {
     /// <summary>
-    /// The category tabs; CategoryTabViewModel serves it. No file gives it a layout yet.
+    /// The category tabs; CategoryTabViewModel serves it.
     /// </summary>
     public partial class CategoryTabView : UserControl, IView
     {
+        public CategoryTabView()
+        {
+            InitializeComponent();
+        }
     }
 }

@@ -3,9 +3,13 @@ using System.Windows.Controls;
 namespace Braletor.Goujianwu.UI.Views.Login
 {
     /// <summary>
-    /// The sign-in form LoginDialog holds; LoginViewModel serves it. No file gives it a layout yet.
+    /// The sign-in form LoginDialog holds; LoginViewModel serves it.
     /// </summary>
     public partial class LoginView : UserControl, IView
     {
+        public LoginView()
+        {
+            InitializeComponent();
+        }
     }
 }

@@ -1,4 +1,4 @@
-namespace Braletor.Goujianwu.UI.Entities.FileSystem
+namespace Braletor.Goujianwu.UI.FileSystem.Entities
 {
 	/// <summary>
 	/// The access kind that CanAccess checks.
