@@ -1,5 +1,5 @@
-using Braletor.Galrovio.Communication.Interfaces;
-using Braletor.Galrovio.IPC;
+using Braletor.Goujianwu.Communication.Interfaces;
+using Braletor.Goujianwu.IPC;
 using Braletor.Galrovio.UI.Views;
 using System;
 using System.Diagnostics;
@@ -17,6 +17,12 @@ namespace Braletor.Galrovio.UI
             // Registered in the static constructor so the handler is in place before any type from
             // an embedded dependency is first needed.
             AppDomain.CurrentDomain.AssemblyResolve += CurrentDomain_AssemblyResolve;
+        }
+
+        [STAThread]
+        public static void Main()
+        {
+            new App().Run();
         }
 
         private static Assembly CurrentDomain_AssemblyResolve(object sender, ResolveEventArgs args)

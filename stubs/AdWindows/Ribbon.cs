@@ -80,5 +80,6 @@ namespace Autodesk.Windows
 
     public class RibbonGallery : RibbonCommandItem
     {
+        public ObservableCollection<RibbonItem> Items { get; } = new ObservableCollection<RibbonItem>();
     }
 }

@@ -1,5 +1,5 @@
-using Braletor.Galrovio.UI.Entities;
-using Braletor.Galrovio.UI.Interfaces;
+using Braletor.Goujianwu.UI.Entities;
+using Braletor.Goujianwu.UI.ViewModels;
 using System;
 using System.Linq;
 

@@ -1,5 +1,4 @@
-using Braletor.Galrovio.UI.Commands;
-using Braletor.Galrovio.UI.Interfaces;
+using Braletor.Goujianwu.UI.Views;
 using Braletor.Galrovio.UI.ViewModels;
 using System;
 using System.Windows;

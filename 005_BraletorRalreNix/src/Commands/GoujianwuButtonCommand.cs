@@ -6,7 +6,7 @@ using Braletor.RalreNix.Extensions;
 using Braletor.RalreNix.Interfaces;
 using Braletor.RalreNix.Services;
 using Braletor.BelbeNo;
-using Braletor.Goujianwu.Tools.Interfaces;
+using Braletor.Goujianwu.Tools.MVVM;
 using Braletor.Goujianwu.UI.Interfaces;
 
 namespace Braletor.RalreNix.Commands

@@ -5,7 +5,6 @@ using Braletor.Goujianwu.Revit.UI;
 using Braletor.Goujianwu.Revit.UI.Extensions;
 using Braletor.Goujianwu.Tools.Extensions;
 using Braletor.Goujianwu.Core.Entities.Misc;
-using Braletor.Goujianwu.UI.Windows;
 using Autodesk.Revit.DB;
 using System;
 using Braletor.Goujianwu.Tools.Basic;

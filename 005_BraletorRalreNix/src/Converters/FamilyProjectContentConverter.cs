@@ -6,6 +6,7 @@ using Braletor.Goujianwu.Revit.Extensions;
 using Braletor.Goujianwu.Tools.Basic;
 using Braletor.Goujianwu.Tools.Interfaces;
 using Braletor.Goujianwu.Tools.Logger;
+using Core = Braletor.Goujianwu.Core;
 
 namespace Braletor.RalreNix.Converters
 {

@@ -2,7 +2,6 @@ using Autodesk.Windows;
 using Braletor.Goujianwu.Core.Entities.Recent;
 using Braletor.Goujianwu.Core.Interfaces;
 using Braletor.RalreNix.Interfaces;
-using Braletor.Galrovio.Revit.UI.Interfaces;
 using Braletor.Goujianwu.Tools.IoC.Attributes;
 
 namespace Braletor.RalreNix.Recent

@@ -7,7 +7,7 @@ using Autodesk.Revit.DB;
 using Braletor.Goujianwu.Tools.Extensions;
 using Braletor.Goujianwu.Tools.Interfaces;
 using Braletor.Goujianwu.Tools.Logger;
-using Braletor.Galrovio.UI.Interfaces;
+using Braletor.Goujianwu.UI.Interfaces;
 using Size = System.Windows.Size;
 
 namespace Braletor.RalreNix.Services

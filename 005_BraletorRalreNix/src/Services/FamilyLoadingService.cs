@@ -3,7 +3,7 @@ using System.Diagnostics;
 using System.IO;
 using System.Linq;
 using Autodesk.Revit.DB;
-using Braletor.Galrovio.Revit.Addin.Extensions;
+using Braletor.Goujianwu.Revit.Addin.Extensions;
 using Braletor.RalreNix.Entities;
 using Braletor.RalreNix.Interfaces;
 using Braletor.Goujianwu.Tools.Basic;

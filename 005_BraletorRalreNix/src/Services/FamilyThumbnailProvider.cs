@@ -2,7 +2,7 @@ using Autodesk.Revit.DB;
 using Braletor.Goujianwu.Revit.Extensions;
 using Braletor.Goujianwu.Tools.Interfaces;
 using Braletor.Goujianwu.Tools.Logger;
-using Braletor.Galrovio.UI.Interfaces;
+using Braletor.Goujianwu.UI.Interfaces;
 using System;
 using System.Linq;
 using System.Threading.Tasks;

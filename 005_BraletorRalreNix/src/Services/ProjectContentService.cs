@@ -19,7 +19,7 @@ using Braletor.Goujianwu.Tools.Extensions;
 using Braletor.Goujianwu.Tools.Interfaces;
 using Braletor.Goujianwu.Tools.Logger;
 using Braletor.Goujianwu.Tools.Threading;
-using Braletor.Galrovio.UI.Interfaces;
+using Braletor.Goujianwu.UI.Interfaces;
 
 namespace Braletor.RalreNix.Services
 {
@@ -118,6 +118,20 @@ namespace Braletor.RalreNix.Services
                     }
                 },
                 () => Task.FromResult<ProjectContentEntity>(null));
+        }
+
+        /// <summary>
+        /// The names of the project's families, e.g. to check a new name against them; null when
+        /// the project is not open.
+        /// </summary>
+        public Task<IEnumerable<string>> GetContentNames(EntityId projectId, ListProjectContentCriteriaEntity criteria)
+        {
+            return RetrieveDocument(projectId,
+                document => Task.FromResult<IEnumerable<string>>(new FilteredElementCollector(document)
+                    .OfClass(typeof(Family))
+                    .Select(family => family.Name)
+                    .ToList()),
+                () => Task.FromResult<IEnumerable<string>>(null));
         }
 
         public Task<ProjectContentEntityCollection> GetContents(EntityId projectId, ListProjectContentCriteriaEntity criteria)
@@ -275,6 +289,33 @@ namespace Braletor.RalreNix.Services
                 }
                 // This is reached when the target project cannot be resolved or the content does
                 // not convert back to a Family.
+                return false;
+            }
+            catch (Exception e)
+            {
+                Error(e);
+                return false;
+            }
+        }
+
+        /// <summary>
+        /// Renames the family in Revit's API context through the rename event; the project's
+        /// contents are reported changed once the rename succeeded.
+        /// </summary>
+        public async Task<bool> RenameContent(ProjectContentEntity content, string name)
+        {
+            try
+            {
+                if (await ContentAsyncConverter.ConvertBackAsync(content) is Family family)
+                {
+                    var renamed = await TaskCreator.Run<bool>(tcs =>
+                    {
+                        FamilyTaskService.AddTask(new FamilyRenameTask(family.Id, name));
+                        ExternalEventService.Raise<RenameFamilyEventHandler, Action<bool>>(result => tcs.TrySetResult(result));
+                    });
+                    if (renamed) OnContentChanged(content.ProjectId);
+                    return renamed;
+                }
                 return false;
             }
             catch (Exception e)

@@ -63,5 +63,19 @@ namespace Braletor.RalreNix.Services
                 });
             });
         }
+
+        /// <summary>
+        /// Opens the file in Revit's API context through the open event; true once it is the active
+        /// document.
+        /// </summary>
+        public async Task<Boolean> OpenRevitDocument(String revitFileFullName)
+        {
+            this.FamilyTaskService.ClearTasks<OpenDocumentTask>();
+            this.FamilyTaskService.AddTask(new OpenDocumentTask { DocumentFilePath = revitFileFullName });
+            return await TaskCreator.Run<Boolean>(tcs =>
+            {
+                this.ExternalEventService.Raise<OpenDocumentEventHandler, Action<UIDocument>>(uiDocument => tcs.TrySetResult(uiDocument != null));
+            });
+        }
     }
 }

@@ -67,6 +67,44 @@ namespace Braletor.RalreNix.Services
         /// The root node has no category of its own; only its children wrap the active document's
         /// categories, each carrying the requested depth.
         /// </summary>
+        /// <summary>
+        /// Adds the root to Revit's library paths, under its alias; an alias already there is
+        /// pointed at the root's path.
+        /// </summary>
+        public Task<ResultWrapper> AddLocalContentRoot(FavoriteContentRootEntity root)
+        {
+            try
+            {
+                var paths = UIApp.Application.GetLibraryPaths();
+                paths[root.Alias] = root.Path;
+                UIApp.Application.SetLibraryPaths(paths);
+                return Task.FromResult(ResultWrapper.CreateByBoolean(true));
+            }
+            catch (Exception e)
+            {
+                Error(e);
+                return Task.FromResult(ResultWrapper.CreateByBoolean(false, e.Message));
+            }
+        }
+
+        /// <summary>
+        /// The category of the active document with that id, as a node without children.
+        /// </summary>
+        public Task<ResultWrapper<ICategory>> GetCategoryById(EntityId id)
+        {
+            try
+            {
+                var category = UIApp.ActiveUIDocument.Document.Settings.Categories.OfType<Category>()
+                    .FirstOrDefault(c => new EntityId(c.Id.IntegerValue) == id);
+                return Task.FromResult(ResultWrapper.CreateByBoolean(category != null, category == null ? null : (ICategory) new RevitCategory(category, 1)));
+            }
+            catch (Exception e)
+            {
+                Error(e);
+                return Task.FromResult(ResultWrapper.CreateByBoolean<ICategory>(false, null, e.ToString()));
+            }
+        }
+
         public Task<ResultWrapper<ICategory>> GetCategoryTree(int depth)
         {
             try
@@ -160,6 +198,25 @@ namespace Braletor.RalreNix.Services
             {
                 Error(e);
                 return Task.FromResult(ResultWrapper<ProjectEntity>.CreateByBoolean(false, null));
+            }
+        }
+
+        /// <summary>
+        /// Removes the root's alias from Revit's library paths; fails when the alias is not there.
+        /// </summary>
+        public Task<ResultWrapper> RemoveLocalContentRoot(FavoriteContentRootEntity root)
+        {
+            try
+            {
+                var paths = UIApp.Application.GetLibraryPaths();
+                var removed = paths.Remove(root.Alias);
+                UIApp.Application.SetLibraryPaths(paths);
+                return Task.FromResult(ResultWrapper.CreateByBoolean(removed));
+            }
+            catch (Exception e)
+            {
+                Error(e);
+                return Task.FromResult(ResultWrapper.CreateByBoolean(false, e.Message));
             }
         }
 

@@ -9,7 +9,7 @@ using System.Windows.Interop;
 using System.Windows.Markup;
 using Braletor.Goujianwu.Core.Interfaces;
 using Braletor.Goujianwu.Revit.UI;
-using Braletor.Goujianwu.UI.Commands;
+using Braletor.Goujianwu.Tools.MVVM;
 using Autodesk.Revit.UI;
 using System.ComponentModel;
 

@@ -4,6 +4,7 @@ using System.IO;
 using System.Reflection;
 using System.Windows;
 using CommandLine;
+using Braletor.Goujianwu.Core.Entities.Upgrade;
 using Braletor.Goujianwu.Core.Interfaces;
 using Braletor.Goujianwu.Shell;
 using Braletor.Goujianwu.Tools.Interfaces;

@@ -63,7 +63,7 @@ namespace Braletor.Goujianwu.Upgrade
 
                 handleVersion?.Invoke(HasUpgrade, UpgradeEntity);
 
-                return UpgradeEntity.UpgradeType == UpgradeType.HotUpgrade ? UpgradeStatus.HotUpgrade : UpgradeStatus.NormalUpgrade;
+                return !HasUpgrade ? UpgradeStatus.NoUpgrade : UpgradeEntity.UpgradeType == UpgradeType.HotUpgrade ? UpgradeStatus.HotUpgrade : UpgradeStatus.NormalUpgrade;
             }
             else
             {
@@ -356,7 +356,7 @@ namespace Braletor.Goujianwu.Upgrade
                 {
                     FileName = ProgramFolder.Default.AddinConfig,
                     Arguments =
-                        "--application \"" + addinDll + ",Braletor.JalneBex.Goujianwu.Revit.Addin.Entry\"",
+                        "--application \"" + addinDll + ",Braletor.Goujianwu.Revit.Addin.Entry\"",
                 }
             };
 

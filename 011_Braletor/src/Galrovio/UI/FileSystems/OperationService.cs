@@ -1,8 +1,9 @@
 using System.Collections.Generic;
 using System.Linq;
 using Braletor.Goujianwu.Core;
+using Braletor.Galrovio.UI.Entities;
 using Braletor.Goujianwu.UI.Entities;
-using Braletor.Goujianwu.UI.Entities.FileSystem;
+using Braletor.Goujianwu.UI.FileSystem.Entities;
 using Braletor.Goujianwu.UI.Facades;
 using Braletor.Goujianwu.UI.Interfaces;
 
@@ -70,7 +71,7 @@ namespace Braletor.Galrovio.UI.FileSystems
 
         protected OperationEntity CreateOperation(string header, params string[] subKeys)
         {
-            return new OperationEntity {Header = header, SubItems = CreateOperations(subKeys)};
+            return new OperationEntity {Header = header, SubItems = CreateOperations(subKeys).ToArray()};
         }
 
         protected OperationEntity CreateOperation(string header, params AvailableOperations[] subKeys)

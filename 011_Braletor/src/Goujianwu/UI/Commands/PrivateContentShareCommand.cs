@@ -86,7 +86,7 @@ namespace Braletor.Goujianwu.UI.Commands
                 // Both a non-success result and missing share data are thrown here, so they end in
                 // the same logged error and user notice as a service exception.
                 var result = await Container.GetService<Core.Interfaces.INetDiskContentService>().Share(new EntityId[] { item.Id });
-                if (result is not { Result: ResultWrapper<ResultReason>.E_Result.Success })
+                if (result is not { Result: Result.Success })
                 {
                     throw new Exception($"share result is not successful. reason: {result?.Reason}");
                 }

@@ -5,7 +5,6 @@ using Braletor.Goujianwu.Tools.Basic;
 using Braletor.Goujianwu.UI.Attributes;
 using Braletor.Goujianwu.UI.FileSystem.Commands;
 using Braletor.Goujianwu.UI.FileSystem.Entities;
-using Braletor.Goujianwu.UI.FileSystem.Inputs;
 using Braletor.Goujianwu.UI.FileSystem.Interfaces;
 
 namespace Braletor.Goujianwu.UI.Commands

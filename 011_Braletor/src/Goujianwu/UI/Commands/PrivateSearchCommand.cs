@@ -23,7 +23,7 @@ namespace Braletor.Goujianwu.UI.Commands
     /// </summary>
     internal class PrivateSearchCommand : FileSystemContextCommand
     {
-        public override bool CanExecute(IFileSystemContext context)
+        protected override bool CanExecute(IFileSystemContext context)
         {
             return true;
         }

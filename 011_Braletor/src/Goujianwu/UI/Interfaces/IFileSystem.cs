@@ -4,7 +4,6 @@ using System.Windows.Media;
 using Braletor.Goujianwu.Core.Entities.Misc;
 using Braletor.Goujianwu.Core.Interfaces.Model;
 using Braletor.Goujianwu.Tools.Basic;
-using Braletor.Goujianwu.UI.Entities.FileSystem;
 using Braletor.Goujianwu.UI.FileSystem.Entities;
 
 namespace Braletor.Goujianwu.UI.Interfaces

@@ -6,6 +6,7 @@ using Braletor.Goujianwu.UI.Entities;
 using Braletor.Goujianwu.UI.Extensions;
 using Braletor.Goujianwu.UI.Interfaces;
 using Braletor.Goujianwu.UI.Views;
+using Braletor.Goujianwu.UI.Views.Login;
 using System;
 using System.Threading.Tasks;
 
@@ -13,6 +14,8 @@ namespace Braletor.Goujianwu.UI.Services
 {
     internal partial class ViewService
     {
+        private DetailWindow _detailWindow;
+
         /// <summary>
         /// Completes with the chosen directory's id, or null when the dialog is cancelled, nothing
         /// is selected or showing it throws.
@@ -363,6 +366,60 @@ namespace Braletor.Goujianwu.UI.Services
                 {
                     var detailWindow = new DetailWindow(content);
                     detailWindow.Show();
+                    _detailWindow = detailWindow;
+                }
+                catch (Exception ex)
+                {
+                    Error(ex);
+                }
+            });
+        }
+
+        /// <summary>
+        /// Closes the detail window ShowDetail opened last, if it is still open.
+        /// </summary>
+        public void CloseDetail()
+        {
+            DispatcherService.DispatcherInvoke(() =>
+            {
+                try
+                {
+                    _detailWindow?.Close();
+                    _detailWindow = null;
+                }
+                catch (Exception ex)
+                {
+                    Error(ex);
+                }
+            });
+        }
+
+        /// <summary>
+        /// Shows the enterprise sign-in dialog; resolved runs when it closes after a sign-in,
+        /// rejected when it closes without one.
+        /// </summary>
+        public void ShowEnterpriseLoginDialog(Action resolved = null, Action rejected = null)
+        {
+            DispatcherService.DispatcherInvoke(() =>
+            {
+                try
+                {
+                    var signedIn = false;
+                    var dialog = new Views.Login.EnterpriseLoginDialog();
+                    if (dialog.DataContext is ViewModels.Login.EnterpriseLoginViewModel viewModel)
+                    {
+                        viewModel.LoggedIn += (sender, e) => signedIn = true;
+                    }
+
+                    dialog.ShowDialog();
+                    if (signedIn)
+                    {
+                        resolved?.Invoke();
+                    }
+                    else
+                    {
+                        rejected?.Invoke();
+                    }
                 }
                 catch (Exception ex)
                 {

@@ -8,7 +8,6 @@ using System.Windows.Input;
 using Braletor.Goujianwu.Core.Entities.Misc;
 using Braletor.Goujianwu.Tools.Basic;
 using Braletor.Goujianwu.Tools.MVVM;
-using Braletor.Goujianwu.UI.Entities.FileSystem;
 using Braletor.Goujianwu.UI.FileSystem.Entities;
 using Braletor.Goujianwu.UI.Facades;
 using Braletor.Goujianwu.UI.Interfaces;

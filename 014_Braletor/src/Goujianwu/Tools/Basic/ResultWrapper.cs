@@ -37,6 +37,11 @@ namespace Braletor.Goujianwu.Tools.Basic
 
 		public bool Ok() => Result == Result.Success;
 
+		/// <summary>
+		/// Other name callers use for Ok.
+		/// </summary>
+		public bool Success() => Ok();
+
 		public Result Result { get; }
 
 		/// <summary>

@@ -7,6 +7,7 @@ using System.Windows;
 using System.Windows.Media;
 using Braletor.Goujianwu.Core.Entities;
 using Braletor.Goujianwu.UI.FileSystem.Interfaces;
+using IFileSystem = Braletor.Goujianwu.UI.FileSystem.Interfaces.IFileSystem;
 using Braletor.Goujianwu.Core.Entities.Favorite;
 using Braletor.Goujianwu.Core.Entities.Misc;
 using Braletor.Goujianwu.Core.Interfaces;
@@ -17,7 +18,6 @@ using Braletor.Goujianwu.Tools.Logger;
 using Braletor.Goujianwu.Tools.Threading;
 using Braletor.Goujianwu.UI.FileSystem.Entities;
 using Braletor.Goujianwu.UI.Interfaces;
-using Braletor.Goujianwu.UI.Services.Entities;
 
 namespace Braletor.Goujianwu.UI.Services.FileSystems
 {

@@ -21,6 +21,7 @@ namespace Braletor.Goujianwu.UI.Services.FileSystems
     using Braletor.Goujianwu.UI.Entities;
     using Braletor.Goujianwu.UI.FileSystem.Entities;
     using Braletor.Goujianwu.UI.FileSystem.Interfaces;
+    using IFileSystem = Braletor.Goujianwu.UI.FileSystem.Interfaces.IFileSystem;
     using Braletor.Goujianwu.UI.Interfaces;
 
     internal abstract class GoujianwuFileSystem : LogObject, IFileSystem, IFileBrowser, IFileSystemAvailability

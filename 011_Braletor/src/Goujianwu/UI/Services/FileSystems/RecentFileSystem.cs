@@ -14,6 +14,7 @@ using Braletor.Goujianwu.Tools.Interfaces;
 using Braletor.Goujianwu.Tools.Logger;
 using Braletor.Goujianwu.UI.FileSystem.Entities;
 using Braletor.Goujianwu.UI.FileSystem.Interfaces;
+using IFileSystem = Braletor.Goujianwu.UI.FileSystem.Interfaces.IFileSystem;
 using Braletor.Goujianwu.UI.Interfaces;
 using Braletor.Goujianwu.UI.Properties;
 

@@ -21,6 +21,17 @@ namespace Braletor.Goujianwu.UI.Services.Private
 
         private IAnalyzeService AnalyzeService => Container.GetService<IAnalyzeService>();
 
+        /// <summary>
+        /// One filter operation per file type, All first; built once.
+        /// </summary>
+        private OperationEntity[] FileTypeOperations => _fileTypeOperations ?? (_fileTypeOperations = new[]
+        {
+            BuildOperationEntity(FileType.All),
+            BuildOperationEntity(FileType.Component),
+            BuildOperationEntity(FileType.Model),
+            BuildOperationEntity(FileType.Template)
+        });
+
         public Task<OperationEntity[]> GetOperations(IFileSystemContext context)
         {
             return Task.FromResult(FileTypeOperations);

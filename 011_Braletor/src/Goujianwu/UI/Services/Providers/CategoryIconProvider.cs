@@ -9,6 +9,7 @@ using Braletor.Goujianwu.Tools.Extensions;
 using Braletor.Goujianwu.Tools.IoC;
 using Braletor.Goujianwu.UI.Entities;
 using Braletor.Goujianwu.UI.Interfaces;
+using Folders = Braletor.Goujianwu.Core.Folders;
 
 namespace Braletor.Goujianwu.UI.Services.Providers
 {

@@ -2,11 +2,11 @@ using Braletor.Goujianwu.UI.Interfaces;
 using Braletor.Goujianwu.Core.Interfaces;
 using Braletor.Goujianwu.UI.Entities;
 using Braletor.Goujianwu.UI.FileSystem.Interfaces;
+using IFileSystem = Braletor.Goujianwu.UI.FileSystem.Interfaces.IFileSystem;
+using IOperationService = Braletor.Goujianwu.UI.FileSystem.Interfaces.IOperationService;
 
 using Braletor.Goujianwu.UI.FileSystem.Services;
-using Braletor.Goujianwu.UI.FileSystem.Constants;
 using Braletor.Goujianwu.UI.FileSystem.Entities;
-using Braletor.Goujianwu.UI.FileSystem.Operation;
 
 namespace Braletor.Goujianwu.UI.ViewModels.Local
 {

@@ -3,7 +3,7 @@ using System.IO;
 using System.Linq;
 using System.Reflection;
 
-namespace Braletor.JalneBex.Upgrade
+namespace Braletor.Goujianwu.Upgrade
 {
     /// <summary>
     /// Class to load assemblies from embedded resources or from the installation folder.

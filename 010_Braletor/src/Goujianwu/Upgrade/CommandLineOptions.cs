@@ -1,7 +1,7 @@
 using CommandLine;
 using CommandLine.Text;
 
-namespace Braletor.JalneBex.Upgrade
+namespace Braletor.Goujianwu.Upgrade
 {
     public class CommandLineOptions
     {

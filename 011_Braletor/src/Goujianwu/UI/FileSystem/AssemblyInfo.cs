@@ -1,0 +1,4 @@
+using System.Runtime.CompilerServices;
+
+// The UI tests check the selection and operation services of the library views, which are internal.
+[assembly: InternalsVisibleTo("UI.Tests")]

@@ -1,0 +1,21 @@
+// Stand-in for CommandLineParser 1.9.71 (CommandLine.OptionAttribute): marks a property as the option -shortName / --longName.
+using System;
+
+namespace CommandLine
+{
+    [AttributeUsage(AttributeTargets.Property)]
+    public sealed class OptionAttribute : Attribute
+    {
+        public OptionAttribute(char shortName, string longName)
+        {
+            ShortName = shortName;
+            LongName = longName;
+        }
+
+        public char ShortName { get; }
+
+        public string LongName { get; }
+
+        public bool Required { get; set; }
+    }
+}

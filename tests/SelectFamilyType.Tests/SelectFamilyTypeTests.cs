@@ -1,0 +1,62 @@
+using Braletor.Galrovio.UI;
+using Braletor.Galrovio.UI.ViewModels;
+using CommandLine;
+using Xunit;
+
+namespace SelectFamilyType.Tests
+{
+    public class SelectFamilyTypeTests
+    {
+        [Fact]
+        public void FirstTypeIsSelectedAndTheLastSelectionIsKept()
+        {
+            var viewModel = new SelectFamilyTypeViewModel(null)
+            {
+                FamilyName = "Door.RFA",
+                FamilyTypes = new[] { "900x2100", "1000x2100", "1200x2100" }
+            };
+
+            Assert.Equal("选择族类型 - Door", viewModel.Title);
+            Assert.Equal("900x2100", viewModel.SelectedFamilyTypeName);
+
+            viewModel.DisplayFamilyTypes[2].IsSelected = true;
+            viewModel.DisplayFamilyTypes[0].IsSelected = false;
+            Assert.Equal("1200x2100", viewModel.SelectedFamilyTypeName);
+
+            viewModel.DisplayFamilyTypes[2].IsSelected = false;
+            Assert.Equal("1200x2100", viewModel.SelectedFamilyTypeName);
+        }
+
+        [Fact]
+        public void SingleBlankTypeIsShownUnderTheFamilyName()
+        {
+            var viewModel = new SelectFamilyTypeViewModel(null)
+            {
+                FamilyName = "Window.rfa",
+                FamilyTypes = new[] { " " }
+            };
+
+            var item = Assert.Single(viewModel.DisplayFamilyTypes);
+            Assert.Equal("Window", item.Name);
+            Assert.True(item.IsSelected);
+            Assert.Equal("Window", viewModel.SelectedFamilyTypeName);
+        }
+
+        [Fact]
+        public void OptionsCarryTheHostProcessAndTaskWithBothRequired()
+        {
+            // The arguments SelectionTask starts the dialog with.
+            var options = new CommandLineOptions();
+            Assert.True(Parser.Default.ParseArguments(new[] { "-p", "4242", "-i", "3f2b0c1e-task" }, options));
+            Assert.Equal(4242, options.TargetProcessId);
+            Assert.Equal("3f2b0c1e-task", options.TaskId);
+
+            var longForm = new CommandLineOptions();
+            Assert.True(Parser.Default.ParseArguments(new[] { "--id", "t1", "--process", "7" }, longForm));
+            Assert.Equal(7, longForm.TargetProcessId);
+
+            Assert.False(Parser.Default.ParseArguments(new[] { "-p", "4242" }, new CommandLineOptions()));
+            Assert.False(Parser.Default.ParseArguments(new[] { "-p", "host", "-i", "t1" }, new CommandLineOptions()));
+        }
+    }
+}
