@@ -2,7 +2,6 @@
 using System;
 using System.Collections.ObjectModel;
 using System.Windows.Input;
-using System.Windows.Threading;
 
 namespace Autodesk.Windows
 {
@@ -30,9 +29,27 @@ namespace Autodesk.Windows
         {
         }
 
-        /// <summary>There is no UI thread: the dispatcher is the calling thread's own, so work handed to it runs at once on that thread.</summary>
-        public Dispatcher Dispatcher => Dispatcher.CurrentDispatcher;
+        /// <summary>There is no UI thread: work handed to the dispatcher runs at once on the calling thread.</summary>
+        public RibbonDispatcher Dispatcher { get; } = new RibbonDispatcher();
         public ObservableCollection<RibbonTab> Tabs { get; } = new ObservableCollection<RibbonTab>();
+    }
+
+    /// <summary>
+    /// Stands for the WPF dispatcher of Revit's UI thread (System.Windows.Threading.Dispatcher in Revit): a class of its
+    /// own, since Mono's WindowsBase lacks the Invoke(Action) and Invoke(Func) overloads the project calls. There is no
+    /// UI thread, so every thread has access and work runs at once on the calling thread.
+    /// </summary>
+    public class RibbonDispatcher
+    {
+        internal RibbonDispatcher()
+        {
+        }
+
+        public bool CheckAccess() => true;
+
+        public void Invoke(Action callback) => callback();
+
+        public TResult Invoke<TResult>(Func<TResult> callback) => callback();
     }
 
     public class RibbonTab
@@ -61,6 +78,17 @@ namespace Autodesk.Windows
         public string Id { get; set; }
         public string Name { get; set; }
         public string Text { get; set; }
+        public string Description { get; set; }
+        public object ToolTip { get; set; }
+        public bool IsEnabled { get; set; } = true;
+        public bool IsVisible { get; set; } = true;
+    }
+
+    public class RibbonToolTip
+    {
+        public string Title { get; set; }
+        public object Content { get; set; }
+        public object ExpandedContent { get; set; }
     }
 
     public class RibbonCommandItem : RibbonItem

@@ -17,5 +17,10 @@ namespace CommandLine
         public string LongName { get; }
 
         public bool Required { get; set; }
+
+        /// <summary>The value an option not given takes (part 010).</summary>
+        public object DefaultValue { get; set; }
+
+        public string HelpText { get; set; }
     }
 }

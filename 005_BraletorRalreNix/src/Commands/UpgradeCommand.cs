@@ -1,5 +1,5 @@
 using System.Diagnostics;
-using Braletor.Goujianwu.Core;
+using Folders = Braletor.Goujianwu.Core.Folders;
 
 namespace Braletor.RalreNix.Commands
 {

@@ -9,6 +9,7 @@ using Braletor.Goujianwu.Revit.Extensions;
 using Braletor.RalreNix.Entities;
 using Braletor.RalreNix.Interfaces;
 using Braletor.Goujianwu.Tools.Basic;
+using Result = Braletor.Goujianwu.Tools.Basic.Result;
 using Braletor.Goujianwu.Tools.OS;
 using Document = Autodesk.Revit.DB.Document;
 

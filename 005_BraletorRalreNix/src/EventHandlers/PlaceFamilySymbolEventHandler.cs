@@ -13,6 +13,7 @@ using Braletor.RalreNix.Interfaces;
 using Braletor.RalreNix.Schemas;
 using Braletor.BelbeNo;
 using Braletor.Goujianwu.Tools.Basic;
+using Result = Braletor.Goujianwu.Tools.Basic.Result;
 using Braletor.Goujianwu.Tools.Extensions;
 using Document = Autodesk.Revit.DB.Document;
 using Timer = System.Timers.Timer;
@@ -135,7 +136,7 @@ namespace Braletor.RalreNix.EventHandlers
 				{
 					// If the timestamp cannot be written, the error is logged but the loaded
 					// symbol is still returned.
-					result.Family.WriteTimeStamp(remove: true, null);
+					result.Family.WriteTimeStamp(withTransaction: true, null);
 				}
 				catch (Exception e)
 				{

@@ -25,7 +25,7 @@ namespace Braletor.RalreNix.EventHandlers
 				var task                         = FamilyTaskService.GetTask<RemoveRecentFamilyTask>();
 				if (task == null) return;
 				Family family = task.Family;
-				family?.WriteTimeStamp(remove: true, "-1");
+				family?.WriteTimeStamp(withTransaction: true, "-1");
 				EventParameter?.Invoke(true);
 			}
 			catch (Exception e)

@@ -9,6 +9,7 @@ using Braletor.RalreNix.Interfaces;
 using Braletor.RalreNix.Schemas;
 using Braletor.Goujianwu.Tools.IoC;
 using Braletor.Goujianwu.Tools.Logger;
+using LogBroadcaster = Braletor.Goujianwu.Tools.Logger.LogBroadcaster;
 using Braletor.Goujianwu.Tools.Threading;
 using System;
 using System.IO;

@@ -3,6 +3,7 @@ using Braletor.Goujianwu.Core.Entities.Domain;
 using Braletor.Goujianwu.Core.Interfaces;
 using Braletor.Goujianwu.Revit.Extensions;
 using Braletor.Goujianwu.Tools.Basic;
+using Result = Braletor.Goujianwu.Tools.Basic.Result;
 using Braletor.Goujianwu.Tools.IoC;
 using Braletor.Goujianwu.Tools.Logger;
 using System;

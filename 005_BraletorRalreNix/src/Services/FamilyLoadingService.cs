@@ -72,7 +72,7 @@ namespace Braletor.RalreNix.Services
                     }
                     else
                     {
-                        if (FamilySymbolCache.HasGalrovioFamily(contentSourceId, rfaName.NameWithoutExtension))
+                        if (FamilySymbolCache.HasGoujianwuFamily(contentSourceId, rfaName.NameWithoutExtension))
                         {
                             task.FamilyFilePath = PrepareTempPath(task, rfaName);
                         }

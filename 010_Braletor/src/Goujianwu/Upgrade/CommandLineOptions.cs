@@ -1,5 +1,4 @@
 using CommandLine;
-using CommandLine.Text;
 
 namespace Braletor.Goujianwu.Upgrade
 {

@@ -19,6 +19,8 @@ namespace Braletor.Goujianwu.Services.Converters
             return new UserEntity(new EntityId(target.Id))
             {
                 Name = target.Name,
+                Email = target.Email,
+                Mobile = target.Mobile,
                 UserType = target.UserType
             };
         }

@@ -60,6 +60,20 @@ namespace Braletor.Goujianwu.Services.Services
             }
         }
 
+        public async Task<ResultWrapper<ReleaseNoteEntity[]>> GetReleaseNotes()
+        {
+            try
+            {
+                var entities = await FetchAsync<ReleaseNoteEntity[]>(new ReleaseNotesRequestData()).ConfigureAwait(false);
+                return ResultWrapper<ReleaseNoteEntity[]>.CreateByBoolean(entities != null, entities);
+            }
+            catch (Exception e)
+            {
+                Error(e);
+                return ResultWrapper<ReleaseNoteEntity[]>.CreateByBoolean(false, null, e.Message);
+            }
+        }
+
         public async Task<ResultWrapper> Feedback(FeedbackEntity feedback)
         {
             try

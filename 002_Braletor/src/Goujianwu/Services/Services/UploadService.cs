@@ -163,6 +163,15 @@ namespace Braletor.Goujianwu.Services.Services
             Dispatch();
         }
 
+        public void NewUploads(EntityId parentId, EntityId categoryId, string[] paths)
+        {
+            paths.ToList().ForEach(path =>
+            {
+                InnerNewUpload(parentId, path, true, categoryId);
+            });
+            Dispatch();
+        }
+
         public void Remove(EntityId uploadId)
         {
             // OnUploadRemoved runs even when the id was not present, so listeners may get a
@@ -268,10 +277,11 @@ namespace Braletor.Goujianwu.Services.Services
             return id == null ? null : UsersFolder.Default.GetUserFolder(id.Value).UploadRecordsFilePath;
         }
 
-        private void InnerNewUpload(EntityId parentId, string path, bool transaction = false)
+        private void InnerNewUpload(EntityId parentId, string path, bool transaction = false, EntityId categoryId = null)
         {
             var upload = new UploadEntity(parentId.AsInt64(), path)
             {
+                CategoryId = categoryId?.AsInt64(),
                 Status = UploadStatus.Queueing
             };
 

@@ -1,7 +1,7 @@
 using System.Windows;
 using System.Windows.Input;
 
-namespace Braletor.Goujianwu.UI.AttachedServices
+namespace Braletor.Goujianwu.UI.Services
 {
     /// <summary>
     /// Attached properties that push mouse state from an element into bindable values, so a view

@@ -6,7 +6,8 @@ namespace Braletor.Goujianwu.UI.DependencyProperties
 {
     /// <summary>
     /// Attached properties for placing a window by its distance from the primary screen's right and
-    /// bottom edges, and for reporting caps lock on a PasswordBox.
+    /// bottom edges, for hiding a window instead of closing it, and for reporting caps lock on a
+    /// PasswordBox.
     /// </summary>
     class WindowProperty
     {
@@ -132,6 +133,44 @@ namespace Braletor.Goujianwu.UI.DependencyProperties
                     e.Handled = false;
                     break;
             }
+        }
+
+        /// <summary>
+        /// True makes closing the window hide it instead, so the same window can be shown again.
+        /// </summary>
+        public static readonly DependencyProperty HideOnClosingProperty =
+            DependencyProperty.RegisterAttached("HideOnClosing",
+                typeof(bool),
+                typeof(WindowProperty),
+                new UIPropertyMetadata(false, (o, e) =>
+                {
+                    var window = o as Window;
+                    if (window == null)
+                    {
+                        return;
+                    }
+
+                    window.Closing -= HideOnClosing_Closing;
+                    if ((bool)e.NewValue)
+                    {
+                        window.Closing += HideOnClosing_Closing;
+                    }
+                }));
+
+        public static bool GetHideOnClosing(DependencyObject obj)
+        {
+            return (bool)obj.GetValue(HideOnClosingProperty);
+        }
+
+        public static void SetHideOnClosing(DependencyObject obj, bool value)
+        {
+            obj.SetValue(HideOnClosingProperty, value);
+        }
+
+        private static void HideOnClosing_Closing(object sender, System.ComponentModel.CancelEventArgs e)
+        {
+            e.Cancel = true;
+            ((Window)sender).Hide();
         }
 
         public static double GetRight(DependencyObject obj)

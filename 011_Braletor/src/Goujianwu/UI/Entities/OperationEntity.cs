@@ -39,9 +39,9 @@ namespace Braletor.Goujianwu.UI.Entities
             }
         }
 
-        public double Height { get; set; } = double.NaN;
+        public double? Height { get; set; } = double.NaN;
 
-        public double Width { get; set; } = double.NaN;
+        public double? Width { get; set; } = double.NaN;
 
         public Thickness BorderThickness { get; set; }
 

@@ -88,6 +88,11 @@ namespace Braletor.Goujianwu.UI.Facades
 
         public EntityId Id => Model.Id;
 
+        /// <summary>
+        /// Whether the content can be used (placed, downloaded): its processing on the server has succeeded.
+        /// </summary>
+        public bool IsAvailable => Model.Status == ProcessStatus.Success;
+
         public bool IsCollected
         {
             get { return _isCollected; }

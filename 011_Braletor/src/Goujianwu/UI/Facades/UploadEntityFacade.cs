@@ -21,7 +21,7 @@ namespace Braletor.Goujianwu.UI.Facades
     /// Row view of one upload, kept current from the upload service's per-item and batch change
     /// events.
     /// </summary>
-    public class UploadEntityFacade : ObservableObject, IFacade<UploadEntity>
+    public class UploadEntityFacade : SelectableObject, IFacade<UploadEntity>
     {
         private long _bytesUploaded;
 

@@ -1,3 +1,4 @@
+using System.Threading.Tasks;
 using System.Windows.Media;
 
 namespace Braletor.Goujianwu.UI.Interfaces
@@ -12,6 +13,10 @@ namespace Braletor.Goujianwu.UI.Interfaces
 		ImageSource ProvideImageSource(TParameter parameter, System.Windows.Size size, string name = null);
 
 		bool HasThumbnail(TParameter parameter, System.Windows.Size size, string name = null);
+
+		Task<ImageSource> ProvideImageSourceAsync(TParameter parameter, System.Windows.Size size, string name = null);
+
+		Task<string> ProvideImageUriAsync(TParameter parameter, System.Windows.Size size, string name = null);
 
 		#endregion
 	}

@@ -3,6 +3,7 @@ using Braletor.Goujianwu.Tools.Storage;
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using Folders = Braletor.Goujianwu.Core.Folders;
 
 namespace Braletor.Goujianwu.UI.Managers
 {

@@ -15,6 +15,11 @@ namespace Braletor.Goujianwu.UI.Models
             RootCategory = category;
         }
 
+        /// <summary>
+        /// The sub categories of the root category.
+        /// </summary>
+        public List<CategoryFacade> CategoryTree => RootCategory.Children;
+
         public List<ContentEntityFacade> Families { get; set; }
 
         public int ItemsCount { get; set; }

@@ -927,5 +927,54 @@ namespace Braletor.Goujianwu.UI.Properties {
                 return ((System.Drawing.Bitmap)(obj));
             }
         }
+        
+        internal static System.Drawing.Bitmap icon_circled_plus_hollow {
+            get {
+                object obj = ResourceManager.GetObject("icon_circled_plus_hollow", resourceCulture);
+                return ((System.Drawing.Bitmap)(obj));
+            }
+        }
+        
+        internal static System.Drawing.Bitmap icon_circled_plus_solid {
+            get {
+                object obj = ResourceManager.GetObject("icon_circled_plus_solid", resourceCulture);
+                return ((System.Drawing.Bitmap)(obj));
+            }
+        }
+        
+        internal static System.Drawing.Bitmap icon_component_16x16 {
+            get {
+                object obj = ResourceManager.GetObject("icon_component_16x16", resourceCulture);
+                return ((System.Drawing.Bitmap)(obj));
+            }
+        }
+        
+        internal static System.Drawing.Bitmap icon_model_16x16 {
+            get {
+                object obj = ResourceManager.GetObject("icon_model_16x16", resourceCulture);
+                return ((System.Drawing.Bitmap)(obj));
+            }
+        }
+        
+        internal static System.Drawing.Bitmap icon_template_16x16 {
+            get {
+                object obj = ResourceManager.GetObject("icon_template_16x16", resourceCulture);
+                return ((System.Drawing.Bitmap)(obj));
+            }
+        }
+        
+        internal static System.Drawing.Bitmap open_path_16_39e9db {
+            get {
+                object obj = ResourceManager.GetObject("open_path_16_39e9db", resourceCulture);
+                return ((System.Drawing.Bitmap)(obj));
+            }
+        }
+        
+        internal static System.Drawing.Bitmap open_path_16_8892a0 {
+            get {
+                object obj = ResourceManager.GetObject("open_path_16_8892a0", resourceCulture);
+                return ((System.Drawing.Bitmap)(obj));
+            }
+        }
     }
 }

@@ -253,6 +253,88 @@ namespace Braletor.Goujianwu.UI.Services
             }
         }
 
+        /// <summary>
+        /// Refreshes the private cloud page of the main window (its view model).
+        /// </summary>
+        public void RefreshPrivateView()
+        {
+            DispatcherService.DispatcherInvoke(() =>
+            {
+                try
+                {
+                    (MainWindow.Private.DataContext as IRefreshable)?.Refresh();
+                }
+                catch (Exception ex)
+                {
+                    Error(ex);
+                }
+            });
+        }
+
+        /// <summary>
+        /// Completes with the chosen file, or null on cancel or an error.
+        /// </summary>
+        public Task<string> SelectLocalFile(string title, string filter)
+        {
+            return TaskCreator.Run<string>(tcs =>
+            {
+                DispatcherService.DispatcherInvoke(() =>
+                {
+                    try
+                    {
+                        var openFileDialog = new System.Windows.Forms.OpenFileDialog
+                        {
+                            Multiselect = false,
+                            Filter = filter,
+                            CheckFileExists = true,
+                            CheckPathExists = true,
+                            Title = title,
+                        };
+                        tcs.TrySetResult(openFileDialog.ShowDialog() != System.Windows.Forms.DialogResult.OK
+                            ? null
+                            : openFileDialog.FileName);
+                    }
+                    catch (Exception ex)
+                    {
+                        Error(ex);
+                        tcs.TrySetResult(null);
+                    }
+                });
+            });
+        }
+
+        /// <summary>
+        /// Completes with the chosen files, or null on cancel or an error.
+        /// </summary>
+        public Task<string[]> SelectTargetLocalFiles(string filter)
+        {
+            return TaskCreator.Run<string[]>(tcs =>
+            {
+                DispatcherService.DispatcherInvoke(() =>
+                {
+                    try
+                    {
+                        var openFileDialog = new System.Windows.Forms.OpenFileDialog
+                        {
+                            Multiselect = true,
+                            Filter = filter,
+                            CheckFileExists = true,
+                            CheckPathExists = true,
+                            DereferenceLinks = true,
+                        };
+                        tcs.TrySetResult(openFileDialog.ShowDialog() != System.Windows.Forms.DialogResult.OK
+                            ? null
+                            : openFileDialog.FileNames);
+                    }
+                    catch (Exception ex)
+                    {
+                        Error(ex);
+                        tcs.TrySetResult(null);
+                    }
+                });
+            });
+        }
+
         public Task<string> SelectLocalDirectory()
         {
             return TaskCreator.Run<string>(tcs =>
@@ -435,6 +517,28 @@ namespace Braletor.Goujianwu.UI.Services
                 try
                 {
                     var login = Container.GetService<LoginDialog>();
+                    login.ShowDialog();
+                }
+                catch (Exception ex)
+                {
+                    Error(ex);
+                }
+            });
+        }
+
+        /// <summary>
+        /// Shows the sign-in dialog, with its tips when showTips; the dialog runs resolved after a sign-in.
+        /// </summary>
+        public void ShowLoginDialog(bool showTips, Action resolved = null, Action rejected = null)
+        {
+            DispatcherService.DispatcherInvoke(() =>
+            {
+                try
+                {
+                    var login = Container.GetService<LoginDialog>();
+                    login.ShowTips = showTips;
+                    login.OnSuccess = resolved;
+                    login.OnFail = rejected;
                     login.ShowDialog();
                 }
                 catch (Exception ex)

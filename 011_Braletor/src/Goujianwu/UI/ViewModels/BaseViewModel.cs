@@ -5,6 +5,7 @@ using System.Threading.Tasks;
 using System.Windows;
 using System.Windows.Input;
 using Braletor.Goujianwu.UI.Entities;
+using Braletor.Goujianwu.UI.Services;
 
 namespace Braletor.Goujianwu.UI.ViewModels
 {
@@ -19,13 +20,17 @@ namespace Braletor.Goujianwu.UI.ViewModels
         public string Id { get; } = Guid.NewGuid().ToString();
 
         /// <summary>
-        /// True while the view model loads data (see RunWithLoading).
+        /// True while the view model loads data (see RunWithLoading); changes are reported to LoadingService.
         /// </summary>
         public bool IsLoading
         {
             get => _isLoading;
             set
             {
+                if (_isLoading != value)
+                {
+                    LoadingService.Service.Report(value);
+                }
                 _isLoading = value;
                 OnPropertyChanged();
             }

@@ -538,6 +538,11 @@ namespace Braletor.Goujianwu.UI.ViewModels
             }
         }
 
+        /// <summary>
+        /// Set when the search is asked for from the ribbon's search box.
+        /// </summary>
+        public bool SearchFromRibbon { get; set; }
+
         public ICommand SearchCommand
         {
             get
@@ -565,6 +570,14 @@ namespace Braletor.Goujianwu.UI.ViewModels
                     this.Keyword = this.InputtingKeyword;
                 }, (object parameter) => !this.IsLoading));
             }
+        }
+
+        /// <summary>
+        /// Searches the keyword being input again (as the search button does).
+        /// </summary>
+        public void ReSearch()
+        {
+            this.SearchCommand.Execute(null);
         }
 
         public CategoryFacade SelectedCategory
@@ -866,7 +879,7 @@ namespace Braletor.Goujianwu.UI.ViewModels
                                     new DelegateCommand(
                                         async delegate(object parameter)
                                         {
-                                            ResultWrapper<string[]> versionsResult = await this.ContentService.GetContentVersions(this.SelectedFamilies[0].Model.PublicContentId, this.Platform);
+                                            ResultWrapper<string[]> versionsResult = await this.ContentService.GetContentVersions(this.SelectedFamilies[0].Model.Id, this.Platform);
                                             // Version strings are parsed with Int32.Parse; a
                                             // non-numeric value throws inside this async handler.
                                             int[] versions = (versionsResult.Result == Result.Success) ? Enumerable.ToArray<int>(Enumerable.Select<string, int>(versionsResult.Data, (string version) => System.Int32.Parse(version))) : null;
@@ -1179,7 +1192,7 @@ namespace Braletor.Goujianwu.UI.ViewModels
                             {
                                 this.Families = resultWrapper.Data.Select(delegate(IContent content)
                                 {
-                                    ContentEntityFacade contentEntityFacade = new ContentEntityFacade(content, this);
+                                    ContentEntityFacade contentEntityFacade = new ContentEntityFacade(content);
                                     contentEntityFacade.SelectionChanged += this.ContentFacade_SelectionChanged;
                                     return contentEntityFacade;
                                 }).ToList();

@@ -12,6 +12,7 @@ using Braletor.Goujianwu.UI.FileSystem.Entities;
 using Braletor.Goujianwu.UI.Facades;
 using Braletor.Goujianwu.UI.Interfaces;
 using Braletor.Goujianwu.UI.Views;
+using MahApps.Metro.Specialized.Controls;
 
 namespace Braletor.Goujianwu.UI.ViewModels
 {
@@ -64,7 +65,7 @@ namespace Braletor.Goujianwu.UI.ViewModels
             {
                 _currentDirectoryItem = value;
 
-                ((DirectoryBrowserView)View).SelectedDirectory = value;
+                ((DirectoryBrowserDialog)View).SelectedDirectory = value;
 
                 OnPropertyChanged(nameof(CurrentDirectoryItem));
             }
@@ -143,7 +144,7 @@ namespace Braletor.Goujianwu.UI.ViewModels
                 // Throws when EditingDirectory is null; every caller sets it before changing this
                 // flag.
                 EditingDirectory.IsEditing = value;
-                if (View is DirectoryBrowserView view)
+                if (View is DirectoryBrowserDialog view)
                 {
                     view.IsEditing = value;
                 }

@@ -3,8 +3,8 @@ using System.Windows;
 namespace Braletor.Goujianwu.UI.Views
 {
     /// <summary>
-    /// Base of the UI's windows: a window whose title bar height and minimize / maximize-restore buttons
-    /// are settings its template reads.
+    /// Base of the UI's windows: a window whose title bar height, title template and minimize /
+    /// maximize-restore buttons are settings its template reads.
     /// </summary>
     public class BaseWindow : Window
     {
@@ -16,6 +16,15 @@ namespace Braletor.Goujianwu.UI.Views
 
         public static readonly DependencyProperty ShowMaxRestoreButtonProperty = DependencyProperty.Register(
             "ShowMaxRestoreButton", typeof(bool), typeof(BaseWindow), new PropertyMetadata(true));
+
+        public static readonly DependencyProperty TitleTemplateProperty = DependencyProperty.Register(
+            "TitleTemplate", typeof(DataTemplate), typeof(BaseWindow), new PropertyMetadata(null));
+
+        public DataTemplate TitleTemplate
+        {
+            get => (DataTemplate)GetValue(TitleTemplateProperty);
+            set => SetValue(TitleTemplateProperty, value);
+        }
 
         public int TitlebarHeight
         {

@@ -41,8 +41,8 @@ namespace Braletor.Goujianwu.UI.Views
                         // Order matters: SearchFromRibbon and InputtingKeyword are both set before
                         // ReSearch runs. ReSearch is bound at runtime and throws if the view model
                         // has no such method.
-                        vm.SetProperty(nameof(PanelViewModelBase.SearchFromRibbon), true);
-                        vm.SetProperty(nameof(PanelViewModelBase.InputtingKeyword), ((Keyword)e.NewValue).Value);
+                        vm.SetProperty(nameof(CollectedViewModel.SearchFromRibbon), true);
+                        vm.SetProperty(nameof(CollectedViewModel.InputtingKeyword), ((Keyword)e.NewValue).Value);
                         ((dynamic)vm).ReSearch();
                     });
                 }));

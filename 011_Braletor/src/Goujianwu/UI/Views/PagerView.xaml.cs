@@ -6,6 +6,7 @@ using Braletor.Goujianwu.UI.Facades;
 using Braletor.Goujianwu.UI.Events;
 using Braletor.Goujianwu.UI.Interfaces;
 using System.Windows.Threading;
+using Braletor.Goujianwu.UI.Controls.PagerControl;
 
 namespace Braletor.Goujianwu.UI.Views
 {

@@ -41,6 +41,11 @@ namespace Braletor.Goujianwu.Core.Config
 		[DataMember(Name = "phone")]
 		public string Phone { get; set; }
 
+		/// <summary>
+		/// The phone the enterprise pages give for the library's operators: the meta's phone.
+		/// </summary>
+		public string OperationPhone => Phone;
+
 		[DataMember(Name = "qqGroup")]
 		public string QQGroup { get; set; }
 

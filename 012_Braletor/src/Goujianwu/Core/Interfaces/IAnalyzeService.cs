@@ -12,6 +12,6 @@ namespace Braletor.Goujianwu.Core.Interfaces
 		/// <summary>
 		/// Sends one tracked event by name; the parameter object carries its details.
 		/// </summary>
-		void Track(string eventName, object eventParam);
+		void Track(string eventName, object eventParam = null);
 	}
 }

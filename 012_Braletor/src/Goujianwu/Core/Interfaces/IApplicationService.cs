@@ -13,5 +13,10 @@ namespace Braletor.Goujianwu.Core.Interfaces
 		Task<ResultWrapper<UpgradeEntity>> CheckUpgrade();
 
 		Task<ResultWrapper> Feedback(FeedbackEntity feedback);
+
+		/// <summary>
+		/// The add-in's release notes, for the release history.
+		/// </summary>
+		Task<ResultWrapper<ReleaseNoteEntity[]>> GetReleaseNotes();
 	}
 }

@@ -49,6 +49,11 @@ namespace Braletor.Goujianwu.Core.Interfaces
 
         void NewUploads(EntityId parentId, string[] paths);
 
+        /// <summary>
+        /// Uploads under the parent into the category (the enterprise spaces' uploads).
+        /// </summary>
+        void NewUploads(EntityId parentId, EntityId categoryId, string[] paths);
+
         void Remove(EntityId uploadId);
 
         void Remove(EntityId[] ids);

@@ -40,11 +40,23 @@ namespace Braletor.Goujianwu.Core.Interfaces
         /// </summary>
         Task<string> SelectFamilyTypeFromExternalProcess(string familyName, string[] familyTypes);
 
+        void RefreshPrivateView();
+
         Task<string> SelectLocalDirectory();
+
+        /// <summary>
+        /// One file picked under the title, among those the filter ("Name|*.ext") lets through; null on cancel.
+        /// </summary>
+        Task<string> SelectLocalFile(string title, string filter);
 
         Task<string[]> SelectLocalFiles();
 
         Task<string> SelectSavePath(string name);
+
+        /// <summary>
+        /// Files picked among those the filter ("Name|*.ext") lets through; null on cancel.
+        /// </summary>
+        Task<string[]> SelectTargetLocalFiles(string filter);
 
         void ShowDetail(IDetailedContent content);
 
@@ -55,6 +67,12 @@ namespace Braletor.Goujianwu.Core.Interfaces
         void ShowEnterpriseLoginDialog(Action resolved = null, Action rejected = null);
 
         void ShowLoginDialog();
+
+        /// <summary>
+        /// showTips shows the sign-in tips beside the form; resolved runs after a sign-in, rejected is handed
+        /// to the dialog for a failure; either may be null.
+        /// </summary>
+        void ShowLoginDialog(bool showTips, Action resolved = null, Action rejected = null);
 
         Task<bool> ShowMessageDialog(MessageDialogData data);
 

@@ -16,8 +16,7 @@ namespace Braletor.Goujianwu.UI.FileSystem.Services
     /// </summary>
     public abstract class BaseOperationService : LogObject, IOperationService
     {
-        private readonly ConcurrentDictionary<string, OperationEntity> _operations =
-            new ConcurrentDictionary<string, OperationEntity>();
+        private ConcurrentDictionary<string, OperationEntity> _operations;
 
         protected BaseOperationService(ICommandProvider provider)
         {
@@ -27,6 +26,12 @@ namespace Braletor.Goujianwu.UI.FileSystem.Services
         public event EventHandler RefreshRequired;
 
         protected ICommandProvider Provider { get; }
+
+        /// <summary>
+        /// Made on the first operation asked for.
+        /// </summary>
+        private ConcurrentDictionary<string, OperationEntity> Operations =>
+            _operations ?? (_operations = new ConcurrentDictionary<string, OperationEntity>());
 
         public abstract Task<OperationEntity[]> GetOperations(IFileSystemContext context);
 
@@ -45,7 +50,7 @@ namespace Braletor.Goujianwu.UI.FileSystem.Services
         /// </summary>
         protected OperationEntity GetOperation(string key, Action<OperationEntity> setup = null)
         {
-            var operation = _operations.GetOrAdd(key, name => new OperationEntity
+            var operation = Operations.GetOrAdd(key, name => new OperationEntity
             {
                 Name = name,
                 Header = name,
@@ -60,7 +65,7 @@ namespace Braletor.Goujianwu.UI.FileSystem.Services
         /// </summary>
         protected OperationEntity GetOperation(PredefinedCommands key, Action<OperationEntity> setup = null)
         {
-            var isNew = !_operations.ContainsKey(key.Name());
+            var isNew = !Operations.ContainsKey(key.Name());
             var operation = GetOperation(key.Name());
             if (isNew)
             {

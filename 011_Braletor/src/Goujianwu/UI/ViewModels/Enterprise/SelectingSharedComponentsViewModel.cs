@@ -19,7 +19,7 @@ using Braletor.Goujianwu.UI.Views.Enterprise;
 
 namespace Braletor.Goujianwu.UI.ViewModels.Enterprise {
     [TargetView(typeof(SelectingSharedComponentsView))]
-    public class SelectingSharedComponentsViewModel : BaseViewModel {
+    public class SelectingSharedComponentsViewModel : BaseViewModel, Interfaces.IRefreshable {
         private ICommand _clickCategoryCommand;
         private List<CategoryFacade> _currentCategoryTree;
         private CategoryFacade _currentRootCategory;

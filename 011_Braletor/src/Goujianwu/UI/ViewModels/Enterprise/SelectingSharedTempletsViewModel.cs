@@ -19,7 +19,7 @@ using System.Windows.Input;
 namespace Braletor.Goujianwu.UI.ViewModels.Enterprise
 {
     [TargetView(typeof(SelectingSharedTempletsView))]
-    public class SelectingSharedTempletsViewModel : BaseViewModel
+    public class SelectingSharedTempletsViewModel : BaseViewModel, Interfaces.IRefreshable
     {
         private ICommand _clickCategoryCommand;
         private List<CategoryFacade> _currentCategoryTree;

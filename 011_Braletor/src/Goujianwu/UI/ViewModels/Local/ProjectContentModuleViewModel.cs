@@ -44,7 +44,7 @@ namespace Braletor.Goujianwu.UI.ViewModels.Local
         CategoryFacade _selectedCategory;
         ICommand _filtrateContentsByCategoryCommand;
 
-        public ProjectContentModuleViewModel(ProjectEntity project, ICommand returnCommand = null) : base(name: project.Name, header: project.Name, type: LocalContentModuleType.Project)
+        public ProjectContentModuleViewModel(ProjectEntity project, ICommand returnCommand = null) : base(name: project.Name, title: project.Name, type: LocalContentModuleType.Project)
         {
             this.Project = project;
 

@@ -25,6 +25,10 @@ namespace Braletor.Goujianwu.Core.Entities.Domain
 
         public AccountType AccountType { get; set; }
 
+        public string Email { get; set; }
+
+        public string Mobile { get; set; }
+
         public UserType UserType { get; set; }
 
         #endregion

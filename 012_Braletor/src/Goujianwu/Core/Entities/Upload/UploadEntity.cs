@@ -29,6 +29,11 @@ namespace Braletor.Goujianwu.Core.Entities.Upload
 
         #region Properties
 
+        /// <summary>
+        /// The category the file is uploaded into (uploads to the enterprise spaces); null elsewhere.
+        /// </summary>
+        public long? CategoryId { get; set; }
+
         public long? ContentId { get; set; }
 
         public DateTime CreateTime { get; set; }

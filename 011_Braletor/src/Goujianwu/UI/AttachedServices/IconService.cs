@@ -1,7 +1,7 @@
 using System.Windows;
 using System.Windows.Media;
 
-namespace Braletor.JalneBex.Goujianwu.UI.UIServices
+namespace Braletor.Goujianwu.UI.AttachedServices
 {
 	/// <summary>
 	/// Attached properties holding icon images for the normal, active and disabled states, plus

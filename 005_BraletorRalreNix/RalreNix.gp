@@ -1,0 +1,6 @@
+{
+  "Name": "GoujianwuRalreNix",
+  "Assembly": "Braletor.RalreNix.dll",
+  "Enabled": true,
+  "Priority": 0
+}

@@ -1,0 +1,124 @@
+using System;
+using Braletor.Goujianwu.UI.Attributes;
+using Braletor.Goujianwu.UI.CommandHandlers.Private;
+using Braletor.Goujianwu.UI.Commands;
+using Braletor.Goujianwu.UI.FileSystem.Entities;
+using Braletor.Goujianwu.UI.FileSystem.Interfaces;
+using Braletor.Goujianwu.UI.FileSystem.Services;
+using Braletor.Goujianwu.UI.FileSystem.ViewModels;
+using Braletor.Goujianwu.UI.Interfaces;
+using Braletor.Goujianwu.UI.Services.FileSystems;
+using Braletor.Goujianwu.UI.Services.Private;
+using Braletor.Goujianwu.UI.Views;
+using IFileSystem = Braletor.Goujianwu.UI.FileSystem.Interfaces.IFileSystem;
+using IOperationService = Braletor.Goujianwu.UI.FileSystem.Interfaces.IOperationService;
+
+namespace Braletor.Goujianwu.UI.ViewModels
+{
+    /// <summary>
+    /// The private cloud page (PrivateView, "/private/cloud"): the private space's file system browsed in a
+    /// file system context, with the private commands, their analytics handlers and the private operation
+    /// services (bars, context menu, item list, file default) over one command provider. Uploads go into
+    /// the root directory of the space.
+    /// </summary>
+    [TargetView(typeof(PrivateView))]
+    public class PrivateViewModel : BaseViewModel, IRefreshable
+    {
+        public PrivateViewModel()
+        {
+            FileSystem = new PrivateFileSystem();
+            CommandProvider = new CommandProvider()
+                .RegisterCommand<PrivateRenameCommand>(PredefinedCommands.Rename)
+                .RegisterCommand<PrivateSearchCommand>(PredefinedCommands.Search)
+                .RegisterCommand<PrivateContentShareCommand>(PrivateContentShareCommand.CommandKey)
+                .RegisterCommandExecutedHandler(PredefinedCommands.Delete.Name(), new PrivateContentDeleteAnalyzeHandler())
+                .RegisterCommandExecutedHandler(PredefinedCommands.MakeDirectory.Name(), new PrivateContentMakeDirectoryAnalyzeHandler())
+                .RegisterCommandExecutedHandler(PredefinedCommands.Open.Name(), new PrivateContentOpenDirectoryAnalyzeHandler())
+                .RegisterCommandExecutedHandler(PredefinedCommands.Paste.Name(), new PrivateContentPasteAnalyzeHandler())
+                .RegisterCommandExecutedHandler(PredefinedCommands.Rename.Name(), new PrivateContentRenameAnalyzeHandler())
+                .RegisterCommandExecutedHandler(PredefinedCommands.Search.Name(), new PrivateContentSearchAnalyzeHandler())
+                .RegisterCommandExecutedHandler(PrivateContentShareCommand.CommandKey, new PrivateContentShareAnalyzeHandler());
+            FileSystemContext = new FileSystemContext(FileSystem, new PrivateFileSystemSelectionService(FileSystem),
+                Container?.GetService<IFileSystemViewService>());
+
+            BarFixedOperationService = new PrivateBarFixedOperationService(CommandProvider);
+            BarActiveOperationService = new PrivateBarActiveOperationService(CommandProvider);
+            ContextMenuOperationService = new PrivateContextMenuOperationService(CommandProvider);
+            ItemListOperationService = new PrivateItemListOperationService(CommandProvider);
+            FileDefaultOperationService = new PrivateFileDefaultOperationService(CommandProvider);
+        }
+
+        public IOperationService BarActiveOperationService { get; }
+
+        public IOperationService BarFixedOperationService { get; }
+
+        public ICommandProvider CommandProvider { get; }
+
+        public IOperationService ContextMenuOperationService { get; }
+
+        public IOperationService FileDefaultOperationService { get; }
+
+        public IFileSystem FileSystem { get; }
+
+        public FileSystemContext FileSystemContext { get; }
+
+        public IOperationService ItemListOperationService { get; }
+
+        public override string Name { get; } = "Private";
+
+        public override void Refresh()
+        {
+            Refresh(true);
+        }
+
+        /// <summary>
+        /// Lists the current directory again; the root directory when none is open yet.
+        /// </summary>
+        public override async void Refresh(bool force = true)
+        {
+            try
+            {
+                if (FileSystemContext.GetCurrentDirectory() == null)
+                {
+                    await FileSystemContext.OpenRootDirectory();
+                }
+                else
+                {
+                    await FileSystemContext.RefreshFileSystem();
+                }
+            }
+            catch (Exception e)
+            {
+                Error(e);
+            }
+        }
+
+        public override void RefreshToFirstPage()
+        {
+            Refresh(true);
+        }
+
+        /// <summary>
+        /// Shows the files uploaded so far: lists the current directory again.
+        /// </summary>
+        public void RefreshUploading()
+        {
+            Refresh(true);
+        }
+
+        /// <summary>
+        /// Opens the directory uploads go into (the root directory of the space).
+        /// </summary>
+        public async void RefreshToUploadingDir()
+        {
+            try
+            {
+                await FileSystemContext.OpenRootDirectory();
+            }
+            catch (Exception e)
+            {
+                Error(e);
+            }
+        }
+    }
+}
