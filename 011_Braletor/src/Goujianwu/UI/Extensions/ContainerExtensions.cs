@@ -22,16 +22,20 @@ namespace Braletor.Goujianwu.UI.Extensions
         /// Registers the library window's services, the ones its code resolves from the container and
         /// implements itself: views and popups, the dispatcher, thumbnails and icons, the converters to
         /// file-system items, and the family type selection the dialog process talks to. Services and
-        /// providers are singletons (they hold caches and state); converters and the login dialog are made
-        /// anew on each resolve.
+        /// providers are singletons (they hold caches and state); converters are made anew on each resolve.
         /// </summary>
         public static void UseGarvaVel(this IContainer container)
         {
-            container.Singleton<IViewService>(() => new ViewService());
+            container.Singleton<IViewService>(() =>
+            {
+                // The login dialog the view service shows, made anew on each resolve. Registered with the view
+                // service so that registering touches no window type before a view is shown.
+                container.Register(typeof(LoginDialog), () => new LoginDialog(), false);
+                return new ViewService();
+            });
             container.Singleton<IPopupMessageService>(() => new PopupMessageService());
             container.Singleton<IDispatcherService>(() => new DispatcherService());
             container.Singleton<IFeaturesService>(() => new FeaturesService());
-            container.Register(() => new LoginDialog());
 
             container.Singleton<ICategoryIconProvider>(() => new CategoryIconProvider());
             container.Singleton<IIconFontProvider>(() => new IconFontProvider());
