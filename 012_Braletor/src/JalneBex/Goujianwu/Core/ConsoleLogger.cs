@@ -1,7 +1,7 @@
 using System;
-using Braletor.JalneBex.Goujianwu.Tools.Logger;
+using Braletor.Goujianwu.Tools.Logger.Interfaces;
 
-namespace Braletor.JalneBex.Goujianwu.Core
+namespace Braletor.Goujianwu.Core
 {
     /// <summary>
     /// Writes every level to the console without a level prefix. LogFile is never set, so it stays
@@ -11,7 +11,7 @@ namespace Braletor.JalneBex.Goujianwu.Core
     {
         public string LogFile { get; }
 
-        public void Debug(string log)
+        public void Debug(object log)
         {
             Console.WriteLine(log);
         }
@@ -23,7 +23,7 @@ namespace Braletor.JalneBex.Goujianwu.Core
             Console.WriteLine(format, objects);
         }
 
-        public void Error(string log)
+        public void Error(object log)
         {
             Console.WriteLine(log);
         }
@@ -33,7 +33,7 @@ namespace Braletor.JalneBex.Goujianwu.Core
             Console.WriteLine(format, objects);
         }
 
-        public void Info(string log)
+        public void Info(object log)
         {
             Console.WriteLine(log);
         }

@@ -1,6 +1,6 @@
 using System;
 
-namespace Braletor.JalneBex.Goujianwu.Services.Services
+namespace Braletor.Goujianwu.Services.Services
 {
     /// <summary>
     /// Declares no properties, so it can only mark a member.

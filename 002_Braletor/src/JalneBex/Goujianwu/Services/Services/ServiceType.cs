@@ -1,4 +1,4 @@
-namespace Braletor.JalneBex.Goujianwu.Services.Services
+namespace Braletor.Goujianwu.Services.Services
 {
     /// <summary>
     /// Service groups that ServiceTypeAttribute can refer to.

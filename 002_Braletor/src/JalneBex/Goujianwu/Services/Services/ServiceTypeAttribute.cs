@@ -1,5 +1,5 @@
 using System;
-namespace Braletor.JalneBex.Goujianwu.Services.Services
+namespace Braletor.Goujianwu.Services.Services
 {
     /// <summary>
     /// Tags a member with the ServiceType it belongs to.

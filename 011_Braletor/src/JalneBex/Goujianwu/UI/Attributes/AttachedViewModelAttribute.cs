@@ -1,6 +1,6 @@
 using System;
 
-namespace Braletor.JalneBex.Goujianwu.UI.Attributes
+namespace Braletor.Goujianwu.UI.Attributes
 {
     /// <summary>
     /// Associates a type with a view-model type, which is given through the attribute's

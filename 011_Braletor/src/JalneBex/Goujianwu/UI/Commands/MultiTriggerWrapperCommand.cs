@@ -1,9 +1,9 @@
 using System;
 using System.Windows.Input;
-using Braletor.JalneBex.Goujianwu.Services.Entities.Request;
-using Braletor.JalneBex.Goujianwu.UI.Interfaces;
+using Braletor.Goujianwu.Services.Entities.Request;
+using Braletor.Goujianwu.UI.Interfaces;
 
-namespace Braletor.JalneBex.Goujianwu.UI.Commands
+namespace Braletor.Goujianwu.UI.Commands
 {
     /// <summary>
     /// Wraps a command that implements IMultiTrigger so that one shared command instance can be

@@ -2,7 +2,7 @@ using System.Windows;
 using System.Windows.Controls.Primitives;
 using System.Windows.Media;
 
-namespace Braletor.JalneBex.Goujianwu.UI.Controls
+namespace Braletor.Goujianwu.UI.Controls
 {
     /// <summary>
     /// Toggle button that carries track and knob brushes plus a knob scale, for a template to bind

@@ -4,7 +4,7 @@ using System.Linq;
 using System.Windows.Data;
 using System.Windows.Media;
 
-namespace Braletor.JalneBex.Goujianwu.UI.Converters
+namespace Braletor.Goujianwu.UI.Converters
 {
     /// <summary>
     /// The parameter has the form "trueColor|falseColor", and each part is parsed as a colour

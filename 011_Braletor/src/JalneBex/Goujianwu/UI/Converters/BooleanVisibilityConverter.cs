@@ -4,7 +4,7 @@ using System.Linq;
 using System.Windows;
 using System.Windows.Data;
 
-namespace Braletor.JalneBex.Goujianwu.UI.Converters
+namespace Braletor.Goujianwu.UI.Converters
 {
     /// <summary>
     /// Like BooleanVisibilityConverter2, but the false state is Hidden, so the element keeps its

@@ -1,7 +1,7 @@
 using System;
-using Braletor.JalneBex.Goujianwu.UI.Entities;
+using Braletor.Goujianwu.UI.Entities;
 
-namespace Braletor.JalneBex.Goujianwu.UI.Events
+namespace Braletor.Goujianwu.UI.Events
 {
     /// <summary>
     /// Carries the rejected input. A handler sets Cancelled to report back to whoever raised the
@@ -9,12 +9,12 @@ namespace Braletor.JalneBex.Goujianwu.UI.Events
     /// </summary>
     public class InvalidInputEventArgs : EventArgs
     {
-        internal InvalidInputEventArgs(GoujianwuInput input)
+        internal InvalidInputEventArgs(object input)
         {
             Input = input;
         }
 
-        internal GoujianwuInput Input { get; }
+        internal object Input { get; }
 
         public bool Cancelled { get; set; }
     }

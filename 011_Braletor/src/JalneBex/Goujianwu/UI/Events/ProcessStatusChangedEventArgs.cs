@@ -1,7 +1,7 @@
-using Braletor.JalneBex.Goujianwu.Core.Entities.Business.Family;
-using Braletor.JalneBex.Goujianwu.UI.Models;
+using Braletor.Goujianwu.Core.Entities.Domain;
+using Braletor.Goujianwu.Core.Entities.Upload;
 
-namespace Braletor.JalneBex.Goujianwu.UI.Events
+namespace Braletor.Goujianwu.UI.Events
 {
     /// <summary>
     /// Reports a processing-stage transition for one upload, giving both the new and the previous
@@ -9,7 +9,7 @@ namespace Braletor.JalneBex.Goujianwu.UI.Events
     /// </summary>
     public class ProcessStatusChangedEventArgs : UploadEventArgs
     {
-        public ProcessStatusChangedEventArgs(UploadItemModel model, ProcessStatus newStatus, ProcessStatus oldStatus) :
+        public ProcessStatusChangedEventArgs(UploadEntity model, ProcessStatus newStatus, ProcessStatus oldStatus) :
             base(model)
         {
             NewStatus = newStatus;

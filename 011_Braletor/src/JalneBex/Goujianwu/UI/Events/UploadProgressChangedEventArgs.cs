@@ -1,13 +1,13 @@
-using Braletor.JalneBex.Goujianwu.UI.Models;
+using Braletor.Goujianwu.Core.Entities.Upload;
 
-namespace Braletor.JalneBex.Goujianwu.UI.Events
+namespace Braletor.Goujianwu.UI.Events
 {
     /// <summary>
     /// The byte count is the running total sent so far, not the size of the latest chunk.
     /// </summary>
     public class UploadProgressChangedEventArgs : UploadEventArgs
     {
-        internal UploadProgressChangedEventArgs(UploadItemModel model, int bytesUploaded) : base(model)
+        internal UploadProgressChangedEventArgs(UploadEntity model, int bytesUploaded) : base(model)
         {
             BytesUploaded = bytesUploaded;
         }

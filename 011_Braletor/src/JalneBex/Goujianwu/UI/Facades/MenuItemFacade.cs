@@ -1,17 +1,16 @@
 using System;
 using System.Collections.Generic;
-using Braletor.JalneBex.Goujianwu.UI.Commands;
-using Braletor.JalneBex.Goujianwu.UI.Entities;
-using Braletor.JalneBex.Goujianwu.UI.Models;
-using Braletor.JalneBex.Goujianwu.UI;
+using Braletor.Goujianwu.UI.Commands;
+using Braletor.Goujianwu.UI.Entities;
+using Braletor.Goujianwu.UI.Models;
+using Braletor.Goujianwu.UI;
 using System.Windows.Input;
-using Braletor.JalneBex.Goujianwu.UI.Tools;
-using Braletor.JalneBex.Goujianwu.UI.Interfaces;
-using Braletor.JalneBex.Goujianwu.UI.Services;
+using Braletor.Goujianwu.UI.Interfaces;
+using Braletor.Goujianwu.UI.Services;
 using System.Linq;
-using Braletor.JalneBex.Goujianwu.Core.Interfaces;
+using Braletor.Goujianwu.Core.Interfaces;
 
-namespace Braletor.JalneBex.Goujianwu.UI.Facades
+namespace Braletor.Goujianwu.UI.Facades
 {
     public class MenuItemFacade : ObservableObject, IFacade<MenuItem>
     {

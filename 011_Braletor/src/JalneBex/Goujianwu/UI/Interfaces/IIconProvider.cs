@@ -1,6 +1,6 @@
 using System.Windows.Media;
 
-namespace Braletor.JalneBex.Goujianwu.UI.Interfaces
+namespace Braletor.Goujianwu.UI.Interfaces
 {
     /// <summary>
     /// Provides icons for the active, disabled and normal states of an item.

@@ -1,6 +1,6 @@
-using Braletor.JalneBex.Goujianwu.Services.Entities.Request;
+using Braletor.Goujianwu.Services.Entities.Request;
 
-namespace Braletor.JalneBex.Goujianwu.UI.Interfaces
+namespace Braletor.Goujianwu.UI.Interfaces
 {
     /// <summary>
     /// Implemented by commands whose requests carry a source Trigger; the value is null when no

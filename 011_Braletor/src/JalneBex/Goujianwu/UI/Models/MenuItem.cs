@@ -2,7 +2,7 @@ using System.Collections.Generic;
 using System.Windows.Input;
 using System.Windows.Media;
 
-namespace Braletor.JalneBex.Goujianwu.UI.Models
+namespace Braletor.Goujianwu.UI.Models
 {
 	/// <summary>
 	/// A menu entry that holds a state icon for each state and an optional SubMenu; SubMenu is null

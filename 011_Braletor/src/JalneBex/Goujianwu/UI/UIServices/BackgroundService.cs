@@ -1,7 +1,7 @@
 using System.Windows;
 using System.Windows.Media;
 
-namespace Braletor.JalneBex.Goujianwu.UI.UIServices
+namespace Braletor.Goujianwu.UI.AttachedServices
 {
     /// <summary>
     /// Attached brushes that let styles pick a background for the active, disabled and normal

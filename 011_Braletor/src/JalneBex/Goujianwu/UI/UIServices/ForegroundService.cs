@@ -2,9 +2,9 @@ using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Media;
-using MahApps.Metro.Controls;
+using MahApps.Metro.Specialized.Controls;
 
-namespace Braletor.JalneBex.Goujianwu.UI.UIServices
+namespace Braletor.Goujianwu.UI.AttachedServices
 {
 	/// <summary>
 	/// Attached properties that push a brush onto descendant TextBlocks, with per-TextBlock opt-out

@@ -1,7 +1,7 @@
 using System.Windows;
 using System.Windows.Input;
 
-namespace Braletor.JalneBex.Goujianwu.UI.UIServices
+namespace Braletor.Goujianwu.UI.AttachedServices
 {
 	/// <summary>
 	/// Sends KeyUp events to an ICommand attached to the element.

@@ -2,7 +2,7 @@ using System;
 using System.Windows;
 using System.Windows.Interop;
 
-namespace Braletor.JalneBex.Goujianwu.UI.UIServices
+namespace Braletor.Goujianwu.UI.AttachedServices
 {
     /// <summary>
     /// Attached helpers for windows, including blocking the user from moving a window.

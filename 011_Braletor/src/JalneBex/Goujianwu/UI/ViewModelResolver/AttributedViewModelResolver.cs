@@ -3,10 +3,10 @@ using System.Collections.Concurrent;
 using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
-using Braletor.JalneBex.Goujianwu.UI.Attributes;
-using Braletor.JalneBex.Goujianwu.UI.Interfaces;
+using Braletor.Goujianwu.UI.Attributes;
+using Braletor.Goujianwu.UI.Interfaces;
 
-namespace Braletor.JalneBex.Goujianwu.UI.ViewModelResolver
+namespace Braletor.Goujianwu.UI.ViewModelResolver
 {
     /// <summary>
     /// Maps each view type to the view model whose TargetViewAttribute names it, building the map

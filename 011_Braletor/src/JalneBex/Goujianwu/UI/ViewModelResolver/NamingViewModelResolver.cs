@@ -1,9 +1,9 @@
 using System;
 using System.Linq;
 using System.Reflection;
-using Braletor.JalneBex.Goujianwu.UI.Interfaces;
+using Braletor.Goujianwu.UI.Interfaces;
 
-namespace Braletor.JalneBex.Goujianwu.UI.ViewModelResolver
+namespace Braletor.Goujianwu.UI.ViewModelResolver
 {
     /// <summary>
     /// Pairs a view with a view model by name, e.g. OrderView, OrderWindow or OrderDialog all map

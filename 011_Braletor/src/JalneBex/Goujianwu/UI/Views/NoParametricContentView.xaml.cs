@@ -1,9 +1,9 @@
 using System;
 using System.Windows;
 using System.Windows.Controls;
-using Braletor.JalneBex.Goujianwu.UI.Interfaces;
+using Braletor.Goujianwu.UI.Interfaces;
 
-namespace Braletor.JalneBex.Goujianwu.UI.Views
+namespace Braletor.Goujianwu.UI.Views
 {
     /// <summary>
     /// NoParametricContentView.xaml 的交互逻辑

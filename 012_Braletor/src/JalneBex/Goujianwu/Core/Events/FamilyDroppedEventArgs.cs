@@ -1,6 +1,6 @@
 using System;
 
-namespace Braletor.JalneBex.Goujianwu.Core.Events
+namespace Braletor.Goujianwu.Core.Events
 {
     /// <summary>
     /// Carries the id of the dropped family as a string.

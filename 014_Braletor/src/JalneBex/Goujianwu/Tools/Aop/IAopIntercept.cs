@@ -1,7 +1,7 @@
 using System;
-using Braletor.JalneBex.Goujianwu.Tools.Aop.Definitions;
+using Braletor.Goujianwu.Tools.Aop.Definitions;
 
-namespace Braletor.JalneBex.Goujianwu.Tools.Aop
+namespace Braletor.Goujianwu.Tools.Aop
 {
     /// <summary>
     /// AOP 切面类接口

@@ -1,4 +1,4 @@
-namespace Braletor.JalneBex.Goujianwu.Tools.DependencyManage
+namespace Braletor.Goujianwu.Tools.DependencyManage
 {
     /// <summary>
     /// 依赖属性

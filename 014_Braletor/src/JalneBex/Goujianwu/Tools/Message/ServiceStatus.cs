@@ -1,4 +1,4 @@
-namespace Braletor.JalneBex.Goujianwu.Tools.Message
+namespace Braletor.Goujianwu.Tools.Message
 {
     /// <summary>
     /// Unknow is negative, so the underlying type must stay signed.

@@ -1,4 +1,4 @@
-namespace Braletor.JalneBex.Goujianwu.Tools.Network
+namespace Braletor.Goujianwu.Tools.Network
 {
     /// <summary>
     /// 描述网络状态的枚举类型，被 <see cref="Network.NetworkStatusManager"/> 使用

@@ -1,4 +1,4 @@
-namespace Braletor.JalneBex.Goujianwu.Tools.Storage
+namespace Braletor.Goujianwu.Tools.Storage
 {
     /// <summary>
     /// 定义进行二进制转换的接口，用于存取数据缓存

@@ -1,4 +1,4 @@
-namespace Braletor.JalneBex.Goujianwu.Services.Entities.Request
+namespace Braletor.Goujianwu.Services.Entities.Request
 {
     /// <summary>
     /// Names are sent lowercased by TriggerMixin.Name, so renaming a member changes the value sent.

@@ -1,6 +1,6 @@
-using Braletor.JalneBex.Goujianwu.Services.Entities.Response;
+using Braletor.Goujianwu.Core.Entities.Business.Family;
 
-namespace Braletor.JalneBex.Goujianwu.Services.Entities.Request
+namespace Braletor.Goujianwu.Services.Entities.Request
 {
     /// <summary>
     ///     更新族文件

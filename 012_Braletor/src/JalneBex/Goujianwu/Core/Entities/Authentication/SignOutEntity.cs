@@ -1,7 +1,7 @@
 using Newtonsoft.Json;
 using System.Runtime.Serialization;
 
-namespace Braletor.JalneBex.Goujianwu.Core.Entities.Authentication
+namespace Braletor.Goujianwu.Core.Entities.Authentication
 {
     [DataContract]
     [JsonObject]

@@ -1,4 +1,4 @@
-namespace Braletor.JalneBex.Goujianwu.Core.Entities.Internal {
+namespace Braletor.Goujianwu.Core.Entities.Internal {
 
     /// <summary>
     /// Name and path of a family file on local disk, both fixed at construction.

@@ -1,4 +1,4 @@
-namespace Braletor.JalneBex.Goujianwu.Core.Entities.Internal {
+namespace Braletor.Goujianwu.Core.Entities.Internal {
     /// <summary>
     /// Holds no members, and is only visible inside its assembly.
     /// </summary>

@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Runtime.Remoting.Messaging;
 
-namespace Braletor.JalneBex.Goujianwu.Tools.Aop.Definitions
+namespace Braletor.Goujianwu.Tools.Aop.Definitions
 {
     /// <summary>
     /// AOP 切面类依赖数据的抽象基类

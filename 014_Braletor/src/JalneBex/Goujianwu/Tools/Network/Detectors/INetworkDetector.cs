@@ -1,6 +1,6 @@
 using System;
 
-namespace Braletor.JalneBex.Goujianwu.Tools.Network.Detectors
+namespace Braletor.Goujianwu.Tools.Network.Detectors
 {
     /// <summary>
     /// 描述网络状态探测器应当具有的内容，允许使用各种各样的方式判断当前网络是否可用

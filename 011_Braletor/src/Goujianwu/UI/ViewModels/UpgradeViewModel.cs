@@ -1,16 +1,16 @@
 using System;
 using System.Threading;
 using System.Windows;
-using Braletor.JalneBex.Goujianwu.Core;
-using Braletor.JalneBex.Goujianwu.Core.Entities.Business;
-using Braletor.JalneBex.Goujianwu.Services.Interfaces;
-using Braletor.JalneBex.Goujianwu.UI.Attributes;
-using Braletor.JalneBex.Goujianwu.UI.Commands;
-using Braletor.JalneBex.Goujianwu.UI.ViewModels;
-using Braletor.JalneBex.Goujianwu.UI.Views;
+using Braletor.Goujianwu.Core.Entities.Business;
+using Braletor.Goujianwu.Core.Events;
+using Braletor.Goujianwu.Core.Interfaces;
+using Braletor.Goujianwu.UI.Attributes;
+using Braletor.Goujianwu.UI.Commands;
+using Braletor.Goujianwu.UI.ViewModels;
+using Braletor.Goujianwu.UI.Views;
 using System.Windows.Input;
 
-namespace Braletor.JalneBex.Goujianwu.UI.ViewModels
+namespace Braletor.Goujianwu.UI.ViewModels
 {
     /// <summary>
     /// 升级视图模型
@@ -100,12 +100,12 @@ namespace Braletor.JalneBex.Goujianwu.UI.ViewModels
                 if (Upgrade == null) return String.Empty;
                 if (HasUpgrade)
                 {
-                    return "当前版本:" + GoujianwuRuntime.CurrentRuntime.GoujianwuVersion +
+                    return "当前版本:" + Container.GetService<IRuntime>().GetGoujianwuVersion() +
                            "\n最新版本:" + Upgrade.CloudVersion;
                 }
                 else
                 {
-                    return "当前版本:" + GoujianwuRuntime.CurrentRuntime.GoujianwuVersion +
+                    return "当前版本:" + Container.GetService<IRuntime>().GetGoujianwuVersion() +
                            "\n已是最新版本";
                 }
                 
@@ -125,16 +125,26 @@ namespace Braletor.JalneBex.Goujianwu.UI.ViewModels
                 // Resets to 0 so a repeated upgrade eases up from the start instead of from the
                 // previous result.
                 Progress = 0;
-                UpgradeManager.Upgrade(process =>
+                // The main IGoujianwuUpgrade reports progress and completion through events, not
+                // callbacks; both handlers are removed again when the upgrade completes.
+                EventHandler<ProgressChangedEventArgs> progressChanged = (o, e) =>
                 {
+                    var process = e.Progress;
                     // Eases from the shown value toward the new one, then sets the exact value,
                     // because the ease stops one step short of it.
                     ParabolaEaseFunction(Progress, process, .01, 0.1, p => Progress = p);
                     Progress = process;
-                }, () =>
+                };
+                EventHandler completed = null;
+                completed = (o, e) =>
                 {
+                    UpgradeManager.ProgressChanged -= progressChanged;
+                    UpgradeManager.UpgradeCompleted -= completed;
                     Progress = 1;
-                });
+                };
+                UpgradeManager.ProgressChanged += progressChanged;
+                UpgradeManager.UpgradeCompleted += completed;
+                UpgradeManager.Upgrade();
             }, null);
         }
 

@@ -4,18 +4,18 @@ using System.Threading.Tasks;
 using System.Windows.Media;
 using System.Linq;
 using System.IO;
-using Braletor.JalneBex.Goujianwu.Core.Entities.Business.Family;
-using Braletor.JalneBex.Goujianwu.Core.Folders;
-using Braletor.JalneBex.Goujianwu.Tools.Mixins;
-using Braletor.JalneBex.Goujianwu.UI.Attributes;
-using Braletor.JalneBex.Goujianwu.UI.Views;
+using Braletor.Goujianwu.Core.Folders;
+using Braletor.Goujianwu.Core.Interfaces.Model;
+using Braletor.Goujianwu.Tools.Extensions;
+using Braletor.Goujianwu.UI.Attributes;
+using Braletor.Goujianwu.UI.Views;
 
-namespace Braletor.JalneBex.Goujianwu.UI.ViewModels
+namespace Braletor.Goujianwu.UI.ViewModels
 {
     [TargetView(typeof (DetailView))]
     internal class DetailViewModel : BaseViewModel
     {
-        private RfaDetail _detail;
+        private IDetailedContent _detail;
 
         private int _familyTypeIndex;
 
@@ -27,11 +27,11 @@ namespace Braletor.JalneBex.Goujianwu.UI.ViewModels
         /// Null when the detail has no types; with types, the index is kept in range by the index
         /// setter.
         /// </summary>
-        public RfaFamilyType CurrentFamilyType
+        public string CurrentFamilyType
         {
             get
             {
-                return Detail.FamilyTypes?[CurrentFamilyTypeIndex];
+                return Detail?.FamilyTypes?[CurrentFamilyTypeIndex];
             }
         }
 
@@ -60,13 +60,13 @@ namespace Braletor.JalneBex.Goujianwu.UI.ViewModels
             }
         }
 
-        public RfaDetail Detail
+        public IDetailedContent Detail
         {
             get
             {
-                // Never returns null, so callers can read members without checks; an empty detail
-                // stands in.
-                return _detail ?? new RfaDetail();
+                // Null until a detail is set: no class of the main version gives an empty
+                // IDetailedContent, so the members below read it null-safely.
+                return _detail;
             }
             set
             {
@@ -74,20 +74,12 @@ namespace Braletor.JalneBex.Goujianwu.UI.ViewModels
                 // Reset before marking parameters so the old index cannot exceed the new type
                 // count.
                 CurrentFamilyTypeIndex = 0;
-                // Passes isParametric to model and paramter
-                var types = Detail.FamilyTypes;
+                // The main detail's family types are names without parameter groups, so no
+                // parameter is marked parametric here (the view reads ParametricParameters).
+                var types = Detail?.FamilyTypes;
                 // Without family types the method returns here, so the thumbnail check and change
                 // notifications below are skipped.
                 if (types == null) return;
-                types.ToList().ForEach(familyType =>
-                    {
-                        var groups = familyType.ParameterGroups;
-                        if (groups == null) return;
-                        groups
-                            .SelectMany(g => g.Parameters)
-                            .ToList()
-                            .ForEach(p => p.IsParametric = Detail.ParametricParameters?.Contains(p.Name) ?? false);
-                    });
 
                 TestImage();
                 OnPropertyChanged("Detail");
@@ -99,11 +91,11 @@ namespace Braletor.JalneBex.Goujianwu.UI.ViewModels
             }
         }
 
-        public bool HasOwner => Detail != null && !string.IsNullOrWhiteSpace(Detail.Owner);
+        public bool HasOwner => Detail != null && !string.IsNullOrWhiteSpace(Detail.Author);
 
-        public bool HasNoFamilyType => Detail.FamilyTypes == null || Detail.FamilyTypes.Length == 0;
+        public bool HasNoFamilyType => Detail?.FamilyTypes == null || Detail.FamilyTypes.Length == 0;
 
-        public bool HasNoThumbnail => !(Detail?.RfaId).HasValue || !_hasImage;
+        public bool HasNoThumbnail => !(Detail?.ContentSourceId?.IsValid ?? false) || !_hasImage;
 
         private readonly int[] _angles = {0, 90, 180, 270};
         private readonly int _imageSize = 256;
@@ -113,26 +105,26 @@ namespace Braletor.JalneBex.Goujianwu.UI.ViewModels
         /// Four images, one per angle; each is fetched and cached only when its Lazy value is first
         /// read.
         /// </summary>
-        public Lazy<ImageSource>[] Thumbnails => Detail?.RfaId.HasValue ?? false ? _angles
+        public Lazy<ImageSource>[] Thumbnails => Detail?.ContentSourceId?.IsValid ?? false ? _angles
             .Select(angle =>
             {
                 var imageName = $"{_imageSize}_{angle}";
-                var path = $"http://static.models.example/metadata/{Detail.RfaId}/thumbnails/{imageName}.png";
+                var path = $"http://static.models.example/metadata/{Detail.ContentSourceId}/thumbnails/{imageName}.png";
                 return new Lazy<ImageSource>(() =>
-                    new Uri(path).ResolveAsCachedImageSource(ContentFolder.Default.BuildThumbnailFilePath(Detail.RfaId.Value, imageName)));
+                    new Uri(path).ResolveAsCachedImageSource(ContentFolder.Default.BuildThumbnailFilePath(Detail.ContentSourceId.AsString(), imageName)));
             }).ToArray() : null;
 
         private void TestImage()
         {
             // A detail without an id still goes on to the download below, whose result then sets
             // the flag again.
-            if (!Detail.RfaId.HasValue)
+            if (!(Detail.ContentSourceId?.IsValid ?? false))
             {
                 _hasImage = false;
                 OnPropertyChanged("HasNoThumbnail");
             }
             var imageName = $"{_imageSize}_0";
-            var path = $"http://static.models.example/metadata/{Detail.RfaId}/thumbnails/{imageName}.png";
+            var path = $"http://static.models.example/metadata/{Detail.ContentSourceId}/thumbnails/{imageName}.png";
             // Runs off the UI thread, so the flag and HasNoThumbnail notification come from a
             // worker thread.
             Task.Factory.StartNew(() =>
@@ -141,7 +133,7 @@ namespace Braletor.JalneBex.Goujianwu.UI.ViewModels
                 {
                     try
                     {
-                        var result = new MemoryStream(webClient.DownloadData(new Uri(path))).AsImage();
+                        var result = webClient.DownloadData(new Uri(path)).AsImageSource();
                         // Only the 0-degree image is tried; its result stands for all four angles.
                         _hasImage = result != null;
                     }
