@@ -74,7 +74,9 @@ namespace Braletor.Goujianwu.Revit.Addin
                         return Assembly.LoadFrom(assemblyPath)
                             .GetTypes()
                             .Where(type => !type.IsInterface && !type.IsAbstract)
-                            .Where(type => typeof (IGoujianwuPlugin).IsAssignableFrom(type))
+                            // Runs when the list is enumerated, outside the try above: a type that can't be loaded
+                            // is no plugin, and must not end the start.
+                            .Where(type => { try { return typeof (IGoujianwuPlugin).IsAssignableFrom(type); } catch (TypeLoadException) { return false; } })
                             .Select(type => Activator.CreateInstance(type, true))
                             .Cast<IGoujianwuPlugin>();
                     }
