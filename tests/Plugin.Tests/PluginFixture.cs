@@ -1,8 +1,6 @@
 using System;
-using System.Diagnostics;
 using System.IO;
 using System.Net;
-using System.Net.Sockets;
 using System.Threading;
 using Autodesk.Revit.ApplicationServices;
 using Autodesk.Revit.DB;
@@ -13,7 +11,7 @@ using Braletor.Goujianwu.Tools.IoC;
 using Braletor.Goujianwu.Tools.IoC.Extensions;
 using Braletor.Goujianwu.Tools.IoC.Interfaces;
 using Braletor.RalreNix;
-using Microsoft.Win32;
+using Tests.Shared;
 using Xunit;
 
 namespace Plugin.Tests
@@ -30,39 +28,14 @@ namespace Plugin.Tests
         private const string Version = "plugin-tests";
         private readonly string _registry = Path.Combine(Path.GetTempPath(), "plugin-tests-registry");
         private readonly string _install = Path.Combine(Path.GetTempPath(), "plugin-tests-install");
-        private readonly Process _server;
+        private readonly ContentServer _server = new ContentServer();
         private int _documents;
 
         public PluginFixture()
         {
-            var baseDir = AppDomain.CurrentDomain.BaseDirectory;
-            var port = FreePort();
-            var exe = Path.Combine(baseDir, "GoujianwuServer.exe");
-            var onMono = Type.GetType("Mono.Runtime") != null;
-            _server = Process.Start(new ProcessStartInfo
-            {
-                FileName = onMono ? "mono" : exe,
-                Arguments = (onMono ? "\"" + exe + "\" " : "") + port + " \"" + Path.Combine(baseDir, "Data") + "\"",
-                UseShellExecute = false,
-                RedirectStandardOutput = true,
-                RedirectStandardError = true,
-                CreateNoWindow = true
-            });
-            _server.OutputDataReceived += (s, e) => { };
-            _server.ErrorDataReceived += (s, e) => { };
-            _server.BeginOutputReadLine();
-            _server.BeginErrorReadLine();
-            BaseUrl = "http://127.0.0.1:" + port;
-            WaitUntilListening();
-            Environment.SetEnvironmentVariable("GOUJIANWU_SERVER", BaseUrl);
-
-            Environment.SetEnvironmentVariable("MONO_REGISTRY_PATH", _registry);
-            Directory.CreateDirectory(_install);
-            using (var key = Registry.LocalMachine.CreateSubKey(@"Software\Braletor\GJW"))
-            {
-                key.SetValue("Version", Version);
-                key.SetValue("InstallLocation", _install);
-            }
+            _server.Start();
+            InstallValues.UseRegistry(_registry);
+            InstallValues.Write(Version, _install);
 
             // What the add-in's Bootstrapper.Start does for each plugin once Revit's application is initialized.
             // (Its type scan of a plugin assembly stops at the first type Mono cannot load, and this assembly's
@@ -83,11 +56,11 @@ namespace Plugin.Tests
 
         public UIApplication UIApplication { get; }
 
-        public string BaseUrl { get; }
+        public string BaseUrl => _server.BaseUrl;
 
         public IContainer Container => SimpleContainer.Container;
 
-        public string DataFolder => Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Data");
+        public string DataFolder => ContentServer.DataFolder;
 
         /// <summary>The user opens a new (empty) project file; it becomes the active document.</summary>
         public Document OpenProject()
@@ -106,13 +79,7 @@ namespace Plugin.Tests
         public void Dispose()
         {
             Plugin.End(Container);
-            try
-            {
-                if (!_server.HasExited) _server.Kill();
-            }
-            catch (InvalidOperationException)
-            {
-            }
+            _server.Dispose();
             foreach (var folder in new[] { _install, _registry, Path.Combine(Path.GetTempPath(), "Braletor", "GJW", Version) })
             {
                 try
@@ -123,38 +90,6 @@ namespace Plugin.Tests
                 {
                 }
             }
-        }
-
-        private static int FreePort()
-        {
-            var listener = new TcpListener(IPAddress.Loopback, 0);
-            listener.Start();
-            var port = ((IPEndPoint)listener.LocalEndpoint).Port;
-            listener.Stop();
-            return port;
-        }
-
-        private void WaitUntilListening()
-        {
-            var deadline = DateTime.Now.AddSeconds(30);
-            while (DateTime.Now < deadline)
-            {
-                if (_server.HasExited) throw new InvalidOperationException("GoujianwuServer exited with " + _server.ExitCode);
-                try
-                {
-                    Get("/common/meta.json");
-                    return;
-                }
-                catch (WebException e) when (e.Response != null)
-                {
-                    return;
-                }
-                catch (WebException)
-                {
-                    Thread.Sleep(200);
-                }
-            }
-            throw new TimeoutException("GoujianwuServer did not answer on " + BaseUrl);
         }
     }
 

@@ -1,12 +1,9 @@
 using System;
-using System.Diagnostics;
 using System.IO;
-using System.Net;
-using System.Net.Sockets;
-using System.Threading;
 using Braletor.Goujianwu.Shell;
 using Braletor.Goujianwu.Tools.IoC;
 using Microsoft.Win32;
+using Tests.Shared;
 using Xunit;
 
 namespace Upgrade.Tests
@@ -22,23 +19,15 @@ namespace Upgrade.Tests
     {
         public const string InstalledVersion = "2.0.0";
         public const string CloudVersion = "2.1.0";
-        private const string Key = @"Software\Braletor\GJW";
         private readonly string _work = Path.Combine(Path.GetTempPath(), "upgrade-tests-" + Guid.NewGuid().ToString("N"));
-        private readonly int _port = FreePort();
-        private Process _server;
+        private readonly ContentServer _server = new ContentServer();
 
         public UpgradeFixture()
         {
             // Both are read once, on the first registry access and the first service constant: set before either.
-            Environment.SetEnvironmentVariable("MONO_REGISTRY_PATH", Path.Combine(_work, "registry"));
-            Environment.SetEnvironmentVariable("GOUJIANWU_SERVER", "http://127.0.0.1:" + _port);
+            InstallValues.UseRegistry(Path.Combine(_work, "registry"));
             InstallFolder = Path.Combine(_work, "install");
-            Directory.CreateDirectory(InstallFolder);
-            using (var key = Registry.LocalMachine.CreateSubKey(Key))
-            {
-                key.SetValue("Version", InstalledVersion);
-                key.SetValue("InstallLocation", InstallFolder);
-            }
+            InstallValues.Write(InstalledVersion, InstallFolder);
 
             Serve(CloudVersion, 1);
             new GoujianwuApp("Revit", "2020").Initialize(SimpleContainer.Container);
@@ -51,7 +40,7 @@ namespace Upgrade.Tests
 
         public string ReadRegistry(string name)
         {
-            using (var key = Registry.LocalMachine.OpenSubKey(Key))
+            using (var key = Registry.LocalMachine.OpenSubKey(InstallValues.Key))
             {
                 return key?.GetValue(name) as string;
             }
@@ -59,7 +48,7 @@ namespace Upgrade.Tests
 
         public void WriteRegistry(string name, string value)
         {
-            using (var key = Registry.LocalMachine.CreateSubKey(Key))
+            using (var key = Registry.LocalMachine.CreateSubKey(InstallValues.Key))
             {
                 key.SetValue(name, value);
             }
@@ -71,54 +60,21 @@ namespace Upgrade.Tests
         /// </summary>
         public void Serve(string latestVersion, int upgradeType)
         {
-            Stop();
-            var baseDir = AppDomain.CurrentDomain.BaseDirectory;
+            _server.Stop();
             var data = Path.Combine(_work, "data");
             if (!Directory.Exists(data))
             {
-                Copy(Path.Combine(baseDir, "Data"), data);
+                Copy(ContentServer.DataFolder, data);
             }
             File.WriteAllText(Path.Combine(data, "upgrade", "upgrade.json"),
                 "{ \"latestVersion\": \"" + latestVersion + "\", \"description\": \"tests\", \"upgradeType\": " + upgradeType + " }");
 
-            var exe = Path.Combine(baseDir, "GoujianwuServer.exe");
-            var onMono = Type.GetType("Mono.Runtime") != null;
-            _server = Process.Start(new ProcessStartInfo
-            {
-                FileName = onMono ? "mono" : exe,
-                Arguments = (onMono ? "\"" + exe + "\" " : "") + _port + " \"" + data + "\"",
-                UseShellExecute = false,
-                RedirectStandardOutput = true,
-                RedirectStandardError = true,
-                CreateNoWindow = true
-            });
-            _server.OutputDataReceived += (s, e) => { };
-            _server.ErrorDataReceived += (s, e) => { };
-            _server.BeginOutputReadLine();
-            _server.BeginErrorReadLine();
-            WaitUntilListening();
+            _server.Start(data);
         }
 
         public void Dispose()
         {
-            Stop();
-        }
-
-        private void Stop()
-        {
-            if (_server == null) return;
-            try
-            {
-                if (!_server.HasExited)
-                {
-                    _server.Kill();
-                    _server.WaitForExit(10000);
-                }
-            }
-            catch (InvalidOperationException)
-            {
-            }
-            _server = null;
+            _server.Dispose();
         }
 
         private static void Copy(string from, string to)
@@ -132,44 +88,6 @@ namespace Upgrade.Tests
             {
                 File.Copy(file, to + file.Substring(from.Length));
             }
-        }
-
-        private static int FreePort()
-        {
-            var listener = new TcpListener(IPAddress.Loopback, 0);
-            listener.Start();
-            var port = ((IPEndPoint)listener.LocalEndpoint).Port;
-            listener.Stop();
-            return port;
-        }
-
-        private void WaitUntilListening()
-        {
-            var deadline = DateTime.Now.AddSeconds(30);
-            while (DateTime.Now < deadline)
-            {
-                if (_server.HasExited)
-                {
-                    throw new InvalidOperationException("GoujianwuServer exited with " + _server.ExitCode);
-                }
-                try
-                {
-                    using (var client = new WebClient())
-                    {
-                        client.DownloadString("http://127.0.0.1:" + _port + "/static/common/meta.json");
-                        return;
-                    }
-                }
-                catch (WebException e) when (e.Response != null)
-                {
-                    return;
-                }
-                catch (WebException)
-                {
-                    Thread.Sleep(200);
-                }
-            }
-            throw new TimeoutException("GoujianwuServer did not answer on port " + _port);
         }
     }
 
