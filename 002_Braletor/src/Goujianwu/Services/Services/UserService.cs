@@ -205,7 +205,27 @@ namespace Braletor.Goujianwu.Services.Services
             Handlers.Add(handler);
         }
 
-        public async Task<ResultWrapper<UserEntity>> SignIn(DomainSignInEntity signin)
+        public Task<ResultWrapper<UserEntity>> SignIn(DomainSignInEntity signin) =>
+            SignIn(() => new SignInRequestData
+            {
+                SignIn = SignInConverter.ConvertBack(signin)
+            });
+
+        /// <summary>
+        /// The same steps as the password sign-in, with the mobile number and its SMS captcha.
+        /// </summary>
+        public Task<ResultWrapper<UserEntity>> SignIn(SmsSignInEntity signin) =>
+            SignIn(() => new SmsSignInRequestData
+            {
+                Mobile = signin?.Mobile,
+                SmsCaptcha = signin?.SmsCaptcha
+            });
+
+        /// <summary>
+        /// The sign-in steps shared by the password and the SMS sign-in; the request is made inside the
+        /// guarded steps, so a failure to build it fails the sign-in too.
+        /// </summary>
+        private async Task<ResultWrapper<UserEntity>> SignIn(Func<Braletor.Goujianwu.Tools.Rest.RequestData> createRequest)
         {
             // Signing in is refused while any upload is still in progress, and the caller receives
             // the code "file.uploading" instead of a message.
@@ -219,10 +239,7 @@ namespace Braletor.Goujianwu.Services.Services
             {
                 try
                 {
-                    var request = new SignInRequestData
-                    {
-                        SignIn = SignInConverter.ConvertBack(signin)
-                    };
+                    var request = createRequest();
                     // The server answers the sign-in with an auth code rather than a user.
                     var authcode = await FetchAsync<string>(request).ConfigureAwait(false);
 
@@ -257,58 +274,6 @@ namespace Braletor.Goujianwu.Services.Services
 
                 // Success means a user is present and is of type Group; an Individual user is
                 // still returned, but with a failed result.
-                return ResultWrapper<UserEntity>.CreateByBoolean(null != User && User.UserType == UserType.Group, User);
-            });
-        }
-
-        /// <summary>
-        /// The same steps as the password sign-in, with the mobile number and its SMS captcha.
-        /// </summary>
-        public async Task<ResultWrapper<UserEntity>> SignIn(SmsSignInEntity signin)
-        {
-            var uploads = await UploadService.GetUploads(UploadStatus.Uploading);
-            if (uploads.Any())
-            {
-                return ResultWrapper<UserEntity>.CreateByBoolean(false, null, "file.uploading");
-            }
-
-            return await SpecifyTime(async () =>
-            {
-                try
-                {
-                    var request = new SmsSignInRequestData
-                    {
-                        Mobile = signin?.Mobile,
-                        SmsCaptcha = signin?.SmsCaptcha
-                    };
-                    var authcode = await FetchAsync<string>(request).ConfigureAwait(false);
-
-                    var result = (await CredentialManager.SetAuthCode(authcode)).Result;
-                    if (result == Result.Succeeded)
-                    {
-                        result = (await AuthorizationService.ClearToken()).Result;
-                    }
-
-                    if (result == Result.Succeeded)
-                    {
-                        var user = await InnerGetUser().ConfigureAwait(false);
-                        if (user.Result == Result.Succeeded)
-                        {
-                            User = user.Data;
-                        }
-                    }
-                }
-                catch (GoujianwuServiceException e)
-                {
-                    Error(e);
-                    return ResultWrapper<UserEntity>.CreateByBoolean(false, null, e.Code);
-                }
-                catch (Exception e)
-                {
-                    Error(e);
-                    return ResultWrapper<UserEntity>.CreateByBoolean(false, null, e.Message);
-                }
-
                 return ResultWrapper<UserEntity>.CreateByBoolean(null != User && User.UserType == UserType.Group, User);
             });
         }
