@@ -276,31 +276,14 @@ namespace Braletor.Goujianwu.UI.Services
         /// </summary>
         public Task<string> SelectLocalFile(string title, string filter)
         {
-            return TaskCreator.Run<string>(tcs =>
+            return ShowOpenFileDialog(() => new System.Windows.Forms.OpenFileDialog
             {
-                DispatcherService.DispatcherInvoke(() =>
-                {
-                    try
-                    {
-                        var openFileDialog = new System.Windows.Forms.OpenFileDialog
-                        {
-                            Multiselect = false,
-                            Filter = filter,
-                            CheckFileExists = true,
-                            CheckPathExists = true,
-                            Title = title,
-                        };
-                        tcs.TrySetResult(openFileDialog.ShowDialog() != System.Windows.Forms.DialogResult.OK
-                            ? null
-                            : openFileDialog.FileName);
-                    }
-                    catch (Exception ex)
-                    {
-                        Error(ex);
-                        tcs.TrySetResult(null);
-                    }
-                });
-            });
+                Multiselect = false,
+                Filter = filter,
+                CheckFileExists = true,
+                CheckPathExists = true,
+                Title = title,
+            }, dialog => dialog.FileName);
         }
 
         /// <summary>
@@ -308,23 +291,32 @@ namespace Braletor.Goujianwu.UI.Services
         /// </summary>
         public Task<string[]> SelectTargetLocalFiles(string filter)
         {
-            return TaskCreator.Run<string[]>(tcs =>
+            return ShowOpenFileDialog(() => new System.Windows.Forms.OpenFileDialog
+            {
+                Multiselect = true,
+                Filter = filter,
+                CheckFileExists = true,
+                CheckPathExists = true,
+                DereferenceLinks = true,
+            }, dialog => dialog.FileNames);
+        }
+
+        /// <summary>
+        /// Shows the dialog on the UI thread; completes with what it selected, or null on cancel or an error.
+        /// </summary>
+        private Task<T> ShowOpenFileDialog<T>(Func<System.Windows.Forms.OpenFileDialog> createDialog,
+            Func<System.Windows.Forms.OpenFileDialog, T> selection) where T : class
+        {
+            return TaskCreator.Run<T>(tcs =>
             {
                 DispatcherService.DispatcherInvoke(() =>
                 {
                     try
                     {
-                        var openFileDialog = new System.Windows.Forms.OpenFileDialog
-                        {
-                            Multiselect = true,
-                            Filter = filter,
-                            CheckFileExists = true,
-                            CheckPathExists = true,
-                            DereferenceLinks = true,
-                        };
+                        var openFileDialog = createDialog();
                         tcs.TrySetResult(openFileDialog.ShowDialog() != System.Windows.Forms.DialogResult.OK
                             ? null
-                            : openFileDialog.FileNames);
+                            : selection(openFileDialog));
                     }
                     catch (Exception ex)
                     {
@@ -363,32 +355,15 @@ namespace Braletor.Goujianwu.UI.Services
 
         public Task<string[]> SelectLocalFiles()
         {
-            return TaskCreator.Run<string[]>(tcs =>
+            return ShowOpenFileDialog(() => new System.Windows.Forms.OpenFileDialog
             {
-                DispatcherService.DispatcherInvoke(() =>
-                {
-                    try
-                    {
-                        var openFileDialog = new System.Windows.Forms.OpenFileDialog
-                        {
-                            Multiselect = true,
-                            Filter = "Revit族文件|*.rfa",
-                            CheckFileExists = true,
-                            CheckPathExists = true,
-                            DereferenceLinks = true,
-                            Title = "选择要上传的Rfa文件",
-                        };
-                        tcs.TrySetResult(openFileDialog.ShowDialog() != System.Windows.Forms.DialogResult.OK
-                            ? null
-                            : openFileDialog.FileNames);
-                    }
-                    catch (Exception ex)
-                    {
-                        Error(ex);
-                        tcs.TrySetResult(null);
-                    }
-                });
-            });
+                Multiselect = true,
+                Filter = "Revit族文件|*.rfa",
+                CheckFileExists = true,
+                CheckPathExists = true,
+                DereferenceLinks = true,
+                Title = "选择要上传的Rfa文件",
+            }, dialog => dialog.FileNames);
         }
 
         /// <summary>
