@@ -1,5 +1,6 @@
 using Braletor.Goujianwu.Core.Entities.Domain;
 using Braletor.Goujianwu.Core.Interfaces.Model;
+using Braletor.Goujianwu.Tools.Basic;
 using Braletor.Goujianwu.Tools.Interfaces;
 using Braletor.Goujianwu.Services.Entities;
 

@@ -24,26 +24,6 @@ namespace Braletor.Goujianwu.Tools.Basic
 
         public object Value { get; }
 
-        public int? AsInt32()
-        {
-            if (Value is int number)
-            {
-                return number;
-            }
-
-            return int.TryParse(ToString(), out var parsed) ? parsed : (int?)null;
-        }
-
-        public long? AsInt64()
-        {
-            if (Value is long number)
-            {
-                return number;
-            }
-
-            return long.TryParse(ToString(), out var parsed) ? parsed : (long?)null;
-        }
-
         public string AsString() => ToString();
 
         public bool Equals(EntityId other)
@@ -70,5 +50,31 @@ namespace Braletor.Goujianwu.Tools.Basic
         public static bool operator ==(EntityId left, EntityId right) => left?.Equals(right) ?? right is null;
 
         public static bool operator !=(EntityId left, EntityId right) => !(left == right);
+    }
+
+    /// <summary>
+    /// Number forms of an id; a null id gives null, as a missing id does.
+    /// </summary>
+    public static class EntityIdExtensions
+    {
+        public static int? AsInt32(this EntityId id)
+        {
+            if (id?.Value is int number)
+            {
+                return number;
+            }
+
+            return int.TryParse(id?.ToString(), out var parsed) ? parsed : (int?)null;
+        }
+
+        public static long? AsInt64(this EntityId id)
+        {
+            if (id?.Value is long number)
+            {
+                return number;
+            }
+
+            return long.TryParse(id?.ToString(), out var parsed) ? parsed : (long?)null;
+        }
     }
 }
