@@ -103,6 +103,9 @@ namespace GoujianwuServer
         internal Dictionary<string, long[]> Operations = new Dictionary<string, long[]>();
         internal Dictionary<string, StoredFile> Policies = new Dictionary<string, StoredFile>(); // upload policy -> expected file
         internal Dictionary<string, Func<Tuple<string, byte[]>>> Downloads = new Dictionary<string, Func<Tuple<string, byte[]>>>();
+        internal Enterprise Enterprise = new Enterprise(); // see EnterpriseHandlers
+        internal Dictionary<string, string> Captchas = new Dictionary<string, string>(); // machine code -> answer of its last picture check
+        internal Dictionary<string, string> SmsCodes = new Dictionary<string, string>(); // mobile -> the code last sent to it
 
         internal static Db Load(string folder)
         {
@@ -119,6 +122,7 @@ namespace GoujianwuServer
             db.Favorites = Read<Dictionary<long, List<long>>>("favorites.json");
             db.Upgrade = Read<UpgradeInfo>(Path.Combine("upgrade", "upgrade.json"));
             db.Stores = Read<List<StoredFile>>("stores.json");
+            db.Enterprise = Read<Enterprise>("enterprise.json");
             foreach (var s in db.Stores.Where(s => s.Md5 == null && s.Path != null)) s.Md5 = Md5(db.ReadData(s.Path));
             var ids = db.Users.Select(u => u.Id).Concat(db.Contents.Select(c => c.Id)).Concat(db.Private.Select(p => p.Id)).Concat(db.Stores.Select(s => s.Id));
             db._nextId = Math.Max(db._nextId, ids.DefaultIfEmpty(0).Max() + 1);

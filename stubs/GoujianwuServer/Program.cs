@@ -21,6 +21,7 @@ namespace GoujianwuServer
             ContentHandlers.Register(router);
             PrivateHandlers.Register(router);
             MiscHandlers.Register(router);
+            EnterpriseHandlers.Register(router);
             new Server(port, Db.Load(folder), router).Run();
             return 0;
         }
