@@ -1,6 +1,6 @@
 using System;
 using System.Diagnostics;
-using Braletor.Goujianwu.Core.Extensions;
+using Braletor.Galrovio.UI.Extensions;
 using Braletor.Goujianwu.Core.Interfaces;
 using Braletor.Goujianwu.Tools.Basic;
 

@@ -21,6 +21,7 @@ namespace Braletor.Goujianwu.Services.Converters
                 Name = target.Name,
                 Email = target.Email,
                 Mobile = target.Mobile,
+                AccountType = target.AccountType,
                 UserType = target.UserType
             };
         }

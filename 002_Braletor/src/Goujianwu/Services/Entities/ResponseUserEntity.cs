@@ -9,6 +9,10 @@ namespace Braletor.Goujianwu.Services.Entities
     [JsonObject]
     public class ResponseUserEntity
     {
+        [DataMember(Name = "accountType")]
+        [JsonProperty(PropertyName = "accountType")]
+        public AccountType AccountType { get; [UsedImplicitly] set; }
+
         [DataMember(Name = "avatar")]
         [JsonProperty(PropertyName = "avatar")]
         public string Avatar { get; [UsedImplicitly] set; }

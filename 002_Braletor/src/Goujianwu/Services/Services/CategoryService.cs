@@ -342,10 +342,11 @@ namespace Braletor.Goujianwu.Services.Services
             BaseRequestData request = null;
             var version = int.TryParse(criteria?.PlatformVersion, out var v) ? v : (int?)null;
 
-            if (Constant.EnterpriseSpaceId.Equals(spaceId))
+            if (Constant.EnterpriseSpaceId.Equals(spaceId) || Constant.EnterpriseComponentsSpaceId.Equals(spaceId))
             {
                 request = new EnterpriseCategoryCollectionRequestData
                 {
+                    CategoryType = Constant.EnterpriseSpaceId.Equals(spaceId) ? "template" : "component",
                     CategoryId = criteria?.CategoryId?.AsInt32(),
                     UploadUserId = criteria?.UploadUserId?.AsInt64(),
                     IsParametric = criteria?.IsParametric,

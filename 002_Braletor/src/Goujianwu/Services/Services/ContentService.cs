@@ -12,6 +12,7 @@ using Braletor.Goujianwu.Core.Entities.Domain.Creation;
 using Braletor.Goujianwu.Core.Entities.Misc;
 using Braletor.Goujianwu.Core.Interfaces;
 using Braletor.Goujianwu.Core.Interfaces.Model;
+using Braletor.Goujianwu.Core.Util;
 using Braletor.Goujianwu.Services.Entities;
 using Braletor.Goujianwu.Services.Entities.V1;
 using Braletor.Goujianwu.Services.Requests;
@@ -560,6 +561,40 @@ namespace Braletor.Goujianwu.Services.Services
 								Page = criteria.Page,
 								PageSize = criteria.PageCapacity,
 								ParentId = criteria.ParentId.AsInt64(),
+								AnalyzerTriggerRegion = criteria.TriggerRegion
+							};
+						}
+
+						// The enterprise spaces: the enterprise's components, and its templates.
+						if (Constant.EnterpriseComponentsSpaceId.Equals(spaceId))
+						{
+							requestData = new EnterpriseContentCollectionRequestData
+							{
+								CategoryId = criteria.CategoryId?.AsInt32(),
+								IsParametric = criteria.IsParametric,
+								Keyword = criteria.Keyword,
+								Page = criteria.Page,
+								PageSize = criteria.PageCapacity,
+								SortFiled = criteria.SortField,
+								SortOrder = criteria.SortOrder,
+								UploadUserId = criteria.UploadUserId?.AsInt64(),
+								Version = criteria.Version,
+								AnalyzerTriggerRegion = criteria.TriggerRegion
+							};
+						}
+
+						if (Constant.EnterpriseSpaceId.Equals(spaceId))
+						{
+							requestData = new EnterpriseTempletCollectionRequestData
+							{
+								TemplateCategoryId = criteria.CategoryId?.AsInt32(),
+								Keyword = criteria.Keyword,
+								Page = criteria.Page,
+								PageSize = criteria.PageCapacity,
+								SortFiled = criteria.SortField,
+								SortOrder = criteria.SortOrder,
+								UploadUserId = criteria.UploadUserId?.AsInt64(),
+								Version = criteria.Version,
 								AnalyzerTriggerRegion = criteria.TriggerRegion
 							};
 						}

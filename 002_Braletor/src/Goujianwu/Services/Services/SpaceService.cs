@@ -8,6 +8,7 @@ using Braletor.Goujianwu.Core.Entities.Domain;
 using Braletor.Goujianwu.Core.Entities.Domain.Creation;
 using Braletor.Goujianwu.Core.Entities.Misc;
 using Braletor.Goujianwu.Core.Interfaces;
+using Braletor.Goujianwu.Core.Util;
 using Braletor.Goujianwu.Tools.Basic;
 
 #endregion
@@ -59,7 +60,9 @@ namespace Braletor.Goujianwu.Services.Services
                     new SpaceEntity(SpaceEntityMixin.PublicId) {Name = "公共构件"} ,
                     new SpaceEntity(SpaceEntityMixin.ScenicId) {Name = "专题构件"},
                     new SpaceEntity(SpaceEntityMixin.PrivateId) {Name = "我的构件"},
-                    new SpaceEntity(SpaceEntityMixin.LocalId) {Name = "本地构件"}
+                    new SpaceEntity(SpaceEntityMixin.LocalId) {Name = "本地构件"},
+                    new SpaceEntity(Constant.EnterpriseComponentsSpaceId) {Name = "企业构件"},
+                    new SpaceEntity(Constant.EnterpriseSpaceId) {Name = "企业样板"}
                 });
             }
         }

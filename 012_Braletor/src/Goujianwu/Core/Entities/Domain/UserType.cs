@@ -9,7 +9,8 @@ namespace Braletor.Goujianwu.Core.Entities.Domain
 		VirtualUser,
 
 		/// <summary>
-		/// Other names callers use: the registered (signed-in) user and the virtual (visitor) one.
+		/// Other names callers use: the registered (signed-in) user and the virtual one. Visitor is the
+		/// type the sign-in rule (Galrovio.UI.Extensions.UserServiceExtensions.EnsureLoggedIn) lets pass.
 		/// </summary>
 		Group = RegisteredUser,
 		Guest = RegisteredUser,
@@ -17,7 +18,7 @@ namespace Braletor.Goujianwu.Core.Entities.Domain
 		LoggedIn = RegisteredUser,
 		Personal = RegisteredUser,
 		LimeClick = RegisteredUser,
-		Individual = VirtualUser,
-		Visitor = VirtualUser
+		Visitor = RegisteredUser,
+		Individual = VirtualUser
 	}
 }
