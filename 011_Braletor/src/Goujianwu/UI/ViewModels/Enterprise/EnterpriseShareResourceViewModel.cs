@@ -56,6 +56,13 @@ namespace Braletor.Goujianwu.UI.ViewModels.Enterprise {
         #region Properties
 
         /// <summary>
+        /// The two pages the resource centre hosts: the components and the templates shared to the space.
+        /// </summary>
+        public SharedEnterpriseComponentResourceViewModel SharedComponentResourceViewModel { get; } = new SharedEnterpriseComponentResourceViewModel();
+
+        public SharedEnterpriseTempletResourceViewModel SharedTempletResourceViewModel { get; } = new SharedEnterpriseTempletResourceViewModel();
+
+        /// <summary>
         /// 企业空间信息
         /// </summary>
         public IEnterpriseSpaceInfo EnterpriseSpaceInfo {

@@ -29,6 +29,16 @@ namespace Braletor.Goujianwu.UI.ViewModels.Enterprise
     public class EnterpriseTempletViewModel : BaseViewModel, ISpaceViewModel, IRefreshable
     {
         #region Constructor
+        /// <summary>
+        /// Any sign-in or sign-out reloads the user and the space info, as the resource centre does.
+        /// </summary>
+        public EnterpriseTempletViewModel()
+        {
+            _currentPage = 1;
+            _pageCapacity = 30;
+            UserService.UserStatusChanged += UserService_OnUserLogined;
+            RefreshEnterpriseSpaceInfo();
+        }
         #endregion
 
         #region Property

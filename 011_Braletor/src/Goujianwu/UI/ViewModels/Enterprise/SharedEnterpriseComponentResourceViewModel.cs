@@ -5,6 +5,7 @@ using System.Linq;
 using System.Threading.Tasks;
 using System.Windows;
 using System.Windows.Input;
+using Braletor.Goujianwu.Core.Compatibility;
 using Braletor.Goujianwu.Core.Entities.Authentication;
 using Braletor.Goujianwu.Core.Entities.Domain;
 using Braletor.Goujianwu.Core.Interfaces;
@@ -77,6 +78,27 @@ namespace Braletor.Goujianwu.UI.ViewModels.Enterprise
         private UserEntity _user;
 
         #endregion Private Fields
+
+        #region Constructors
+
+        /// <summary>
+        ///     The components shared to the enterprise space; any sign-in or sign-out reloads the user and
+        ///     the space info, as the resource centre does.
+        /// </summary>
+        public SharedEnterpriseComponentResourceViewModel()
+        {
+            SpaceId = SpaceEntityMixin.SharedComponentsSpaceId;
+            Name = "SharedComponents";
+            SortMethods = new[] { SortType.CreatedTimeDescending };
+            CategoryCollections = new ConcurrentDictionary<string, List<ICategory>>();
+            _sort = SortType.CreatedTimeDescending;
+            _currentPage = 1;
+            _pageCapacity = 30;
+            UserService.UserStatusChanged += OnUserStatusChanged;
+            RefreshEnterpriseSpaceInfo();
+        }
+
+        #endregion Constructors
 
         #region Public Properties
 

@@ -3,6 +3,7 @@ using System.Collections.Concurrent;
 using System.Linq;
 using System.Windows;
 using System.Windows.Input;
+using Braletor.Goujianwu.Core.Compatibility;
 using Braletor.Goujianwu.Core.Entities.Authentication;
 using Braletor.Goujianwu.Core.Entities.Domain;
 using Braletor.Goujianwu.Core.Interfaces;
@@ -50,6 +51,23 @@ namespace Braletor.Goujianwu.UI.ViewModels.Enterprise
         private List<ResourceEntityFacade> _templates;
         private string[] _templateStatus;
         private UserEntity _user;
+
+        /// <summary>
+        /// The templates shared to the enterprise space; any sign-in or sign-out reloads the user and the
+        /// space info, as the resource centre does.
+        /// </summary>
+        public SharedEnterpriseTempletResourceViewModel()
+        {
+            this.SpaceId = SpaceEntityMixin.SharedTemplatesSpaceId;
+            this.Name = "SharedTemplates";
+            this.SortMethods = new[] { SortType.Latest };
+            this.CategoryCollections = new ConcurrentDictionary<string, List<ICategory>>();
+            this._sort = SortType.Latest;
+            this._currentPage = 1;
+            this._pageCapacity = 30;
+            this.UserService.UserStatusChanged += this.OnSignInOutObserverReceived;
+            this.RefreshEnterpriseSpaceInfo();
+        }
 
         public ICommand ClearFiltrationCommand
         {
