@@ -88,6 +88,7 @@ namespace Braletor.RalreNix
             ((IService) container.GetService<IRecentContentService>()).Init();
             container.GetService<IFamilySymbolCache>().Init();
             container.GetService<IFamilyPlacingMonitorService>().StartMonitor();
+            container.GetService<IGcmDaemon>().Initialize();
 
             BuildLibraryRibbon(container.GetService<IRibbonFactory>());
             try
@@ -113,6 +114,7 @@ namespace Braletor.RalreNix
         public bool End(IContainer container)
         {
             container.GetService<IFamilyPlacingMonitorService>().EndMonitor();
+            container.GetService<IGcmDaemon>().Destroy();
             return true;
         }
 
