@@ -9,6 +9,7 @@ using Braletor.Goujianwu.Tools.IoC.Extensions;
 using Braletor.Goujianwu.Tools.IoC.Interfaces;
 using Braletor.Goujianwu.UI.Converters;
 using Braletor.Goujianwu.UI.FileSystem.Entities;
+using Braletor.Goujianwu.UI.FileSystem.Interfaces;
 using Braletor.Goujianwu.UI.Interfaces;
 using Braletor.Goujianwu.UI.Services;
 using Braletor.Goujianwu.UI.Services.Providers;
@@ -34,6 +35,7 @@ namespace Braletor.Goujianwu.UI.Extensions
                 return new ViewService();
             });
             container.Singleton<IPopupMessageService>(() => new PopupMessageService());
+            container.Singleton<IFileSystemViewService>(() => new FileSystemViewServiceAdapter());
             container.Singleton<IDispatcherService>(() => new DispatcherService());
             container.Singleton<IFeaturesService>(() => new FeaturesService());
 

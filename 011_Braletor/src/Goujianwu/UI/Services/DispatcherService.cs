@@ -12,6 +12,7 @@ namespace Braletor.Goujianwu.UI.Services
             // When no WPF Application exists, one is created so that a Dispatcher is available.
             // WPF allows only one Application per AppDomain.
             App = System.Windows.Application.Current ?? new System.Windows.Application();
+            AttachedServices.ViewModelLocator.Register();
         }
 
         private System.Windows.Application App { get; }

@@ -22,9 +22,21 @@ namespace Braletor.Goujianwu.UI.Services
 
         /// <summary>
         /// Created lazily on first access, which has to happen on the UI thread because it
-        /// constructs a WPF window.
+        /// constructs a WPF window; made anew once the last one was closed.
         /// </summary>
-        internal MainWindow MainWindow => _mainWindow ?? (_mainWindow = new MainWindow());
+        internal MainWindow MainWindow
+        {
+            get
+            {
+                if (_mainWindow == null)
+                {
+                    _mainWindow = new MainWindow();
+                    _mainWindow.Closed += (sender, e) => _mainWindow = null;
+                }
+
+                return _mainWindow;
+            }
+        }
 
         private IDispatcherService DispatcherService => _dispatcherService ?? (_dispatcherService = Container.GetService<IDispatcherService>());
 

@@ -5,6 +5,7 @@ using System.Threading.Tasks;
 using System.Windows;
 using System.Windows.Input;
 using Braletor.Goujianwu.UI.Entities;
+using Braletor.Goujianwu.UI.Interfaces;
 using Braletor.Goujianwu.UI.Services;
 
 namespace Braletor.Goujianwu.UI.ViewModels
@@ -13,7 +14,7 @@ namespace Braletor.Goujianwu.UI.ViewModels
     /// Base of the UI's view models: bindable, bound to its view, with the lifecycle hooks the view raises
     /// (initialized, loaded, unloaded) and access to the view's dispatcher.
     /// </summary>
-    public abstract class BaseViewModel : ObservableObject, IViewModel
+    public abstract class BaseViewModel : ObservableObject, IViewModel, IRefreshable
     {
         private bool _isLoading;
 
