@@ -134,6 +134,7 @@ namespace Braletor.RalreNix
             items.Add(Button("EnterpriseLibrary", "企业构件", new EnterpriseLibraryCommand()));
             items.Add(Button("EnterpriseSharedResources", "企业资源", new EnterpriseSharedResourcesCommand()));
             items.Add(Button("EnterpriseTemplate", "企业样板", new EnterpriseTemplateCommand()));
+            items.Add(Button("Downgrade", "族降级", new DowngradeCommand()));
             items.Add(new RibbonTextBox { Id = "Search", Name = "Search", Text = "搜索", CommandHandler = Analyzed("Search", new SearchCommand()) });
             items.Add(Button("Upgrade", "检查更新", new UpgradeCommand()));
         }

@@ -103,6 +103,7 @@ namespace GoujianwuServer
         internal Dictionary<string, long[]> Operations = new Dictionary<string, long[]>();
         internal Dictionary<string, StoredFile> Policies = new Dictionary<string, StoredFile>(); // upload policy -> expected file
         internal Dictionary<string, Func<Tuple<string, byte[]>>> Downloads = new Dictionary<string, Func<Tuple<string, byte[]>>>();
+        internal List<DowngradeJob> Downgrades = new List<DowngradeJob>();
 
         internal static Db Load(string folder)
         {

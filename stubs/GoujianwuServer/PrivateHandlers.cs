@@ -196,7 +196,7 @@ namespace GoujianwuServer
             var policy = Db.NewKey("pl_");
             var key = "uploads/" + user.Id + "/" + md5.ToLowerInvariant() + "/" + name;
             c.Db.Policies[policy] = new StoredFile { Md5 = md5.ToLowerInvariant(), Name = name, ObjectKey = key };
-            return new { host = c.Base + "/oss", formParameters = new Dictionary<string, string> { ["key"] = key, ["policy"] = policy, ["success_action_status"] = "200" } };
+            return new { host = c.Base + "/oss", formParameters = new Dictionary<string, string> { ["key"] = key, ["policy"] = policy, ["success_action_status"] = "200" }, objectKey = key };
         }
 
         /// <summary>The multipart upload: form fields key and policy, then the file; data is the new store id.</summary>

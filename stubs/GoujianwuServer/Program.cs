@@ -20,6 +20,7 @@ namespace GoujianwuServer
             AccountHandlers.Register(router);
             ContentHandlers.Register(router);
             PrivateHandlers.Register(router);
+            DowngradeHandlers.Register(router);
             MiscHandlers.Register(router);
             new Server(port, Db.Load(folder), router).Run();
             return 0;

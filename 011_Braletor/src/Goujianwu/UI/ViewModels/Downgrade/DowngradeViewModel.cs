@@ -219,6 +219,19 @@ namespace Braletor.Goujianwu.UI.ViewModels.Downgrade
         private DowngradeWindow DowngradeWindow => _downgradeWindow ?? (_downgradeWindow = this.View as DowngradeWindow);
 
         /// <summary>
+        /// Once the window has its view model, the monitor's report of a finished job shows its result.
+        /// </summary>
+        public override void OnInitialized()
+        {
+            base.OnInitialized();
+            var downgradeMonitor = this.Container.GetService<IDowngradeMonitor>();
+            if (downgradeMonitor != null)
+            {
+                downgradeMonitor.Reported += this.OnDowngradeReported;
+            }
+        }
+
+        /// <summary>
         /// Clears all input state back to the state of a fresh window.
         /// </summary>
         public void Resume()
@@ -228,6 +241,40 @@ namespace Braletor.Goujianwu.UI.ViewModels.Downgrade
             this.AlternativeDowngradeVersions = null;
             this.TargetDowngradeVersion = null;
             this.IsLaunchingDowngrade = false;
+        }
+
+        /// <summary>
+        /// The monitor reports from its polling thread, so the result is shown on the window's thread,
+        /// owned as the window was: the Success or Failure dialog, or, while the window is open again
+        /// for another file, the Finish notice that hides itself.
+        /// </summary>
+        private void OnDowngradeReported(object sender, IDowngradeData downgradeData)
+        {
+            try
+            {
+                var sourceName = Path.GetFileName(downgradeData.LocalFilePath);
+                var isSuccessful = downgradeData.Status == DowngradeStatus.Reported;
+                this.TryInvoke(() =>
+                {
+                    var owner = this.DowngradeWindow?.OwnerPtr;
+                    if (this.DowngradeWindow?.IsVisible == true)
+                    {
+                        DowngradeNotifyFinishDialog.Get().Display(isSuccessful, sourceName, downgradeData.Name, owner);
+                    }
+                    else if (isSuccessful)
+                    {
+                        DowngradeNotifySuccessDialog.Get().Display(sourceName, downgradeData.Name, owner);
+                    }
+                    else
+                    {
+                        DowngradeNotifyFailureDialog.Get().Display(sourceName, owner);
+                    }
+                });
+            }
+            catch (Exception e)
+            {
+                this.Error(e);
+            }
         }
 
         private async void ParseSourceFileVersion()
