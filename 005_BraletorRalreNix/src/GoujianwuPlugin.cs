@@ -20,6 +20,7 @@ using Braletor.Goujianwu.Tools.IoC.Extensions;
 using Braletor.Goujianwu.Tools.IoC.Interfaces;
 using Braletor.Goujianwu.Tools.Logger;
 using Braletor.Goujianwu.Tools.Serialization;
+using Braletor.Goujianwu.UI.AttachedServices;
 using Braletor.Goujianwu.UI.Interfaces;
 using Braletor.RalreNix.CloudRibbon;
 using Braletor.RalreNix.CloudRibbon.CloudCommands;
@@ -95,6 +96,7 @@ namespace Braletor.RalreNix
             {
                 container.GetService<MainRecentFamilyViewModel>().Init();
                 container.GetService<ModifyRecentFamilyViewModel>().Init();
+                ViewModelLocator.Register();
             }
             catch (Exception e)
             {

@@ -20,12 +20,17 @@ namespace Braletor.Goujianwu.UI.AttachedServices
 		private static List<IViewModelResolver> Resolvers { get; } = new List<IViewModelResolver>();
 
 		/// <summary>
-		/// Called once, when the program's WPF application is made: from then on each IView being loaded
-		/// gets its view model (the one whose TargetViewAttribute names it) and the model's Loaded/Unloaded
-		/// hooks. The naming resolver is not asked: it would give LoginDialog the model that targets LoginView.
+		/// Called when the program's views start (the add-in's main plugin; the library's dispatcher for the
+		/// other programs), once in effect: from then on each IView being loaded gets its view model (the one
+		/// whose TargetViewAttribute names it) and the model's Loaded/Unloaded hooks. The naming resolver is
+		/// not asked: it would give LoginDialog the model that targets LoginView.
 		/// </summary>
 		public static void Register()
 		{
+			if (Resolvers.Count > 0)
+			{
+				return;
+			}
 			RegisterResolver(new AttributedViewModelResolver());
 			EventManager.RegisterClassHandler(typeof(FrameworkElement), FrameworkElement.LoadedEvent, new RoutedEventHandler(View_Loaded));
 			EventManager.RegisterClassHandler(typeof(FrameworkElement), FrameworkElement.UnloadedEvent, new RoutedEventHandler(View_Unloaded));
