@@ -1,6 +1,6 @@
 // GoujianwuServer (stand-in for the content server, see README.md): the public library. Categories with their
 // counts, component search and paging, component details, family types and parameters, download links and
-// the files behind them, and each user's favorites.
+// the files behind them, each user's favorites, the brands (aggregated from the components) and the scenes.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -20,6 +20,7 @@ namespace GoujianwuServer
             r.Add("GET", "/public/filters", Filters);
             // Components: Requests/V1/PublicContent, and the older Requests/Content public ones
             r.Add("GET", "/v1/shop_components/subjects", Subjects);
+            r.Add("GET", "/v1/shop_components/brand/agg", Brands);
             r.Add("GET", "/v1/shop_components", List);
             r.Add("GET", "/v1/shop_components/{}", Detail);
             r.Add("GET", "/v1/shop_components/{}/download_url", DownloadUrl);
@@ -38,6 +39,8 @@ namespace GoujianwuServer
             r.Add("POST", "/favourite/component/{}", Collect);
             r.Add("DELETE", "/favourite/component/{}", c => Uncollect(c, new[] { c.Arg(0) }));
             r.Add("DELETE", "/favourite/component", c => Uncollect(c, (c.BodyArray ?? new JArray()).Select(t => (long)t).ToArray()));
+            // Scenes: Requests/V1/Scene
+            r.Add("GET", "/v1/scenes", Scenes);
             // The files behind download links
             r.Add("GET", "/files/{}/{}", File);
         }
@@ -46,7 +49,7 @@ namespace GoujianwuServer
 
         private static bool Has(string text, string word) => text != null && text.IndexOf(word, StringComparison.OrdinalIgnoreCase) >= 0;
 
-        /// <summary>keyword, category_id (with its subcategories), is_parametric, platform, version, subject, shop_id.</summary>
+        /// <summary>keyword, category_id (with its subcategories), is_parametric, platform, version, subject, shop_id, brand_code, scene_id.</summary>
         internal static IEnumerable<Content> Filter(Ctx c, IEnumerable<Content> all, bool byCategory = true)
         {
             var keyword = c.Q("keyword")?.Trim();
@@ -55,6 +58,8 @@ namespace GoujianwuServer
             var version = c.L("version");
             var subject = c.Q("subject");
             var shop = c.L("shop_id");
+            var brand = c.Q("brand_code");
+            var scene = c.L("scene_id");
             var categories = byCategory ? c.Db.Subtree(c.L("category_id")) : null;
             return all.Where(x =>
                 (string.IsNullOrEmpty(keyword) || Has(x.Name, keyword) || Has(x.Subject, keyword) || Has(x.Brand, keyword)
@@ -64,7 +69,9 @@ namespace GoujianwuServer
                 && (string.IsNullOrEmpty(platform) || string.Equals(platform, x.Platform, StringComparison.OrdinalIgnoreCase))
                 && (!version.HasValue || x.Versions.Any(v => v <= version))
                 && (string.IsNullOrEmpty(subject) || string.Equals(subject, x.Subject, StringComparison.OrdinalIgnoreCase))
-                && (!shop.HasValue || shop == 0 || shop == x.ShopId));
+                && (!shop.HasValue || shop == 0 || shop == x.ShopId)
+                && (string.IsNullOrEmpty(brand) || brand == x.BrandCode)
+                && (!scene.HasValue || x.SceneIds.Contains(scene.Value)));
         }
 
         /// <summary>sort: none or 0 by score, 1 newest first, 2 by name.</summary>
@@ -215,6 +222,22 @@ namespace GoujianwuServer
             var hits = Filter(c, c.Db.Contents, false).Select(x => x.CategoryId).ToList();
             bool Holds(Category k) => hits.Any(h => c.Db.Subtree(k.Id).Contains(h));
             return c.Db.Categories.Where(k => k.ParentId == null && Holds(k)).OrderBy(k => k.Weight).Select(k => Tree(c.Db, k, Holds)).ToArray();
+        }
+
+        // ---- brands, in the shape of Entities/ResponseBrandEntity, and scenes, of Entities/V1/ResponseSceneEntity ----
+
+        /// <summary>The brands of the components that pass the filters, with the number of components each.</summary>
+        private static object Brands(Ctx c) =>
+            Filter(c, c.Db.Contents).Where(x => !string.IsNullOrEmpty(x.BrandCode)).GroupBy(x => x.BrandCode).OrderBy(g => g.Key, StringComparer.Ordinal)
+                .Select(g => new { code = g.Key, name = g.First().Brand, logo = (string)null, count = g.Count(), shopCode = g.First().ShopId?.ToString(), shopType = (int?)null })
+                .ToArray();
+
+        /// <summary>The scenes (shop_id: of that shop only).</summary>
+        private static object Scenes(Ctx c)
+        {
+            var shop = c.L("shop_id");
+            return c.Db.Scenes.Where(x => !shop.HasValue || shop == x.ShopId)
+                .Select(x => new { id = x.Id, index = x.Index, name = x.Name, thumbnail = x.Thumbnail }).ToArray();
         }
 
         // ---- favorites ----

@@ -32,6 +32,8 @@ namespace GoujianwuServer
     {
         public long Id;
         public string Name, Subject, Brand, Owner, Thumbnail, Platform = "revit";
+        public string BrandCode;
+        public long[] SceneIds = new long[0];
         public int CategoryId;
         public long? ShopId;
         public double Score;
@@ -40,6 +42,15 @@ namespace GoujianwuServer
         public string[] Parametrics = new string[0];
 
         public int[] Versions => Files.Keys.Select(k => int.TryParse(k, out var v) ? v : 0).Where(v => v > 0).OrderBy(v => v).ToArray();
+    }
+
+    /// <summary>A scene (专题): its components name it in SceneIds.</summary>
+    internal class Scene
+    {
+        public long Id;
+        public int Index;
+        public string Name, Thumbnail;
+        public long? ShopId;
     }
 
     /// <summary>An item of a user's private cloud: a folder (Type 1) or a file (Type 0) pointing at a stored file.</summary>
@@ -94,6 +105,7 @@ namespace GoujianwuServer
         internal List<User> Users = new List<User>();
         internal List<Category> Categories = new List<Category>();
         internal List<Content> Contents = new List<Content>();
+        internal List<Scene> Scenes = new List<Scene>();
         internal List<PrivateItem> Private = new List<PrivateItem>();
         internal List<StoredFile> Stores = new List<StoredFile>();
         internal Dictionary<long, List<long>> Favorites = new Dictionary<long, List<long>>();
@@ -115,6 +127,7 @@ namespace GoujianwuServer
             db.Users = Read<List<User>>("users.json");
             db.Categories = Read<List<Category>>("categories.json");
             db.Contents = Read<List<Content>>("contents.json");
+            db.Scenes = Read<List<Scene>>("scenes.json");
             db.Private = Read<List<PrivateItem>>("private.json");
             db.Favorites = Read<Dictionary<long, List<long>>>("favorites.json");
             db.Upgrade = Read<UpgradeInfo>(Path.Combine("upgrade", "upgrade.json"));

@@ -536,6 +536,7 @@ namespace Braletor.Goujianwu.Services.Services
 						{
 							requestData = new PublicContentCollectionRequestData
 							{
+								BrandCode = criteria.BrandCode,
 								CategoryId = criteria.CategoryId?.AsInt32() ?? 0,
 								IsParametric = criteria.IsParametric,
 								Keyword = criteria.Keyword,

@@ -97,6 +97,13 @@ namespace Braletor.Goujianwu.UI.ViewModels
 
         public bool HasNoThumbnail => !(Detail?.ContentSourceId?.IsValid ?? false) || !_hasImage;
 
+        /// <summary>
+        /// The thumbnails' host: GOUJIANWU_SERVER when set (as for the hosts of Services' Constants), else the one
+        /// written here.
+        /// </summary>
+        private static string ThumbnailHost { get; } =
+            Environment.GetEnvironmentVariable("GOUJIANWU_SERVER")?.Trim().TrimEnd('/') is string s && s.Length > 0 ? s : "http://static.models.example";
+
         private readonly int[] _angles = {0, 90, 180, 270};
         private readonly int _imageSize = 256;
         private bool _hasImage = true;
@@ -109,7 +116,7 @@ namespace Braletor.Goujianwu.UI.ViewModels
             .Select(angle =>
             {
                 var imageName = $"{_imageSize}_{angle}";
-                var path = $"http://static.models.example/metadata/{Detail.ContentSourceId}/thumbnails/{imageName}.png";
+                var path = $"{ThumbnailHost}/metadata/{Detail.ContentSourceId}/thumbnails/{imageName}.png";
                 return new Lazy<ImageSource>(() =>
                     new Uri(path).ResolveAsCachedImageSource(ContentFolder.Default.BuildThumbnailFilePath(Detail.ContentSourceId.AsString(), imageName)));
             }).ToArray() : null;
@@ -124,7 +131,7 @@ namespace Braletor.Goujianwu.UI.ViewModels
                 OnPropertyChanged("HasNoThumbnail");
             }
             var imageName = $"{_imageSize}_0";
-            var path = $"http://static.models.example/metadata/{Detail.ContentSourceId}/thumbnails/{imageName}.png";
+            var path = $"{ThumbnailHost}/metadata/{Detail.ContentSourceId}/thumbnails/{imageName}.png";
             // Runs off the UI thread, so the flag and HasNoThumbnail notification come from a
             // worker thread.
             Task.Factory.StartNew(() =>

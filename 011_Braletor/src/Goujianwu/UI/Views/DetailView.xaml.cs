@@ -22,6 +22,8 @@ namespace Braletor.Goujianwu.UI.Views
 
         public DetailView()
         {
+            // The view model is there before the markup's bindings, so Detail reaches it (see IntegrateSearchView).
+            DataContext = new ViewModels.DetailViewModel();
             InitializeComponent();
         }
 

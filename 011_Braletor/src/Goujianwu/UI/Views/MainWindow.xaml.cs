@@ -9,7 +9,9 @@ namespace Braletor.Goujianwu.UI.Views
     public partial class MainWindow : BaseWindow, IView
     {
         public static readonly DependencyProperty KeywordProperty = DependencyProperty.Register(
-            "Keyword", typeof(string), typeof(MainWindow), new PropertyMetadata(null));
+            "Keyword", typeof(string), typeof(MainWindow), new PropertyMetadata(null,
+                // Handed on to the search module, which searches it ("/search" with a keyword).
+                (o, e) => ((MainWindow)o).IntegrateSearch.Keyword = new Entities.Keyword((string)e.NewValue)));
 
         public MainWindow()
         {

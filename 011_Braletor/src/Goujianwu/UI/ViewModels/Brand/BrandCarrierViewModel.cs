@@ -23,6 +23,11 @@ namespace Braletor.Goujianwu.UI.ViewModels.Brand
             }
         }
 
+        /// <summary>
+        /// The brand opened in the list, the carrier's second page ("/public/brand/content").
+        /// </summary>
+        public BrandContentViewModel BrandContentViewModel => this.BrandsViewModel?.CurrentBrandViewModel;
+
         public override string Name { get; } = nameof(BrandCarrierViewModel);
 
         public override void OnInitialized()

@@ -16,6 +16,7 @@ namespace Braletor.Goujianwu.UI.ViewModels.Brand
     {
         private List<ContentEntityFacade> _contents;
         private int _itemsCount;
+        private bool _isActivated;
 
         public BrandContentViewModel(IBrand brand)
         {
@@ -34,6 +35,16 @@ namespace Braletor.Goujianwu.UI.ViewModels.Brand
             }
         }
 
+        public bool IsActivated
+        {
+            get => _isActivated;
+            set
+            {
+                _isActivated = value;
+                OnPropertyChanged();
+            }
+        }
+
         public int ItemsCount
         {
             get => _itemsCount;
@@ -44,7 +55,10 @@ namespace Braletor.Goujianwu.UI.ViewModels.Brand
             }
         }
 
-        public override string Name { get; } = nameof(BrandContentViewModel);
+        /// <summary>
+        /// The segment of the path "/public/brand/content" that shows this page.
+        /// </summary>
+        public override string Name { get; } = "content";
 
         private IBrandService BrandService => Container.GetService<IBrandService>();
 
@@ -63,7 +77,7 @@ namespace Braletor.Goujianwu.UI.ViewModels.Brand
                 try
                 {
                     var code = Brand.Code;
-                    var contents = await BrandService.GetContentByBrand(code, new ListBrandContentsCriteriaEntity(code));
+                    var contents = await BrandService.GetContentByBrand(code, new ListBrandContentsCriteriaEntity(code) { Page = 1, PageCapacity = 30 });
                     Contents = contents.Select(content => new ContentEntityFacade(content)).ToList();
                     ItemsCount = contents.TotalCount;
                 }

@@ -18,8 +18,12 @@ namespace Braletor.Goujianwu.UI.ViewModels.Brand
         private BrandGroupViewModel[] _brandGroups;
         private BrandContentViewModel _currentBrandViewModel;
         private BrandGroupViewModel _currentGroup;
+        private bool _isActivated;
 
-        public override string Name { get; } = nameof(BrandsViewModel);
+        /// <summary>
+        /// The segment of the path "/public/brand/brands" that shows this page.
+        /// </summary>
+        public override string Name { get; } = "brands";
 
         public BrandsViewModel()
         {
@@ -70,6 +74,16 @@ namespace Braletor.Goujianwu.UI.ViewModels.Brand
             set
             {
                 _currentGroup = value;
+                this.OnPropertyChanged();
+            }
+        }
+
+        public bool IsActivated
+        {
+            get => _isActivated;
+            set
+            {
+                _isActivated = value;
                 this.OnPropertyChanged();
             }
         }

@@ -20,6 +20,12 @@ namespace Braletor.Goujianwu.Services.Requests.V1.PublicContent
             CategoryId = 0;
         }
 
+        /// <summary>
+        /// The brand, under the key ListContentCriteriaContractResolver gives BrandCode.
+        /// </summary>
+        [RequestDataProperty(Alias = "brand_code")]
+        public string BrandCode { get; set; }
+
         [RequestDataProperty(Alias = "category_id")]
         public int? CategoryId { get; set; }
 
