@@ -63,7 +63,7 @@ namespace GoujianwuServer
             var categories = byCategory ? c.Db.Subtree(c.L("category_id")) : null;
             return all.Where(x =>
                 (string.IsNullOrEmpty(keyword) || Has(x.Name, keyword) || Has(x.Subject, keyword) || Has(x.Brand, keyword)
-                 || x.Types.Keys.Any(t => Has(t, keyword)) || c.Db.Ancestry(x.CategoryId).Any(a => Has(a.Name, keyword)))
+                 || x.Types.Keys.Any(t => Has(t, keyword)) || c.Db.Ancestry(x.CategoryId).Any(a => Has(a.Name, keyword) || Has(a.NameEn, keyword)))
                 && (categories == null || categories.Contains(x.CategoryId))
                 && (!parametric.HasValue || parametric == x.Parametrics.Length > 0)
                 && (string.IsNullOrEmpty(platform) || string.Equals(platform, x.Platform, StringComparison.OrdinalIgnoreCase))
