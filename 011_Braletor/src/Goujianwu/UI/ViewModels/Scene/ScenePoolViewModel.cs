@@ -90,6 +90,15 @@ namespace Braletor.Goujianwu.UI.ViewModels.Scene
 
         public override async void Refresh()
         {
+            // A scene shown by its path ("scene/<name>") is refreshed instead of the list, which would
+            // replace it (as LocalCarrierViewModel refreshes its activated project).
+            var currentScene = Scenes?.FirstOrDefault(scene => scene.IsActivated);
+            if (currentScene != null)
+            {
+                currentScene.Refresh();
+                return;
+            }
+
             await LoadScenes();
 
             // Count and emptiness are raised manually because in-place changes do not go through
