@@ -34,19 +34,22 @@ namespace Services.Tests
         public async Task SignsInWithTheCodeSentToTheMobile()
         {
             var users = _fixture.Container.GetService<IUserService>();
+            // As the program starts: the machine's (virtual) user is settled before anyone signs in.
+            await users.GetUser();
 
             var picture = await users.GetImageCaptcha();
             Assert.True(picture.Ok(), picture.Reason);
             var answer = Recorded("captcha", "answer");
-            Assert.True((await users.ValidateImageCaptcha(answer)).Data);
+            Assert.True((await users.ValidateImageCaptcha(answer)).Data, answer);
 
             var sent = await users.SendSmsCaptcha("13800000001", answer);
             Assert.True(sent.Ok(), sent.Reason);
             Assert.True((await users.GetSmsCaptchaCoolingTime()).Data.TotalSeconds > 0);
 
-            var result = await users.SignIn(new SmsSignInEntity("13800000001", Recorded("sms", "code")));
+            var code = Recorded("sms", "code");
+            var result = await users.SignIn(new SmsSignInEntity("13800000001", code));
 
-            Assert.True(result.Ok(), result.Reason);
+            Assert.True(result.Ok(), code + ": " + result.Reason + " " + result.Data?.Name + " " + result.Data?.UserType);
             Assert.Equal("王设计", result.Data.Name);
         }
     }
