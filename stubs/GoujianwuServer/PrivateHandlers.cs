@@ -1,6 +1,8 @@
 // GoujianwuServer (stand-in for the content server, see README.md): each user's private cloud and uploads.
 // Folders and files a user owns (create, rename, move, copy, delete, list, download), the stores that find an
-// uploaded file again by MD5, the upload policy and the upload itself (a multipart POST to /oss).
+// uploaded file again by MD5, the upload policy and the upload itself (a multipart POST to /oss), and sharing.
+// Each user's cloud has one root folder, the only item of the top level: the client takes the first item
+// listed with no parent as its root (GoujianwuFileSystem.GetRootDirectory, UploadService.GetRootContentId).
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -28,6 +30,7 @@ namespace GoujianwuServer
             r.Add("GET", "/private/contents/{}/parent", Parents);
             r.Add("GET", "/private/contents/{}/check/name", c => Mine(c).Any(x => Same(x.ParentId, c.Arg(0)) && x.Name == c.Q("name") && (c.L("type") == null || x.Type == c.L("type"))));
             r.Add("POST", "/operations", c => Commit(c));
+            r.Add("POST", "/private/share", Share);
             r.Add("GET", "/stores/id", c => c.Db.Stores.Where(s => s.Md5 == (c.Q("md5") ?? "").ToLowerInvariant()).Select(s => s.Id).ToArray());
             r.Add("POST", "/stores/post_policy", Policy);
             r.Add("POST", "/oss", Upload);
@@ -41,8 +44,15 @@ namespace GoujianwuServer
         private static IEnumerable<PrivateItem> Mine(Ctx c)
         {
             var user = c.User;
+            // A user the data gives no root folder gets one on first use.
+            if (!c.Db.Private.Any(x => x.OwnerId == user.Id && x.ParentId == null))
+                c.Db.Private.Add(new PrivateItem { Id = c.Db.NextId(), OwnerId = user.Id, Name = "我的云盘", Type = 1 });
             return c.Db.Private.Where(x => x.OwnerId == user.Id);
         }
+
+        /// <summary>The folder meant by a parent id: the user's root folder for none or 0.</summary>
+        private static long Folder(Ctx c, long? parentId) =>
+            parentId.HasValue && parentId != 0 ? parentId.Value : Mine(c).First(x => x.ParentId == null).Id;
 
         private static PrivateItem Item(Ctx c, long? id) =>
             Mine(c).FirstOrDefault(x => x.Id == id) ?? throw new ApiError(Codes.InvalidArgument, "no private content " + id);
@@ -79,8 +89,8 @@ namespace GoujianwuServer
         private static PrivateItem Create(Ctx c, long? sourceId, long? parentId, string name)
         {
             var user = c.User;
-            if (parentId.HasValue && parentId != 0 && Item(c, parentId).Type != 1) throw new ApiError(Codes.InvalidArgument, "parent is not a folder");
-            var item = new PrivateItem { Id = c.Db.NextId(), OwnerId = user.Id, ParentId = parentId == 0 ? null : parentId, Name = name };
+            if (Item(c, Folder(c, parentId)).Type != 1) throw new ApiError(Codes.InvalidArgument, "parent is not a folder");
+            var item = new PrivateItem { Id = c.Db.NextId(), OwnerId = user.Id, ParentId = Folder(c, parentId), Name = name };
             var store = sourceId.HasValue ? c.Db.Stores.FirstOrDefault(s => s.Id == sourceId) : null;
             var own = sourceId.HasValue ? Mine(c).FirstOrDefault(x => x.Id == sourceId) : null;
             var component = sourceId.HasValue ? c.Db.Contents.FirstOrDefault(x => x.Id == sourceId) : null;
@@ -119,11 +129,11 @@ namespace GoujianwuServer
             return count + 1;
         }
 
-        /// <summary>Renames (name) and/or moves (parent_id; 0 is the top) one item.</summary>
+        /// <summary>Renames (name) and/or moves (parent_id; 0 is the root folder) one item.</summary>
         private static PrivateItem Alter(Ctx c, long id, string name, long? parentId)
         {
             var item = Item(c, id);
-            var newParent = parentId.HasValue ? (parentId == 0 ? null : parentId) : item.ParentId;
+            var newParent = parentId.HasValue ? Folder(c, parentId) : item.ParentId;
             if (newParent.HasValue && (Item(c, newParent).Type != 1 || Ancestors(c, newParent.Value).Any(a => a.Id == id) || newParent == id))
                 throw new ApiError(Codes.InvalidArgument, "cannot move into that folder");
             var newName = string.IsNullOrWhiteSpace(name) ? item.Name : name.Trim();
@@ -160,6 +170,15 @@ namespace GoujianwuServer
             }
             var file = ContentHandlers.PickFile(db.Content(item.SourceContentId ?? 0), c.L("version"));
             return db.DownloadUrl(c.Base, item.Name, () => Tuple.Create(item.Name, db.ReadData(file.Value)));
+        }
+
+        /// <summary>Body [ids] of the user's items; the link names them (Entities/ResponseNetDiskContentSharingInfo), for 7 days.</summary>
+        private static object Share(Ctx c)
+        {
+            var items = (c.BodyArray ?? new JArray()).Where(t => t.Type == JTokenType.Integer).Select(t => Item(c, (long)t)).ToArray();
+            if (items.Length == 0) throw new ApiError(Codes.InvalidArgument, "no ids");
+            var key = Db.Md5(Encoding.UTF8.GetBytes(c.User.Id + ":" + string.Join(",", items.Select(x => x.Id))));
+            return new { sharingUrl = c.Base + "/share/" + key, expirationTime = DateTime.Now.Date.AddDays(7) };
         }
 
         // ---- batch operations: POST /operations names the ids, the batch request names the key ----

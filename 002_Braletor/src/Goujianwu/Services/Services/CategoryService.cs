@@ -5,6 +5,7 @@ using Braletor.Goujianwu.Core.Interfaces.Model;
 using Braletor.Goujianwu.Core.Util;
 using Braletor.Goujianwu.Services.Entities.V1;
 using Braletor.Goujianwu.Services.Requests;
+using Braletor.Goujianwu.Services.Requests.CollectedContent;
 using Braletor.Goujianwu.Services.Requests.V1.Category;
 using Braletor.Goujianwu.Tools.Basic;
 using System;
@@ -334,8 +335,8 @@ namespace Braletor.Goujianwu.Services.Services
         }
 
         /// <summary>
-        /// The flat category list of an enterprise space, or of the components or templates shared
-        /// to it, ordered by Weight; null for any other space.
+        /// The flat category list of an enterprise space, of the components or templates shared
+        /// to it, or of the user's favourites, ordered by Weight; null for any other space.
         /// </summary>
         private async Task<List<ICategory>> FetchSpaceCategories(EntityId spaceId, ListCategoryCriteriaEntity criteria)
         {
@@ -373,6 +374,15 @@ namespace Braletor.Goujianwu.Services.Services
                     Status = criteria?.Status,
                     UploadUserId = criteria?.UploadUserId?.AsInt64(),
                     Version = version
+                };
+            }
+
+            if (SpaceEntityMixin.CollectedId.Equals(spaceId))
+            {
+                request = new CollectedCategoriesListRequestData
+                {
+                    CategoryId = criteria?.CategoryId?.AsInt32(),
+                    Keyword = criteria?.Keyword
                 };
             }
 

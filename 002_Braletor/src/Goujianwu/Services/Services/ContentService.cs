@@ -564,6 +564,19 @@ namespace Braletor.Goujianwu.Services.Services
 							};
 						}
 
+						// The favourites are public components: they are kept (and placed) as such.
+						if (SpaceEntityMixin.CollectedId.Equals(spaceId))
+						{
+							requestData = new CollectedContentCollectionRequestData
+							{
+								CategoryId = criteria.CategoryId?.AsInt32() ?? 0,
+								Keyword = criteria.Keyword ?? "",
+								Page = criteria.Page,
+								PageSize = criteria.PageCapacity
+							};
+							spaceId = SpaceEntityMixin.PublicId;
+						}
+
 						if (requestData != null)
 						{
 							var serverCollection = await FetchAsync<ResponseContentCollectionEntity>(requestData).ConfigureAwait(false);

@@ -15,7 +15,7 @@ using Braletor.Goujianwu.Tools.Basic;
 namespace Braletor.Goujianwu.Services.Services
 {
     /// <summary>
-    /// Serves a fixed, in-memory set of four spaces; create, alter and delete are refused with
+    /// Serves a fixed, in-memory set of five spaces; create, alter and delete are refused with
     /// NotSupported rather than throwing.
     /// </summary>
     internal class SpaceService : ISpaceService
@@ -59,7 +59,8 @@ namespace Braletor.Goujianwu.Services.Services
                     new SpaceEntity(SpaceEntityMixin.PublicId) {Name = "公共构件"} ,
                     new SpaceEntity(SpaceEntityMixin.ScenicId) {Name = "专题构件"},
                     new SpaceEntity(SpaceEntityMixin.PrivateId) {Name = "我的构件"},
-                    new SpaceEntity(SpaceEntityMixin.LocalId) {Name = "本地构件"}
+                    new SpaceEntity(SpaceEntityMixin.LocalId) {Name = "本地构件"},
+                    new SpaceEntity(SpaceEntityMixin.CollectedId) {Name = "我的收藏"}
                 });
             }
         }

@@ -44,17 +44,12 @@ namespace Braletor.Goujianwu.Services.Services
         }
 
         /// <summary>
-        /// The upload service of one space; UploadServiceManager keeps one of these per space.
+        /// The upload service UploadServiceManager keeps under a space. Whatever the space, the
+        /// uploads go the Uploader's way: into the private space, under the parent they name.
         /// </summary>
         internal UploadService(EntityId spaceId) : this()
         {
-            SpaceId = spaceId;
         }
-
-        /// <summary>
-        /// The space given to the per-space constructor; null for the container's instance.
-        /// </summary>
-        private EntityId SpaceId { get; }
 
         private IContentService ContentService => _contentService ?? (_contentService = Container.GetService<IContentService>());
 

@@ -1,3 +1,4 @@
+using Braletor.Goujianwu.Core.Compatibility;
 using Braletor.Goujianwu.Core.Entities.Authentication;
 using Braletor.Goujianwu.Core.Entities.Domain;
 using Braletor.Goujianwu.Core.Interfaces;
@@ -36,7 +37,7 @@ namespace Braletor.Goujianwu.UI.ViewModels
 
         private ICommand _clearFiltrationCommand;
 
-        private int _currentPage;
+        private int _currentPage = 1;
 
         private OperationEntity _downloadOperationEntity;
 
@@ -56,7 +57,7 @@ namespace Braletor.Goujianwu.UI.ViewModels
 
         private string _keyword;
 
-        private int _pageCapacity;
+        private int _pageCapacity = 30;
 
         private OperationEntity _placeOperationEntity;
 
@@ -292,6 +293,7 @@ namespace Braletor.Goujianwu.UI.ViewModels
                 this.OnPropertyChanged("Families");
                 this.OnPropertyChanged("FamilyCount");
                 this.OnPropertyChanged("HasNoFamily");
+                this.OnPropertyChanged("HasContents");
             }
         }
 
@@ -321,6 +323,11 @@ namespace Braletor.Goujianwu.UI.ViewModels
         public bool HasNoFamily
         {
             get { return !(this.Families?.Any() ?? false); }
+        }
+
+        public bool HasContents
+        {
+            get { return !this.HasNoFamily; }
         }
 
         public bool HasOperations
@@ -653,7 +660,7 @@ namespace Braletor.Goujianwu.UI.ViewModels
         public EntityId SpaceId
         {
             get;
-        }
+        } = SpaceEntityMixin.CollectedId;
 
         public OperationEntity ViewdetailOperationEntity
         {

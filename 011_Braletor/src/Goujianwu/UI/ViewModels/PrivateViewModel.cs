@@ -1,4 +1,6 @@
 using System;
+using System.Linq;
+using Braletor.Goujianwu.UI.Entities;
 using Braletor.Goujianwu.UI.Attributes;
 using Braletor.Goujianwu.UI.CommandHandlers.Private;
 using Braletor.Goujianwu.UI.Commands;
@@ -31,8 +33,13 @@ namespace Braletor.Goujianwu.UI.ViewModels
                 .RegisterCommand<PrivateRenameCommand>(PredefinedCommands.Rename)
                 .RegisterCommand<PrivateSearchCommand>(PredefinedCommands.Search)
                 .RegisterCommand<PrivateContentShareCommand>(PrivateContentShareCommand.CommandKey)
+                .RegisterCommand<PrivateUploadCommand>(PredefinedCommands.Upload)
+                .RegisterCommand<PrivateMakeDirectoryCommand>(PredefinedCommands.CreateFolder)
+                .RegisterCommand<PrivateDeleteCommand>(PredefinedCommands.Delete)
+                .RegisterCommand<PrivateCutCommand>(PredefinedCommands.Cut)
+                .RegisterCommand<PrivatePasteCommand>(PredefinedCommands.Paste)
                 .RegisterCommandExecutedHandler(PredefinedCommands.Delete.Name(), new PrivateContentDeleteAnalyzeHandler())
-                .RegisterCommandExecutedHandler(PredefinedCommands.MakeDirectory.Name(), new PrivateContentMakeDirectoryAnalyzeHandler())
+                .RegisterCommandExecutedHandler(PredefinedCommands.CreateFolder.Name(), new PrivateContentMakeDirectoryAnalyzeHandler())
                 .RegisterCommandExecutedHandler(PredefinedCommands.Open.Name(), new PrivateContentOpenDirectoryAnalyzeHandler())
                 .RegisterCommandExecutedHandler(PredefinedCommands.Paste.Name(), new PrivateContentPasteAnalyzeHandler())
                 .RegisterCommandExecutedHandler(PredefinedCommands.Rename.Name(), new PrivateContentRenameAnalyzeHandler())
@@ -46,7 +53,18 @@ namespace Braletor.Goujianwu.UI.ViewModels
             ContextMenuOperationService = new PrivateContextMenuOperationService(CommandProvider);
             ItemListOperationService = new PrivateItemListOperationService(CommandProvider);
             FileDefaultOperationService = new PrivateFileDefaultOperationService(CommandProvider);
+            FileSystemContext.SelectionService.SelectionChanged += (sender, args) => RefreshOperations();
         }
+
+        /// <summary>
+        /// The operation bar: the fixed operations, then those of the selection.
+        /// </summary>
+        public OperationEntity[] BarOperations { get; private set; }
+
+        /// <summary>
+        /// The context menu of the list, for the selection.
+        /// </summary>
+        public OperationEntity[] ContextMenuOperations { get; private set; }
 
         public IOperationService BarActiveOperationService { get; }
 
@@ -86,6 +104,27 @@ namespace Braletor.Goujianwu.UI.ViewModels
                 {
                     await FileSystemContext.RefreshFileSystem();
                 }
+                RefreshOperations();
+            }
+            catch (Exception e)
+            {
+                Error(e);
+            }
+        }
+
+        /// <summary>
+        /// Asks the operation services again for the current directory and selection.
+        /// </summary>
+        public async void RefreshOperations()
+        {
+            try
+            {
+                var fixedOperations = await BarFixedOperationService.GetOperations(FileSystemContext) ?? new OperationEntity[0];
+                var activeOperations = await BarActiveOperationService.GetOperations(FileSystemContext) ?? new OperationEntity[0];
+                BarOperations = fixedOperations.Concat(activeOperations).Where(operation => operation != null).ToArray();
+                ContextMenuOperations = await ContextMenuOperationService.GetOperations(FileSystemContext);
+                OnPropertyChanged(nameof(BarOperations));
+                OnPropertyChanged(nameof(ContextMenuOperations));
             }
             catch (Exception e)
             {

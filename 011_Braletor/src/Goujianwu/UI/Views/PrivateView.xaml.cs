@@ -1,6 +1,8 @@
 using System.Diagnostics.CodeAnalysis;
+using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
+using Braletor.Goujianwu.UI.FileSystem.Entities;
 using Braletor.Goujianwu.UI.Interfaces;
 using Braletor.Goujianwu.UI.ViewModels;
 
@@ -79,6 +81,19 @@ namespace Braletor.Goujianwu.UI.Views
         {
             get { return (bool) GetValue(RefreshUploadingTriggerProperty); }
             set { SetValue(RefreshUploadingTriggerProperty, value); }
+        }
+
+        /// <summary>
+        /// Hands the list's selection to the file system context, whose selection picks the operations.
+        /// </summary>
+        private async void FileSystemItems_OnSelectionChanged(object sender, SelectionChangedEventArgs e)
+        {
+            if (!(DataContext is PrivateViewModel viewModel))
+                return;
+            foreach (var item in e.RemovedItems.OfType<FileSystemItem>())
+                await viewModel.FileSystemContext.Deselect(item);
+            foreach (var item in e.AddedItems.OfType<FileSystemItem>())
+                await viewModel.FileSystemContext.Select(item, true);
         }
 
         /// <summary>

@@ -20,6 +20,8 @@ namespace Braletor.Goujianwu.Core.Compatibility
 
 		private static EntityId _sharedTemplatesSpaceId;
 
+		private static EntityId _collectedId;
+
 		/// <summary>
 		/// Each id is built lazily without a lock, so two threads may each build an equal id.
 		/// </summary>
@@ -37,6 +39,11 @@ namespace Braletor.Goujianwu.Core.Compatibility
 		public static EntityId SharedComponentsSpaceId => _sharedComponentsSpaceId ?? (_sharedComponentsSpaceId = new EntityId("shared_components"));
 
 		public static EntityId SharedTemplatesSpaceId => _sharedTemplatesSpaceId ?? (_sharedTemplatesSpaceId = new EntityId("shared_templates"));
+
+		/// <summary>
+		/// The user's favourites (我的收藏): public components, listed by the favourites requests.
+		/// </summary>
+		public static EntityId CollectedId => _collectedId ?? (_collectedId = new EntityId("collected"));
 
 
 		/// <summary>
