@@ -125,8 +125,11 @@ namespace Services.Tests
 
         private static async Task<Braletor.Goujianwu.Core.Interfaces.Model.IContent[]> ListPrivateRoot(IContentService contents)
         {
-            var result = await contents.ListAll(SpaceEntityMixin.PrivateId, PartitionEntityMixin.DefaultPartitionId,
+            // The top level holds the root folder, in which items made with no parent are.
+            var top = await contents.ListAll(SpaceEntityMixin.PrivateId, PartitionEntityMixin.DefaultPartitionId,
                 new ListContentCriteriaEntity { CategoryId = new EntityId(null), ParentId = new EntityId(null), Page = 1, PageCapacity = 100 });
+            var result = await contents.ListAll(SpaceEntityMixin.PrivateId, PartitionEntityMixin.DefaultPartitionId,
+                new ListContentCriteriaEntity { CategoryId = new EntityId(null), ParentId = top.Data.First().Id, Page = 1, PageCapacity = 100 });
             Assert.True(result.Ok(), result.Reason);
             return result.Data.ToArray();
         }

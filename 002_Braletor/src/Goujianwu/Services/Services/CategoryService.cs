@@ -382,7 +382,8 @@ namespace Braletor.Goujianwu.Services.Services
                 request = new CollectedCategoriesListRequestData
                 {
                     CategoryId = criteria?.CategoryId?.AsInt32(),
-                    Keyword = criteria?.Keyword
+                    Keyword = criteria?.Keyword,
+                    Recursive = true
                 };
             }
 
