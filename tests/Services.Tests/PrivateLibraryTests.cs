@@ -78,6 +78,26 @@ namespace Services.Tests
             Assert.NotNull(uploaded);
         }
 
+        /// <summary>
+        /// As a paste of cut items into the root folder (GoujianwuFileSystem.Move): the client names the root
+        /// folder's id as the new parent.
+        /// </summary>
+        [Fact]
+        public async Task MovesAnItemUpIntoTheRootFolder()
+        {
+            await SignIn();
+            var root = (await List(null)).First();
+            var folder = (await List(root.Id)).First(c => c.Name == "项目A构件");
+            var door = (await List(folder.Id)).First(c => c.Name == "单扇平开木门.rfa");
+
+            var moved = await Get<IContentService>().Alter(SpaceEntityMixin.PrivateId, PartitionEntityMixin.DefaultPartitionId,
+                new AlterEntityCollection<IContent>(new[] { door }, AlterableProperty.ParentId, root.Id));
+
+            Assert.True(moved.Ok(), moved.Reason);
+            Assert.Contains(await List(root.Id), c => c.Id == door.Id);
+            Assert.DoesNotContain(await List(folder.Id), c => c.Id == door.Id);
+        }
+
         [Fact]
         public async Task SharesAnItemByALink()
         {
