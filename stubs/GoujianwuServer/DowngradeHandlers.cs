@@ -61,7 +61,7 @@ namespace GoujianwuServer
             return Json(job);
         }
 
-        /// <summary>Writes the downgraded copy as a new stored file and files it at the top of the owner's private cloud.</summary>
+        /// <summary>Writes the downgraded copy as a new stored file and files it at the top of the owner's private cloud (its root folder).</summary>
         private static void Finish(Db db, DowngradeJob job)
         {
             var bytes = Downgrade(db.Bytes(db.Stores.First(s => s.Id == job.StoreId)), job.SourceVersion, job.TargetVersion);
@@ -70,12 +70,13 @@ namespace GoujianwuServer
                 job.Status = 3;
                 return;
             }
-            var taken = db.Private.Where(x => x.OwnerId == job.OwnerId && x.ParentId == null && x.Type == 0).Select(x => x.Name).ToList();
+            var root = PrivateHandlers.RootFolder(db, job.OwnerId);
+            var taken = db.Private.Where(x => x.OwnerId == job.OwnerId && x.ParentId == root && x.Type == 0).Select(x => x.Name).ToList();
             for (var n = 2; taken.Contains(job.Name); n++)
                 job.Name = Path.GetFileNameWithoutExtension(job.SourceName) + "-" + job.TargetVersion + " (" + n + ")" + Path.GetExtension(job.SourceName);
             var stored = new StoredFile { Id = db.NextId(), Md5 = Db.Md5(bytes), Name = job.Name, ObjectKey = "downgrades/" + job.Id + "/" + job.Name, Bytes = bytes };
             db.Stores.Add(stored);
-            db.Private.Add(new PrivateItem { Id = db.NextId(), OwnerId = job.OwnerId, Name = job.Name, StoreId = stored.Id });
+            db.Private.Add(new PrivateItem { Id = db.NextId(), OwnerId = job.OwnerId, ParentId = root, Name = job.Name, StoreId = stored.Id });
             job.Status = 2;
         }
 

@@ -44,15 +44,21 @@ namespace GoujianwuServer
         private static IEnumerable<PrivateItem> Mine(Ctx c)
         {
             var user = c.User;
-            // A user the data gives no root folder gets one on first use.
-            if (!c.Db.Private.Any(x => x.OwnerId == user.Id && x.ParentId == null))
-                c.Db.Private.Add(new PrivateItem { Id = c.Db.NextId(), OwnerId = user.Id, Name = "我的云盘", Type = 1 });
+            RootFolder(c.Db, user.Id);
             return c.Db.Private.Where(x => x.OwnerId == user.Id);
+        }
+
+        /// <summary>The id of the user's root folder, made on first use for a user the data gives none.</summary>
+        internal static long RootFolder(Db db, long ownerId)
+        {
+            var root = db.Private.FirstOrDefault(x => x.OwnerId == ownerId && x.ParentId == null && x.Type == 1);
+            if (root == null) db.Private.Add(root = new PrivateItem { Id = db.NextId(), OwnerId = ownerId, Name = "我的云盘", Type = 1 });
+            return root.Id;
         }
 
         /// <summary>The folder meant by a parent id: the user's root folder for none or 0.</summary>
         private static long Folder(Ctx c, long? parentId) =>
-            parentId.HasValue && parentId != 0 ? parentId.Value : Mine(c).First(x => x.ParentId == null).Id;
+            parentId.HasValue && parentId != 0 ? parentId.Value : RootFolder(c.Db, c.User.Id);
 
         private static PrivateItem Item(Ctx c, long? id) =>
             Mine(c).FirstOrDefault(x => x.Id == id) ?? throw new ApiError(Codes.InvalidArgument, "no private content " + id);

@@ -69,8 +69,11 @@ namespace Services.Tests
             var done = reported.Task.Result;
             Assert.Equal(DowngradeStatus.Reported, done.Status);
             Assert.Equal(file, done.LocalFilePath);
-            var root = await Get<IContentService>().ListAll(SpaceEntityMixin.PrivateId, PartitionEntityMixin.DefaultPartitionId,
+            var top = await Get<IContentService>().ListAll(SpaceEntityMixin.PrivateId, PartitionEntityMixin.DefaultPartitionId,
                 new ListContentCriteriaEntity { CategoryId = new EntityId(null), ParentId = new EntityId(null), Page = 1, PageCapacity = 100 });
+            // The top level holds the root folder of the private cloud.
+            var root = await Get<IContentService>().ListAll(SpaceEntityMixin.PrivateId, PartitionEntityMixin.DefaultPartitionId,
+                new ListContentCriteriaEntity { CategoryId = new EntityId(null), ParentId = top.Data.First().Id, Page = 1, PageCapacity = 100 });
             Assert.True(root.Ok(), root.Reason);
             Assert.Contains(done.Name, root.Data.Select(c => c.Name));
         }
