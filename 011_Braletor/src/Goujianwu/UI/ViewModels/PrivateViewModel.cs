@@ -1,5 +1,9 @@
 using System;
 using System.Linq;
+using Braletor.Goujianwu.Core.Entities.Upload;
+using Braletor.Goujianwu.Core.Events;
+using Braletor.Goujianwu.Core.Interfaces;
+using Braletor.Goujianwu.Tools.Events;
 using Braletor.Goujianwu.UI.Entities;
 using Braletor.Goujianwu.UI.Attributes;
 using Braletor.Goujianwu.UI.CommandHandlers.Private;
@@ -143,6 +147,36 @@ namespace Braletor.Goujianwu.UI.ViewModels
         public void RefreshUploading()
         {
             Refresh(true);
+        }
+
+        public override void OnLoaded()
+        {
+            UploadService.UploadChanged += UploadService_UploadChanged;
+        }
+
+        public override void OnUnloaded()
+        {
+            UploadService.UploadChanged -= UploadService_UploadChanged;
+        }
+
+        private IUploadService UploadService => Container.GetService<IUploadService>();
+
+        /// <summary>
+        /// Each upload that has finished shows in the list.
+        /// </summary>
+        private async void UploadService_UploadChanged(object sender, GeneralEventArgs<ChangeItem> e)
+        {
+            try
+            {
+                if ((await UploadService.GetUpload(e.Argument.Id))?.Status == UploadStatus.Uploaded)
+                {
+                    TryInvoke(RefreshUploading);
+                }
+            }
+            catch (Exception ex)
+            {
+                Error(ex);
+            }
         }
 
         /// <summary>

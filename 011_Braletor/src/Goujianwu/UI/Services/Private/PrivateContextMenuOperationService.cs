@@ -35,6 +35,11 @@ namespace Braletor.Goujianwu.UI.Services.Private
 
         private SeparatorEntity _separator;
 
+        /// <summary>
+        /// Shares the one selected item by a link.
+        /// </summary>
+        private OperationEntity Share => GetOperation(PrivateContentShareCommand.CommandKey, operation => operation.Header = "分享");
+
         protected override Task<OperationEntity[]> GetMultiDirectoriesOperations(IFileSystemContext context)
         {
             // Several folders get the same menu as a mixed selection.
@@ -73,6 +78,7 @@ namespace Braletor.Goujianwu.UI.Services.Private
                 .Append(CreateOperations(None, Paste, Delete))
                 .Append(Separator)
                 .Append(CreateOperations(Rename, CreateTags))
+                .Append(Share)
                 .ToArray());
         }
 
@@ -108,6 +114,7 @@ namespace Braletor.Goujianwu.UI.Services.Private
                 .Append(CreateOperations(None, Delete))
                 .Append(Separator)
                 .Append(CreateOperations(Rename, CreateTags))
+                .Append(Share)
                 .Append(Separator)
                 .Append(CreateOperations(Star))
                 .ToArray();
