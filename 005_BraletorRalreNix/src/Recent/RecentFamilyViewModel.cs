@@ -16,7 +16,9 @@ namespace Braletor.RalreNix.Recent
     /// <summary>
     /// A ribbon gallery of the recently used families of the active document: Init puts the gallery
     /// on its panel and fills it again whenever the recent contents change. Each item places its
-    /// family through <see cref="PlaceRecentFamilyCommand"/>.
+    /// family through <see cref="PlaceRecentFamilyCommand"/>; the gallery's remove item removes the
+    /// gallery's current family (<see cref="FamilyDataCollection.Current"/>, the newest one until
+    /// another is chosen) through <see cref="RemoveRecentFamilyCommand"/>.
     /// </summary>
     internal abstract class RecentFamilyViewModel : RevitService
     {
@@ -31,6 +33,10 @@ namespace Braletor.RalreNix.Recent
         private IRibbonFactory RibbonFactory => _ribbonFactory ?? (_ribbonFactory = Container.GetService<IRibbonFactory>());
 
         private ICommand PlaceCommand { get; } = new PlaceRecentFamilyCommand();
+
+        private ICommand RemoveCommand { get; } = new RemoveRecentFamilyCommand();
+
+        public RibbonButton RemoveItem { get; private set; }
 
         public RibbonGallery Gallery { get; private set; }
 
@@ -48,7 +54,10 @@ namespace Braletor.RalreNix.Recent
         protected virtual RibbonGallery CreateGallery()
         {
             var gallery = new RibbonGallery { Id = GetGalleryName(), Name = GetGalleryName(), Text = GetPanelName() };
-            RibbonFactory.FindPanel(GetTabName(), GetPanelName(), true).Source.Items.Add(gallery);
+            var source = RibbonFactory.FindPanel(GetTabName(), GetPanelName(), true).Source;
+            source.Items.Add(gallery);
+            RemoveItem = new RibbonButton { Id = GetGalleryName() + ".Remove", Name = GetGalleryName() + ".Remove", Text = "移除", CommandHandler = RemoveCommand };
+            source.Items.Add(RemoveItem);
             return gallery;
         }
 
@@ -76,6 +85,7 @@ namespace Braletor.RalreNix.Recent
                 Configure(criteria);
                 var contents = await RecentContentService.GetContents(criteria);
                 Items.Clear();
+                Items.Current = null;
                 Gallery?.Items.Clear();
                 foreach (var content in contents?.ToList() ?? Enumerable.Empty<RecentContentEntity>())
                 {
@@ -91,6 +101,7 @@ namespace Braletor.RalreNix.Recent
                     Items.Add(item);
                     Gallery?.Items.Add(item);
                 }
+                if (RemoveItem != null) RemoveItem.CommandParameter = Items.Current;
             }
             catch (Exception e)
             {

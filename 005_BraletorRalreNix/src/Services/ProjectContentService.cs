@@ -121,17 +121,12 @@ namespace Braletor.RalreNix.Services
         }
 
         /// <summary>
-        /// The names of the project's families, e.g. to check a new name against them; null when
-        /// the project is not open.
+        /// The family names of the contents the criteria list (without the ".rfa" of the content's
+        /// name), e.g. to check a new name against them; null when the project is not open.
         /// </summary>
-        public Task<IEnumerable<string>> GetContentNames(EntityId projectId, ListProjectContentCriteriaEntity criteria)
+        public async Task<IEnumerable<string>> GetContentNames(EntityId projectId, ListProjectContentCriteriaEntity criteria)
         {
-            return RetrieveDocument(projectId,
-                document => Task.FromResult<IEnumerable<string>>(new FilteredElementCollector(document)
-                    .OfClass(typeof(Family))
-                    .Select(family => family.Name)
-                    .ToList()),
-                () => Task.FromResult<IEnumerable<string>>(null));
+            return (await GetContents(projectId, criteria))?.Select(content => System.IO.Path.GetFileNameWithoutExtension(content.Name)).ToList();
         }
 
         public Task<ProjectContentEntityCollection> GetContents(EntityId projectId, ListProjectContentCriteriaEntity criteria)

@@ -94,8 +94,8 @@ namespace Autodesk.Revit.DB
         {
         }
 
-        /// <summary>No preview is rendered.</summary>
-        public Bitmap GetPreviewImage(Size size) => null;
+        /// <summary>No preview is rendered: a plain blank image of the size asked.</summary>
+        public Bitmap GetPreviewImage(Size size) => new Bitmap(size.Width, size.Height);
     }
 
     public class Family : Element

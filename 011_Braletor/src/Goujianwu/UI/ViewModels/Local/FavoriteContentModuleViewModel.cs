@@ -6,6 +6,7 @@ using Braletor.Goujianwu.UI.Entities;
 using Braletor.Goujianwu.UI.FileSystem.Entities;
 using Braletor.Goujianwu.UI.FileSystem.Interfaces;
 using Braletor.Goujianwu.UI.FileSystem.Services;
+using Braletor.Goujianwu.UI.FileSystem.ViewModels;
 using Braletor.Goujianwu.UI.Properties;
 using Braletor.Goujianwu.UI.Services;
 using Braletor.Goujianwu.UI.Services.FileSystems;
@@ -29,6 +30,7 @@ namespace Braletor.Goujianwu.UI.ViewModels.Local
         {
             //为本视图模型注册文件系统
             FileSystem = new FavoriteFileSystem();
+            FileSystemContext = new FileSystemContext(FileSystem);
 
             //构建命令提供器
             CommandProvider = new CommandProvider()
@@ -65,8 +67,8 @@ namespace Braletor.Goujianwu.UI.ViewModels.Local
         #region Fields
 
         /// <summary>
-        /// Stays null until assigned from outside; while null, activation does not navigate back to
-        /// the root.
+        /// The context over the module's file system, made with it; while null, activation does
+        /// not navigate back to the root.
         /// </summary>
         IFileSystemContext _fileSystemContext;
 

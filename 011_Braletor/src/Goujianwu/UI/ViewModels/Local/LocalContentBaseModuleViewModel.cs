@@ -9,7 +9,7 @@ namespace Braletor.Goujianwu.UI.ViewModels.Local
     /// Common base for local content modules: fixed name, title and type, plus an activation flag
     /// the views bind to.
     /// </summary>
-    public class LocalContentBaseModuleViewModel : ObservableObject
+    public class LocalContentBaseModuleViewModel : BaseViewModel
     {
         bool _isActivated;
 
@@ -45,7 +45,7 @@ namespace Braletor.Goujianwu.UI.ViewModels.Local
             }
         }
 
-        public string Name { get; }
+        public override string Name { get; }
         public string Title { get;  }
         public LocalContentModuleType Type { get;  }
     }

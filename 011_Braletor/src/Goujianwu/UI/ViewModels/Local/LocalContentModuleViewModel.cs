@@ -236,7 +236,7 @@ namespace Braletor.Goujianwu.UI.ViewModels.Local
         /// Views watch RefreshTrigger; incrementing it is the refresh signal, and inactive modules
         /// are skipped so hidden content is not reloaded.
         /// </summary>
-        public virtual void Refresh()
+        public override void Refresh()
         {
             if (IsActivated)
             {
@@ -248,7 +248,7 @@ namespace Braletor.Goujianwu.UI.ViewModels.Local
 
         void IRefreshable.Refresh(bool force) => Refresh();
 
-        public void RefreshToFirstPage()
+        public override void RefreshToFirstPage()
         {
             // Same as Refresh; no separate paging reset is done here.
             Refresh();

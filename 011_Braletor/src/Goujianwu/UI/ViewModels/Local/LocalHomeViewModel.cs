@@ -11,7 +11,7 @@ namespace Braletor.Goujianwu.UI.ViewModels.Local
     /// <summary>
     /// 私有构件页视图模型
     /// </summary>
-    class LocalHomeViewModel : ObservableObject
+    class LocalHomeViewModel : BaseViewModel
     {
         #region Constants
 
@@ -87,7 +87,7 @@ namespace Braletor.Goujianwu.UI.ViewModels.Local
         /// </summary>
         public int ItemsCount => EntryItemsCount + RecentViewModel.ItemsCount;
 
-        public string Name { get; set; } = "home";
+        public override string Name { get; } = "home";
 
         public RecentViewModel RecentViewModel
         {

@@ -10,6 +10,7 @@ using Braletor.Goujianwu.UI.Facades;
 using Braletor.Goujianwu.UI.FileSystem.Entities;
 using Braletor.Goujianwu.UI.FileSystem.Interfaces;
 using Braletor.Goujianwu.UI.FileSystem.Services;
+using Braletor.Goujianwu.UI.FileSystem.ViewModels;
 using Braletor.Goujianwu.UI.Interfaces;
 using Braletor.Goujianwu.UI.Properties;
 using Braletor.Goujianwu.UI.Services;
@@ -17,6 +18,7 @@ using Braletor.Goujianwu.UI.Services.FileSystems;
 using Braletor.Goujianwu.UI.Services.Project;
 using System;
 using System.Collections.Generic;
+using System.ComponentModel;
 using System.Linq;
 using System.Threading.Tasks;
 using System.Windows.Input;
@@ -33,6 +35,7 @@ namespace Braletor.Goujianwu.UI.ViewModels.Local
         /// <summary>
         /// The handlers are static and shared by every project module, built once on first use.
         /// </summary>
+        static IExecutionDataHandler _renameHandler;
         static IExecutionDataHandler _saveAsHandler;
         static IExecutionDataHandler _searchHandler;
         List<CategoryFacade> _categoryTree;
@@ -54,7 +57,9 @@ namespace Braletor.Goujianwu.UI.ViewModels.Local
 
             CommandProvider = new CommandProvider()
                     .RegisterCommand<ProjectContentSaveAsCommand>(name: "ProjectSaveAs")
+                    .RegisterCommand<ProjectContentRenameCommand>(name: ProjectContentRenameCommand.CommandKey)
                     .RegisterCommandExecutedHandler("ProjectSaveAs", handler: SaveAsHandler)
+                    .RegisterCommandExecutedHandler(ProjectContentRenameCommand.CommandKey, handler: RenameHandler)
                     .RegisterCommandExecutedHandler(PredefinedCommands.Search.Name(), handler: SearchHandler);
 
             // The return command is registered only when the caller supplies one.
@@ -63,7 +68,7 @@ namespace Braletor.Goujianwu.UI.ViewModels.Local
                 CommandProvider.RegisterCommand(PredefinedCommands.Return, new CommandEntity(returnCommand));
             }
 
-            BarActiveOperationService = new ProjectContentBarActiveOperationService(CommandProvider);
+            BarActiveOperationService = new ProjectContentBarActiveOperationService2(CommandProvider);
             ContextMenuOperationService = new ProjectContentContextMenuOperationService(CommandProvider);
 
             Icons = new CurrentProjectIconState(project);
@@ -72,7 +77,11 @@ namespace Braletor.Goujianwu.UI.ViewModels.Local
             BreadCrumbFixedOperationService = new ProjectContentBeadCrumbFixedOperationService(CommandProvider);
 
             ProjectFileSystemSelectionService = new ProjectFileSystemSelectionService();
+            FileSystemContext = new FileSystemContext(FileSystem, ProjectFileSystemSelectionService);
+            PropertyChanged += OnRefreshTriggerChanged;
         }
+
+        static IExecutionDataHandler RenameHandler => _renameHandler ?? (_renameHandler = new ProjectContentRenameAnalyzeHandler());
 
         static IExecutionDataHandler SaveAsHandler => _saveAsHandler ?? (_saveAsHandler = new ProjectContentSaveAsAnalyzeHandler());
 
@@ -93,6 +102,11 @@ namespace Braletor.Goujianwu.UI.ViewModels.Local
         /// <summary>
         /// False for both a null and an empty tree.
         /// </summary>
+        /// <summary>
+        /// The context over the project's file system: the contents the category filter lets through.
+        /// </summary>
+        public FileSystemContext FileSystemContext { get; }
+
         public bool HasCategory
         {
             get { return CategoryTree != null && CategoryTree.Count > 0; }
@@ -159,6 +173,23 @@ namespace Braletor.Goujianwu.UI.ViewModels.Local
             // selected.
             await ProjectFileSystemSelectionService.ClearSelection();
             RefreshTrigger++;
+        }
+
+        /// <summary>
+        /// Each change of RefreshTrigger (a refresh, another category) lists the contents again.
+        /// </summary>
+        private async void OnRefreshTriggerChanged(object sender, PropertyChangedEventArgs e)
+        {
+            if (e.PropertyName != nameof(RefreshTrigger)) return;
+            try
+            {
+                if (FileSystemContext.GetCurrentDirectory() == null) await FileSystemContext.OpenRootDirectory();
+                else await FileSystemContext.RefreshFileSystem();
+            }
+            catch (Exception ex)
+            {
+                Error(ex);
+            }
         }
 
         private void OnCategorySelectionChanged(object sender, EventArgs e)
