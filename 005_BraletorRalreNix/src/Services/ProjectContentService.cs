@@ -121,15 +121,39 @@ namespace Braletor.RalreNix.Services
         }
 
         /// <summary>
-        /// The family names of the contents the criteria list (without the ".rfa" of the content's
-        /// name), e.g. to check a new name against them; null when the project is not open.
+        /// The names of the project's families the criteria let through (category, keyword, page),
+        /// e.g. to check a new name against them; null when the project is not open.
         /// </summary>
-        public async Task<IEnumerable<string>> GetContentNames(EntityId projectId, ListProjectContentCriteriaEntity criteria)
+        public Task<IEnumerable<string>> GetContentNames(EntityId projectId, ListProjectContentCriteriaEntity criteria)
         {
-            return (await GetContents(projectId, criteria))?.Select(content => System.IO.Path.GetFileNameWithoutExtension(content.Name)).ToList();
+            // The names in collector order: no thumbnail is looked at, so a page of names may hold
+            // other families than the same page of contents.
+            return ListFamilies<IEnumerable<string>>(projectId, criteria, false,
+                (families, totalCount) => Task.FromResult<IEnumerable<string>>(families.Select(family => family.Name).ToList()));
         }
 
         public Task<ProjectContentEntityCollection> GetContents(EntityId projectId, ListProjectContentCriteriaEntity criteria)
+        {
+            return ListFamilies(projectId, criteria, true, async (families, totalCount) =>
+                {
+                    var tasks = families.Select(family => ContentAsyncConverter.ConvertAsync(family)).ToList();
+
+                    // Task.WhenAll returns results in the order of the tasks, so the sorted order
+                    // survives the conversion.
+                    var ret = new ProjectContentEntityCollection(
+                        (await Task.WhenAll(tasks)).ToList(),
+                        totalCount);
+                    return ret;
+                });
+        }
+
+        /// <summary>
+        /// The project's families the criteria let through (category, keyword, page), those with a
+        /// thumbnail first when asked, handed with their total count before paging to the maker of
+        /// the result; null when the project is not open.
+        /// </summary>
+        private Task<T> ListFamilies<T>(EntityId projectId, ListProjectContentCriteriaEntity criteria, bool thumbnailsFirst,
+            Func<List<Family>, int, Task<T>> result) where T : class
         {
             return RetrieveDocument(projectId, async document =>
                 {
@@ -222,7 +246,7 @@ namespace Braletor.RalreNix.Services
                     // Families with a thumbnail come first. OrderBy is stable, so collector order
                     // is kept within each group. The sort key is evaluated for every family in the
                     // category, before the keyword filter and paging.
-                    families = families.OrderBy(family => FamilyThumbnailProvider.HasThumbnail(family, size) ? 0 : 1);
+                    if (thumbnailsFirst) families = families.OrderBy(family => FamilyThumbnailProvider.HasThumbnail(family, size) ? 0 : 1);
 
                     if (!string.IsNullOrWhiteSpace(criteria.Keyword))
                     {
@@ -247,16 +271,9 @@ namespace Braletor.RalreNix.Services
                     families =
                         familiesList.Skip(criteria.Offset).Take(criteria.Count)
                             .ToList();
-                    var tasks = families.Select(family => ContentAsyncConverter.ConvertAsync(family)).ToList();
-
-                    // Task.WhenAll returns results in the order of the tasks, so the sorted order
-                    // survives the conversion.
-                    var ret = new ProjectContentEntityCollection(
-                        (await Task.WhenAll(tasks)).ToList(),
-                        totalCount);
-                    return ret;
+                    return await result(families.ToList(), totalCount);
                 },
-                () => Task.FromResult<ProjectContentEntityCollection>(null));
+                () => Task.FromResult<T>(null));
         }
 
         public async Task<bool> LoadContent(ProjectContentEntity content, EntityId targetProjectId)

@@ -1,0 +1,59 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Threading.Tasks;
+using Autodesk.Revit.DB;
+using Braletor.Goujianwu.Core.Entities.Project;
+using Braletor.Goujianwu.Core.Interfaces;
+using Braletor.Goujianwu.Revit.Extensions;
+using Braletor.Goujianwu.Tools.Interfaces;
+using Xunit;
+
+namespace Plugin.Tests
+{
+    [Collection("Plugin")]
+    public class ProjectLibraryTests
+    {
+        private readonly PluginFixture _fixture;
+
+        public ProjectLibraryTests(PluginFixture fixture)
+        {
+            _fixture = fixture;
+        }
+
+        /// <summary>
+        /// The project library's rename (ProjectContentRenameCommand): the family of the open document is renamed
+        /// through the project content service (the rename event in Revit's API context) and listed under its new
+        /// name by the names the rename dialog checks (GetContentNames, here narrowed by a keyword). The contents'
+        /// own listing (GetContents) sorts by WPF thumbnails, which Mono can't load.
+        /// </summary>
+        [Fact]
+        public async Task RenamedFamilyIsListedUnderItsNewName()
+        {
+            var document = _fixture.OpenProject();
+            foreach (var name in new[] { "Chair", "Desk" })
+            {
+                var file = Path.Combine(Path.GetTempPath(), "plugin-tests-families", Guid.NewGuid().ToString(), name + ".rfa");
+                Directory.CreateDirectory(Path.GetDirectoryName(file));
+                File.Copy(Path.Combine(_fixture.DataFolder, "files", "1001-2020.rfa"), file);
+                using (var transaction = new Transaction(document, "Load Family"))
+                {
+                    transaction.Start();
+                    document.LoadFamily(file, out _);
+                    transaction.Commit();
+                }
+            }
+            var project = (await _fixture.Container.GetService<IRevitInfoService>().GetCurrentProject()).Data;
+            var service = _fixture.Container.GetService<IProjectContentService>();
+            var names = await service.GetContentNames(project.Id, new ListProjectContentCriteriaEntity { Keyword = "hair" });
+            Assert.Equal(new[] { "Chair" }, names);
+            var family = document.FindFamily("Chair");
+            var chair = _fixture.Container.GetService<IConverter<Family, ProjectContentEntity>>().Convert(family);
+
+            Assert.True(await service.RenameContent(chair, "Armchair"));
+
+            Assert.Equal(new[] { "Armchair" }, await service.GetContentNames(project.Id, new ListProjectContentCriteriaEntity { Keyword = "hair" }));
+            Assert.Same(family, document.FindFamily("Armchair"));
+        }
+    }
+}
