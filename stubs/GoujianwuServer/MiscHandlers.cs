@@ -37,14 +37,16 @@ namespace GoujianwuServer
             return user;
         }
 
-        /// <summary>Body Core ContentFeedbackEntity {Title, Description, Type, ShopComponentId, Email, Mobile}; data: the record id.</summary>
+        /// <summary>Body Core ContentFeedbackEntity {Title, Description, Type, ShopComponentId, Email, Mobile}, kept as a
+        /// "feedback" record; data: "success", which the client (ContentFeedbackDialog, FeedBackCommand) counts as accepted.</summary>
         private static object ContentFeedback(Ctx c)
         {
             if (string.IsNullOrWhiteSpace(c.Q("Description")) && string.IsNullOrWhiteSpace(c.Q("Title")))
                 throw new ApiError(Codes.InvalidArgument, "feedback needs a title or a description");
             var component = c.L("ShopComponentId", "shop_component_id");
             if (component.HasValue) c.Db.Content(component.Value);
-            return c.Db.Record("feedback", c, c.Body, c.UserOrNull?.Id).Id.ToString();
+            c.Db.Record("feedback", c, c.Body, c.UserOrNull?.Id);
+            return "success";
         }
 
         /// <summary>Body RequestFeedbackEntity {event, module, content, headers} of the user in Local-uid.</summary>
