@@ -20,6 +20,7 @@ using Braletor.Goujianwu.Tools.IoC.Extensions;
 using Braletor.Goujianwu.Tools.IoC.Interfaces;
 using Braletor.Goujianwu.Tools.Logger;
 using Braletor.Goujianwu.Tools.Serialization;
+using Braletor.Goujianwu.UI.AttachedServices;
 using Braletor.Goujianwu.UI.Interfaces;
 using Braletor.RalreNix.CloudRibbon;
 using Braletor.RalreNix.CloudRibbon.CloudCommands;
@@ -88,12 +89,14 @@ namespace Braletor.RalreNix
             ((IService) container.GetService<IRecentContentService>()).Init();
             container.GetService<IFamilySymbolCache>().Init();
             container.GetService<IFamilyPlacingMonitorService>().StartMonitor();
+            container.GetService<IGcmDaemon>().Initialize();
 
             BuildLibraryRibbon(container.GetService<IRibbonFactory>());
             try
             {
                 container.GetService<MainRecentFamilyViewModel>().Init();
                 container.GetService<ModifyRecentFamilyViewModel>().Init();
+                ViewModelLocator.Register();
             }
             catch (Exception e)
             {
@@ -113,6 +116,7 @@ namespace Braletor.RalreNix
         public bool End(IContainer container)
         {
             container.GetService<IFamilyPlacingMonitorService>().EndMonitor();
+            container.GetService<IGcmDaemon>().Destroy();
             return true;
         }
 
@@ -134,6 +138,7 @@ namespace Braletor.RalreNix
             items.Add(Button("EnterpriseLibrary", "企业构件", new EnterpriseLibraryCommand()));
             items.Add(Button("EnterpriseSharedResources", "企业资源", new EnterpriseSharedResourcesCommand()));
             items.Add(Button("EnterpriseTemplate", "企业样板", new EnterpriseTemplateCommand()));
+            items.Add(Button("Downgrade", "族降级", new DowngradeCommand()));
             items.Add(new RibbonTextBox { Id = "Search", Name = "Search", Text = "搜索", CommandHandler = Analyzed("Search", new SearchCommand()) });
             items.Add(Button("Upgrade", "检查更新", new UpgradeCommand()));
         }
