@@ -17,8 +17,8 @@ namespace Braletor.RalreNix.Recent
     /// A ribbon gallery of the recently used families of the active document: Init puts the gallery
     /// on its panel and fills it again whenever the recent contents change. Each item places its
     /// family through <see cref="PlaceRecentFamilyCommand"/>; the gallery's remove item removes the
-    /// gallery's current family (<see cref="FamilyDataCollection.Current"/>, the newest one until
-    /// another is chosen) through <see cref="RemoveRecentFamilyCommand"/>.
+    /// gallery's current family (<see cref="FamilyDataCollection.Current"/>: the first one listed,
+    /// the newest) through <see cref="RemoveRecentFamilyCommand"/>.
     /// </summary>
     internal abstract class RecentFamilyViewModel : RevitService
     {
