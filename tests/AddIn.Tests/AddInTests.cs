@@ -8,7 +8,8 @@ using Xunit;
 
 namespace AddIn.Tests
 {
-    public class AddInTests : IClassFixture<PluginsFixture>
+    [Collection("AddIn")]
+    public class AddInTests
     {
         public AddInTests()
         {

@@ -7,6 +7,7 @@ using Braletor.Goujianwu.Revit.Addin.Extensions;
 using Braletor.Goujianwu.Revit.AddIn;
 using Braletor.Goujianwu.Revit.AddIn.Windows;
 using Microsoft.CSharp;
+using Xunit;
 
 namespace AddIn.Tests
 {
@@ -64,5 +65,10 @@ namespace AddIn.Tests
             Directory.Delete(Path.Combine(Path.GetTempPath(), "Braletor", "GJW", "addin-tests"), true);
             Directory.Delete(_registry, true);
         }
+    }
+
+    [CollectionDefinition("AddIn")]
+    public class AddInCollection : ICollectionFixture<PluginsFixture>
+    {
     }
 }
