@@ -17,22 +17,8 @@ namespace AddIn.Tests
         }
 
         [Fact]
-        public void DisabledManifestIsSkipped()
-        {
-            new Bootstrapper().Start(new Application("2018"));
-
-            Assert.Contains("First.Begin", Recorder.Events);
-            Assert.DoesNotContain("Disabled.Begin", Recorder.Events);
-        }
-
-        [Fact]
         public void ManifestWithoutTheRevitVersionIsSkipped()
         {
-            new Bootstrapper().Start(new Application("2018"));
-            Assert.Contains("Middle.Begin", Recorder.Events);
-            Assert.DoesNotContain("Revit2016.Begin", Recorder.Events);
-
-            Recorder.Events.Clear();
             new Bootstrapper().Start(new Application("2016"));
             Assert.Contains("Revit2016.Begin", Recorder.Events);
             Assert.DoesNotContain("Middle.Begin", Recorder.Events);

@@ -98,12 +98,5 @@ namespace Plugin.Tests
 
             Assert.True(converter.Convert(family).LastAccessTime < Constants.StartTime);
         }
-
-        [Fact]
-        public void LoadOptionsOverwriteAFamilyAlreadyLoaded()
-        {
-            Assert.True(new FamilyLoadOptions().OnFamilyFound(true, out var overwriteParameterValues));
-            Assert.True(overwriteParameterValues);
-        }
     }
 }

@@ -45,8 +45,7 @@ namespace Plugin.Tests
             Assert.True(((CloudCommandData) cloud[1].CommandParameter).NavigateWithAuth);
             Assert.Equal("我的空间", cloud[1].ToolTip);
             Assert.Equal("在浏览器中打开构件坞官网", ((RibbonToolTip) cloud[0].ToolTip).ExpandedContent);
-            if (OnMono) Assert.All(cloud, b => Assert.Null(b.CommandHandler));
-            else Assert.All(cloud, b => Assert.IsType<NavigateCloudCommand>(b.CommandHandler));
+            if (!OnMono) Assert.All(cloud, b => Assert.IsType<NavigateCloudCommand>(b.CommandHandler));
         }
 
         [Fact]

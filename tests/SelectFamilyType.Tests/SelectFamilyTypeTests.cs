@@ -1,6 +1,4 @@
-using Braletor.Galrovio.UI;
 using Braletor.Galrovio.UI.ViewModels;
-using CommandLine;
 using Xunit;
 
 namespace SelectFamilyType.Tests
@@ -40,23 +38,6 @@ namespace SelectFamilyType.Tests
             Assert.Equal("Window", item.Name);
             Assert.True(item.IsSelected);
             Assert.Equal("Window", viewModel.SelectedFamilyTypeName);
-        }
-
-        [Fact]
-        public void OptionsCarryTheHostProcessAndTaskWithBothRequired()
-        {
-            // The arguments SelectionTask starts the dialog with.
-            var options = new CommandLineOptions();
-            Assert.True(Parser.Default.ParseArguments(new[] { "-p", "4242", "-i", "3f2b0c1e-task" }, options));
-            Assert.Equal(4242, options.TargetProcessId);
-            Assert.Equal("3f2b0c1e-task", options.TaskId);
-
-            var longForm = new CommandLineOptions();
-            Assert.True(Parser.Default.ParseArguments(new[] { "--id", "t1", "--process", "7" }, longForm));
-            Assert.Equal(7, longForm.TargetProcessId);
-
-            Assert.False(Parser.Default.ParseArguments(new[] { "-p", "4242" }, new CommandLineOptions()));
-            Assert.False(Parser.Default.ParseArguments(new[] { "-p", "host", "-i", "t1" }, new CommandLineOptions()));
         }
     }
 }

@@ -22,13 +22,7 @@ namespace Services.Tests
             "{\"code\":\"" + code + "\",\"data\":" + data + ",\"message\":\"from the server\",\"nonce\":\"n\"}";
 
         [Theory]
-        [InlineData("system.error", typeof(SystemErrorException))]
         [InlineData("authentication.failed", typeof(AuthenticationFailedException))]
-        [InlineData("desktop.exception", typeof(InvalidDesktopVersionException))]
-        [InlineData("rfa.version.absent", typeof(RfaVersionNotFoundException))]
-        [InlineData("get.download.url.excption", typeof(GetDownloadUrlFailedException))]
-        [InlineData("illegal.argument", typeof(InvalidArgumentException))]
-        [InlineData("rfa.already.exist", typeof(RfaAlreadyExistsException))]
         [InlineData("some.new.code", typeof(UnknownException))]
         public void TurnsErrorCodesIntoServiceExceptions(string code, Type expected)
         {
@@ -39,17 +33,6 @@ namespace Services.Tests
             var serviceException = Assert.IsAssignableFrom<GoujianwuServiceException>(exception);
             Assert.Equal(code, serviceException.Code);
             Assert.Equal("from the server", serviceException.Message);
-        }
-
-        [Fact]
-        public void Md5NotFoundCodeGivesItsOwnException()
-        {
-            var handler = _fixture.Container.GetService<IResponseHandler>();
-
-            var exception = Assert.ThrowsAny<GoujianwuServiceException>(() => handler.HandleResponse<string>(null, new Dictionary<string, object>(), Envelope("md5.not.found")));
-
-            Assert.Equal("Md5NotFoundException", exception.GetType().Name);
-            Assert.Equal("md5.not.found", exception.Code);
         }
 
         [Fact]

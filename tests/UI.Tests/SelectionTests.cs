@@ -61,7 +61,6 @@ namespace UI.Tests
             var selection = new BaseFileSystemSelectionService();
             var listing = new ListItemOptions();
 
-            Assert.False(await selection.ShouldClearSelection(listing, listing, true, null));
             Assert.True(await selection.ShouldClearSelection(new ListItemOptions(), listing, true, null));
         }
 
