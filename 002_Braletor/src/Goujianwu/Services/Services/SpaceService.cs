@@ -16,7 +16,7 @@ using Braletor.Goujianwu.Tools.Basic;
 namespace Braletor.Goujianwu.Services.Services
 {
     /// <summary>
-    /// Serves a fixed, in-memory set of four spaces; create, alter and delete are refused with
+    /// Serves a fixed, in-memory set of five spaces; create, alter and delete are refused with
     /// NotSupported rather than throwing.
     /// </summary>
     internal class SpaceService : ISpaceService
@@ -62,7 +62,8 @@ namespace Braletor.Goujianwu.Services.Services
                     new SpaceEntity(SpaceEntityMixin.PrivateId) {Name = "我的构件"},
                     new SpaceEntity(SpaceEntityMixin.LocalId) {Name = "本地构件"},
                     new SpaceEntity(Constant.EnterpriseComponentsSpaceId) {Name = "企业构件"},
-                    new SpaceEntity(Constant.EnterpriseSpaceId) {Name = "企业样板"}
+                    new SpaceEntity(Constant.EnterpriseSpaceId) {Name = "企业样板"},
+                    new SpaceEntity(SpaceEntityMixin.CollectedId) {Name = "我的收藏"}
                 });
             }
         }
