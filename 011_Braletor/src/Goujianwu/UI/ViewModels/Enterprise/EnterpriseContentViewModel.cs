@@ -46,6 +46,10 @@ namespace Braletor.Goujianwu.UI.ViewModels.Enterprise
         {
             _currentPage = 1;
             _selectedCategory = CurrentRootCategory;
+            if (_selectedCategory != null)
+            {
+                _selectedCategory.IsSelected = true;
+            }
             _keyword = InputtingKeyword = string.Empty;
             _sort = SortType.Default;
             _selectedParametricState = null;
