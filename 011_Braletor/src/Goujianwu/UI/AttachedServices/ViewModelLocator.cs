@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Windows;
+using System.Windows.Data;
 using Braletor.Goujianwu.UI.ViewModelResolver;
 
 namespace Braletor.Goujianwu.UI.AttachedServices
@@ -81,14 +82,15 @@ namespace Braletor.Goujianwu.UI.AttachedServices
 		}
 
 		/// <summary>
-		/// A view with no data context gets the view model a resolver gives (none: it stays without);
-		/// a view whose data context is a view model without a view (one bound from its parent's) is
-		/// that model's view. Either model is initialised with its view set, before the data context.
+		/// A view with no data context, and none bound, gets the view model a resolver gives (none: it
+		/// stays without); a view whose data context is a view model without a view (one bound from its
+		/// parent's) is that model's view. Either model is initialised with its view set, before the data
+		/// context.
 		/// </summary>
 		internal static void SetViewModelForView(IView view)
 		{
 			var viewModel = view.DataContext as IViewModel;
-			if (view.DataContext == null)
+			if (view.DataContext == null && !BindingOperations.IsDataBound((DependencyObject)view, FrameworkElement.DataContextProperty))
 			{
 				foreach (var resolver in Resolvers)
 				{
