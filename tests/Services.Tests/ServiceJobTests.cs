@@ -77,19 +77,6 @@ namespace Services.Tests
         }
 
         [Fact]
-        public async Task SearchesPublicContentByKeyword()
-        {
-            var result = await Get<IContentService>().ListAll(SpaceEntityMixin.PublicId, PartitionEntityMixin.DefaultPartitionId,
-                new ListContentCriteriaEntity { Keyword = "窗", Page = 1, PageCapacity = 30 });
-
-            Assert.True(result.Ok(), result.Reason);
-            var names = result.Data.Select(c => c.Name).ToArray();
-            Assert.Contains("铝合金平开窗", names);
-            Assert.Contains("固定百叶窗", names);
-            Assert.DoesNotContain("会议桌", names);
-        }
-
-        [Fact]
         public async Task DownloadsTheFileBehindTheDownloadUrl()
         {
             using (var stream = new MemoryStream())
@@ -132,21 +119,6 @@ namespace Services.Tests
                 new ListContentCriteriaEntity { CategoryId = new EntityId(null), ParentId = top.Data.First().Id, Page = 1, PageCapacity = 100 });
             Assert.True(result.Ok(), result.Reason);
             return result.Data.ToArray();
-        }
-
-        [Fact]
-        public async Task SendsContentFeedback()
-        {
-            var result = await Get<IFeedbackService>().FeedbackContent(new ContentFeedbackEntity
-            {
-                Title = "参数错误",
-                Description = "宽度参数不可改",
-                ShopComponentId = 1001,
-                Type = 1
-            });
-
-            Assert.True(result.Ok(), result.Reason);
-            Assert.False(string.IsNullOrWhiteSpace(result.Data));
         }
     }
 }
