@@ -94,9 +94,9 @@ namespace Braletor.RalreNix
             BuildLibraryRibbon(container.GetService<IRibbonFactory>());
             try
             {
+                ViewModelLocator.Register();
                 container.GetService<MainRecentFamilyViewModel>().Init();
                 container.GetService<ModifyRecentFamilyViewModel>().Init();
-                ViewModelLocator.Register();
             }
             catch (Exception e)
             {
