@@ -1,6 +1,7 @@
 using System.Windows;
 using System.Windows.Controls;
 using Braletor.Goujianwu.UI.Interfaces;
+using Braletor.Goujianwu.UI.ViewModels.Local;
 
 namespace Braletor.Goujianwu.UI.Views
 {
@@ -29,6 +30,14 @@ namespace Braletor.Goujianwu.UI.Views
         public FavoriteContentView()
         {
             InitializeComponent();
+        }
+
+        /// <summary>
+        /// Hands the list's selection to the module, whose selection picks the operations.
+        /// </summary>
+        private void FileSystemItems_OnSelectionChanged(object sender, SelectionChangedEventArgs e)
+        {
+            (DataContext as LocalContentModuleViewModel)?.ChangeSelection(e.RemovedItems, e.AddedItems);
         }
     }
 }

@@ -2,6 +2,7 @@ using System.Diagnostics.CodeAnalysis;
 using System.Windows;
 using System.Windows.Controls;
 using Braletor.Goujianwu.UI.Interfaces;
+using Braletor.Goujianwu.UI.ViewModels.Local;
 
 namespace Braletor.Goujianwu.UI.Views
 {
@@ -26,6 +27,14 @@ namespace Braletor.Goujianwu.UI.Views
         public ProjectContentView()
         {
             InitializeComponent();
+        }
+
+        /// <summary>
+        /// Hands the list's selection to the module, whose selection picks the operations.
+        /// </summary>
+        private void FileSystemItems_OnSelectionChanged(object sender, SelectionChangedEventArgs e)
+        {
+            (DataContext as LocalContentModuleViewModel)?.ChangeSelection(e.RemovedItems, e.AddedItems);
         }
     }
 }

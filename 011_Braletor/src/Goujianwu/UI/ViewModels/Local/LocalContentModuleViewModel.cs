@@ -1,3 +1,6 @@
+using System;
+using System.Collections;
+using System.Linq;
 using Braletor.Goujianwu.UI.Interfaces;
 using Braletor.Goujianwu.Core.Interfaces;
 using Braletor.Goujianwu.UI.Entities;
@@ -7,6 +10,7 @@ using IOperationService = Braletor.Goujianwu.UI.FileSystem.Interfaces.IOperation
 
 using Braletor.Goujianwu.UI.FileSystem.Services;
 using Braletor.Goujianwu.UI.FileSystem.Entities;
+using Braletor.Goujianwu.UI.FileSystem.ViewModels;
 
 namespace Braletor.Goujianwu.UI.ViewModels.Local
 {
@@ -28,6 +32,7 @@ namespace Braletor.Goujianwu.UI.ViewModels.Local
         IOperationService _navigationOperationService;
         int _refreshTrigger;
         IOperationService _breadCrumbFixedOperationService;
+        FileSystemContext _followedContext;
 
         protected LocalContentModuleViewModel(string name, string title, LocalContentModuleType type) : base(name, title, type)
         {
@@ -247,6 +252,59 @@ namespace Braletor.Goujianwu.UI.ViewModels.Local
         }
 
         void IRefreshable.Refresh(bool force) => Refresh();
+
+        /// <summary>
+        /// The operation bar: the fixed operations, then those of the selection.
+        /// </summary>
+        public OperationEntity[] BarOperations { get; private set; }
+
+        /// <summary>
+        /// The context menu of the list, for the selection.
+        /// </summary>
+        public OperationEntity[] ContextMenuOperations { get; private set; }
+
+        /// <summary>
+        /// Keeps the bar and the context menu those of the context's listing and selection.
+        /// </summary>
+        protected void FollowOperationsOf(FileSystemContext context)
+        {
+            _followedContext = context;
+            context.PropertyChanged += async (sender, e) =>
+            {
+                if (e.PropertyName != nameof(context.Items) && e.PropertyName != nameof(context.SelectedItems)) return;
+                try
+                {
+                    var fixedOperations = BarFixedOperationService == null ? null : await BarFixedOperationService.GetOperations(context);
+                    var activeOperations = BarActiveOperationService == null ? null : await BarActiveOperationService.GetOperations(context);
+                    BarOperations = (fixedOperations ?? new OperationEntity[0]).Concat(activeOperations ?? new OperationEntity[0]).Where(operation => operation != null).ToArray();
+                    ContextMenuOperations = ContextMenuOperationService == null ? null : await ContextMenuOperationService.GetOperations(context);
+                    OnPropertyChanged(nameof(BarOperations));
+                    OnPropertyChanged(nameof(ContextMenuOperations));
+                }
+                catch (Exception ex)
+                {
+                    Error(ex);
+                }
+            };
+        }
+
+        /// <summary>
+        /// Hands the list's selection to the followed context, whose selection picks the operations.
+        /// </summary>
+        public async void ChangeSelection(IEnumerable removedItems, IEnumerable addedItems)
+        {
+            try
+            {
+                foreach (var item in removedItems.OfType<FileSystemItem>())
+                    await _followedContext.Deselect(item);
+                foreach (var item in addedItems.OfType<FileSystemItem>())
+                    await _followedContext.Select(item, true);
+            }
+            catch (Exception e)
+            {
+                Error(e);
+            }
+        }
 
         public override void RefreshToFirstPage()
         {

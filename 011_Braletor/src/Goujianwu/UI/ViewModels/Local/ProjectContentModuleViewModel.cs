@@ -78,6 +78,7 @@ namespace Braletor.Goujianwu.UI.ViewModels.Local
 
             ProjectFileSystemSelectionService = new ProjectFileSystemSelectionService();
             FileSystemContext = new FileSystemContext(FileSystem, ProjectFileSystemSelectionService);
+            FollowOperationsOf(FileSystemContext);
             PropertyChanged += OnRefreshTriggerChanged;
         }
 
