@@ -35,7 +35,7 @@ namespace Braletor.Goujianwu.UI.Services.Favorite
                         new OperationEntity()
                         {
                             Header ="添加文件夹",
-                            Command = Provider.GetCommandByKey(PredefinedCommands.CreateFolder),
+                            Command = Provider.GetCommandByKey(PredefinedCommands.MakeDirectory),
                             Backgrounds = new BrushState(new Entities.HexColor("#ffffff").AsBrush()){ Active = new Entities.HexColor("#333978f4").AsBrush()},
                             Foregrounds = new BrushState(new Entities.HexColor("#4b4b4b").AsBrush()){ Active = new Entities.HexColor("#3978f4").AsBrush() },
                             Icons = new IconState(Resources.icon_add_32_4b4b4b.AsImageSource()){  Active=Resources.icon_add_32_3978f4.AsImageSource()},

@@ -1,5 +1,6 @@
 using System;
 using System.Collections;
+using System.Collections.Generic;
 using System.Linq;
 using Braletor.Goujianwu.UI.Interfaces;
 using Braletor.Goujianwu.Core.Interfaces;
@@ -254,7 +255,8 @@ namespace Braletor.Goujianwu.UI.ViewModels.Local
         void IRefreshable.Refresh(bool force) => Refresh();
 
         /// <summary>
-        /// The operation bar: the fixed operations, then those of the selection.
+        /// The operation bar: the fixed operations, those of the list (the favourites' add folder), then
+        /// those of the selection.
         /// </summary>
         public OperationEntity[] BarOperations { get; private set; }
 
@@ -274,9 +276,12 @@ namespace Braletor.Goujianwu.UI.ViewModels.Local
                 if (e.PropertyName != nameof(context.Items) && e.PropertyName != nameof(context.SelectedItems)) return;
                 try
                 {
-                    var fixedOperations = BarFixedOperationService == null ? null : await BarFixedOperationService.GetOperations(context);
-                    var activeOperations = BarActiveOperationService == null ? null : await BarActiveOperationService.GetOperations(context);
-                    BarOperations = (fixedOperations ?? new OperationEntity[0]).Concat(activeOperations ?? new OperationEntity[0]).Where(operation => operation != null).ToArray();
+                    var operations = new List<OperationEntity>();
+                    foreach (var service in new[] { BarFixedOperationService, ItemListOperationService, BarActiveOperationService }.Where(service => service != null))
+                    {
+                        operations.AddRange(await service.GetOperations(context) ?? new OperationEntity[0]);
+                    }
+                    BarOperations = operations.Where(operation => operation != null).ToArray();
                     ContextMenuOperations = ContextMenuOperationService == null ? null : await ContextMenuOperationService.GetOperations(context);
                     OnPropertyChanged(nameof(BarOperations));
                     OnPropertyChanged(nameof(ContextMenuOperations));
