@@ -531,8 +531,8 @@ namespace Braletor.Goujianwu.Services.Services
 						BaseRequestData requestData = null;
 
 						// Public and scenic spaces use the public listing request, with CategoryId
-						// defaulting to 0 when absent. The private branch converts CategoryId and
-						// ParentId without a null check.
+						// defaulting to 0 when absent. In the private branch a missing CategoryId or
+						// ParentId (the root) is sent as none.
 						if (spaceResult.Data.IsPublic() || spaceResult.Data.IsScenic())
 						{
 							requestData = new PublicContentCollectionRequestData

@@ -123,9 +123,7 @@ namespace Braletor.Goujianwu.UI.ViewModels
         {
             try
             {
-                var fixedOperations = await BarFixedOperationService.GetOperations(FileSystemContext) ?? new OperationEntity[0];
-                var activeOperations = await BarActiveOperationService.GetOperations(FileSystemContext) ?? new OperationEntity[0];
-                BarOperations = fixedOperations.Concat(activeOperations).Where(operation => operation != null).ToArray();
+                BarOperations = await BaseOperationService.GetOperations(FileSystemContext, BarFixedOperationService, BarActiveOperationService);
                 ContextMenuOperations = await ContextMenuOperationService.GetOperations(FileSystemContext);
                 OnPropertyChanged(nameof(BarOperations));
                 OnPropertyChanged(nameof(ContextMenuOperations));

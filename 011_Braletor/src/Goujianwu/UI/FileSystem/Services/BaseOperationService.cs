@@ -36,6 +36,20 @@ namespace Braletor.Goujianwu.UI.FileSystem.Services
         public abstract Task<OperationEntity[]> GetOperations(IFileSystemContext context);
 
         /// <summary>
+        /// The operations of the given services for the context, one service after another (a bar made
+        /// of several sections); a missing service or operation is left out.
+        /// </summary>
+        public static async Task<OperationEntity[]> GetOperations(IFileSystemContext context, params IOperationService[] services)
+        {
+            var operations = new List<OperationEntity>();
+            foreach (var service in services.Where(service => service != null))
+            {
+                operations.AddRange(await service.GetOperations(context) ?? new OperationEntity[0]);
+            }
+            return operations.Where(operation => operation != null).ToArray();
+        }
+
+        /// <summary>
         /// The operation of the predefined commands, in the order given.
         /// </summary>
         protected List<OperationEntity> CreateOperations(params PredefinedCommands[] keys)

@@ -1,6 +1,5 @@
 using System;
 using System.Collections;
-using System.Collections.Generic;
 using System.Linq;
 using Braletor.Goujianwu.UI.Interfaces;
 using Braletor.Goujianwu.Core.Interfaces;
@@ -276,12 +275,7 @@ namespace Braletor.Goujianwu.UI.ViewModels.Local
                 if (e.PropertyName != nameof(context.Items) && e.PropertyName != nameof(context.SelectedItems)) return;
                 try
                 {
-                    var operations = new List<OperationEntity>();
-                    foreach (var service in new[] { BarFixedOperationService, ItemListOperationService, BarActiveOperationService }.Where(service => service != null))
-                    {
-                        operations.AddRange(await service.GetOperations(context) ?? new OperationEntity[0]);
-                    }
-                    BarOperations = operations.Where(operation => operation != null).ToArray();
+                    BarOperations = await BaseOperationService.GetOperations(context, BarFixedOperationService, ItemListOperationService, BarActiveOperationService);
                     ContextMenuOperations = ContextMenuOperationService == null ? null : await ContextMenuOperationService.GetOperations(context);
                     OnPropertyChanged(nameof(BarOperations));
                     OnPropertyChanged(nameof(ContextMenuOperations));
