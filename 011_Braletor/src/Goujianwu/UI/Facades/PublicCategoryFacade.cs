@@ -5,14 +5,15 @@ namespace Braletor.Goujianwu.UI.Facades
 {
     using System.Collections.Generic;
     using System.Linq;
+    using System.Windows.Input;
 
     /// <summary>
     /// Category tree item for the public library; children are built lazily and always as further
-    /// PublicCategoryFacade instances.
+    /// PublicCategoryFacade instances carrying the same command.
     /// </summary>
     public class PublicCategoryFacade : CategoryFacade
     {
-        public PublicCategoryFacade(ICategory model, IRefreshable refreshable = null) : base(model, refreshable, null)
+        public PublicCategoryFacade(ICategory model, IRefreshable refreshable = null, ICommand command = null) : base(model, refreshable, command)
         {
             this.Model = model;
             // Cleared so that CreateChildren builds the child list on demand from Model.Children.
@@ -35,7 +36,7 @@ namespace Braletor.Goujianwu.UI.Facades
                 // A leaf category yields null rather than an empty list.
                 return null;
             }
-            return children.Select(c => new PublicCategoryFacade(c, this.DataRefresher)).Cast<CategoryFacade>().ToList();
+            return children.Select(c => new PublicCategoryFacade(c, this.DataRefresher, this.Command)).Cast<CategoryFacade>().ToList();
         }
     }
 }

@@ -479,7 +479,9 @@ namespace Braletor.Goujianwu.UI.ViewModels
                 {
                     // The root is renamed so it shows as the entry for all components.
                     resultWrapper.Data.Name = "全部构件";
-                    RootCategory = new PublicCategoryFacade(resultWrapper.Data, this);
+                    // Every node carries the command its tree button runs to select it.
+                    RootCategory = new PublicCategoryFacade(resultWrapper.Data, this,
+                        new DelegateCommand(parameter => SelectedCategory = (CategoryFacade)parameter));
                     CategoryTree = new List<CategoryFacade> { RootCategory };
                 }
             }
