@@ -327,6 +327,12 @@ namespace Braletor.Goujianwu.UI.Controls.PagerControl
                         this.View.CurrentPage = this.CurrentPage;
                     },
                 parameter => this.HasNextPage);
+
+            // The buttons' bindings read the commands when Pager.xaml set this view model as their
+            // data context, before they were made here, so they are told of them now.
+            this.OnPropertyChanged(() => this.SwitchPageCommand);
+            this.OnPropertyChanged(() => this.PreviousPageCommand);
+            this.OnPropertyChanged(() => this.NextPageCommand);
         }
     }
 }
