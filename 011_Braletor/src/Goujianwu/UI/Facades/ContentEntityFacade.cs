@@ -56,10 +56,9 @@ namespace Braletor.Goujianwu.UI.Facades
                 if ((id?.Length ?? 0) >= 2)
                     RootCategoryId = Convert.ToInt32(id?.Substring(0, 2));
 
-                // SaveAsCommand is only set when the content has no versions; otherwise it stays
-                // null.
-                if (content.Versions == null || content.Versions.Length == 0)
-                    SaveAsCommand = new CloudContentSaveAsCommand(content);
+                // Without a version (or a ContentVersionEntity parameter) SaveAsCommand downloads
+                // the one the service picks for the running Revit.
+                SaveAsCommand = new CloudContentSaveAsCommand(content);
 
                 PlaceCommand = new DelegateCommand(OnPlace);
                 CollectCommand = new DelegateCommand(OnCollect);
