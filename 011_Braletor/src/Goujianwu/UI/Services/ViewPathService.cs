@@ -32,6 +32,11 @@ namespace Braletor.Goujianwu.UI.Services
             element.SetValue(IsActivatedProperty, value);
         }
 
+        /// <summary>
+        /// True while ShowPath selects a tab: the window leaves that selection to the walk.
+        /// </summary>
+        public static bool IsWalking { get; private set; }
+
         public static void ShowPath(DependencyObject root, string path)
         {
             var segments = (path ?? string.Empty).Split(new[] { '/' }, StringSplitOptions.RemoveEmptyEntries);
@@ -53,7 +58,16 @@ namespace Braletor.Goujianwu.UI.Services
                     MarkViews(other, false);
                 }
 
-                tabs.SelectedItem = tab;
+                IsWalking = true;
+                try
+                {
+                    tabs.SelectedItem = tab;
+                }
+                finally
+                {
+                    IsWalking = false;
+                }
+
                 MarkViews(tab, true);
                 current = tab;
                 index++;
@@ -122,7 +136,7 @@ namespace Braletor.Goujianwu.UI.Services
         /// <summary>
         /// The first tab control below the element (the element's own content first, breadth first).
         /// </summary>
-        private static TabControl FindTabControl(DependencyObject element)
+        internal static TabControl FindTabControl(DependencyObject element)
         {
             var queue = new System.Collections.Generic.Queue<object>(LogicalTreeHelper.GetChildren(element).Cast<object>());
             while (queue.Count > 0)

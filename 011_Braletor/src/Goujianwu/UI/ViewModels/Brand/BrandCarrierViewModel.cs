@@ -36,5 +36,15 @@ namespace Braletor.Goujianwu.UI.ViewModels.Brand
             // Refresh.
             this.BrandsViewModel = new BrandsViewModel();
         }
+
+        public override void Refresh()
+        {
+            // With neither the list nor a brand activated (the 品牌 tab clicked, "/public/brand"), the list
+            // is shown, so the carrier never shows an empty page.
+            if (!this.BrandsViewModel.IsActivated && this.BrandContentViewModel?.IsActivated != true)
+            {
+                this.BrandsViewModel.IsActivated = true;
+            }
+        }
     }
 }
