@@ -159,6 +159,10 @@ namespace Braletor.Goujianwu.UI.Services
             return null;
         }
 
+        /// <summary>
+        /// Marks the views inside the tab; activation stops at a nested tab control (the walk selects in
+        /// it), deactivation reaches into it.
+        /// </summary>
         private static void MarkViews(DependencyObject tab, bool activated)
         {
             foreach (var child in LogicalTreeHelper.GetChildren(tab).OfType<DependencyObject>())
@@ -168,7 +172,7 @@ namespace Braletor.Goujianwu.UI.Services
                     SetIsActivated(child, activated);
                 }
 
-                if (!(child is TabControl))
+                if (!activated || !(child is TabControl))
                 {
                     MarkViews(child, activated);
                 }
