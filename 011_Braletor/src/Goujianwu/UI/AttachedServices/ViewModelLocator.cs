@@ -85,12 +85,13 @@ namespace Braletor.Goujianwu.UI.AttachedServices
 		/// A view with no data context, and none bound, gets the view model a resolver gives (none: it
 		/// stays without); a view whose data context is a view model without a view (one bound from its
 		/// parent's) is that model's view. Either model is initialised with its view set, before the data
-		/// context.
+		/// context is set; a bound data context is left bound.
 		/// </summary>
 		internal static void SetViewModelForView(IView view)
 		{
 			var viewModel = view.DataContext as IViewModel;
-			if (view.DataContext == null && !BindingOperations.IsDataBound((DependencyObject)view, FrameworkElement.DataContextProperty))
+			var bound = BindingOperations.IsDataBound((DependencyObject)view, FrameworkElement.DataContextProperty);
+			if (view.DataContext == null && !bound)
 			{
 				foreach (var resolver in Resolvers)
 				{
@@ -107,8 +108,11 @@ namespace Braletor.Goujianwu.UI.AttachedServices
 			}
 			viewModel.View = view;
 			viewModel.OnInitialized();
-			// DataContext is set last, after everything else is prepared.
-			view.DataContext = viewModel;
+			// DataContext is set last, after everything else is prepared; a bound one keeps its binding.
+			if (!bound)
+			{
+				view.DataContext = viewModel;
+			}
 		}
 
 		private static void View_Loaded(object sender, RoutedEventArgs e)
