@@ -32,7 +32,7 @@ namespace Braletor.Goujianwu.UI.Services
                     {
                         var dialog = new DirectoryBrowserDialog()
                         {
-                            Owner = MainWindow
+                            Owner = ShownMainWindow
                         };
                         if (dialog.ShowDialog() == true)
                         {
@@ -157,7 +157,7 @@ namespace Braletor.Goujianwu.UI.Services
                         {
                             FamilyName = familyName,
                             FamilyTypes = familyTypes,
-                            Owner = MainWindow,
+                            Owner = ShownMainWindow,
                         };
                         var result = dialog.ShowDialog();
                         if (result == true)
@@ -194,7 +194,7 @@ namespace Braletor.Goujianwu.UI.Services
                         {
                             var dialog = new FamilyTypeSelectionDialog()
                             {
-                                Owner = MainWindow,
+                                Owner = ShownMainWindow,
                                 DetailedContent = content,
                                 TriggerRegion = triggerRegion
                             };

@@ -38,6 +38,12 @@ namespace Braletor.Goujianwu.UI.Services
             }
         }
 
+        /// <summary>
+        /// The main window while it is shown, else null: a window never shown cannot own a dialog (with the
+        /// library window closed, MainWindow would be a new one).
+        /// </summary>
+        private MainWindow ShownMainWindow => _mainWindow != null && _mainWindow.IsVisible ? _mainWindow : null;
+
         private IDispatcherService DispatcherService => _dispatcherService ?? (_dispatcherService = Container.GetService<IDispatcherService>());
 
         public void Dispose()
