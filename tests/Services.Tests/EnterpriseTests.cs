@@ -70,5 +70,22 @@ namespace Services.Tests
             Assert.True(templates.Ok(), templates.Reason);
             Assert.Equal(new[] { "院标结构样板", "院标建筑样板" }, templates.Data.Select(t => t.Name));
         }
+
+        /// <summary>
+        /// The templates' categories as the 企业样板 page asks for them: the root carries its children, so the
+        /// page's tree shows more than its root.
+        /// </summary>
+        [Fact]
+        public async Task TheTemplateCategoriesHangUnderTheirRoot()
+        {
+            Assert.True((await SignInToEnterpriseSpace("designer", "design123")).Ok());
+
+            var categories = await Get<ICategoryService>().GetCategories(Constant.EnterpriseSpaceId,
+                new ListCategoryCriteriaEntity { CategoryId = Constant.RootCategoryId });
+
+            Assert.True(categories.Ok(), categories.Reason);
+            var root = categories.Data.Single(category => category.ParentId == null || !category.ParentId.IsValid);
+            Assert.Equal(new[] { "建筑样板", "结构样板" }, root.Children?.Select(category => category.Name));
+        }
     }
 }

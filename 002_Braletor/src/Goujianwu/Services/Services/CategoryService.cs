@@ -74,6 +74,16 @@ namespace Braletor.Goujianwu.Services.Services
         }
 
         /// <summary>
+        /// Hangs the fetched categories of a space under criteria.CategoryId (the root category when
+        /// unset) and gives that node.
+        /// </summary>
+        private ICategory AssembleToCategoryTree(List<ICategory> categories, ListCategoryCriteriaEntity criteria)
+        {
+            var rootId = criteria?.CategoryId ?? RootCategoryId;
+            return AssembleToCategoryTree(categories, categories?.FirstOrDefault(node => node.Id == rootId));
+        }
+
+        /// <summary>
         /// 将树型结构的分类词汇展开为列表
         /// </summary>
         /// <param name="categoryTree">树型结构的分类词汇</param>
@@ -213,6 +223,9 @@ namespace Braletor.Goujianwu.Services.Services
             });
         }
 
+        /// <summary>
+        /// The space's categories as a list, each hung under its parent as GetCategory(spaceId, criteria) does.
+        /// </summary>
         public async Task<ResultWrapper<List<ICategory>>> GetCategories(EntityId spaceId, ListCategoryCriteriaEntity criteria)
         {
             return await SpecifyTime(async () =>
@@ -220,6 +233,7 @@ namespace Braletor.Goujianwu.Services.Services
                 try
                 {
                     var categories = await FetchSpaceCategories(spaceId, criteria).ConfigureAwait(false);
+                    AssembleToCategoryTree(categories, criteria);
                     return ResultWrapper<List<ICategory>>.CreateByBoolean(categories != null, categories, categories == null ? "Invalid Space" : "");
                 }
                 catch (Exception e)
@@ -249,8 +263,7 @@ namespace Braletor.Goujianwu.Services.Services
                     categories.ForEach(category => category.FilteredCount = category.TotalCount);
                     SpaceCategories[spaceId] = categories;
 
-                    var rootId = criteria?.CategoryId ?? RootCategoryId;
-                    var tree = AssembleToCategoryTree(categories, categories.FirstOrDefault(node => node.Id == rootId));
+                    var tree = AssembleToCategoryTree(categories, criteria);
                     return ResultWrapper<ICategory>.CreateByBoolean(tree != null, tree, "");
                 }
                 catch (Exception e)
