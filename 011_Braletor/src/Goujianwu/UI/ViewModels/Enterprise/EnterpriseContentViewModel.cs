@@ -4,6 +4,7 @@ using System.Linq;
 using System.Threading.Tasks;
 using System.Windows.Input;
 using Braletor.Goujianwu.Core.AdvancedView;
+using Braletor.Goujianwu.Core.Config;
 using Braletor.Goujianwu.Core.Entities.Authentication;
 using Braletor.Goujianwu.Core.Entities.Domain;
 using Braletor.Goujianwu.Core.Interfaces;
@@ -100,7 +101,15 @@ namespace Braletor.Goujianwu.UI.ViewModels.Enterprise
             }
         }
 
-        public CategoryFacade CurrentRootCategory { get; private set; }
+        public CategoryFacade CurrentRootCategory
+        {
+            get { return _currentRootCategory; }
+            private set
+            {
+                _currentRootCategory = value;
+                OnPropertyChanged(nameof(CurrentRootCategory));
+            }
+        }
 
         public IEnterpriseSpaceInfo EnterpriseSpaceInfo
         {
@@ -111,9 +120,14 @@ namespace Braletor.Goujianwu.UI.ViewModels.Enterprise
                 OnPropertyChanged(nameof(EnterpriseSpaceInfo));
                 OnPropertyChanged(nameof(HasEnterpriseSpace));
                 OnPropertyChanged(nameof(NeedsEnterpriseSpace));
-                Refresh();
+                Refresh(true);
             }
         }
+
+        /// <summary>
+        /// The enterprise space's web page, opened from this page, as EnterpriseTempletViewModel builds it.
+        /// </summary>
+        public string EnterpriseSpaceWebLink => string.IsNullOrWhiteSpace(GlobalMeta?.EnterpriseSpaceLink) ? null : string.Format(GlobalMeta.EnterpriseSpaceLink, "Desktop_Enterprise");
 
         public List<ContentEntityFacade> Families
         {
@@ -204,7 +218,7 @@ namespace Braletor.Goujianwu.UI.ViewModels.Enterprise
 
         public bool?[] ParametricStates { get; } = { null, true, false };
 
-        public ICommand RefreshCommand => _refreshCommand ?? (_refreshCommand = new DelegateCommand(parameter => Refresh()));
+        public ICommand RefreshCommand => _refreshCommand ?? (_refreshCommand = new DelegateCommand(parameter => Refresh(true)));
 
         public ICommand SearchCommand => _searchCommand ?? (_searchCommand = new DelegateCommand(parameter => Keyword = InputtingKeyword));
 
@@ -286,6 +300,8 @@ namespace Braletor.Goujianwu.UI.ViewModels.Enterprise
         private IContentService ContentService => Container.GetService<IContentService>();
 
         private IEnterpriseSpaceService EnterpriseSpaceService => Container.GetService<IEnterpriseSpaceService>();
+
+        private GlobalMeta GlobalMeta => Container.GetService<GlobalMeta>();
 
         private int LastFamilyCollectionRequestSequence { get; set; }
 
@@ -446,9 +462,12 @@ namespace Braletor.Goujianwu.UI.ViewModels.Enterprise
             }
         }
 
+        /// <summary>
+        /// Raised on a pool thread: the reload runs on the view's thread.
+        /// </summary>
         private void OnUserStatusChanged(object o, GeneralEventArgs<UserStatus> e)
         {
-            RefreshEnterpriseSpaceInfo();
+            TryInvoke(RefreshEnterpriseSpaceInfo);
         }
 
         #endregion
@@ -457,6 +476,7 @@ namespace Braletor.Goujianwu.UI.ViewModels.Enterprise
         private ICommand _clickCategoryCommand;
         private List<CategoryFacade> _currentCategoryTree;
         private int _currentPage = 1;
+        private CategoryFacade _currentRootCategory;
         private IEnterpriseSpaceInfo _enterpriseSpaceInfo;
         private List<ContentEntityFacade> _families;
         private bool _filterUserUploaded;

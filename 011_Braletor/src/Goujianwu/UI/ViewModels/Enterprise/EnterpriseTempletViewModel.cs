@@ -957,14 +957,14 @@ namespace Braletor.Goujianwu.UI.ViewModels.Enterprise
 
         #region Event Handler
         /// <summary>
-        /// RefreshEnterpriseSpaceInfo is async void, so this catch only sees exceptions thrown
-        /// before its first await.
+        /// Raised on a pool thread: the reload runs on the view's thread. RefreshEnterpriseSpaceInfo
+        /// is async void, so this catch only sees exceptions thrown before its first await.
         /// </summary>
         void UserService_OnUserLogined(object o, GeneralEventArgs<UserStatus> e)
         {
             try
             {
-                RefreshEnterpriseSpaceInfo();
+                TryInvoke(RefreshEnterpriseSpaceInfo);
             }
             catch (Exception ex)
             {

@@ -1015,10 +1015,14 @@ namespace Braletor.Goujianwu.UI.ViewModels.Enterprise
         {
             try
             {
-                // Both calls are async void. The try block only catches exceptions thrown before
-                // their first await, not failures in the requests.
-                RefreshEnterpriseSpaceInfo();
-                RefreshSelectedCategory();
+                // Raised on a pool thread: both run on the view's thread. Both calls are async void.
+                // The try block only catches exceptions thrown before their first await, not
+                // failures in the requests.
+                TryInvoke(() =>
+                {
+                    RefreshEnterpriseSpaceInfo();
+                    RefreshSelectedCategory();
+                });
             }
             catch (Exception exception)
             {

@@ -156,10 +156,10 @@ namespace Braletor.Goujianwu.UI.ViewModels.Enterprise
                 this.OnPropertyChanged("EnterpriseSpaceInfo");
                 this.OnPropertyChanged("IsOperationsEnabled");
                 this.OnPropertyChanged("HasEnterpriseSpace");
-                // Filters are only reset while a component resource view is attached and visible.
+                // Filters are only reset while the templet resource view is attached and visible.
                 // Otherwise just the bound flags change.
-                var componentResourceView = this.View as SharedEnterpriseComponentResourceView;
-                if (componentResourceView != null && componentResourceView.Visibility == Visibility.Visible)
+                var templetResourceView = this.View as SharedEnterpriseTempletResourceView;
+                if (templetResourceView != null && templetResourceView.Visibility == Visibility.Visible)
                 {
                     this.ViewService.CloseDetail();
                     this.ProceedWithHoldingFire((Action)(() =>
@@ -1035,8 +1035,12 @@ namespace Braletor.Goujianwu.UI.ViewModels.Enterprise
         {
             try
             {
-                this.RefreshEnterpriseSpaceInfo();
-                this.RefreshSelectedCategory();
+                // Raised on a pool thread: both run on the view's thread.
+                this.TryInvoke(() =>
+                {
+                    this.RefreshEnterpriseSpaceInfo();
+                    this.RefreshSelectedCategory();
+                });
             }
             catch (Exception ex)
             {
