@@ -50,25 +50,31 @@ namespace Braletor.Goujianwu.UI.FileSystem.Services
         }
 
         /// <summary>
-        /// The operation of the predefined commands, in the order given.
+        /// The operations of the predefined commands, in the order given; a key with no command is left out.
         /// </summary>
         protected List<OperationEntity> CreateOperations(params PredefinedCommands[] keys)
         {
-            return keys.Select(key => GetOperation(key)).ToList();
+            return keys.Select(key => GetOperation(key)).Where(operation => operation != null).ToList();
         }
 
         /// <summary>
         /// The operation for the command registered under the key, built on first use with the key
-        /// as its name and header; the setup runs on every call. The command is null when nothing
-        /// is registered under the key.
+        /// as its name and header; the setup runs on every call. Null when nothing is registered
+        /// under the key.
         /// </summary>
         protected OperationEntity GetOperation(string key, Action<OperationEntity> setup = null)
         {
+            var command = Provider?.GetCommandByKey(key);
+            if (command == null)
+            {
+                return null;
+            }
+
             var operation = Operations.GetOrAdd(key, name => new OperationEntity
             {
                 Name = name,
                 Header = name,
-                Command = Provider?.GetCommandByKey(name)
+                Command = command
             });
             setup?.Invoke(operation);
             return operation;
@@ -81,6 +87,11 @@ namespace Braletor.Goujianwu.UI.FileSystem.Services
         {
             var isNew = !Operations.ContainsKey(key.Name());
             var operation = GetOperation(key.Name());
+            if (operation == null)
+            {
+                return null;
+            }
+
             if (isNew)
             {
                 operation.Header = GetOperationHeader(key);

@@ -11,7 +11,7 @@ namespace Braletor.Goujianwu.UI.Services.Private
 {
     /// <summary>
     /// Fixed toolbar for private files. It does not depend on the selection: an upload button
-    /// holding upload and cloud save as, then new file.
+    /// holding upload and cloud save as, then new file; those with no registered command are left out.
     /// </summary>
     internal class PrivateBarFixedOperationService : BaseOperationService
     {
@@ -44,10 +44,7 @@ namespace Braletor.Goujianwu.UI.Services.Private
                     // disabled, the fill, border and text all turn the same grey, and the width
                     // stays at 80.
                     Header = "上传",
-                    SubItems = new[] {
-                        GetOperation(PredefinedCommands.Upload),
-                        GetOperation(PredefinedCommands.CloudSaveAs)
-                    },
+                    SubItems = CreateOperations(PredefinedCommands.Upload, PredefinedCommands.CloudSaveAs).ToArray(),
                     Icons = new IconState()
                     {
                         Normal = Properties.Resources.icon_upload_16_e5e7eb.AsImageSource(96, 96),

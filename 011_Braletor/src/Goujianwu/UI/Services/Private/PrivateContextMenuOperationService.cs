@@ -40,6 +40,18 @@ namespace Braletor.Goujianwu.UI.Services.Private
         /// </summary>
         private OperationEntity Share => GetOperation(PrivateContentShareCommand.CommandKey, operation => operation.Header = "分享");
 
+        /// <summary>
+        /// The entries for the selection, with a separator only between two groups that kept an entry.
+        /// </summary>
+        public override async Task<OperationEntity[]> GetOperations(IFileSystemContext context)
+        {
+            var operations = await base.GetOperations(context);
+            return operations?.Where((operation, index) => !(operation is SeparatorEntity)
+                    || operations.Take(index).Any(before => !(before is SeparatorEntity)) && !(operations[index - 1] is SeparatorEntity)
+                    && operations.Skip(index + 1).Any(after => !(after is SeparatorEntity)))
+                .ToArray();
+        }
+
         protected override Task<OperationEntity[]> GetMultiDirectoriesOperations(IFileSystemContext context)
         {
             // Several folders get the same menu as a mixed selection.
@@ -53,8 +65,6 @@ namespace Braletor.Goujianwu.UI.Services.Private
 
         protected override Task<OperationEntity[]> GetMultiItemsOperations(IFileSystemContext context)
         {
-            // CreateOperations is given None as an ordinary key here, so the second group may
-            // contain an entry for it next to Delete and CreateTags.
             return Task.FromResult(CreateOperations(SelectionAll, Cut)
                 .Append(Separator)
                 .Append(CreateOperations(None, Delete, CreateTags))

@@ -276,7 +276,7 @@ namespace Braletor.Goujianwu.UI.ViewModels.Local
                 try
                 {
                     BarOperations = await BaseOperationService.GetOperations(context, BarFixedOperationService, ItemListOperationService, BarActiveOperationService);
-                    ContextMenuOperations = ContextMenuOperationService == null ? null : await ContextMenuOperationService.GetOperations(context);
+                    ContextMenuOperations = await BaseOperationService.GetOperations(context, ContextMenuOperationService);
                     OnPropertyChanged(nameof(BarOperations));
                     OnPropertyChanged(nameof(ContextMenuOperations));
                 }

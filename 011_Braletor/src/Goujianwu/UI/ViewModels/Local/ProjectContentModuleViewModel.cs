@@ -58,6 +58,7 @@ namespace Braletor.Goujianwu.UI.ViewModels.Local
             CommandProvider = new CommandProvider()
                     .RegisterCommand<ProjectContentSaveAsCommand>(name: "ProjectSaveAs")
                     .RegisterCommand<ProjectContentRenameCommand>(name: ProjectContentRenameCommand.CommandKey)
+                    .RegisterCommand<OpenFileFileSystemCommand>(PredefinedCommands.ProjectContentLayout)
                     .RegisterCommandExecutedHandler("ProjectSaveAs", handler: SaveAsHandler)
                     .RegisterCommandExecutedHandler(ProjectContentRenameCommand.CommandKey, handler: RenameHandler)
                     .RegisterCommandExecutedHandler(PredefinedCommands.Search.Name(), handler: SearchHandler);
