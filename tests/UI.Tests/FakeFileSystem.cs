@@ -9,12 +9,15 @@ using Braletor.Goujianwu.UI.FileSystem.Interfaces;
 namespace UI.Tests
 {
     /// <summary>
-    /// A small store held in memory: directories by id with their children. Listing answers at once
-    /// (the tasks are completed), so views over it have finished when their calls return.
+    /// A small store held in memory: directories by id with their children, items by id with their
+    /// directory. Listing answers at once (the tasks are completed), so views over it have finished
+    /// when their calls return.
     /// </summary>
     public class FakeFileSystem : IFileSystem
     {
         private readonly Dictionary<EntityId, FileSystemItem[]> _children = new Dictionary<EntityId, FileSystemItem[]>();
+
+        private readonly Dictionary<EntityId, DirectoryItem> _parents = new Dictionary<EntityId, DirectoryItem>();
 
         public FakeFileSystem()
         {
@@ -37,6 +40,11 @@ namespace UI.Tests
         public FakeFileSystem With(DirectoryItem directory, params FileSystemItem[] children)
         {
             _children[directory.Id] = children;
+            foreach (var child in children)
+            {
+                _parents[child.Id] = directory;
+            }
+
             return this;
         }
 
@@ -46,7 +54,9 @@ namespace UI.Tests
             Task.FromResult(ResultWrapper<DirectoryItem>.CreateByBoolean(true, Root));
 
         public Task<ResultWrapper<DirectoryItem[]>> GetParent(FileSystemItem item, bool recursive = false) =>
-            Task.FromResult(ResultWrapper<DirectoryItem[]>.CreateByBoolean(false));
+            Task.FromResult(_parents.TryGetValue(item.Id, out var parent)
+                ? ResultWrapper<DirectoryItem[]>.CreateByBoolean(true, new[] { parent })
+                : ResultWrapper<DirectoryItem[]>.CreateByBoolean(false));
 
         public Task<ResultWrapper<FileSystemItemCollectionEntity>> ListItems(DirectoryItem directory, ListItemOptions options)
         {

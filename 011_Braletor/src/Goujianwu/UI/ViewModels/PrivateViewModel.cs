@@ -1,9 +1,11 @@
 using System;
 using System.Linq;
+using System.Windows.Input;
 using Braletor.Goujianwu.Core.Entities.Upload;
 using Braletor.Goujianwu.Core.Events;
 using Braletor.Goujianwu.Core.Interfaces;
 using Braletor.Goujianwu.Tools.Events;
+using Braletor.Goujianwu.Tools.MVVM;
 using Braletor.Goujianwu.UI.Entities;
 using Braletor.Goujianwu.UI.Attributes;
 using Braletor.Goujianwu.UI.CommandHandlers.Private;
@@ -30,6 +32,8 @@ namespace Braletor.Goujianwu.UI.ViewModels
     [TargetView(typeof(PrivateView))]
     public class PrivateViewModel : BaseViewModel, IRefreshable
     {
+        private ICommand _mouseDoubleClickCommand;
+
         public PrivateViewModel()
         {
             FileSystem = new PrivateFileSystem();
@@ -42,6 +46,7 @@ namespace Braletor.Goujianwu.UI.ViewModels
                 .RegisterCommand<PrivateDeleteCommand>(PredefinedCommands.Delete)
                 .RegisterCommand<PrivateCutCommand>(PredefinedCommands.Cut)
                 .RegisterCommand<PrivatePasteCommand>(PredefinedCommands.Paste)
+                .RegisterCommand<FavoriteNavUpCommand>(PredefinedCommands.NavUp)
                 .RegisterCommandExecutedHandler(PredefinedCommands.Delete.Name(), new PrivateContentDeleteAnalyzeHandler())
                 .RegisterCommandExecutedHandler(PredefinedCommands.CreateFolder.Name(), new PrivateContentMakeDirectoryAnalyzeHandler())
                 .RegisterCommandExecutedHandler(PredefinedCommands.Open.Name(), new PrivateContentOpenDirectoryAnalyzeHandler())
@@ -85,6 +90,26 @@ namespace Braletor.Goujianwu.UI.ViewModels
         public FileSystemContext FileSystemContext { get; }
 
         public IOperationService ItemListOperationService { get; }
+
+        /// <summary>
+        /// The double-click of a listed item: the default operation of the selection (a folder opens, a file is placed).
+        /// </summary>
+        public ICommand MouseDoubleClickCommand => _mouseDoubleClickCommand ?? (_mouseDoubleClickCommand = new DelegateCommand(async parameter =>
+        {
+            try
+            {
+                await BaseOperationService.ExecuteFirst(FileSystemContext, FileDefaultOperationService);
+            }
+            catch (Exception e)
+            {
+                Error(e);
+            }
+        }));
+
+        /// <summary>
+        /// The breadcrumb's up step (run with the file system context): the parent of the current folder.
+        /// </summary>
+        public CommandEntity NavUpCommand => CommandProvider.GetCommandByKey(PredefinedCommands.NavUp);
 
         public override string Name { get; } = "Private";
 

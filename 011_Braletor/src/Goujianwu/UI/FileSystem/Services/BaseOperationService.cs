@@ -50,6 +50,16 @@ namespace Braletor.Goujianwu.UI.FileSystem.Services
         }
 
         /// <summary>
+        /// Runs on the context the first of the service's operations for it whose command can run there (the
+        /// default operation of a double-clicked item); nothing runs when none can.
+        /// </summary>
+        public static async Task ExecuteFirst(IFileSystemContext context, IOperationService service)
+        {
+            var operation = (await GetOperations(context, service)).FirstOrDefault(candidate => candidate.Command?.CanExecute(context) ?? false);
+            operation?.Command.Execute(context);
+        }
+
+        /// <summary>
         /// The operations of the predefined commands, in the order given; a key with no command is left out.
         /// </summary>
         protected List<OperationEntity> CreateOperations(params PredefinedCommands[] keys)

@@ -72,9 +72,8 @@ namespace Braletor.Goujianwu.UI.Services.Favorite
                 {
                     return new OperationEntity[]{
                         new OperationEntity{
-                        // The header stays empty because the button shows only the return icon.
                         Name = "GoUp",
-                        Header = "",
+                        Header = GetOperationHeader(PredefinedCommands.NavUp),
                         Backgrounds = backs,
                         BorderBrushes = backs,
                         Command = new CommandEntity(new FavoriteNavUpCommand()),

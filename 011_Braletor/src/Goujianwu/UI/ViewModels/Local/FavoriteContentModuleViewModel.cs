@@ -60,6 +60,7 @@ namespace Braletor.Goujianwu.UI.ViewModels.Local
 
             // 此处为初始化简洁版本的面包屑操作服务
             BreadCrumbFixedOperationService = new FavoriteContentBreadCrumbFixedOperationService(CommandProvider);
+            NavigationOperationService = new FavoriteNavigationOperationService(CommandProvider);
             FollowOperationsOf((FileSystemContext)FileSystemContext);
         }
 

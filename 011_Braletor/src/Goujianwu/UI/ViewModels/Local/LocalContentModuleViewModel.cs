@@ -1,6 +1,8 @@
 using System;
 using System.Collections;
 using System.Linq;
+using System.Windows.Input;
+using Braletor.Goujianwu.Tools.MVVM;
 using Braletor.Goujianwu.UI.Interfaces;
 using Braletor.Goujianwu.Core.Interfaces;
 using Braletor.Goujianwu.UI.Entities;
@@ -33,6 +35,7 @@ namespace Braletor.Goujianwu.UI.ViewModels.Local
         int _refreshTrigger;
         IOperationService _breadCrumbFixedOperationService;
         FileSystemContext _followedContext;
+        ICommand _mouseDoubleClickCommand;
 
         protected LocalContentModuleViewModel(string name, string title, LocalContentModuleType type) : base(name, title, type)
         {
@@ -265,7 +268,28 @@ namespace Braletor.Goujianwu.UI.ViewModels.Local
         public OperationEntity[] ContextMenuOperations { get; private set; }
 
         /// <summary>
-        /// Keeps the bar and the context menu those of the context's listing and selection.
+        /// The breadcrumb: the navigation's up step, then the fixed steps (the local home, the project pool).
+        /// </summary>
+        public OperationEntity[] BreadCrumbOperations { get; private set; }
+
+        /// <summary>
+        /// The double-click of a listed item: the default operation of the selection (a folder opens, a family
+        /// is placed).
+        /// </summary>
+        public ICommand MouseDoubleClickCommand => _mouseDoubleClickCommand ?? (_mouseDoubleClickCommand = new DelegateCommand(async parameter =>
+        {
+            try
+            {
+                await BaseOperationService.ExecuteFirst(_followedContext, FileDefaultOperationService);
+            }
+            catch (Exception e)
+            {
+                Error(e);
+            }
+        }));
+
+        /// <summary>
+        /// Keeps the bar, the context menu and the breadcrumb those of the context's listing and selection.
         /// </summary>
         protected void FollowOperationsOf(FileSystemContext context)
         {
@@ -277,8 +301,10 @@ namespace Braletor.Goujianwu.UI.ViewModels.Local
                 {
                     BarOperations = await BaseOperationService.GetOperations(context, BarFixedOperationService, ItemListOperationService, BarActiveOperationService);
                     ContextMenuOperations = await BaseOperationService.GetOperations(context, ContextMenuOperationService);
+                    BreadCrumbOperations = await BaseOperationService.GetOperations(context, NavigationOperationService, BreadCrumbFixedOperationService);
                     OnPropertyChanged(nameof(BarOperations));
                     OnPropertyChanged(nameof(ContextMenuOperations));
+                    OnPropertyChanged(nameof(BreadCrumbOperations));
                 }
                 catch (Exception ex)
                 {
