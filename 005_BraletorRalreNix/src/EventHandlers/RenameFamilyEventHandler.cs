@@ -15,11 +15,18 @@ namespace Braletor.RalreNix.EventHandlers
 
         public override void Execute(UIApplication app)
         {
-            var task = FamilyTaskService.GetTask<FamilyRenameTask>();
-            if (app.ActiveUIDocument.Document.GetElement(task.FamilyId) is Family family)
+            try
             {
-                var result = family.Document.Transaction(() => { family.Name = task.NewName; }, new TransactionOptions("Rename", null));
-                EventParameter?.Invoke(result);
+                var task = FamilyTaskService.GetTask<FamilyRenameTask>();
+                // The family is looked up in its own document, which need not be the active one;
+                // an id that is no family there answers false, as does a rename Revit refuses.
+                EventParameter?.Invoke(task.Document.GetElement(task.FamilyId) is Family family &&
+                    family.Document.Transaction(() => { family.Name = task.NewName; }, new TransactionOptions("Rename", null)));
+            }
+            catch (Exception e)
+            {
+                Error(e);
+                EventParameter?.Invoke(false);
             }
         }
 

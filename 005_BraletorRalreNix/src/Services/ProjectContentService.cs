@@ -322,7 +322,7 @@ namespace Braletor.RalreNix.Services
                 {
                     var renamed = await TaskCreator.Run<bool>(tcs =>
                     {
-                        FamilyTaskService.AddTask(new FamilyRenameTask(family.Id, name));
+                        FamilyTaskService.AddTask(new FamilyRenameTask(family.Document, family.Id, name));
                         ExternalEventService.Raise<RenameFamilyEventHandler, Action<bool>>(result => tcs.TrySetResult(result));
                     });
                     if (renamed) OnContentChanged(content.ProjectId);
