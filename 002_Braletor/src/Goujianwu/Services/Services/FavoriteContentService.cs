@@ -57,12 +57,11 @@ namespace Braletor.Goujianwu.Services.Services
                     if (rootItemsResult.Ok())
                     {
                         // Creation is allowed when adding under the virtual root while no roots
-                        // exist, or when at least one existing root has a different path; the last
-                        // test passes as soon as any root differs, so with two or more roots it
-                        // does not by itself stop a duplicate path.
+                        // exist, or when every existing root (the design application's too) has a
+                        // different path.
                         return ResultWrapper<bool>.CreateByBoolean(true,
                             parent.Id == rootIdResult.Data && rootItemsResult.Data.Count == 0 ||
-                            rootItemsResult.Data.Any(x => x.PhysicalPath != directory.PhysicalPath));
+                            rootItemsResult.Data.All(x => x.PhysicalPath != directory.PhysicalPath));
                     }
                 }
                 return ResultWrapper<bool>.CreateByBoolean(false, false);

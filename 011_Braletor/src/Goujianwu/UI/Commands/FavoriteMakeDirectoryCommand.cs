@@ -2,6 +2,7 @@ using System.IO;
 using System.Linq;
 using System.Threading.Tasks;
 using Braletor.Goujianwu.Tools.Basic;
+using Braletor.Goujianwu.Tools.Extensions;
 using Braletor.Goujianwu.UI.Entities;
 using Braletor.Goujianwu.UI.FileSystem.Commands;
 using Braletor.Goujianwu.UI.FileSystem.Entities;
@@ -46,9 +47,9 @@ namespace Braletor.Goujianwu.UI.Commands
                 if (rootDirectoryResult.Success())
                 {
                     var listResult = await fileSystem.ListItems(rootDirectoryResult.Data, new ListItemOptions());
-                    // Root entries are keyed by their physical path, so a duplicate is found by
-                    // comparing the chosen path with each id.
-                    if (listResult.Success() && listResult.Data.Where(w => newDirectory.DirectoryPath.Equals(w.Id.Value)).Any())
+                    // Root entries are keyed by their physical path ending in a separator, so a
+                    // duplicate is found by comparing the chosen path, so ended, with each id.
+                    if (listResult.Success() && listResult.Data.Where(w => newDirectory.DirectoryPath.EnsureDirectorySeparator().Equals(w.Id.Value)).Any())
                     {
                         context.GetViewService()?.NotifyError("文件夹已经存在");
                         return;
