@@ -880,7 +880,9 @@ namespace Braletor.Goujianwu.UI.ViewModels
                             list.Add(this.ViewdetailOperationEntity);
                             // The download command is rebuilt each time because it reads
                             // SelectedFamilies[0] when it runs. Its sub-items, one per version,
-                            // are filled in lazily when the command executes.
+                            // are filled in lazily when the command executes; those of the item
+                            // selected before are dropped (a menu item with sub-items runs no command).
+                            this.DownloadOperationEntity.SubItems = new OperationEntity[0];
                             this.DownloadOperationEntity.Command =
                                 new CommandEntity(
                                     new DelegateCommand(
