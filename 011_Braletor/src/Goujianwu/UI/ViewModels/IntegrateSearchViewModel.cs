@@ -1,6 +1,9 @@
 using System;
+using System.Collections.Generic;
 using System.Collections.ObjectModel;
+using System.Linq;
 using System.Threading.Tasks;
+using System.Windows.Input;
 using Braletor.Goujianwu.Core.Entities.Domain;
 using Braletor.Goujianwu.Core.Interfaces;
 
@@ -14,9 +17,11 @@ namespace Braletor.Goujianwu.UI.ViewModels
     {
         private IContentSearchEngine _engine;
         private string _inputtingKeyword;
+        private int _searches;
 
         public IntegrateSearchViewModel()
         {
+            SearchCommand = new DelegateCommand(async parameter => await Search());
             SearchResults = new[]
             {
                 new SearchViewModel(Contents, "公共构件库", "public"),
@@ -40,6 +45,8 @@ namespace Braletor.Goujianwu.UI.ViewModels
 
         public bool SearchFromRibbon { get; set; }
 
+        public ICommand SearchCommand { get; }
+
         public SearchViewModel[] SearchResults { get; }
 
         private ObservableCollection<SearchableContentViewModel> Contents { get; } = new ObservableCollection<SearchableContentViewModel>();
@@ -54,6 +61,7 @@ namespace Braletor.Goujianwu.UI.ViewModels
         {
             try
             {
+                var search = ++_searches;
                 await Engine.Stop();
                 TryInvoke(() => Contents.Clear());
                 if (string.IsNullOrWhiteSpace(InputtingKeyword))
@@ -61,18 +69,31 @@ namespace Braletor.Goujianwu.UI.ViewModels
                     return;
                 }
 
-                await RunWithLoading(() => Engine.Search(new ContentSearchOptions(InputtingKeyword.Trim()), contents => TryInvoke(() =>
-                {
-                    foreach (var content in contents)
-                    {
-                        Contents.Add(new SearchableContentViewModel(content));
-                    }
-                })));
+                var keyword = InputtingKeyword.Trim();
+                await RunWithLoading(() => Engine.Search(new ContentSearchOptions(keyword),
+                    contents => Add(search, contents?.Select(content => new SearchableContentViewModel(content)))));
             }
             catch (Exception e)
             {
                 Error(e);
             }
         }
+
+        /// <summary>
+        /// Adds the items of a search if it is still the current one (the engines go on after Stop, so a batch
+        /// can come after a later search began); an engine that finds nothing commits null.
+        /// </summary>
+        private void Add(int search, IEnumerable<SearchableContentViewModel> items) => TryInvoke(() =>
+        {
+            if (search != _searches || items == null)
+            {
+                return;
+            }
+
+            foreach (var item in items)
+            {
+                Contents.Add(item);
+            }
+        });
     }
 }
