@@ -302,6 +302,8 @@ namespace Braletor.Goujianwu.UI.ViewModels
             get { return this.Families?.Count ?? 0; }
         }
 
+        public ICommand FeedBackCommand { get; } = new FeedBackCommand();
+
         public FeedBackParameters FeedBackParameters
         {
             get

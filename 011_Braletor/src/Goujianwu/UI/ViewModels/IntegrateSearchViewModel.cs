@@ -6,6 +6,7 @@ using System.Threading.Tasks;
 using System.Windows.Input;
 using Braletor.Goujianwu.Core.Entities.Domain;
 using Braletor.Goujianwu.Core.Interfaces;
+using Braletor.Goujianwu.UI.CardData;
 
 namespace Braletor.Goujianwu.UI.ViewModels
 {
@@ -49,13 +50,13 @@ namespace Braletor.Goujianwu.UI.ViewModels
 
         public SearchViewModel[] SearchResults { get; }
 
-        private ObservableCollection<SearchableContentViewModel> Contents { get; } = new ObservableCollection<SearchableContentViewModel>();
+        private ObservableCollection<object> Contents { get; } = new ObservableCollection<object>();
 
         private IContentSearchEngine Engine => _engine ?? (_engine = Container.GetService<IContentSearchEngine>());
 
         /// <summary>
         /// Stops the search running, clears the results and searches the keyword; each batch of results is
-        /// added as it comes. A blank keyword only clears.
+        /// added as it comes, and the feedback card after them. A blank keyword only clears.
         /// </summary>
         public async Task Search()
         {
@@ -72,6 +73,8 @@ namespace Braletor.Goujianwu.UI.ViewModels
                 var keyword = InputtingKeyword.Trim();
                 await RunWithLoading(() => Engine.Search(new ContentSearchOptions(keyword),
                     contents => Add(search, contents?.Select(content => new SearchableContentViewModel(content)))));
+                // The card has no Sort, so it is shown last among the public library's results.
+                Add(search, new[] { new SearchableFeedbackCardData { Source = "public", FeedBackParameters = { Title = keyword } } });
             }
             catch (Exception e)
             {
@@ -83,7 +86,7 @@ namespace Braletor.Goujianwu.UI.ViewModels
         /// Adds the items of a search if it is still the current one (the engines go on after Stop, so a batch
         /// can come after a later search began); an engine that finds nothing commits null.
         /// </summary>
-        private void Add(int search, IEnumerable<SearchableContentViewModel> items) => TryInvoke(() =>
+        private void Add(int search, IEnumerable<object> items) => TryInvoke(() =>
         {
             if (search != _searches || items == null)
             {

@@ -2,6 +2,7 @@ using System.Collections;
 using System.Collections.Generic;
 using System.ComponentModel;
 using System.Windows.Data;
+using Braletor.Goujianwu.Core.Interfaces.Model;
 using Braletor.Goujianwu.UI.Entities;
 
 namespace Braletor.Goujianwu.UI.ViewModels
@@ -12,7 +13,7 @@ namespace Braletor.Goujianwu.UI.ViewModels
     public class SearchViewModel: ObservableObject
     {
         public SearchViewModel(
-            IEnumerable<SearchableContentViewModel> contents, 
+            IEnumerable<object> contents, 
             string title,
             string sourceName)
         {
@@ -22,11 +23,12 @@ namespace Braletor.Goujianwu.UI.ViewModels
             Contents = source.View;
                     Contents.Filter = o =>
                     {
-                        var content = o as SearchableContentViewModel;
+                        // The results and the feedback card (a searchable content) are shown in the group of their source.
+                        var itemSource = (o as SearchableContentViewModel)?.Source ?? (o as ISearchableContent)?.Source;
                         // A blank source name means no filtering by source, so every result in the
                         // collection is shown.
-                        return content != null && (string.IsNullOrWhiteSpace(sourceName) ||
-                                                   content.Source == sourceName);
+                        return itemSource != null && (string.IsNullOrWhiteSpace(sourceName) ||
+                                                   itemSource == sourceName);
                     };
                     // The highest Sort value comes first; results with a null Sort are ordered by
                     // the view's default comparison.
