@@ -302,6 +302,8 @@ namespace Braletor.Goujianwu.UI.ViewModels
             get { return this.Families?.Count ?? 0; }
         }
 
+        public ICommand FeedBackCommand { get; } = new FeedBackCommand();
+
         public FeedBackParameters FeedBackParameters
         {
             get
@@ -880,7 +882,9 @@ namespace Braletor.Goujianwu.UI.ViewModels
                             list.Add(this.ViewdetailOperationEntity);
                             // The download command is rebuilt each time because it reads
                             // SelectedFamilies[0] when it runs. Its sub-items, one per version,
-                            // are filled in lazily when the command executes.
+                            // are filled in lazily when the command executes; those of the item
+                            // selected before are dropped (a menu item with sub-items runs no command).
+                            this.DownloadOperationEntity.SubItems = new OperationEntity[0];
                             this.DownloadOperationEntity.Command =
                                 new CommandEntity(
                                     new DelegateCommand(
