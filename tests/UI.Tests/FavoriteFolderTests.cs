@@ -26,6 +26,7 @@ namespace UI.Tests
     /// 添加文件夹 of the local library (本地磁盘构件): FavoriteMakeDirectoryCommand over the favourites' file system and
     /// FavoriteContentService, with one of Revit's library paths among the roots.
     /// </summary>
+    [Collection("Container")] // these register services in the one SimpleContainer
     public class FavoriteFolderTests
     {
         [Fact]

@@ -12,6 +12,7 @@ namespace UI.Tests
     /// The features the user has visited (FeaturesService, kept in ContentFolder's features.config) per installed
     /// version: a visit under the same or an older version counts, versions compared by number.
     /// </summary>
+    [Collection("Container")] // these register services in the one SimpleContainer
     public class FeaturesTests
     {
         /// <summary>The installed version, as the runtime gives it.</summary>

@@ -18,6 +18,7 @@ namespace UI.Tests
     /// <summary>
     /// Which items a view may select and when a new selection replaces the old one.
     /// </summary>
+    [Collection("Container")] // these register services in the one SimpleContainer
     public class SelectionTests
     {
         private static async Task<FileSystemContext> OpenRoot(FakeFileSystem fileSystem, params FileSystemItem[] items)
