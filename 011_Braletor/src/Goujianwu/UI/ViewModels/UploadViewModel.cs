@@ -39,6 +39,11 @@ namespace Braletor.Goujianwu.UI.ViewModels
 
         public override string Name { get; } = "Upload";
 
+        /// <summary>
+        /// Whether the upload panel is shown; the upload views read and write it through dynamic.
+        /// </summary>
+        public bool Show { get; set; }
+
         public EntityId SpaceId { get; }
 
         public ObservableCollection<UploadEntityFacade> Uploads { get; } = new ObservableCollection<UploadEntityFacade>();
