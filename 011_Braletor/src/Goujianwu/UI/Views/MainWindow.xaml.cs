@@ -11,9 +11,7 @@ namespace Braletor.Goujianwu.UI.Views
     public partial class MainWindow : BaseWindow, IView
     {
         public static readonly DependencyProperty KeywordProperty = DependencyProperty.Register(
-            "Keyword", typeof(string), typeof(MainWindow), new PropertyMetadata(null,
-                // Handed on to the search module, which searches it ("/search" with a keyword).
-                (o, e) => ((MainWindow)o).IntegrateSearch.Keyword = new Entities.Keyword((string)e.NewValue)));
+            "Keyword", typeof(string), typeof(MainWindow), new PropertyMetadata(null));
 
         public MainWindow()
         {
@@ -21,12 +19,17 @@ namespace Braletor.Goujianwu.UI.Views
         }
 
         /// <summary>
-        /// The keyword the window was last opened with (searched by the search module).
+        /// The keyword the window was last opened with. Every keyword set, the last one again too, is handed
+        /// on to the search module, which searches it ("/search" with a keyword).
         /// </summary>
         public string Keyword
         {
             get => (string)GetValue(KeywordProperty);
-            set => SetValue(KeywordProperty, value);
+            set
+            {
+                SetValue(KeywordProperty, value);
+                IntegrateSearch.Keyword = new Entities.Keyword(value);
+            }
         }
 
         /// <summary>
