@@ -12,10 +12,11 @@ using Braletor.Goujianwu.Tools.Collection;
 namespace Braletor.Goujianwu.UI.Services.Project
 {
     /// <summary>
-    /// Supplies the place, download and rename actions for the project content bar.
+    /// Supplies the place, download and rename actions for the project content bar; place only where the
+    /// default operation is supplied (the browsed root is the current project, at most one item selected).
     /// </summary>
     [ImplementLog]
-    internal class ProjectContentBarActiveOperationService2 : BaseOperationService
+    internal class ProjectContentBarActiveOperationService2 : ProjectContentFileDefaultOperationService
     {
         public ProjectContentBarActiveOperationService2(ICommandProvider provider) : base(provider)
         {
@@ -40,7 +41,7 @@ namespace Braletor.Goujianwu.UI.Services.Project
                 Disabled = disabledBrush
             };
 
-            var layoutOperation = GetOperation(PredefinedCommands.ProjectContentLayout, operation =>
+            var layoutOperation = await base.GetOperations(context) == null ? null : GetOperation(PredefinedCommands.ProjectContentLayout, operation =>
             {
                 operation.Header = "布置";
             });
