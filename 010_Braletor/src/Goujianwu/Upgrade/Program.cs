@@ -102,6 +102,7 @@ namespace Braletor.Goujianwu.Upgrade
 
         private static void ShowWindow(IGoujianwuUpgrade upgrade)
         {
+            UI.AttachedServices.ViewModelLocator.Register();
             (Application.Current ?? new Application()).Run(
                 new UpgradeDialog
                     {
