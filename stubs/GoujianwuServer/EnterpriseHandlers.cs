@@ -1,6 +1,7 @@
 // GoujianwuServer (stand-in for the content server, see README.md): the enterprise space (Data/enterprise.json).
 // A member's space info, the space's categories with their counts, its library of released components and
 // templates, and what was shared to it (every status), all computed from the data; only members are served.
+// Shares of a member's private uploads join what was shared, to be released.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -53,6 +54,8 @@ namespace GoujianwuServer
             r.Add("GET", "/entr/v1/templates/contribution", c => List(c, Space(c).Templates, false, "template_category_id")); // SharedEnterpriseTempletCollectionRequestData
             r.Add("GET", "/entr/v1/components", c => List(c, Space(c).Components, true, "category_id"));   // EnterpriseContentCollectionRequestData
             r.Add("GET", "/entr/v1/templates", c => List(c, Space(c).Templates, true, "template_category_id")); // EnterpriseTempletCollectionRequestData
+            r.Add("POST", "/entr/v1/components", c => Json(Share(c, Space(c).Components, "component")));  // EnterpriseSharedComponentsCreationRequestData
+            r.Add("POST", "/entr/v1/templates", c => Json(Share(c, Space(c).Templates, "template")));      // EnterpriseSharedTempletsCreationRequestData
         }
 
         /// <summary>The status names the client filters by, as numbers of its ResponseProcessStatus.</summary>
@@ -135,12 +138,35 @@ namespace GoujianwuServer
                 ? x => x.Created : (Func<EnterpriseItem, string>)(x => x.Name);
             list = string.Equals(c.Q("order_type"), "ASC", StringComparison.OrdinalIgnoreCase)
                 ? list.OrderBy(key, StringComparer.Ordinal) : list.OrderByDescending(key, StringComparer.Ordinal);
-            return ContentHandlers.Page(c, list).Select(x => new
+            return ContentHandlers.Page(c, list).Select(Json);
+        }
+
+        private static object Json(EnterpriseItem x) => new
+        {
+            id = x.Id, name = x.Name, categoryId = x.CategoryId, parametricSize = x.Parametric ? 1 : 0, platforms = new[] { "revit" },
+            platformVersions = x.Versions.Select(v => new { platform = "revit", version = v }), rfaId = x.Id,
+            status = Statuses.TryGetValue(x.Status ?? "", out var s) ? s : 0, thumbnail = x.Thumbnail, type = 0
+        };
+
+        /// <summary>
+        /// Action 0 (a new share) of {contentId, categoryId}: the signed-in member's private upload joins the
+        /// space's items in the category of the type, by that member, to be released (status 0).
+        /// </summary>
+        private static EnterpriseItem Share(Ctx c, List<EnterpriseItem> items, string type)
+        {
+            var user = c.User;
+            if ((c.L("action") ?? 0) != 0) throw new ApiError(Codes.InvalidArgument, "only a new share (action 0) is taken");
+            var upload = c.Db.Private.FirstOrDefault(x => x.OwnerId == user.Id && x.Id == c.L("contentId") && x.Type != 1)
+                         ?? throw new ApiError(Codes.InvalidArgument, "no private upload " + c.L("contentId"));
+            var category = Space(c).Categories.FirstOrDefault(k => k.Id == c.L("categoryId") && k.Type == type)
+                           ?? throw new ApiError(Codes.InvalidArgument, "no " + type + " category " + c.L("categoryId"));
+            var item = new EnterpriseItem
             {
-                id = x.Id, name = x.Name, categoryId = x.CategoryId, parametricSize = x.Parametric ? 1 : 0, platforms = new[] { "revit" },
-                platformVersions = x.Versions.Select(v => new { platform = "revit", version = v }), rfaId = x.Id,
-                status = Statuses.TryGetValue(x.Status ?? "", out var s) ? s : 0, thumbnail = x.Thumbnail, type = 0
-            });
+                Id = c.Db.NextId(), Name = System.IO.Path.GetFileNameWithoutExtension(upload.Name), CategoryId = category.Id,
+                UploaderId = user.Id, Status = "TOBE_RELEASED", Created = DateTime.Now.ToString("yyyy-MM-dd")
+            };
+            items.Add(item);
+            return item;
         }
     }
 }

@@ -85,7 +85,7 @@ namespace Services.Tests
 
             Assert.True(categories.Ok(), categories.Reason);
             var root = categories.Data.Single(category => category.ParentId == null || !category.ParentId.IsValid);
-            Assert.Equal(new[] { "建筑样板", "结构样板" }, root.Children?.Select(category => category.Name));
+            Assert.Equal(new[] { "建筑样板", "结构样板", "其他" }, root.Children?.Select(category => category.Name));
         }
     }
 }

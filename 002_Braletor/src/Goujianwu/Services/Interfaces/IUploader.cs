@@ -1,4 +1,5 @@
 using Braletor.Goujianwu.Core.Entities.Upload;
+using Braletor.Goujianwu.Core.Interfaces;
 using Braletor.Goujianwu.Tools.Basic;
 
 namespace Braletor.Goujianwu.Services.Interfaces
@@ -9,7 +10,10 @@ namespace Braletor.Goujianwu.Services.Interfaces
 
         void SetName(string name);
 
-        void Start(UploadEntity upload);
+        /// <summary>
+        /// Uploads into the private space and reports to the context of the service that dispatched it.
+        /// </summary>
+        void Start(UploadEntity upload, IUploadContext context);
 
         void Stop();
     }

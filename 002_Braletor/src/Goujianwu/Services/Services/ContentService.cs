@@ -243,6 +243,11 @@ namespace Braletor.Goujianwu.Services.Services
 		{
 			var result = await SpecifyTime(async () =>
 			{
+				if (SpaceEntityMixin.SharedComponentsSpaceId.Equals(spaceId) || SpaceEntityMixin.SharedTemplatesSpaceId.Equals(spaceId))
+				{
+					return await ShareContent(spaceId, creation).ConfigureAwait(false);
+				}
+
 				var spaceResult = await SpaceService.Lookup(spaceId).ConfigureAwait(false);
 				if (spaceResult.Result == Result.OK)
 				{
@@ -1129,6 +1134,32 @@ namespace Braletor.Goujianwu.Services.Services
 			{
 				Error(e);
 				return null;
+			}
+		}
+
+		/// <summary>
+		/// Shares a content (SourceContentId, an upload of the private space) into a shared space's
+		/// category (ParentContentId) by the space's creation request, as a new share (action 0).
+		/// </summary>
+		private async Task<ResultWrapper<IContent>> ShareContent(EntityId spaceId, ContentCreationData creation)
+		{
+			try
+			{
+				var sharing = new RequestSharedResourceCreationEntity
+				{
+					ContentId = creation.SourceContentId.AsInt64(),
+					CategoryId = creation.ParentContentId.AsInt64()
+				};
+				var requestData = SpaceEntityMixin.SharedComponentsSpaceId.Equals(spaceId)
+					? (BaseRequestData)new EnterpriseSharedComponentsCreationRequestData { Action = 0, Creation = sharing }
+					: new EnterpriseSharedTempletsCreationRequestData { Action = 0, Creation = sharing };
+				var shared = await FetchAsync<ResponseContentEntity>(requestData).ConfigureAwait(false);
+				return ResultWrapper<IContent>.CreateByBoolean(shared != null, ContentConverter.Convert(shared), "");
+			}
+			catch (Exception e)
+			{
+				Error(e);
+				return ResultWrapper<IContent>.CreateByBoolean(false, null, e.Message);
 			}
 		}
 

@@ -7,6 +7,7 @@ using System.Threading.Tasks;
 using Braletor.Goujianwu.Core.Compatibility;
 using Braletor.Goujianwu.Core.Entities.Authentication;
 using Braletor.Goujianwu.Core.Entities.Domain;
+using Braletor.Goujianwu.Core.Entities.Domain.Creation;
 using Braletor.Goujianwu.Core.Entities.Upload;
 using Braletor.Goujianwu.Core.Events;
 using Braletor.Goujianwu.Core.Folders;
@@ -34,8 +35,18 @@ namespace Braletor.Goujianwu.Services.Services
         private ConcurrentDictionary<EntityId, UploadEntity> UploadList { get; } = new ConcurrentDictionary<EntityId, UploadEntity>();
 
 
-        internal UploadService()
+        internal UploadService() : this(null)
         {
+        }
+
+        /// <summary>
+        /// The upload service UploadServiceManager keeps under a space. The uploads go the
+        /// Uploader's way, into the private space; a shared space's completed ones are then shared
+        /// into it. Its records are kept apart from the private ones.
+        /// </summary>
+        internal UploadService(EntityId spaceId)
+        {
+            SpaceId = spaceId;
             ReadStore();
 
             UserService.UserStatusChanged += UserService_UserStatusChanged;
@@ -43,17 +54,13 @@ namespace Braletor.Goujianwu.Services.Services
             UserService.UserSignedIn += UserService_UserSignedIn;
         }
 
-        /// <summary>
-        /// The upload service UploadServiceManager keeps under a space. Whatever the space, the
-        /// uploads go the Uploader's way: into the private space, under the parent they name.
-        /// </summary>
-        internal UploadService(EntityId spaceId) : this()
-        {
-        }
-
         private IContentService ContentService => _contentService ?? (_contentService = Container.GetService<IContentService>());
 
         private EntityId RootContentId { get; set; }
+
+        private EntityId SpaceId { get; }
+
+        private bool IsShared => SpaceId != null && !SpaceId.Equals(SpaceEntityMixin.PrivateId);
 
         private IEnumerable<IUploader> UploadWorkers
         {
@@ -73,11 +80,20 @@ namespace Braletor.Goujianwu.Services.Services
 
         private IUserService UserService => Container.GetService<IUserService>();
 
-        public void ChangeUploadStatus(EntityId uploadId, UploadStatus status)
+        public async void ChangeUploadStatus(EntityId uploadId, UploadStatus status)
         {
             UploadList.TryGetValue(uploadId, out var upload);
             if (null == upload)
                 return;
+            // A shared space's upload is completed once the uploaded content is shared into the
+            // space, under the upload's category (the parent of a content there).
+            if (status == UploadStatus.Completed && IsShared)
+                status = (await ContentService.Create(SpaceId, PartitionEntityMixin.DefaultPartitionId,
+                    new ContentCreationData(ContentCreationAction.Collect)
+                    {
+                        SourceContentId = new EntityId(upload.ContentId),
+                        ParentContentId = new EntityId(upload.CategoryId)
+                    })).Result == Result.Success ? UploadStatus.Completed : UploadStatus.Failed;
             var old = upload.Status;
             upload.Status = status;
 
@@ -234,7 +250,7 @@ namespace Braletor.Goujianwu.Services.Services
             var queues = UploadList.Values.ToList()?.Where(u => u.Status == UploadStatus.Queueing).Take(workers.Count).ToList();
             for (var c = 0; c < queues.Count; c++)
             {
-                workers[c].Start(queues[c]);
+                workers[c].Start(queues[c], this);
                 // The status is set directly instead of through ChangeUploadStatus, so no change
                 // event is raised and the store is not rewritten; this also avoids calling
                 // Dispatch again from inside Dispatch.
@@ -269,7 +285,8 @@ namespace Braletor.Goujianwu.Services.Services
             }
 
             // A null path means no user could be resolved; callers then skip reading or writing.
-            return id == null ? null : UsersFolder.Default.GetUserFolder(id.Value).UploadRecordsFilePath;
+            var path = id == null ? null : UsersFolder.Default.GetUserFolder(id.Value).UploadRecordsFilePath;
+            return path == null || !IsShared ? path : Path.ChangeExtension(path, SpaceId + Path.GetExtension(path));
         }
 
         private void InnerNewUpload(EntityId parentId, string path, bool transaction = false, EntityId categoryId = null)

@@ -77,8 +77,9 @@ namespace Braletor.Goujianwu.Services.Services
             Name = name;
         }
 
-        public void Start(UploadEntity upload)
+        public void Start(UploadEntity upload, IUploadContext context)
         {
+            _context = context;
             Worker.RunWorkerAsync(upload);
         }
 

@@ -48,7 +48,12 @@ namespace Braletor.Goujianwu.UI.ViewModels
 
         public ObservableCollection<UploadEntityFacade> Uploads { get; } = new ObservableCollection<UploadEntityFacade>();
 
-        private IUploadService UploadService => Container.GetService<IUploadService>();
+        /// <summary>
+        /// The upload service of the view's space (UploadServiceManager's), else the container's one.
+        /// </summary>
+        private IUploadService UploadService => SpaceId == null
+            ? Container.GetService<IUploadService>()
+            : Container.GetService<IUploadServiceManager>().GetUploadService(SpaceId);
 
         public override void OnLoaded()
         {
@@ -98,7 +103,8 @@ namespace Braletor.Goujianwu.UI.ViewModels
                     return;
                 }
 
-                ItemUploadedCallback?.Invoke();
+                // The change may come on another thread: the callback (a page's reload) runs on the view's.
+                TryInvoke(() => ItemUploadedCallback?.Invoke());
 
                 var unfinished = (await UploadService.GetUploads()).Any(item =>
                     item.Status == UploadStatus.Analyzing || item.Status == UploadStatus.Uploading || item.Status == UploadStatus.Pending);

@@ -622,6 +622,8 @@ namespace Braletor.Goujianwu.UI.ViewModels.Enterprise
             {
                 SelectingSharedComponentsView.Get().ShowDialog();
             });
+            // Made after the await, when the view is already bound: the upload button learns of it.
+            OnPropertyChanged("ShowSelectingComponentsDialogCommand");
         }
 
         public void RefreshUploading()

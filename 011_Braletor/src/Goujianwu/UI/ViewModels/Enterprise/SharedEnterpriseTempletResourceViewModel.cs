@@ -583,6 +583,8 @@ namespace Braletor.Goujianwu.UI.ViewModels.Enterprise
             {
                 SelectingSharedTempletsView.Get().ShowDialog();
             }), null);
+            // Made after the await, when the view is already bound: the upload button learns of it.
+            this.OnPropertyChanged("ShowSelectingTempletsDialogCommand");
         }
 
         public void RefreshUploading()
