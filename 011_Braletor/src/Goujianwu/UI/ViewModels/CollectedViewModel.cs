@@ -1106,7 +1106,8 @@ namespace Braletor.Goujianwu.UI.ViewModels
                         // The root node is renamed so the tree shows it as the "all components"
                         // entry.
                         resultWrapper.Data.Name = "全部构件";
-                        this.RootCategory = new PublicCategoryFacade(resultWrapper.Data, this);
+                        this.RootCategory = new PublicCategoryFacade(resultWrapper.Data, this,
+                            new DelegateCommand(parameter => this.SelectedCategory = (CategoryFacade)parameter));
                         this.CategoryTree = new List<CategoryFacade>
                         {
                             this.RootCategory

@@ -68,8 +68,7 @@ namespace Braletor.Goujianwu.UI.ViewModels.Enterprise
                 // reloads for the new category.
                 ProceedWithHoldingFire(() => CurrentPage = 1);
                 // The match is looked up in the current facade tree rather than taking the clicked
-                // object, so SelectedCategory is always a node of CurrentRootCategory. A category
-                // that isn't the root or a direct child resolves to null.
+                // object, so SelectedCategory is always a node of CurrentRootCategory, at any level.
                 SelectedCategory = FindCategory(category.Id, CurrentRootCategory);
                 FireOnFilterChanged(nameof(SelectedCategory));
             }
@@ -320,11 +319,13 @@ namespace Braletor.Goujianwu.UI.ViewModels.Enterprise
             get { return _selectedCategory; }
             set
             {
+                var previousCategory = _selectedCategory;
                 _selectedCategory = value;
 
-                // Only a category that isn't already selected raises a reload. Assigning an
-                // already selected node, or null, only notifies the UI.
-                if (_selectedCategory != null && _selectedCategory.IsSelected == false)
+                // A category that differs from the previous one or isn't yet selected raises a
+                // reload (a picked node's ancestors stay selected, so 全部 must still reload).
+                // Assigning the current node again, or null, only notifies the UI.
+                if (_selectedCategory != null && (_selectedCategory.IsSelected == false || Equals(_selectedCategory, previousCategory) == false))
                 {
                     _selectedCategory.IsSelected = true;
                     FireOnFilterChanged(nameof(SelectedCategory));
@@ -676,7 +677,7 @@ namespace Braletor.Goujianwu.UI.ViewModels.Enterprise
         }
 
         /// <summary>
-        /// Searches only the root and its direct children, not deeper levels.
+        /// Searches the root and every level below it.
         /// </summary>
         private CategoryFacade FindCategory(EntityId categoryId, CategoryFacade rootCategory)
         {
@@ -703,7 +704,7 @@ namespace Braletor.Goujianwu.UI.ViewModels.Enterprise
                 return null;
             }
 
-            return children.FirstOrDefault(category => category?.CategoryId == categoryId);
+            return children.Select(category => FindCategory(categoryId, category)).FirstOrDefault(found => found != null);
         }
 
         private void FireOnFilterChanged(string filterName)

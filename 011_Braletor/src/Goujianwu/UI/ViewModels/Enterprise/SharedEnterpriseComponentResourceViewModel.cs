@@ -136,9 +136,7 @@ namespace Braletor.Goujianwu.UI.ViewModels.Enterprise
                 // The page reset is held so that it does not start its own reload. Only the
                 // category change below triggers the refresh.
                 ProceedWithHoldingFire(() => { CurrentPage = 1; });
-                // FindCategory looks only at the root and its direct children, so a click on a
-                // deeper node resolves to null. The SelectedCategory setter then falls back to the
-                // root.
+                // FindCategory searches the whole tree, so a click on any level selects that node.
                 SelectedCategory = FindCategory(category.Id, CurrentRootCategory);
             }));
 
@@ -421,10 +419,11 @@ namespace Braletor.Goujianwu.UI.ViewModels.Enterprise
             {
                 // A null value falls back to the root, so clearing the selection shows every
                 // component.
+                var previousCategory = _selectedCategory;
                 _selectedCategory = value ?? CurrentRootCategory;
-                // The event fires only when the new category was not already marked selected.
-                // Reassigning an already-selected node reloads nothing.
-                if (_selectedCategory != null && !_selectedCategory.IsSelected)
+                // The event fires when the category differs from the previous one or is not yet
+                // marked selected: a picked node's ancestors stay selected, so 全部 must still reload.
+                if (_selectedCategory != null && (!_selectedCategory.IsSelected || !Equals(_selectedCategory, previousCategory)))
                 {
                     _selectedCategory.IsSelected = true;
                     FireOnFilterChanged("SelectedCategory");
@@ -762,10 +761,10 @@ namespace Braletor.Goujianwu.UI.ViewModels.Enterprise
                 return null;
             if (rootCategory == null)
                 return null;
-            // Only the root and its direct children are searched. A deeper id returns null.
+            // The root and every level below it are searched.
             if (categoryId == rootCategory.CategoryId)
                 return rootCategory;
-            return rootCategory.Children?.FirstOrDefault(category => category?.CategoryId == categoryId);
+            return rootCategory.Children?.Select(category => FindCategory(categoryId, category)).FirstOrDefault(found => found != null);
         }
 
         private void FireOnFilterChanged(string filterName)

@@ -105,8 +105,8 @@ namespace Braletor.Goujianwu.UI.ViewModels.Enterprise
                         // The page reset is held so that only the category change below triggers a
                         // load.
                         this.ProceedWithHoldingFire((Action)(() => { this.CurrentPage = 1; }));
-                        // Clicking the category that is already selected fires nothing, because
-                        // the setter only fires for a category that was not yet selected.
+                        // Clicking the category that is already the selected one fires nothing,
+                        // because the setter only fires for one that differs or is not selected.
                         this.SelectedCategory = this.FindCategory(category.Id, this.CurrentRootCategory);
                     }
                 }), null)));
@@ -384,10 +384,12 @@ namespace Braletor.Goujianwu.UI.ViewModels.Enterprise
             get { return this._selectedCategory; }
             set
             {
-                // Null falls back to the root. The setter fires only for a category that is not
-                // yet marked selected, so reassigning the current one never reloads.
+                // Null falls back to the root. The setter fires for a category that differs from
+                // the previous one or is not yet marked selected (a picked node's ancestors stay
+                // selected, so 全部 must still reload); reassigning the current one never reloads.
+                var previousCategory = this._selectedCategory;
                 this._selectedCategory = value ?? this.CurrentRootCategory;
-                if (this._selectedCategory != null && !this._selectedCategory.IsSelected)
+                if (this._selectedCategory != null && (!this._selectedCategory.IsSelected || !Equals(this._selectedCategory, previousCategory)))
                 {
                     this._selectedCategory.IsSelected = true;
                     this.FireOnFilterChanged("SelectedCategory");
@@ -737,8 +739,8 @@ namespace Braletor.Goujianwu.UI.ViewModels.Enterprise
         }
 
         /// <summary>
-        /// Searches only the root and its direct children. Deeper categories are not found and give
-        /// null. SelectedCategory then falls back to the root.
+        /// Searches the root and every level below it; an unknown id gives null, and SelectedCategory
+        /// then falls back to the root.
         /// </summary>
         private CategoryFacade FindCategory(EntityId categoryId, CategoryFacade rootCategory)
         {
@@ -759,7 +761,7 @@ namespace Braletor.Goujianwu.UI.ViewModels.Enterprise
             {
                 return null;
             }
-            return children.FirstOrDefault(category => category?.CategoryId == categoryId);
+            return children.Select(category => this.FindCategory(categoryId, category)).FirstOrDefault(found => found != null);
         }
 
         /// <summary>
