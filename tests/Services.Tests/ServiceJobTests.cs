@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using System.Linq;
+using System.Net;
 using System.Threading.Tasks;
 using Braletor.Goujianwu.Core.Compatibility;
 using Braletor.Goujianwu.Core.Entities.Domain;
@@ -88,6 +89,35 @@ namespace Services.Tests
                 var expected = File.ReadAllBytes(Path.Combine(_fixture.DataFolder, "files", "1001-2020.rfa"));
                 Assert.Equal(expected, stream.ToArray());
             }
+        }
+
+        [Fact]
+        public async Task DownloadsThreeFilesInARow()
+        {
+            // A host takes two connections at once: a download that keeps its response holds one, and the
+            // third then waits out its request timeout (100 s); 30 s fails it sooner.
+            var downloads = Task.Run(async () =>
+            {
+                foreach (var file in new[] { Tuple.Create(1001L, "2020"), Tuple.Create(1002L, "2019"), Tuple.Create(1003L, "2018") })
+                {
+                    using (var stream = new MemoryStream())
+                    {
+                        var result = await Get<IContentService>().FetchData(SpaceEntityMixin.PublicId, PartitionEntityMixin.DefaultPartitionId,
+                            new EntityId(file.Item1), stream, null, "revit", file.Item2);
+
+                        Assert.True(result.Ok(), result.Reason);
+                        Assert.Equal(File.ReadAllBytes(Path.Combine(_fixture.DataFolder, "files", file.Item1 + "-" + file.Item2 + ".rfa")), stream.ToArray());
+                    }
+                }
+            });
+
+            if (await Task.WhenAny(downloads, Task.Delay(TimeSpan.FromSeconds(30))) != downloads)
+            {
+                // The kept connections are dropped, so the tests after this one don't wait on the host too.
+                ServicePointManager.FindServicePoint(new Uri(_fixture.BaseUrl)).CloseConnectionGroup(null);
+                Assert.Fail("three downloads did not end within 30 s");
+            }
+            await downloads;
         }
 
         [Fact]

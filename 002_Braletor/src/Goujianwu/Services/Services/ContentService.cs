@@ -470,12 +470,15 @@ namespace Braletor.Goujianwu.Services.Services
 							}
 
 							var responseStream = new Uri(url).ResolveAsStreamWithLength();
-							responseStream.Item1.CopyTo(stream, 1024, bytes =>
+							using (responseStream.Item1)
 							{
-								// The percentage is bytes copied over the total length times 100.
-								// For example, 512 bytes of 2048 reports 25.
-								progress?.ReportProgress(bytes/(double) responseStream.Item2*100d, contentId);
-							});
+								responseStream.Item1.CopyTo(stream, 1024, bytes =>
+								{
+									// The percentage is bytes copied over the total length times 100.
+									// For example, 512 bytes of 2048 reports 25.
+									progress?.ReportProgress(bytes/(double) responseStream.Item2*100d, contentId);
+								});
+							}
 
 							return ResultWrapper.CreateByBoolean(true, "");
 						}

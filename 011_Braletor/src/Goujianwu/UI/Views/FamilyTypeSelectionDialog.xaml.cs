@@ -18,7 +18,6 @@ namespace Braletor.Goujianwu.UI.Views
         {
             InitializeComponent();
             DataContext = _viewModel = new FamilyTypeSelectionViewModel(this);
-            Loaded += (sender, e) => _viewModel.OnLoaded();
         }
 
         public override ICommand ConfirmCommand =>
