@@ -324,8 +324,7 @@ namespace Braletor.Goujianwu.UI.ViewModels.Enterprise {
         /// <param name="rootCategory"></param>
         /// <returns></returns>
         private CategoryFacade FindCategory(EntityId categoryId, CategoryFacade rootCategory) {
-            // The search checks only the root and its direct children. Deeper categories return
-            // null.
+            // The root and every level below it are searched.
             if (categoryId == null || !categoryId.IsValid)
                 return null;
             if (rootCategory == null)
@@ -335,7 +334,7 @@ namespace Braletor.Goujianwu.UI.ViewModels.Enterprise {
             var children = rootCategory.Children;
             if (children == null)
                 return null;
-            return children.FirstOrDefault(category => category?.CategoryId == categoryId);
+            return children.Select(category => FindCategory(categoryId, category)).FirstOrDefault(found => found != null);
         }
 
         /// <summary>

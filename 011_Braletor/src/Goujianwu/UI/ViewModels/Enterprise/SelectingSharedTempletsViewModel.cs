@@ -439,9 +439,8 @@ namespace Braletor.Goujianwu.UI.ViewModels.Enterprise
                 return null;
             }
 
-            // Searches only the root and its direct children, not deeper levels, so a click on a
-            // grandchild category yields null.
-            return children.FirstOrDefault(category => category?.CategoryId == categoryId);
+            // The root and every level below it are searched.
+            return children.Select(category => FindCategory(categoryId, category)).FirstOrDefault(found => found != null);
         }
 
         /// <summary>
