@@ -289,28 +289,39 @@ namespace Braletor.Goujianwu.UI.ViewModels.Local
         }));
 
         /// <summary>
-        /// Keeps the bar, the context menu and the breadcrumb those of the context's listing and selection.
+        /// Keeps the bar, the context menu and the breadcrumb those of the context's listing and selection, and
+        /// rebuilds them on the view's thread when a service they come from asks for it (the active project
+        /// changed, a project was opened or closed).
         /// </summary>
         protected void FollowOperationsOf(FileSystemContext context)
         {
             _followedContext = context;
-            context.PropertyChanged += async (sender, e) =>
+            context.PropertyChanged += (sender, e) =>
             {
-                if (e.PropertyName != nameof(context.Items) && e.PropertyName != nameof(context.SelectedItems)) return;
-                try
-                {
-                    BarOperations = await BaseOperationService.GetOperations(context, BarFixedOperationService, ItemListOperationService, BarActiveOperationService);
-                    ContextMenuOperations = await BaseOperationService.GetOperations(context, ContextMenuOperationService);
-                    BreadCrumbOperations = await BaseOperationService.GetOperations(context, NavigationOperationService, BreadCrumbFixedOperationService);
-                    OnPropertyChanged(nameof(BarOperations));
-                    OnPropertyChanged(nameof(ContextMenuOperations));
-                    OnPropertyChanged(nameof(BreadCrumbOperations));
-                }
-                catch (Exception ex)
-                {
-                    Error(ex);
-                }
+                if (e.PropertyName == nameof(context.Items) || e.PropertyName == nameof(context.SelectedItems)) RebuildOperations();
             };
+            foreach (var service in new[] { BarFixedOperationService, ItemListOperationService, BarActiveOperationService, ContextMenuOperationService, NavigationOperationService, BreadCrumbFixedOperationService }.Where(service => service != null))
+            {
+                service.RefreshRequired += (sender, e) => TryInvoke(RebuildOperations);
+            }
+        }
+
+        private async void RebuildOperations()
+        {
+            var context = _followedContext;
+            try
+            {
+                BarOperations = await BaseOperationService.GetOperations(context, BarFixedOperationService, ItemListOperationService, BarActiveOperationService);
+                ContextMenuOperations = await BaseOperationService.GetOperations(context, ContextMenuOperationService);
+                BreadCrumbOperations = await BaseOperationService.GetOperations(context, NavigationOperationService, BreadCrumbFixedOperationService);
+                OnPropertyChanged(nameof(BarOperations));
+                OnPropertyChanged(nameof(ContextMenuOperations));
+                OnPropertyChanged(nameof(BreadCrumbOperations));
+            }
+            catch (Exception ex)
+            {
+                Error(ex);
+            }
         }
 
         /// <summary>
