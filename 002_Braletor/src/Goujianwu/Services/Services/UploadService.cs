@@ -250,11 +250,12 @@ namespace Braletor.Goujianwu.Services.Services
             var queues = UploadList.Values.ToList()?.Where(u => u.Status == UploadStatus.Queueing).Take(workers.Count).ToList();
             for (var c = 0; c < queues.Count; c++)
             {
-                workers[c].Start(queues[c], this);
                 // The status is set directly instead of through ChangeUploadStatus, so no change
                 // event is raised and the store is not rewritten; this also avoids calling
-                // Dispatch again from inside Dispatch.
+                // Dispatch again from inside Dispatch. It is set before the worker starts, so a
+                // quick result (a vanished file fails at once) is not overwritten by it.
                 queues[c].Status = UploadStatus.Downloading;
+                workers[c].Start(queues[c], this);
             }
         }
 
