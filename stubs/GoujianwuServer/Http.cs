@@ -242,7 +242,13 @@ namespace GoujianwuServer
                 {
                     try
                     {
-                        lock (_db) { result = route.Handler(ctx); }
+                        lock (_db)
+                        {
+                            result = route.Handler(ctx);
+                            // Read while the lock is held: a lazy answer over the data (e.g. the records) is not
+                            // enumerated while another request changes it.
+                            if (result != null && !(result is RawReply)) result = JToken.FromObject(result);
+                        }
                     }
                     catch (ApiError e)
                     {
