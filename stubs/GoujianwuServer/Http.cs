@@ -274,7 +274,7 @@ namespace GoujianwuServer
                     var envelope = new JObject
                     {
                         ["code"] = code,
-                        ["data"] = result == null ? JValue.CreateNull() : JToken.FromObject(result),
+                        ["data"] = (JToken)result ?? JValue.CreateNull(),
                         ["message"] = error?.Message ?? "",
                         ["nonce"] = Guid.NewGuid().ToString("N")
                     };
