@@ -3,9 +3,12 @@ using System.IO;
 using System.Linq;
 using System.Threading.Tasks;
 using Autodesk.Revit.DB;
+using Autodesk.Revit.UI;
+using Braletor.Goujianwu.Core.Entities.Domain;
 using Braletor.Goujianwu.Core.Entities.Project;
 using Braletor.Goujianwu.Core.Interfaces;
 using Braletor.Goujianwu.Revit.Extensions;
+using Braletor.Goujianwu.Tools.Basic;
 using Braletor.Goujianwu.Tools.Interfaces;
 using Xunit;
 
@@ -54,6 +57,37 @@ namespace Plugin.Tests
 
             Assert.Equal(new[] { "Armchair" }, await service.GetContentNames(project.Id, new ListProjectContentCriteriaEntity { Keyword = "hair" }));
             Assert.Same(family, document.FindFamily("Armchair"));
+        }
+
+        /// <summary>
+        /// 载入到其他项目 is rebuilt when a project is closed (ProjectClosed asks for a refresh, and the page
+        /// rebuilds at once from GetOpenProjects): a project closed while another is active is no longer among them.
+        /// </summary>
+        [Fact]
+        public void AClosedProjectIsNoLongerOpenWhenItsCloseIsRaised()
+        {
+            var a = _fixture.OpenProject();
+            var b = _fixture.OpenProject();
+            var c = _fixture.OpenProject();
+            new UIDocument(a).ActiveView = a.ActiveView;
+            var service = _fixture.Container.GetService<IRevitInfoService>();
+            var converter = _fixture.Container.GetService<IConverter<Document, ProjectEntity>>();
+            var names = new[] { a, b, c }.Select(document => converter.Convert(document).Name).ToArray();
+            string[] open = null;
+            EventHandler<EntityId> closed = (sender, id) => open = service.GetOpenProjects(false).Result.Data.Select(project => project.Name).ToArray();
+            service.ProjectClosed += closed;
+            try
+            {
+                c.Close(false);
+            }
+            finally
+            {
+                service.ProjectClosed -= closed;
+            }
+
+            Assert.Contains(names[0], open);
+            Assert.Contains(names[1], open);
+            Assert.DoesNotContain(names[2], open);
         }
 
         private Family Load(Document document, string name)

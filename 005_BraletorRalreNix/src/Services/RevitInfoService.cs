@@ -248,9 +248,10 @@ namespace Braletor.RalreNix.Services
                 // closing record raises nothing.
                 if (DocumentClosing.TryGetValue(e.DocumentId, out documentTuple))
                 {
-                    OnProjectClosed(new EntityId(documentTuple.Item2));
+                    // Removed first, so a listener reading the open projects no longer finds it.
                     Document document;
                     DocumentsDictionary.TryRemove(documentTuple.Item2, out document);
+                    OnProjectClosed(new EntityId(documentTuple.Item2));
                     // A project change is raised only when the closed document was the active one
                     // at closing time.
                     if (documentTuple.Item1)
