@@ -405,6 +405,7 @@ namespace Braletor.Goujianwu.Services.Services
 				// alongside the failed result.
 				var stream = new MemoryStream();
 				var resultWrapper = await FetchData(spaceId, partitionId, contentId, stream, progressHandler, platform, triggerRegion: triggerRegion, triggerContext: triggerContext);
+				stream.Seek(0, SeekOrigin.Begin);
 				return ResultWrapper<Stream>.CreateByBoolean(resultWrapper.Result == Result.OK, stream, resultWrapper.Reason);
 			}
 			catch (Exception e)
