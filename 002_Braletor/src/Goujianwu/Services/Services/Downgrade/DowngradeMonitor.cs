@@ -148,6 +148,7 @@ namespace Braletor.Goujianwu.Services.Services.Downgrade
         /// </summary>
         public async Task<bool> Record(IDowngradeData downgradeData)
         {
+            var lockTaken = false;
             try
             {
                 if (downgradeData == null)
@@ -160,6 +161,7 @@ namespace Braletor.Goujianwu.Services.Services.Downgrade
                 {
                     throw new Exception("fail to get lock");
                 }
+                lockTaken = true;
 
                 // start polling
                 if (!(await Schedule(downgradeData)))
@@ -172,9 +174,10 @@ namespace Braletor.Goujianwu.Services.Services.Downgrade
             catch (Exception e)
             {
                 Error(e);
-                // Releasing here also clears a lock held by a job already in progress, because
-                // ReleaseLock has no owner check.
-                ReleaseLock();
+                // Only a lock taken by this call is released here, because ReleaseLock has no
+                // owner check.
+                if (lockTaken)
+                    ReleaseLock();
                 return false;
             }
         }
