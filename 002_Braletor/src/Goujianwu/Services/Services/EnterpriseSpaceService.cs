@@ -70,8 +70,10 @@ namespace Braletor.Goujianwu.Services.Services {
 
                     EnterpriseSpaceInfoEntity enterpriseSpaceInfoEntity = await this.FetchAsync<EnterpriseSpaceInfoEntity>(new EnterpriseSpaceInfoRequestData()).ConfigureAwait(false);
 
-                    // The response is cached even when it is null.
-                    this.SetEnterpriseSpaceInfo(userId, enterpriseSpaceInfoEntity);
+                    // The response is cached only when it is not null.
+                    if (enterpriseSpaceInfoEntity != null) {
+                        this.SetEnterpriseSpaceInfo(userId, enterpriseSpaceInfoEntity);
+                    }
 
                     return ResultWrapper<IEnterpriseSpaceInfo>.CreateByBoolean(enterpriseSpaceInfoEntity != null, enterpriseSpaceInfoEntity);
                 } catch (GoujianwuServiceException ex) {
