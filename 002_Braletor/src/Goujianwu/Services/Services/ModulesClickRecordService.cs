@@ -62,7 +62,7 @@ namespace Braletor.Goujianwu.Services.Services
             
             var user = resultOfRetrieveUser.Data;
 
-            var userId = user?.Id.AsInt64();
+            var userId = user?.Id?.AsInt64();
 
             if (userId == null)
             {
