@@ -248,8 +248,7 @@ namespace Braletor.Goujianwu.Services.Services
                             CacheContent(spaceId, partitionId, contentDetail);
 
                             // Success follows the converted value, so a response the converter
-                            // maps to null is reported as a failure while CacheContent still runs
-                            // with it.
+                            // maps to null is reported as a failure, and CacheContent skips it.
                             return ResultWrapper<IDetailedContent>.CreateByBoolean(contentDetail != null, contentDetail);
                         }
 
@@ -398,6 +397,11 @@ namespace Braletor.Goujianwu.Services.Services
         /// </summary>
         private async void CacheContent(EntityId spaceId, EntityId partitionId, IDetailedContent content)
         {
+            if (content == null)
+            {
+                return;
+            }
+
             // The converted content is stamped with the space and partition it was requested under
             // before it is cached, so later reads carry those ids.
             FillDomainInfo(content, spaceId,partitionId);
