@@ -59,7 +59,7 @@ namespace Braletor.Goujianwu.Services.Services.SearchEngines
         protected override Task DoSearch(ContentSearchOptions options, IContentSearchEngineControl control)
         {
             return
-                Task.WhenAny(
+                Task.WhenAll(
                     Engines.Where(engine => options.SourcesExcluded?.All(source => source != engine.Source) ?? true)
                         .Select(async engine => await engine.Search(options, control))
                 );
