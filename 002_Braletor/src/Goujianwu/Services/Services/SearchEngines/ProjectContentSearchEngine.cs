@@ -36,10 +36,17 @@ namespace Braletor.Goujianwu.Services.Services.SearchEngines
 
         protected override async Task<IEnumerable<ISearchableContent>> DoSearch(ContentSearchOptions options)
         {
-            IEnumerable<ISearchableContent> contents = null;
-            await DoSearch(options, new DelegateContentSearchEngineControl(result => contents = result));
+            var contents = new List<ISearchableContent>();
+            await DoSearch(options, new DelegateContentSearchEngineControl(result =>
+            {
+                if (result == null) return;
+                lock (contents)
+                {
+                    contents.AddRange(result);
+                }
+            }));
 
-            return contents ?? new ISearchableContent[0];
+            return contents;
         }
 
         protected override Task DoSearch(ContentSearchOptions options, Action<IEnumerable<ISearchableContent>> commit)
