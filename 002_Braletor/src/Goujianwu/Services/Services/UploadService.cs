@@ -236,7 +236,12 @@ namespace Braletor.Goujianwu.Services.Services
         {
             var downloads = await GetUploads();
 
-            Remove(downloads.Select(u => u.Id).ToArray());
+            var ids = downloads.Select(u => u.Id).ToList();
+            ids.ForEach(id =>
+            {
+                UploadList.TryRemove(id, out var upload);
+            });
+            UploadsRemoved?.Invoke(this, new GeneralEventArgs<List<EntityId>>(ids));
         }
 
         private void Dispatch()
@@ -403,16 +408,16 @@ namespace Braletor.Goujianwu.Services.Services
         }
 
         /// <summary>
-        /// Clearing first writes the now-empty list under the new user's path. The final write then
-        /// targets the previous user's file, whose path comes from e.OldValue.
+        /// The current list is first written to the previous user's file, whose path comes from
+        /// e.OldValue; the in-memory list is then cleared without writing any file.
         /// </summary>
         private async void UserService_UserSignedIn(object sender, GeneralChangedEventArgs<EntityId> e)
         {
-            await Clear();
+            // When e.OldValue is null there is no previous user's file, so nothing is written.
+            if (null != e.OldValue)
+                WriteStore(await GetStorePath(e.OldValue));
 
-            // When e.OldValue is null, GetStorePath falls back to the current user, so this writes
-            // to the current user's file instead.
-            WriteStore(await GetStorePath(e.OldValue));
+            await Clear();
         }
 
         private void UserService_UserStatusChanged(object sender, GeneralEventArgs<UserStatus> e)
