@@ -78,7 +78,7 @@ namespace Braletor.JalneBex.Goujianwu.Services.Cache
         private HashSet<RequestCache> GetCaches(Type type)
         {
             if (!Caches.ContainsKey(type))
-                Caches.Add(type, new HashSet<RequestCache>());
+                ((ConcurrentDictionary<Type, HashSet<RequestCache>>) Caches).TryAdd(type, new HashSet<RequestCache>());
             return Caches[type];
         }
 
@@ -160,14 +160,18 @@ namespace Braletor.JalneBex.Goujianwu.Services.Cache
             var caches = GetCaches(request.GetType());
             if (caches == null)
                 return null;
-            return caches.FirstOrDefault(cache => cache.Request.Equals(request));
+            lock (caches)
+                return caches.FirstOrDefault(cache => cache.Request.Equals(request));
         }
 
         internal bool RemoveCache(RequestData request)
         {
             var caches = GetCaches(request.GetType());
             // A placeholder entry is used because equality compares only Request.
-            return caches?.Remove(new RequestCache(request, null)) ?? true;
+            if (caches == null)
+                return true;
+            lock (caches)
+                return caches.Remove(new RequestCache(request, null));
         }
     }
 }
