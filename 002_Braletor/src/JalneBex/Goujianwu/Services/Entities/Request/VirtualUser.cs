@@ -48,9 +48,9 @@ namespace Braletor.JalneBex.Goujianwu.Services.Entities.Request
                         };
                     }
                     Logger.Info("Get New Credential!");
-                    // The stored Item2 (an id, or null) is passed in as the machine code for the
-                    // new registration.
-                    var current = GetVirtualUser(credential?.Item2);
+                    // The stored Item1 (the machine code, or null) is passed in as the machine code
+                    // for the new registration.
+                    var current = GetVirtualUser(credential?.Item1);
                     Logger.Debug(string.Format("New Session:{0}", current.Id));
                     WindowsCredentialManager.Manager.WriteCredential(CredentialBox, current.MachineCode, current.VirtualUserId.ToString());
                     var writenCredential = WindowsCredentialManager.Manager.ReadCredential(CredentialBox);
