@@ -35,7 +35,7 @@ namespace Braletor.JalneBex.Goujianwu.Services.Entities.Response
         /// <returns>是否相同</returns>
         protected bool Equals(RfaFileCollectionEntity other)
         {
-            return List.Count == other.List.Count && List.Intersect(other.List).Count() == other.List.Count && Equals(Page, other.Page);
+            return (List == null || other.List == null ? List == other.List : List.Count == other.List.Count && List.Intersect(other.List).Count() == other.List.Count) && Equals(Page, other.Page);
         }
 
         /// <inheritdoc />
