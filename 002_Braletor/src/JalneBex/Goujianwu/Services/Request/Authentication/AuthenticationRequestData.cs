@@ -31,8 +31,8 @@ namespace Braletor.JalneBex.Goujianwu.Services.Request.Authentication
             // session below.
             Nonce = Guid.NewGuid().ToString();
             
-            // The shared current session is modified in place, so its nonce always holds the most
-            // recently built request's value.
+            // CurrentSession builds a new session object on each read, so the nonce set here
+            // belongs to this request alone.
             var session = DesktopSession.CurrentSession;
             session.Nonce = Nonce;
             // The session is serialized after its nonce is set, so the encrypted header carries
