@@ -64,9 +64,10 @@ namespace Braletor.JalneBex.Goujianwu.Services.User
             if (!_validated) return GoujianwuServices.Services.ValidateAsync().ContinueWith(result =>
             {
                 // If the validation task faulted, reading Result below throws and the continuation
-                // faults, but _validated is already true.
+                // faults, leaving _validated false so the next call validates again.
+                var user = result.Result;
                 _validated = true;
-                User = result.Result;
+                User = user;
                 return User;
             });
             return Task<UserEntity>.Factory.StartNew(obj => obj as UserEntity, _user);
