@@ -31,8 +31,15 @@ namespace Braletor.Galrovio.UI.Views
                     // becomes its return value; OnSelected is then skipped.
                     if (ComponentDispatcher.IsThreadModal)
                     {
-                        DialogResult = true;
-                        return;
+                        try
+                        {
+                            DialogResult = true;
+                            return;
+                        }
+                        catch (InvalidOperationException)
+                        {
+                            // Another window is modal; this one was shown with Show.
+                        }
                     }
                     // Non-modal use reports the choice through the callback instead.
                     OnSelected?.Invoke(SelectedFamilyType);
@@ -44,8 +51,15 @@ namespace Braletor.Galrovio.UI.Views
                 {
                     if (ComponentDispatcher.IsThreadModal)
                     {
-                        DialogResult = false;
-                        return;
+                        try
+                        {
+                            DialogResult = false;
+                            return;
+                        }
+                        catch (InvalidOperationException)
+                        {
+                            // Another window is modal; this one was shown with Show.
+                        }
                     }
                     Close();
                 });
