@@ -29,9 +29,9 @@ namespace Braletor.RalreNix.Commands.Dynamic
         internal override void Initialize(object jsonObj)
         {
             base.Initialize(jsonObj);
-            // A missing key yields null. For "auth" that fails the assignment to bool at runtime.
+            // A missing key yields null. For "auth" that is treated as false.
             Url = GetValue(jsonObj, "url");
-            Authenticate = GetValue(jsonObj, "auth");
+            Authenticate = GetValue(jsonObj, "auth") ?? false;
         }
     }
 }
