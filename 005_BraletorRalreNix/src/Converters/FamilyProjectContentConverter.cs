@@ -49,7 +49,7 @@ namespace Braletor.RalreNix.Converters
 			if (result.Result == Result.OK) {
 				var document = ProjectConverter.ConvertBack(result.Data);
 				if (target.Id.Value is ElementId id) {
-					return document.GetElement(id) as Family;
+					return document?.GetElement(id) as Family;
 				}
 			}
 
@@ -94,7 +94,7 @@ namespace Braletor.RalreNix.Converters
 			if (result.Result == Result.OK) {
 				var document = ProjectConverter.ConvertBack(result.Data);
 				if (target.Id.Value is ElementId id) {
-					return document.GetElement(id) as Family;
+					return document?.GetElement(id) as Family;
 				}
 			}
 
