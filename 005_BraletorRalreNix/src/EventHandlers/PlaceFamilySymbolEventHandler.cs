@@ -125,8 +125,8 @@ namespace Braletor.RalreNix.EventHandlers
 					return null;
 				}
 
-				// WriteInfo is async void and is not awaited. Its transaction runs once GetUser
-				// completes, which may be after this method has returned.
+				// WriteInfo runs its transaction before this method continues; without a cached
+				// user it writes nothing.
 				WriteInfo(result, task, document);
 				Info("Succeed in loading family symbol");
 				Debug("Family path : ["+task.FamilyFilePath+"]-["+task.FamilyTypeName+"]");
@@ -192,14 +192,19 @@ namespace Braletor.RalreNix.EventHandlers
 		/// <param name="familySymbol">The family symbol.</param>
 		/// <param name="task">The task.</param>
 		/// <param name="document">The document.</param>
-		private async void WriteInfo(FamilySymbol familySymbol, FamilyPlacingTask task, Document document)
+		private void WriteInfo(FamilySymbol familySymbol, FamilyPlacingTask task, Document document)
 		{
 			
 			
-			var userResult = await UserService.GetUser();
+			// A transaction may start only while this event runs, and waiting here would block
+			// Revit's thread, which a running lookup may need (its user-change listeners and UI
+			// callers run there); so the user is taken only when the lookup completes at once,
+			// as it does once the user is cached.
+			var userLookup = UserService.GetUser();
+			var userResult = userLookup.IsCompleted ? userLookup.Result : null;
 			// Nothing is written unless the user lookup succeeds. A missing user id is stored as
 			// an empty string.
-			if (userResult.Result == Result.Success)
+			if (userResult?.Result == Result.Success)
 			{
 				document.Transaction(delegate
 				                     {
