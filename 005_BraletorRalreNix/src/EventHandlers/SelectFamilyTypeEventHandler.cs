@@ -41,9 +41,9 @@ namespace Braletor.RalreNix.EventHandlers
 					if (version > 2015)
 					{
 						var selectFamilyType = await ViewService.SelectFamilyTypeFromExternalProcess(task.Family.Name, familyTypeNames);
-						// FirstOrDefault gives null when no symbol name matches, and that null is
+						// FirstOrDefault gives null when no listed name matches, and that null is
 						// passed to the callback.
-						var familySymbol = familySymbols.FirstOrDefault(symbol => symbol.Name == selectFamilyType);
+						var familySymbol = familySymbols.Where((symbol, i) => familyTypeNames[i] == selectFamilyType).FirstOrDefault();
 						EventParameter?.Invoke(familySymbol);
 					}
 					else
@@ -52,7 +52,7 @@ namespace Braletor.RalreNix.EventHandlers
 						// On this path, a blank selection means no callback is made.
 						if (!string.IsNullOrWhiteSpace(selectedFamilyType))
 						{
-							var familySymbol = familySymbols.FirstOrDefault(symbol => symbol.Name == selectedFamilyType);
+							var familySymbol = familySymbols.Where((symbol, i) => familyTypeNames[i] == selectedFamilyType).FirstOrDefault();
 							EventParameter?.Invoke(familySymbol);
 						}
 					}
