@@ -129,8 +129,8 @@ namespace Braletor.RalreNix.Services
 
                         ExternalEventService.Raise<SelectFamilyTypeEventHandler, Action<FamilySymbol>>(delegate (FamilySymbol familySymbol)
                         {
-                            // A null symbol means no type was chosen. No result is then set, and
-                            // the returned task stays pending.
+                            // A null symbol means no type was chosen, and the apply then ends
+                            // with null.
                             if (familySymbol != null)
                             {
                                 PlaceFamily(new FamilyPlacingTask
@@ -149,6 +149,10 @@ namespace Braletor.RalreNix.Services
                                         FamilyTypeName = task.FamilyTypeName
                                     });
                                 });
+                            }
+                            else
+                            {
+                                tcs.TrySetResult(null);
                             }
                         });
                     });
@@ -196,6 +200,10 @@ namespace Braletor.RalreNix.Services
                                         FamilyTypeName = task.FamilyTypeName
                                     });
                                 });
+                            }
+                            else
+                            {
+                                tcs.TrySetResult(null);
                             }
                         });
                     });
