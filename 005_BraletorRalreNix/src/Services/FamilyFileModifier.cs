@@ -97,6 +97,8 @@ namespace Braletor.RalreNix.Services
         public void Finish()
         {
             this.FamilyDocument?.Close(true);
+            this.FamilyDocument = null;
+            GC.SuppressFinalize(this);
             return;
         }
 
@@ -135,6 +137,7 @@ namespace Braletor.RalreNix.Services
         {
             string tempDir = string.Empty;
             string sharedParameterFilePath = string.Empty;
+            string originalSharedParametersFilename = null;
             try
             {
                 //1.构建共享参数文件
@@ -170,6 +173,7 @@ namespace Braletor.RalreNix.Services
                     streamWriter.Write(stringBuilder.ToString());
                 }
                 //2.加载共享参数文件
+                originalSharedParametersFilename = this.FamilyDocument.Application.SharedParametersFilename ?? string.Empty;
                 this.FamilyDocument.Application.SharedParametersFilename = sharedParameterFilePath;
                 DefinitionFile sharedParameterFile = FamilyDocument.Application.OpenSharedParameterFile();
                 if (sharedParameterFile == null)
@@ -235,6 +239,10 @@ namespace Braletor.RalreNix.Services
             }
             finally
             {
+                if (originalSharedParametersFilename != null)
+                {
+                    this.FamilyDocument.Application.SharedParametersFilename = originalSharedParametersFilename;
+                }
                 //删除共享参数文件
                 if (File.Exists(sharedParameterFilePath))
                 {
