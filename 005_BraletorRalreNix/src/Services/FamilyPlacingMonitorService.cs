@@ -140,7 +140,7 @@ namespace Braletor.RalreNix.Services
                             }
                             else
                             {
-                                timer?.Change(0, Timeout.Infinite);
+                                timer?.Change(Timeout.Infinite, Timeout.Infinite);
                                 timer?.Dispose();
                             }
                         }
