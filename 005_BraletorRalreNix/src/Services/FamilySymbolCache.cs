@@ -21,19 +21,21 @@ namespace Braletor.RalreNix.Services
 
         private ConcurrentDictionary<int, string> DocumentsClosing { get; } = new ConcurrentDictionary<int, string>();
 
+        private string ChangedDocumentId { get; set; }
+
         /// <summary>
-        /// Lookups always use the active document, so a change event raised for a background
-        /// document updates whichever cache belongs to the active one.
+        /// Lookups use the active document, except while a change event is handled, when the
+        /// changed document's cache is used.
         /// </summary>
-        private string CurrentDocumentId => UIApp.ActiveUIDocument.Document.DocumentId();
+        private string CurrentDocumentId => ChangedDocumentId ?? UIApp.ActiveUIDocument.Document.DocumentId();
 
         public int? GetFamilySymbolId(long? rfaId, string familyTypeName)
         {
             return ResolveCache<int?>(cache =>
             {
-                // Returns only the first record whose RfaId matches; a family type name that does
-                // not match it yields null even if another record with the same RfaId would match.
-                var kvOfRefid = cache.FirstOrDefault(key => key.Key != null && cache[key.Key].RfaId.Equals(rfaId));
+                // Returns the first record whose RfaId and family type name both match.
+                var kvOfRefid = cache.FirstOrDefault(key => key.Key != null && cache[key.Key].RfaId.Equals(rfaId)
+                    && (string.IsNullOrEmpty(familyTypeName) || cache[key.Key].FamilySymbolName.Equals(familyTypeName)));
                 if (kvOfRefid.Value == null) return null;
                 // An empty or null familyTypeName accepts whichever type of the family was found
                 // first.
@@ -98,6 +100,7 @@ namespace Braletor.RalreNix.Services
             try
             {
                 var document = e.GetDocument();
+                ChangedDocumentId = document.DocumentId();
                 var filter = new ElementClassFilter(typeof(FamilySymbol));
                 var addedElements = e.GetAddedElementIds(filter);
                 // Deleted ids are not filtered by class, since deleted elements can no longer be
@@ -113,6 +116,10 @@ namespace Braletor.RalreNix.Services
             catch (Exception ex)
             {
                 Error(ex);
+            }
+            finally
+            {
+                ChangedDocumentId = null;
             }
         }
 
