@@ -215,9 +215,9 @@ namespace Braletor.RalreNix.Services
                                         families = new List<Family>();
                                         break;
                                     case CategoryCriteriaMode.Recursive:
-                                        // The uncategorized filter tests family.Category, not
-                                        // GetFamilyCategory.
-                                        families = families.Where(family => family.Category == null);
+                                        // The uncategorized filter tests GetFamilyCategory, as the
+                                        // category tree does.
+                                        families = families.Where(family => family.GetFamilyCategory() == null);
                                         break;
                                     default:
                                         throw new ArgumentOutOfRangeException();
