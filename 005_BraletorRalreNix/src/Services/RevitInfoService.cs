@@ -287,9 +287,9 @@ namespace Braletor.RalreNix.Services
             try
             {
                 var id = e.Document.DocumentId();
-                // Any failure here, such as having no active document, is logged and the document
-                // is left unrecorded, so no closed event follows.
-                var isCurrent = id == UIApp.ActiveUIDocument.Document.DocumentId();
+                // Any failure here is logged and the document is left unrecorded, so no closed
+                // event follows.
+                var isCurrent = id == UIApp.ActiveUIDocument?.Document.DocumentId();
                 DocumentClosing.AddOrUpdate(e.DocumentId, key => new Tuple<bool, string>(isCurrent, id), (key, v) => new Tuple<bool, string>(isCurrent, id));
             }
             catch (Exception exc)
@@ -385,12 +385,12 @@ namespace Braletor.RalreNix.Services
             public EntityId Id
             {
                 // The id comes from the category's integer id and is cached after first use.
-                get { return _id ?? (_id = new EntityId(Category.Id.IntegerValue)); }
+                get { return _id ?? (_id = Category != null ? new EntityId(Category.Id.IntegerValue) : null); }
             }
 
             public string Name
             {
-                get { return Category.Name; }
+                get { return Category?.Name; }
                 // The name always comes from the category, so assignments are ignored.
                 set { }
             }
