@@ -88,16 +88,20 @@ namespace Braletor.RalreNix.Commands.Utils
             var isStatusPromptNotNullOrWhiteSpace = !string.IsNullOrWhiteSpace(statusPrompt);
             // Non-short-circuit & on two bools gives the same result as &&; the chain picks the
             // PickObject overload matching which of filter and prompt were supplied.
-            var selectedElement = (isSelectionFilterNotNull & isStatusPromptNotNullOrWhiteSpace)
+            Element selectedElement;
+            try
+            {
+            selectedElement = (isSelectionFilterNotNull & isStatusPromptNotNullOrWhiteSpace)
                 ? document.GetElement(selection.PickObject(ObjectType.Element, selectionFilter, statusPrompt))
                 : isSelectionFilterNotNull
                     ? document.GetElement(selection.PickObject(ObjectType.Element, selectionFilter))
                     : isStatusPromptNotNullOrWhiteSpace
                         ? document.GetElement(selection.PickObject(ObjectType.Element, statusPrompt))
                         : document.GetElement(selection.PickObject(ObjectType.Element));
-
-            // Restore runs only after PickObject returns; if the user cancels and PickObject
-            // throws, this restore is skipped.
+            }
+            finally
+            {
+            // Restore runs whether PickObject returns or throws because the user cancels.
             if (preSelectedElementsInfos?.Any() == true)
             {
                 document.Transaction(() =>
@@ -111,6 +115,7 @@ namespace Braletor.RalreNix.Commands.Utils
                     {
                     }
                 }, new TransactionOptions("restore appearance of preSelectedElements"));
+            }
             }
 
             return selectedElement;
