@@ -27,7 +27,7 @@ namespace Braletor.Goujianwu.Revit.Extensions
             }
 
             // v1 x (-v3) equals (p2-p1) x (p3-p1).
-            return new Plane(point1, v1.CrossProduct(-v3));
+            return new Plane(v1.CrossProduct(-v3), point1);
         }
 
         /// <summary>
