@@ -77,8 +77,9 @@ namespace Braletor.Goujianwu.Revit.Addin
                             // Runs when the list is enumerated, outside the try above: a type that can't be loaded
                             // is no plugin, and must not end the start.
                             .Where(type => { try { return typeof (IGoujianwuPlugin).IsAssignableFrom(type); } catch (TypeLoadException) { return false; } })
-                            .Select(type => Activator.CreateInstance(type, true))
-                            .Cast<IGoujianwuPlugin>();
+                            // Likewise a plugin whose constructor throws is left out, and the others still start.
+                            .Select(type => { try { return Activator.CreateInstance(type, true); } catch (Exception e) { Error(e.ToString()); return null; } })
+                            .OfType<IGoujianwuPlugin>();
                     }
                     catch (Exception e)
                     {
