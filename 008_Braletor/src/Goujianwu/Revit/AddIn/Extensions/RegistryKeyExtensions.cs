@@ -54,7 +54,7 @@ namespace Braletor.Goujianwu.Revit.Addin.Extensions
                 using (var key = root.OpenSubKey(subKey, false))
                 {
                     if (key == null)
-                        return true;
+                        return false;
                     return key.GetSubKeyNames().Any(keyName => keyName == name);
                 }
             }
