@@ -72,7 +72,11 @@ namespace Braletor.Goujianwu.Revit.AddIn.Windows
 
         public bool StartWithSystem
         {
-            get => Registry.LocalMachine.HasRegistry(StartupTag, "Goujianwu");
+            get
+            {
+                using (var key = Registry.LocalMachine.OpenSubKey(StartupTag))
+                    return key?.GetValue("Goujianwu") != null;
+            }
             set
             {
                 if (value)
@@ -84,7 +88,8 @@ namespace Braletor.Goujianwu.Revit.AddIn.Windows
                 }
                 else
                 {
-                    Registry.LocalMachine.DeleteRegistry(StartupTag, "Goujianwu");
+                    using (var key = Registry.LocalMachine.OpenSubKey(StartupTag, true))
+                        key?.DeleteValue("Goujianwu", false);
                 }
             }
         }
