@@ -32,7 +32,7 @@ namespace Braletor.Goujianwu.Tools.Logger
                 // A bare root path has no directory; then the writer is not switched.
                 if (folder == null) return;
 
-                if (!Directory.Exists(folder))
+                if (folder.Length > 0 && !Directory.Exists(folder))
                     Directory.CreateDirectory(folder);
 
                 // The logger switches to the new file straight away; later lines go there.
