@@ -83,15 +83,19 @@ namespace Braletor.JalneBex.Goujianwu.Revit.Addin.Windows
         /// </summary>
         public bool StartWithSystem
         {
-            // This looks for a subkey named like the entry, while the setter writes a value, so
-            // the two do not check the same thing.
-            get => RegistryHelper.HasRegistry(Registry.LocalMachine, @"Software\Microsoft\Windows\CurrentVersion\Run", @"Goujianwu");
+            // This looks for the value that the setter writes.
+            get
+            {
+                using (var key = Registry.LocalMachine.OpenSubKey(@"Software\Microsoft\Windows\CurrentVersion\Run"))
+                    return key?.GetValue(@"Goujianwu") != null;
+            }
             set
             {
                 if (value)
                     RegistryHelper.SetRegistryData(Registry.LocalMachine, @"Software\Microsoft\Windows\CurrentVersion\Run", @"Goujianwu", Path.Combine(InstallLocation, "GJWClient.exe"));
                 else
-                    RegistryHelper.DeleteRegistry(Registry.LocalMachine, @"Software\Microsoft\Windows\CurrentVersion\Run", @"Goujianwu");
+                    using (var key = Registry.LocalMachine.OpenSubKey(@"Software\Microsoft\Windows\CurrentVersion\Run", true))
+                        key?.DeleteValue(@"Goujianwu", false);
             }
         }
 
