@@ -237,6 +237,8 @@ namespace Braletor.Goujianwu.Upgrade
         {
             var upgradeDir = new DirectoryInfo(UpgradeRuntime.CurrentRuntime.UpgradeFolder);
 
+            if (LatestManifest == null) return false;
+
             if (!upgradeDir.Exists) return true;
 
             var backupDir = new DirectoryInfo(Path.Combine(UpgradeRuntime.CurrentRuntime.BackupFolder, DateTime.Today.ToString("yyyyMMdd")));
