@@ -86,7 +86,7 @@ namespace Braletor.Goujianwu.Upgrade
 
             var programDir = new DirectoryInfo(ProgramPath);
 
-            var file = programDir.EnumerateFiles(fileName, SearchOption.AllDirectories).FirstOrDefault();
+            var file = programDir.EnumerateFiles(name, SearchOption.AllDirectories).FirstOrDefault();
 
             if (file == null)
             {
