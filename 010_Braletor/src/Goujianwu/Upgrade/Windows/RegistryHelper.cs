@@ -53,7 +53,7 @@ namespace Braletor.Goujianwu.Upgrade.Windows
                 using (var key = root.OpenSubKey(subkey, false))
                 {
                     if (key == null)
-                        return true;
+                        return false;
 
                     return key.GetSubKeyNames().Any(keyName => keyName == name);
                 }
