@@ -50,22 +50,29 @@ namespace Braletor.JalneBex.Upgrade.Entities {
 
         public void Upgrade(Action<double> reportProgress, Action complete) {
             Task.Factory.StartNew(a => {
-                var action = a as Action<double>;
-                Logger.Info("Upgrade Goujianwu");
-                CopyAllAssemblies();
-                action?.Invoke(0.1);
-                AnalyzeUpgrades();
-                action?.Invoke(0.2);
-                Logger.Info("[Upgrade Files]");
-                FilesToUpgrade.ForEach(f => Logger.Info(f.FileName));
-                Logger.Info("[Delete Files]");
-                FilesToDelete.ForEach(f => Logger.Info(f.FileName));
-                if (DownloadUpgrades(action) && DoUpgrade(action)) {
-                    WriteRegistry();
-                    action?.Invoke(1);
-                    GoujianwuServices.Services.Feedback(FeedbackType.UpgradeSuccess, null);
+                try {
+                    var action = a as Action<double>;
+                    Logger.Info("Upgrade Goujianwu");
+                    CopyAllAssemblies();
+                    action?.Invoke(0.1);
+                    AnalyzeUpgrades();
+                    action?.Invoke(0.2);
+                    Logger.Info("[Upgrade Files]");
+                    FilesToUpgrade.ForEach(f => Logger.Info(f.FileName));
+                    Logger.Info("[Delete Files]");
+                    FilesToDelete.ForEach(f => Logger.Info(f.FileName));
+                    if (LatestManifest != null && DownloadUpgrades(action) && DoUpgrade(action)) {
+                        WriteRegistry();
+                        action?.Invoke(1);
+                        GoujianwuServices.Services.Feedback(FeedbackType.UpgradeSuccess, null);
+                    }
                 }
-                complete?.Invoke();
+                catch (Exception exception) {
+                    Logger.Error($"[Upgrade Failed]{exception}");
+                }
+                finally {
+                    complete?.Invoke();
+                }
             }, reportProgress);
         }
 
@@ -159,6 +166,7 @@ namespace Braletor.JalneBex.Upgrade.Entities {
                             }
                             catch (Exception e) {
                                 Logger.Error($"Fail to copy entry file\n{e}");
+                                throw;
                             }
                             if (entranceFile.Exists) {
                                 ReplaceAddin(entranceFile.FullName);
@@ -171,6 +179,9 @@ namespace Braletor.JalneBex.Upgrade.Entities {
                                     backupFile.Directory.Create();
                                 }
                                 currentFile.Copy(backupFile.FullName, true);
+                            }
+                            if (currentFile.Directory != null && !currentFile.Directory.Exists) {
+                                currentFile.Directory.Create();
                             }
                             downloadedFile.Copy(currentFile.FullName, true);
                         }
