@@ -29,7 +29,7 @@ namespace Braletor.JalneBex.Upgrade.Logger
                 // still changes.
                 if (directory == null) { return; }
 
-                if (!Directory.Exists(directory))
+                if (directory.Length > 0 && !Directory.Exists(directory))
                 {
                     Directory.CreateDirectory(directory);
                 }
