@@ -180,7 +180,7 @@ namespace Braletor.JalneBex.Upgrade
             var di = new DirectoryInfo(UpgradeRuntime.CurrentRuntime.UpgradeFolder);
             if (!di.Exists)
             {
-                return true;
+                return this.LatestManifest != null;
             }
 
 
@@ -209,6 +209,7 @@ namespace Braletor.JalneBex.Upgrade
                         catch (Exception exception)
                         {
                             this.Logger.Error($"Fail to copy entry file\n{exception}");
+                            throw;
                         }
 
                        
