@@ -93,7 +93,7 @@ namespace Braletor.JalneBex.Upgrade
                 return runtimeFile.FullName;
             }
             var dir = new DirectoryInfo(this.ProgramPath);
-            var found = dir.EnumerateFiles(fileName, SearchOption.AllDirectories).FirstOrDefault();
+            var found = dir.EnumerateFiles(actualFileName, SearchOption.AllDirectories).FirstOrDefault();
             if (found == null)
             {
                 if (!ignoreOnFileNotFound)
