@@ -59,8 +59,8 @@ namespace Braletor.JalneBex.Upgrade.Windows
             {
                 using (var key = root.OpenSubKey(subkey, false))
                 {
-                    // A missing parent key returns true here, although an exception returns false.
-                    if (key == null) { return true; }
+                    // A missing parent key returns false here, as an exception does.
+                    if (key == null) { return false; }
                     return key.GetSubKeyNames().Any(keyName => keyName == name);
                 }
             }
