@@ -12,8 +12,8 @@ namespace Braletor.Goujianwu.UI.Services
         #region Fields
 
         /// <summary>
-        /// Setting this to true captures the mouse on the element. Setting it to false does nothing
-        /// in this callback.
+        /// Setting this to true captures the mouse on the element. Setting it to false releases
+        /// the capture.
         /// </summary>
         public static readonly DependencyProperty IsMouseCapturedProperty = DependencyProperty.RegisterAttached(
             "IsMouseCaptured",
@@ -26,6 +26,10 @@ namespace Braletor.Goujianwu.UI.Services
                     if (o is FrameworkElement fe && (bool)e.NewValue)
                     {
                         fe.CaptureMouse();
+                    }
+                    else if (o is FrameworkElement fe2)
+                    {
+                        fe2.ReleaseMouseCapture();
                     }
                 })
             {
@@ -187,7 +191,7 @@ namespace Braletor.Goujianwu.UI.Services
 
         public static bool GetPreventBubble(DependencyObject obj)
         {
-            return (bool)obj.GetValue(PreventBubbleProperty);
+            return (bool?)obj.GetValue(PreventBubbleProperty) ?? false;
         }
 
         public static void SetPreventBubble(DependencyObject obj, bool value)
