@@ -414,6 +414,8 @@ namespace Braletor.Goujianwu.UI.AttachedServices
                             // If no adorner layer exists above the element, this is null and the
                             // next line throws.
                             var layer = AdornerLayer.GetAdornerLayer(e);
+                            if (e.Tag is Adorner oldAdorner)
+                                layer.Remove(oldAdorner);
                             layer.IsHitTestVisible = true;
                             var bubble = new NotificationBubble
                             {
@@ -426,12 +428,13 @@ namespace Braletor.Goujianwu.UI.AttachedServices
                             e.Tag = adorner;
                         };
 
-                        // Elements not yet loaded get the bubble on Loaded; that handler is never
-                        // removed, so each later Loaded adds another bubble.
+                        // Elements not yet loaded get the bubble on each Loaded while it is still
+                        // enabled; addAdorner first removes the bubble of an earlier load.
                         if (!element.IsLoaded)
                             element.Loaded += ((o, e) =>
                             {
-                                addAdorner(element);
+                                if (GetShowMessageBubble(element))
+                                    addAdorner(element);
                             });
                         else
                             addAdorner(element);
