@@ -110,6 +110,8 @@ namespace Braletor.Goujianwu.UI.Commands
                         catch (Exception e)
                         {
                             Error(e);
+                            tempFile.DeleteIgnoringErrors();
+                            await ViewService.ShowMessageDialog(new MessageDialogData("另存为失败", e.Message));
                         }
                     }
                 }
