@@ -57,7 +57,7 @@ namespace Braletor.Goujianwu.UI.Controls
                     {
                         widthSum += element.ActualWidth;
                         return widthSum < this.ActualWidth;
-                    });
+                    }).ToList();
 
             // The overflow set is taken from all children, so folded children end up here as well.
             this.InvisibleItems = this.Children.OfType<FrameworkElement>().Except(this.VisibleItems);
