@@ -55,22 +55,22 @@ namespace Braletor.Goujianwu.UI.Controls.WatcherControl
                                                                                                            ?.ToString())
                                                                                                )
                                                                                                {
-                                                                                                   // Return here so the reference comparison below
+                                                                                                   // Return here so the comparison below
                                                                                                    // cannot show the control again, since "" and "  "
-                                                                                                   // are different objects.
+                                                                                                   // are not equal.
                                                                                                    watcher.OnExcludedEnter
                                                                                                        ();
                                                                                                    return;
                                                                                                }
                                                                                        }
                                                                                }
-                                                                           // This is reference equality on object, so boxed
-                                                                           // values such as two separate boxed 5s never match,
-                                                                           // and equal strings match only when they are the
-                                                                           // same instance.
-                                                                           if (e.NewValue == watcher.WatchedTarget)
+                                                                           // This uses object.Equals, so value-equal boxed
+                                                                           // values such as two separate boxed 5s match,
+                                                                           // and equal strings match even when they are
+                                                                           // different instances.
+                                                                           if (Equals(e.NewValue, watcher.WatchedTarget))
                                                                                watcher.OnExcludedEnter();
-                                                                           if (e.NewValue != watcher.WatchedTarget)
+                                                                           if (!Equals(e.NewValue, watcher.WatchedTarget))
                                                                                watcher.OnExcludedLeave();
                                                                        }
                                                                }));
@@ -125,11 +125,11 @@ namespace Braletor.Goujianwu.UI.Controls.WatcherControl
                                                                                        }
                                                                                }
                                                                            // e.NewValue is used here instead of WatchedTarget.
-                                                                           // Both hold the same value inside the callback, but
-                                                                           // the comparison is still by reference only.
-                                                                           if (e.NewValue == watcher.ExcludedValue)
+                                                                           // Both hold the same value inside the callback, and
+                                                                           // the comparison is by value through object.Equals.
+                                                                           if (Equals(e.NewValue, watcher.ExcludedValue))
                                                                                watcher.OnExcludedEnter();
-                                                                           if (e.NewValue != watcher.ExcludedValue)
+                                                                           if (!Equals(e.NewValue, watcher.ExcludedValue))
                                                                                watcher.OnExcludedLeave();
                                                                        }
                                                                }));
