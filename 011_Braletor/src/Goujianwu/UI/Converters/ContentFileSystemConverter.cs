@@ -27,9 +27,8 @@ namespace Braletor.Goujianwu.UI.Converters
         {
             if (source == null)
             {
-                // Returns a null Task rather than a Task holding null, so callers that await it
-                // directly will fail.
-                return null;
+                // Returns a Task holding null, so callers that await it get a null item.
+                return Task.FromResult<FileSystemItem>(null);
             }
 
             // The triple id is what ConvertBackAsync unpacks; items built with any other id shape
