@@ -67,7 +67,7 @@ namespace Braletor.Goujianwu.UI.Converters
                     var fileItem = new FileItem(entityId)
                                    {
                                        Name = file.Name,
-                                       Size = new FileInfo(file.PhysicalPath).Length,
+                                       Size = File.Exists(file.PhysicalPath) ? new FileInfo(file.PhysicalPath).Length : 0,
                                        Version = file.Version.ToString()
                                    };
                     fileItem.SetValue("readonly", source.IsReadonly);
