@@ -13,9 +13,9 @@ namespace Braletor.Goujianwu.UI.DependencyProperties
       DependencyProperty.RegisterAttached("GotSelected", typeof (ICommand),
         typeof (LabelProperty), new System.Windows.PropertyMetadata());
 
-    public static bool GetGotSelected(DependencyObject dependencyObject)
+    public static ICommand GetGotSelected(DependencyObject dependencyObject)
     {
-      return (bool) dependencyObject.GetValue(IsSelectedProperty);
+      return (ICommand) dependencyObject.GetValue(GotSelected);
     }
 
     public static void SetGotSelected(DependencyObject dependencyObject, ICommand command)
