@@ -82,9 +82,9 @@ namespace Braletor.Goujianwu.UI.DependencyProperties
 
         public static string GetPromptText(DependencyObject obj)
         {
-            // Calls ToString on the stored value, so a PromptText explicitly set to null throws
-            // here; the default is an empty string.
-            return obj.GetValue(PromptTextProperty).ToString();
+            // A PromptText explicitly set to null is returned as null; the default is an empty
+            // string.
+            return (string)obj.GetValue(PromptTextProperty);
         }
 
         public static void SetPromptText(DependencyObject obj, string value)
@@ -143,18 +143,26 @@ namespace Braletor.Goujianwu.UI.DependencyProperties
                 return;
             }
 
-            // A null new value is dereferenced on the next line, so this property cannot be
-            // cleared back to null. The parameter is read once here, so CommandParameter must be
-            // set before CommandHandler for CanExecute to see it.
+            // A null new value clears the handler so Enter runs nothing. The parameter is read
+            // once here, so CommandParameter must be set before CommandHandler for CanExecute to
+            // see it.
             var command = (ICommand)e.NewValue;
+            textBox.KeyUp -= TextBox_KeyUp;
+            if (command == null)
+            {
+                return;
+            }
             var parameter = GetCommandParameter(textBox);
             command.CanExecuteChanged += (o, args) =>
             {
-                textBox.IsEnabled = command.CanExecute(parameter);
+                if (GetCommandHandler(textBox) == command)
+                {
+                    textBox.IsEnabled = command.CanExecute(parameter);
+                }
             };
 
-            // Each change of handler adds another KeyUp subscription and CanExecuteChanged
-            // handler; nothing here removes the old ones.
+            // Only one KeyUp subscription is kept; CanExecuteChanged handlers of earlier
+            // commands stay attached but no longer act.
             textBox.KeyUp += TextBox_KeyUp;
         }
 
@@ -181,7 +189,7 @@ namespace Braletor.Goujianwu.UI.DependencyProperties
                 {
                     // The hint is drawn on Loaded because ActualWidth and ActualHeight, used to
                     // size the label, are zero before layout.
-                    ShowPromptText(textBox, e.NewValue.ToString(), true);
+                    ShowPromptText(textBox, e.NewValue.ToString(), string.IsNullOrWhiteSpace(textBox.Text));
                 };
             }
         }
@@ -261,13 +269,12 @@ namespace Braletor.Goujianwu.UI.DependencyProperties
                 // binding only updates on lost focus and the command would otherwise see the old
                 // value.
                 textbox.GetBindingExpression(TextBox.TextProperty)?.UpdateSource();
-                // The enabled state mirrors the command's CanExecute through
-                // CommandHandlerPropertyChanged, so it is checked here instead of calling
-                // CanExecute again.
-                if (textbox.IsEnabled)
+                // The enabled state follows CanExecuteChanged only, so CanExecute is asked here
+                // as well, for a command that has not raised it yet.
+                var command = GetCommandHandler(textbox);
+                var parameter = GetCommandParameter(textbox);
+                if (textbox.IsEnabled && command.CanExecute(parameter))
                 {
-                    var command = GetCommandHandler(textbox);
-                    var parameter = GetCommandParameter(textbox);
                     command.Execute(parameter);
                 }
             }
@@ -310,12 +317,16 @@ namespace Braletor.Goujianwu.UI.DependencyProperties
                           {
                               throw new ArgumentException("Add a panel container to the textbox");
                           }
-                          // The grid is appended at the end of the container's children, so the
-                          // TextBox may change position within the panel and loses attached layout
-                          // values set for its old slot, such as Grid.Row.
+                          // The grid takes the TextBox's place in the container's children and
+                          // its Grid row and column values.
+                          var index = container.Children.IndexOf(textbox);
                           container.Children.Remove(textbox);
 
                           var grid = new Grid();
+                          Grid.SetRow(grid, Grid.GetRow(textbox));
+                          Grid.SetColumn(grid, Grid.GetColumn(textbox));
+                          Grid.SetRowSpan(grid, Grid.GetRowSpan(textbox));
+                          Grid.SetColumnSpan(grid, Grid.GetColumnSpan(textbox));
                           grid.Children.Add(textbox);
 
                           var clearCommand = new DelegateCommand(parameter => { textbox.Text = string.Empty; },
@@ -341,7 +352,7 @@ namespace Braletor.Goujianwu.UI.DependencyProperties
 
                           grid.Children.Add(clearbtn);
 
-                          container.Children.Add(grid);
+                          container.Children.Insert(index, grid);
 
                           // Visibility and CanExecute are only refreshed on text changes, so the
                           // button keeps its default visible state until the first edit.
