@@ -32,10 +32,15 @@ namespace Braletor.Goujianwu.UI.DependencyProperties
                   if (window != null)
                   {
                       // Example: a 1920-wide screen, Right 20 and a 300-wide window give Left
-                      // 1600. ActualWidth is 0 before layout, so a value set earlier leaves the
-                      // window its full width too far right, and the position is not recomputed
+                      // 1600. ActualWidth is 0 before layout, so a value set earlier is applied
+                      // again once the window has loaded; the position is not recomputed
                       // when the size changes.
                       window.Left = SystemParameters.PrimaryScreenWidth - (double)e.NewValue - window.ActualWidth;
+                      if (!window.IsLoaded)
+                      {
+                          window.Loaded -= Window_LoadedRight;
+                          window.Loaded += Window_LoadedRight;
+                      }
                   }
 
               }));
@@ -52,8 +57,27 @@ namespace Braletor.Goujianwu.UI.DependencyProperties
                       // Same rule vertically: a 1080 screen, Bottom 40 and a 200-high window give
                       // Top 840.
                       window.Top = SystemParameters.PrimaryScreenHeight - (double)e.NewValue - window.ActualHeight;
+                      if (!window.IsLoaded)
+                      {
+                          window.Loaded -= Window_LoadedBottom;
+                          window.Loaded += Window_LoadedBottom;
+                      }
                   }
               }));
+        private static void Window_LoadedRight(object sender, RoutedEventArgs e)
+        {
+            var window = (Window)sender;
+            window.Loaded -= Window_LoadedRight;
+            window.Left = SystemParameters.PrimaryScreenWidth - GetRight(window) - window.ActualWidth;
+        }
+
+        private static void Window_LoadedBottom(object sender, RoutedEventArgs e)
+        {
+            var window = (Window)sender;
+            window.Loaded -= Window_LoadedBottom;
+            window.Top = SystemParameters.PrimaryScreenHeight - GetBottom(window) - window.ActualHeight;
+        }
+
         public static double GetBottom(DependencyObject obj)
         {
             return (double)obj.GetValue(BottomProperty);
