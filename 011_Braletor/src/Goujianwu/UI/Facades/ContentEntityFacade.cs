@@ -131,12 +131,19 @@ namespace Braletor.Goujianwu.UI.Facades
                     // nothing. A failed load leaves the list null, so the command can retry.
                     if (SaveAsItems != null)
                         return;
-                    var res = await ContentService.GetContentVersions(Model.Id, Platform);
-                    // Each version string must parse as an int, or int.Parse throws inside this
-                    // async handler.
-                    SaveAsItems = res.Result == Result.Success
-                        ? res.Data.Select(version => new ContentVersionEntity(Model, int.Parse(version))).ToArray()
-                        : null;
+                    try
+                    {
+                        var res = await ContentService.GetContentVersions(Model.Id, Platform);
+                        // Each version string must parse as an int; otherwise int.Parse throws, the
+                        // error is logged below and the list stays null.
+                        SaveAsItems = res.Result == Result.Success
+                            ? res.Data.Select(version => new ContentVersionEntity(Model, int.Parse(version))).ToArray()
+                            : null;
+                    }
+                    catch (Exception e)
+                    {
+                        this.Error(e);
+                    }
                 }));
             }
         }
