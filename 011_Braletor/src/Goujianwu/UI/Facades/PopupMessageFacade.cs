@@ -126,11 +126,11 @@ namespace Braletor.Goujianwu.UI.Facades
             }
             set
             {
-                this._unloading = value;
-                if (this._unloading)
+                if (value && !this._unloading)
                 {
                     this.UnloadingTimer.Change(200, Timeout.Infinite);
                 }
+                this._unloading = value;
                 this.OnPropertyChanged("UnLoading");
             }
         }
