@@ -127,7 +127,7 @@ namespace Braletor.Goujianwu.UI.FileSystems
             var wrapper = await this.ContentService
                                     .Create(
                                         this.SpaceId,
-                                        this.PartitionId, new ContentsCreationData(ContentsCreationAction.Move)
+                                        this.PartitionId, new ContentsCreationData(ContentsCreationAction.Copy)
                                         {
                                             ParentContentId = destinationDirectoryId,
                                             SourceContentIds = sourceItemIds
@@ -170,7 +170,7 @@ namespace Braletor.Goujianwu.UI.FileSystems
                 return ResultWrapper.CreateByBoolean(true, "");
             }
 
-            return ResultWrapper.CreateByBoolean(true, "");
+            return ResultWrapper.CreateByBoolean(false, wrapper.Reason);
         }
 
         public async Task<ResultWrapper> Execute(FileItem file, OperationRelatedData data = null)
