@@ -371,7 +371,8 @@ namespace Braletor.Goujianwu.UI.Services.FileSystems
                             Offset = (options.Page.Page - 1) * options.Page.PageCapacity
                         });
                     if (contentResult.Result != Result.Equal)
-                        return null;
+                        return ResultWrapper<FileSystemItemCollectionEntity>.CreateByBoolean(false, null,
+                                   contentResult.Reason);
 
                     // 转换目录内条目列表
                     var items = await Task.WhenAll(contentResult.Data.Select(e => LocalContentConverter.ConvertAsync(e)));
