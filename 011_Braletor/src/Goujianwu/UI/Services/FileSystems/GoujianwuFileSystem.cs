@@ -594,7 +594,7 @@ namespace Braletor.Goujianwu.UI.Services.FileSystems
             return ResultWrapper.CreateByBoolean(
                 (await this.ContentService.Alter(SpaceId, PartitionId,
                 new AlterEntityCollection<IContent>(
-                    Task.WhenAll(sourceIds.Select(async id =>
+                    (await Task.WhenAll(sourceIds.Select(async id =>
                     {
                         var result = await this.ContentService.LookUp(SpaceId, PartitionId, id).ConfigureAwait(false);
                         if (result.Result == Result.Succeed)
@@ -605,7 +605,7 @@ namespace Braletor.Goujianwu.UI.Services.FileSystems
                         {
                             return null;
                         }
-                    })).Result,
+                    })).ConfigureAwait(false)).Where(c => c != null).ToArray(),
                     AlterableProperty.ParentId, targetId)
                 ).ConfigureAwait(false)).Result == Result.Succeed);
         }
@@ -676,28 +676,35 @@ namespace Braletor.Goujianwu.UI.Services.FileSystems
 
         public async void Store(EntityId targetId, string folderPath, string pattern)
         {
-            if (string.IsNullOrWhiteSpace(folderPath))
+            try
             {
-                return;
-            }
-            var localDir = new DirectoryInfo(folderPath);
-            // The remote folder is created only if this folder or any folder below it holds a
-            // match. Empty branches are therefore never mirrored. For example, with pattern
-            // "*.rfa", a tree whose only match is in a/b/x.rfa creates folders a and b, but not a
-            // sibling folder c that has no match.
-            if (localDir.EnumerateFiles(pattern, SearchOption.AllDirectories).Any())
-            {
-                // The new remote folder takes the local folder's name and is created under the
-                // target.
-                var remote = await this.MakeDirectory(targetId, localDir.Name).ConfigureAwait(false);
-                if (remote.Result == Result.Succeed)
+                if (string.IsNullOrWhiteSpace(folderPath))
                 {
-                    var directory = remote.Data;
-                    // Only the direct files go into this folder. Each subfolder recurses and
-                    // repeats the match check for its own subtree.
-                    this.Store(directory, localDir.EnumerateFiles(pattern).Select(file => file.FullName).ToArray());
-                    localDir.EnumerateDirectories().Select(dir => dir.FullName).ToList().ForEach(path => this.Store(directory, path, pattern));
+                    return;
                 }
+                var localDir = new DirectoryInfo(folderPath);
+                // The remote folder is created only if this folder or any folder below it holds a
+                // match. Empty branches are therefore never mirrored. For example, with pattern
+                // "*.rfa", a tree whose only match is in a/b/x.rfa creates folders a and b, but not a
+                // sibling folder c that has no match.
+                if (localDir.EnumerateFiles(pattern, SearchOption.AllDirectories).Any())
+                {
+                    // The new remote folder takes the local folder's name and is created under the
+                    // target.
+                    var remote = await this.MakeDirectory(targetId, localDir.Name).ConfigureAwait(false);
+                    if (remote.Result == Result.Succeed)
+                    {
+                        var directory = remote.Data;
+                        // Only the direct files go into this folder. Each subfolder recurses and
+                        // repeats the match check for its own subtree.
+                        this.Store(directory, localDir.EnumerateFiles(pattern).Select(file => file.FullName).ToArray());
+                        localDir.EnumerateDirectories().Select(dir => dir.FullName).ToList().ForEach(path => this.Store(directory, path, pattern));
+                    }
+                }
+            }
+            catch (Exception ex)
+            {
+                this.Error(ex);
             }
         }
 
