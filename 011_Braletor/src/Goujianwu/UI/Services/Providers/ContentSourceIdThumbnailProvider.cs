@@ -98,8 +98,7 @@ namespace Braletor.Goujianwu.UI.Services.Providers
 		}
 
 		/// <summary>
-		/// The download URL here is filled with parameter.ToString() rather than Id, unlike the
-		/// image methods.
+		/// The download URL here is filled with Id, like the image methods.
 		/// </summary>
 		public Task<string> ProvideImageUriAsync(ContentSourceId parameter, Size size, string name = null)
 		{
@@ -113,7 +112,7 @@ namespace Braletor.Goujianwu.UI.Services.Providers
 				if (File.Exists(cachePath))
 					return Task.FromResult(cachePath);
 
-				return Task.FromResult(new Uri(string.Format(RfaThumbnailRemotePathTemplate, parameter.ToString(), thumbnailName)).ResolveAsFile(cachePath));
+				return Task.FromResult(new Uri(string.Format(RfaThumbnailRemotePathTemplate, parameter.Id.ToString(), thumbnailName)).ResolveAsFile(cachePath));
 			}
 			catch (Exception e)
 			{
