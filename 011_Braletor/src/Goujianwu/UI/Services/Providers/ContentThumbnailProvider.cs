@@ -44,7 +44,11 @@ namespace Braletor.Goujianwu.UI.Services.Providers
 
 		public async Task<bool> HasThumbnailAsync(IContent parameter, Size size, string name = null)
 		{
-			return (await ProvideImageSourceAsync(parameter, size, name)) != null;
+			if (parameter == null)
+				return false;
+			if (parameter.Type == ContentType.File)
+				return (await ProvideFileImageSourceAsync(parameter, size, name)) != null;
+			return ProvideDirectoryImageSource(parameter, size, name) != null;
 		}
 
 		public async Task<bool> HasThumbnailUriAsync(IContent parameter, Size size, string name = null)
