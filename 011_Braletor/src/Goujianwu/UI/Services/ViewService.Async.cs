@@ -119,7 +119,7 @@ namespace Braletor.Goujianwu.UI.Services
                     var saveDialog = new System.Windows.Forms.SaveFileDialog
                     {
                         FileName = name,
-                        CheckFileExists = true,
+                        CheckFileExists = false,
                         CheckPathExists = true,
                         AddExtension = false,
                     };
