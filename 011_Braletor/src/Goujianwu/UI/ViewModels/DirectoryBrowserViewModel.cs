@@ -267,9 +267,20 @@ namespace Braletor.Goujianwu.UI.ViewModels
                 async parameter =>
                 {
                     // Creation failure drops the placeholder row instead of leaving it editable.
-                    var result = await FileSystem.MakeDirectory(CurrentDirectory.Directory, EditingName, null);
+                    var editing = EditingDirectory;
+                    var target = CurrentDirectory;
+                    var result = await FileSystem.MakeDirectory(target.Directory, EditingName, null);
 
-                    if (Result.Fail == result.Result)
+                    if (EditingDirectory != editing)
+                    {
+                        // The row was already finished or dropped meanwhile; a created folder
+                        // still goes into the folder it was made in.
+                        if (Result.Fail != result.Result)
+                        {
+                            target.Items.Insert(0, FileSystemItemFacade.Create(result.Data, FileSystem));
+                        }
+                    }
+                    else if (Result.Fail == result.Result)
                     {
                         CancelEditing();
                     }
