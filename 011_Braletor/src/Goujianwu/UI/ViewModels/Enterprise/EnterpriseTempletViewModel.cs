@@ -537,6 +537,8 @@ namespace Braletor.Goujianwu.UI.ViewModels.Enterprise
             HoldFire(() => { CurrentPage = 1; });
 
             Refresh();
+
+            FireOnFilterChanged(nameof(CurrentPage));
         }
 
         public override async void OnInitialized()
@@ -546,8 +548,8 @@ namespace Braletor.Goujianwu.UI.ViewModels.Enterprise
             //1.获取基础信息
             ResultWrapper<IEnumerable<PartitionEntity>> partitionGetResult = await PartitionService.ListAll(SpaceId);
             // With no partitions the id stays null and later content queries are sent without one.
-            // A failed result whose Data is null would throw here.
-            PartitionId = partitionGetResult.Data.FirstOrDefault()?.Id;
+            // A failed result whose Data is null also leaves the id null.
+            PartitionId = partitionGetResult?.Data?.FirstOrDefault()?.Id;
         }
 
         /// <summary>
@@ -865,10 +867,11 @@ namespace Braletor.Goujianwu.UI.ViewModels.Enterprise
                 return;
             }
 
-            // A reload asked for while one is in flight is dropped rather than queued. The filter
-            // values it would have used are picked up only by a later reload.
+            // A reload asked for while one is in flight is queued and runs once the current one
+            // finishes, using the filter values current at that time.
             if (RteListLoading)
             {
+                _rteReloadPending = true;
                 return;
             }
 
@@ -928,6 +931,12 @@ namespace Braletor.Goujianwu.UI.ViewModels.Enterprise
                 IsLoading = false;
                 RteListLoading = false;
                 RaiseCanExecuteChanged();
+
+                if (_rteReloadPending)
+                {
+                    _rteReloadPending = false;
+                    await RefreshTemplateCollection();
+                }
             }
         }
 
@@ -991,6 +1000,7 @@ namespace Braletor.Goujianwu.UI.ViewModels.Enterprise
         private bool _showCategoryTree;
         private List<ContentEntityFacade> _templates;
         private UserEntity _user;
+        private bool _rteReloadPending;
 
         private ICommand _clearFiltrationCommand;
         private ICommand _clickCategoryCommand;
