@@ -59,6 +59,8 @@ namespace Braletor.Goujianwu.UI.ViewModels.Enterprise
 
         private RefreshOptions _refreshOptions;
 
+        private bool _rfaListReloadPending;
+
         private ICommand _searchCommand;
 
         private CategoryFacade _selectedCategory;
@@ -905,10 +907,13 @@ namespace Braletor.Goujianwu.UI.ViewModels.Enterprise
                 Items = null;
                 return;
             }
-            // A load already in flight causes this call to return without reloading. Filter
-            // changes made during that load are not applied until the next refresh.
+            // A load already in flight causes this call to return. The reload is queued and
+            // runs once that load has finished, so filter changes made meanwhile are applied.
             if (RfaListLoading)
+            {
+                _rfaListReloadPending = true;
                 return;
+            }
             RfaListLoading = true;
             IsLoading = true;
             // The tree is shown as soon as an enterprise user loads families, even before any
@@ -963,6 +968,11 @@ namespace Braletor.Goujianwu.UI.ViewModels.Enterprise
                 IsLoading = false;
                 RfaListLoading = false;
                 RaiseCanExecuteChanged();
+                if (_rfaListReloadPending)
+                {
+                    _rfaListReloadPending = false;
+                    await RefreshFamilyCollection();
+                }
             }
         }
 
