@@ -47,10 +47,11 @@ namespace Braletor.Goujianwu.UI.ViewModels.Login
 		{
 			try
 			{
-				// The new picture is loaded and the input cleared before the completion source is
-				// created, so a stale answer cannot complete the new request.
-				await RefreshStates();
+				// The input is cleared before the completion source is created, so a stale answer
+				// cannot complete the new request; the source exists while the new picture loads.
+				ImageCaptchaText = string.Empty;
 				Tcs = new TaskCompletionSource<string>();
+				await RefreshStates();
 				return await Tcs.Task;
 			}
 			catch ( Exception e )
