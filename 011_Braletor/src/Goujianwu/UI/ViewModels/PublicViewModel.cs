@@ -402,6 +402,8 @@ namespace Braletor.Goujianwu.UI.ViewModels
             if (CategoryTreeLoading) return;
             CategoryTreeLoading = true;
             IsLoading = true;
+            try
+            {
             var categoryResult = await CategoryService.GetCategory(CategoryService.RootCategoryId, RevitVersion, null, true);
             // Requests are compared by RequestTime, so an older reply that arrives late cannot
             // overwrite newer data.
@@ -435,9 +437,13 @@ namespace Braletor.Goujianwu.UI.ViewModels
                     CategoryTree = tree;
                 }
             }
-            IsLoading = false;
-            CategoryTreeLoading = false;
-            RaiseCanExecuteChanged();
+            }
+            finally
+            {
+                IsLoading = false;
+                CategoryTreeLoading = false;
+                RaiseCanExecuteChanged();
+            }
         }
 
         private async Task RefreshFamilyCollection()
@@ -537,6 +543,8 @@ namespace Braletor.Goujianwu.UI.ViewModels
                 if (RfaListLoading) return;
                 RfaListLoading = true;
                 IsLoading = true;
+                try
+                {
                 var criteria = new ListContentCriteriaEntity
                 {
                     Version = RevitVersion,
@@ -571,10 +579,14 @@ namespace Braletor.Goujianwu.UI.ViewModels
                         OnPropertyChanged("HasSubCategory");
                     }
                 }
-                // These resets run only on success; an exception leaves the loading flags set.
-                IsLoading = false;
-                RfaListLoading = false;
-                RaiseCanExecuteChanged();
+                }
+                finally
+                {
+                    // These resets run whether the request succeeds or throws.
+                    IsLoading = false;
+                    RfaListLoading = false;
+                    RaiseCanExecuteChanged();
+                }
             }
             catch (Exception e)
             {
