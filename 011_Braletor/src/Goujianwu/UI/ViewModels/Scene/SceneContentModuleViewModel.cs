@@ -310,13 +310,13 @@ namespace Braletor.Goujianwu.UI.ViewModels.Scene
 
             try
             {
-                // Keyword is always sent as null here, so changing Keyword triggers a reload but
-                // does not narrow the results.
+                // The current Keyword is sent with the request, so changing Keyword reloads and
+                // narrows the results.
                 var d = await ContentService.ListAll(SpaceId, PartitionId, new ListContentCriteriaEntity
                 {
                     CategoryId = null,
                     IsParametric = null,
-                    Keyword = null,
+                    Keyword = Keyword,
                     Page = CurrentPage,
                     PageCapacity = PageCapacity,
                     Platform = Platform,
