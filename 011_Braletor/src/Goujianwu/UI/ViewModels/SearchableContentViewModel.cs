@@ -13,6 +13,7 @@ namespace Braletor.Goujianwu.UI.ViewModels
     public class SearchableContentViewModel : ObservableObject
     {
         private object _thumbnail;
+        private bool _thumbnailRequested;
         IImageSourceProvider<ISearchableContent> _thumbnailProvider;
         public SearchableContentViewModel(ISearchableContent content)
         {
@@ -30,8 +31,9 @@ namespace Braletor.Goujianwu.UI.ViewModels
             {
                 // The first read starts a load that does not wait and returns null; the binding is
                 // updated through the setter once the image arrives.
-                if (_thumbnail == null)
+                if (_thumbnail == null && !_thumbnailRequested)
                 {
+                    _thumbnailRequested = true;
                     RefreshThumbnail();
                 }
                 return _thumbnail;
@@ -71,9 +73,16 @@ namespace Braletor.Goujianwu.UI.ViewModels
             Info($"fail to get thumbnail of search content '{Name}' by uri");
 
             Info($"try to get thumbnail of search content '{Name}' by imageSource");
-            // Exceptions from this second attempt are not caught here.
-            Thumbnail = await ThumbnailProvider.ProvideImageSourceAsync(Content, new System.Windows.Size(100d, 100d),
-                null);
+            // Exceptions from this second attempt are logged.
+            try
+            {
+                Thumbnail = await ThumbnailProvider.ProvideImageSourceAsync(Content, new System.Windows.Size(100d, 100d),
+                    null);
+            }
+            catch (System.Exception ex)
+            {
+                Error(ex);
+            }
         }
 
     }
