@@ -84,7 +84,7 @@ namespace Braletor.Goujianwu.UI.ViewModels
             {
                 if (Model == null) return;
                 action?.Invoke();
-            }).ContinueWith(t => CanSwitch = true);
+            }).ContinueWith(t => { CanSwitch = true; t.GetAwaiter().GetResult(); });
         }
 
         protected virtual void OnModelSwitched()
