@@ -21,6 +21,8 @@ namespace Braletor.Goujianwu.UI.Views
 
         private bool _isEditing;
 
+        private ICommand _confirmCommand;
+
         public DirectoryBrowserDialog()
         {
             InitializeComponent();
@@ -34,18 +36,21 @@ namespace Braletor.Goujianwu.UI.Views
 
         /// <summary>
         /// Wraps the base confirm command so confirming is blocked while a directory name is being
-        /// edited; a new wrapper is built on every get.
+        /// edited; the wrapper is built once and reused on every get.
         /// </summary>
         public override ICommand ConfirmCommand
         {
             get
             {
-                ICommand command = base.ConfirmCommand;
+                if (_confirmCommand == null)
+                {
+                    _confirmCommand = new DelegateCommand(
+                        parameter => base.ConfirmCommand.Execute(parameter),
+                        parameter => !IsEditing
+                    );
+                }
 
-                return new DelegateCommand(
-                    parameter => command.Execute(parameter),
-                    parameter => !IsEditing
-                );
+                return _confirmCommand;
             }
         }
 
