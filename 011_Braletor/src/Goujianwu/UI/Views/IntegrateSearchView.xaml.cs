@@ -38,9 +38,9 @@ namespace Braletor.Goujianwu.UI.Views
                                 // Flag is set before the keyword and search so the view model can
                                 // tell this search came from the ribbon rather than typed input.
                                 rsvm.SearchFromRibbon = true;
-                                // Assumes NewValue is non-null here; a keyword reset to null after
-                                // a non-empty one would fail on this cast's Value access.
-                                rsvm.InputtingKeyword = ((Braletor.Goujianwu.UI.Entities.Keyword)e.NewValue).Value;
+                                // NewValue may be null when a keyword is reset after a non-empty one;
+                                // the input is cleared in that case.
+                                rsvm.InputtingKeyword = ((Braletor.Goujianwu.UI.Entities.Keyword)e.NewValue)?.Value;
                                 await rsvm.Search();
                             }
                         });
