@@ -35,7 +35,7 @@ namespace Braletor.Goujianwu.UI.Views
             o.MvvmDeconstruct(null, viewModel =>
             {
                 viewModel.SetProperty("SearchFromRibbon", true);
-                viewModel.SetProperty("InputtingKeyword", ((Keyword)e.NewValue).Value);
+                viewModel.SetProperty("InputtingKeyword", ((Keyword)e.NewValue)?.Value);
                 ((dynamic)viewModel).ReSearch();
             });
         }));
