@@ -146,9 +146,9 @@ namespace Braletor.JalneBex.Goujianwu.UI.Facades
             set
             {
                 this._isExpanded = value;
-                if (this._isExpanded)
+                if (this._isExpanded && this.Parent != null)
                 {
-                    // Needs a Parent; expanding a root node throws a NullReferenceException.
+                    // Siblings are found through Parent; a root has none, so none are collapsed.
                     IEnumerable<CategoryTreeFacade> categoryTreeFacades1 = System.Linq.Enumerable.Where<CategoryTreeFacade>((IEnumerable<CategoryTreeFacade>)this.Parent.Children, (Func<CategoryTreeFacade, bool>)(c =>
                      {
                          if (!c.Equals((object)this) && !c.IsSelected)
