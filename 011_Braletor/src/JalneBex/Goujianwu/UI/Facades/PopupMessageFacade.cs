@@ -66,7 +66,10 @@ namespace Braletor.JalneBex.Goujianwu.UI.Facades
                // closes after about 30 ticks.
                this.TimeConsumed += 100;
                if (this.Model.Timeout <= this.TimeConsumed)
+               {
+                   this.Timer?.Dispose();
                    this.UnLoading = true;
+               }
            }), (object)null, 0, 100);
                 return this.Model.Show;
             }
@@ -80,6 +83,13 @@ namespace Braletor.JalneBex.Goujianwu.UI.Facades
                 }
                 else
                 {
+                    if (!value)
+                    {
+                        this.Timer?.Dispose();
+                        this.Timer = null;
+                        this.TimeConsumed = 0;
+                        this.UnLoading = false;
+                    }
                     this.Model.Show = value;
                     this.OnPropertyChanged("Show");
                 }
@@ -95,8 +105,7 @@ namespace Braletor.JalneBex.Goujianwu.UI.Facades
             set
             {
                 this._unloading = value;
-                // Each true assignment starts another one-shot 200 ms timer, and the ticking timer
-                // keeps setting this after the timeout is reached.
+                // Each true assignment starts another one-shot 200 ms timer.
                 if (this._unloading)
                     new System.Threading.Timer((System.Threading.TimerCallback)(obj =>
            {
