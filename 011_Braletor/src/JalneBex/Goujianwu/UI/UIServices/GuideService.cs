@@ -35,7 +35,14 @@ namespace Braletor.JalneBex.Goujianwu.UI.UIServices
 						guide.Closing += Guide_Closing;
 						// The overlay is only shown once the host has rendered its content, so it
 						// is not shown before the host is visible.
-						win.ContentRendered += Window_ContentRendered;
+						if (win.IsLoaded)
+						{
+							Window_ContentRendered(win, EventArgs.Empty);
+						}
+						else
+						{
+							win.ContentRendered += Window_ContentRendered;
+						}
 					}
 					else
 					{
