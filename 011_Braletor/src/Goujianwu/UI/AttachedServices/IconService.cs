@@ -104,7 +104,10 @@ namespace Braletor.Goujianwu.UI.AttachedServices
 		{
 			// Returns the stored IconWidth value; the fallback reads Width from the IconNormal
 			// image.
-			return (double)(obj.GetValue(IconWidthProperty) ?? GetIconNormal(obj).Width);
+			ImageSource icon = GetIconNormal(obj);
+			if (icon != null && DependencyPropertyHelper.GetValueSource(obj, IconWidthProperty).BaseValueSource == BaseValueSource.Default)
+				return icon.Width;
+			return (double)obj.GetValue(IconWidthProperty);
 		}
 
 		/// <summary>
@@ -126,7 +129,10 @@ namespace Braletor.Goujianwu.UI.AttachedServices
 		{
 			// Returns the stored IconHeight value; the fallback reads Height from the IconNormal
 			// image.
-			return (double)(obj.GetValue(IconHeightProperty) ?? GetIconNormal(obj).Height);
+			ImageSource icon = GetIconNormal(obj);
+			if (icon != null && DependencyPropertyHelper.GetValueSource(obj, IconHeightProperty).BaseValueSource == BaseValueSource.Default)
+				return icon.Height;
+			return (double)obj.GetValue(IconHeightProperty);
 		}
 
 		/// <summary>
