@@ -20,6 +20,7 @@ namespace Braletor.Goujianwu.UI.AttachedServices
 					// Setting null or a value that is not an ICommand detaches the handler.
 					if (e.NewValue is ICommand)
 					{
+						element.KeyUp -= Element_KeyUp;
 						element.KeyUp += Element_KeyUp;
 					}
 					else
