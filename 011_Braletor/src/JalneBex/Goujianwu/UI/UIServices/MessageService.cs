@@ -86,7 +86,16 @@ namespace Braletor.JalneBex.Goujianwu.UI.UIServices
 						// waits for that event.
 						if (!element.IsLoaded)
 						{
-							element.Loaded += (o, e) => addAdorner(element); ;
+							RoutedEventHandler onLoaded = null;
+							onLoaded = (o, e) =>
+							{
+								element.Loaded -= onLoaded;
+								if (GetShowMessageBubble(element))
+								{
+									addAdorner(element);
+								}
+							};
+							element.Loaded += onLoaded;
 							return;
 						}
 						addAdorner(element);
@@ -95,7 +104,7 @@ namespace Braletor.JalneBex.Goujianwu.UI.UIServices
 					{
 						var layer = System.Windows.Documents.AdornerLayer.GetAdornerLayer(element);
 						var adorner = element.Tag as System.Windows.Documents.Adorner;
-						if (adorner != null)
+						if (adorner != null && layer != null)
 						{
 							layer.Remove(adorner);
 						}
