@@ -451,7 +451,7 @@ namespace Braletor.JalneBex.Goujianwu.UI.ViewModels
                     // SelectionChanged, which loads that category's families through
                     // Category_SelectionChanged. When no category remains, families are reloaded
                     // directly.
-                    var cat = DisplayCategoryTree.FirstOrDefault(c => c.CategoryId == selectionCategoryId) ?? DisplayCategoryTree.FirstOrDefault();
+                    var cat = DisplayCategoryTree?.FirstOrDefault(c => c.CategoryId == selectionCategoryId) ?? DisplayCategoryTree?.FirstOrDefault();
                     if (cat != null)
                     {
                         cat.IsSelected = true;
@@ -484,7 +484,7 @@ namespace Braletor.JalneBex.Goujianwu.UI.ViewModels
                         {
                             // Only responses for the all-versions request, whose RevitVersion is
                             // -1, are accepted. A null result still advances
-                            // LastCategoryRequestTime, and the tree is cleared below.
+                            // LastCategoryRequestTime, and the shown tree is kept below.
                             if (((dynamic) request).RevitVersion == -1)
                             {
                                 LastCategoryRequestTime = request.RequestTime;
@@ -520,13 +520,13 @@ namespace Braletor.JalneBex.Goujianwu.UI.ViewModels
                             // Handlers are detached from the old facades before ClearModel and
                             // reattached to the new ones. Without this, old facades would keep
                             // calling Category_SelectionChanged.
-                            DisplayCategoryTree?.ForEach(category =>
-                            {
-                                category.SelectionChanged -= Category_SelectionChanged;
-                            });
-                            ClearModel();
                             if (categoryTree.Result != null)
                             {
+                                DisplayCategoryTree?.ForEach(category =>
+                                {
+                                    category.SelectionChanged -= Category_SelectionChanged;
+                                });
+                                ClearModel();
                                 // The wrapper root with CategoryId -1 only builds facades for the
                                 // children; the root itself is discarded.
                                 CategoryTree =
