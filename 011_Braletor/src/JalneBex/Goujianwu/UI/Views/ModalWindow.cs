@@ -11,6 +11,8 @@ namespace Braletor.JalneBex.Goujianwu.UI.Views
     /// </summary>
     public class ModalWindow : BaseWindow
     {
+        private bool _keyDownSeen;
+
         protected ModalWindow()
         {
             TitlebarHeight = 36;
@@ -21,6 +23,7 @@ namespace Braletor.JalneBex.Goujianwu.UI.Views
             ShowMaxRestoreButton = false;
 
             // Keys are handled on release, so a key held down closes the dialog once.
+            PreviewKeyDown += (sender, e) => _keyDownSeen = true;
             KeyUp += ModalWindow_KeyUp;
 
             ConfirmCommand = new DelegateCommand(parameter => DialogResult = true);
@@ -40,6 +43,10 @@ namespace Braletor.JalneBex.Goujianwu.UI.Views
         /// </summary>
         private void ModalWindow_KeyUp(object sender, KeyEventArgs e)
         {
+            if (!_keyDownSeen)
+            {
+                return;
+            }
             // Escape and Return are checked separately; both branches set DialogResult, which
             // closes the window.
             if (e.Key == Key.Escape && CancelCommand.CanExecute(null))
