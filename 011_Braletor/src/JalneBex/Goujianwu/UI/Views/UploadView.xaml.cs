@@ -28,8 +28,9 @@ namespace Braletor.JalneBex.Goujianwu.UI.Views
         public UploadView()
         {
             // Subscribed before InitializeComponent; the window is only reachable once loaded, and
-            // each Loaded adds another MouseUp handler.
+            // each Loaded adds the MouseUp handler that the following Unloaded removes.
             Loaded += UploadView_Loaded;
+            Unloaded += UploadView_Unloaded;
 
             InitializeComponent();
         }
@@ -46,12 +47,28 @@ namespace Braletor.JalneBex.Goujianwu.UI.Views
             set { SetValue(GoCheckUploadsCommandProperty, value); }
         }
 
+        private Window _hostWindow;
+
         private void UploadView_Loaded(object sender, RoutedEventArgs e)
         {
             var window = Window.GetWindow(this);
             if (window != null)
             {
+                if (_hostWindow != null)
+                {
+                    _hostWindow.MouseUp -= Window_MouseUp;
+                }
+                _hostWindow = window;
                 window.MouseUp += Window_MouseUp;
+            }
+        }
+
+        private void UploadView_Unloaded(object sender, RoutedEventArgs e)
+        {
+            if (_hostWindow != null)
+            {
+                _hostWindow.MouseUp -= Window_MouseUp;
+                _hostWindow = null;
             }
         }
 
