@@ -21,7 +21,7 @@ namespace Braletor.JalneBex.Goujianwu.Core.Entities.Business.Family {
         public PageEntity Page { get; set; }
 
         public override bool Equals(object obj) {
-            if (obj is RfaFileCollectionEntity) return Equals((RfaFileCollectionEntity)obj);
+            if (obj is RfaFilePrivateCollectionEntity) return Equals((RfaFilePrivateCollectionEntity)obj);
             return false;
         }
 
@@ -34,7 +34,7 @@ namespace Braletor.JalneBex.Goujianwu.Core.Entities.Business.Family {
             }
         }
 
-        protected bool Equals(RfaFileCollectionEntity other) {
+        protected bool Equals(RfaFilePrivateCollectionEntity other) {
             return List.Count == other.List.Count && List.Intersect(other.List).Count() == other.List.Count
                    && Equals(Page, other.Page);
         }
