@@ -39,9 +39,9 @@ namespace Braletor.JalneBex.Goujianwu.Core.Entities
         {
             if (this.DocumentsClosing.ContainsKey(documentId) == false)
                 return;
-            // Clears the current list, which is the cached map of the current document, before its
-            // path entry is dropped.
-            this.DocumentFamilyList.Clear();
+            // Clears the cached map of the closing document before its path entry is dropped.
+            if (this.Cache.ContainsKey(this.DocumentsClosing[documentId]))
+                this.Cache[this.DocumentsClosing[documentId]].Clear();
             this.RemoveCache(this.DocumentsClosing[documentId]);
             this.DocumentsClosing.Remove(documentId);
         }
