@@ -127,8 +127,9 @@ namespace Braletor.JalneBex.Goujianwu.Core.Entities.Revit {
         public void RemoveDocumentCache(int documentId) {
             if (!DocumentsClosing.ContainsKey(documentId))
                 return;
-            // Clears the table that is current at the time of the call.
-            DocumentFamilyList.Clear();
+            // Clears the table of the document that is closing.
+            if (Cache.TryGetValue(DocumentsClosing[documentId], out var closingTable))
+                closingTable.Clear();
             RemoveCache(DocumentsClosing[documentId]);
             // The id is removed last, so a repeated call becomes a no-op.
             DocumentsClosing.Remove(documentId);
