@@ -82,8 +82,8 @@ namespace Braletor.Goujianwu.Core.Folders
         }
 
         /// <summary>
-        /// Searches only the top level of InfoCenter, so files placed by BuildRfaFilePath in
-        /// version subfolders are not found here. Returns null if nothing matches.
+        /// Searches InfoCenter and its subfolders, so files placed by BuildRfaFilePath in
+        /// version subfolders are found here. Returns null if nothing matches.
         /// </summary>
         public string GetRfaFile(long rfaId)
         {
@@ -92,11 +92,11 @@ namespace Braletor.Goujianwu.Core.Folders
             {
                 infoCenterFolder.Create();
             }
-            return infoCenterFolder.EnumerateFiles($"{rfaId}.rfa").FirstOrDefault()?.FullName;
+            return infoCenterFolder.EnumerateFiles($"{rfaId}.rfa", SearchOption.AllDirectories).FirstOrDefault()?.FullName;
         }
 
         /// <summary>
-        /// Also a top-level search, while BuildThumbnailFilePath places files in a per-id
+        /// A top-level search, while BuildThumbnailFilePath places files in a per-id
         /// subfolder.
         /// </summary>
         public string GetThumbnail(long rfaId)
