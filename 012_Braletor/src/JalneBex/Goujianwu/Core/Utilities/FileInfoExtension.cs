@@ -5,8 +5,8 @@ namespace Braletor.JalneBex.Goujianwu.Core.Utilities
     public static class FileInfoExtension
     {
         /// <summary>
-        /// Inserts the temp marker before the extension. For example, "a.rfa" with "_tmp" gives
-        /// "a_tmp.rfa".
+        /// Inserts the temp marker before the extension, after a dot. For example, "a.rfa" with "tmp"
+        /// gives "a.tmp.rfa".
         /// </summary>
         public static FileInfo GenerateTempFile(this FileInfo fileName, string temp)
         {
