@@ -57,13 +57,14 @@ namespace Braletor.JalneBex.Goujianwu.Tools.Aop
                 // * 方法实际执行，并取得返回值
                 try
                 {
-                    // If this throws, the exception goes to OnException and is not rethrown; ret
-                    // stays null and After still runs.
+                    // If this throws, the exception goes to OnException and is returned to the
+                    // caller in the reply message; After still runs.
                     ret = NextSink.SyncProcessMessage(msg);
                 }
                 catch (Exception ex)
                 {
                     //  出现错误
+                    ret = new ReturnMessage(ex, callInfo);
                     if (interceptors != null && interceptors.Any())
                         ProcessException(ex, interceptors);
                 }
