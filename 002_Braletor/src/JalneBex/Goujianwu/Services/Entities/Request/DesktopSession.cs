@@ -39,7 +39,7 @@ namespace Braletor.JalneBex.Goujianwu.Services.Entities.Request
                         };
 
                     Logger.Info($"Get New Credential!");
-                    var newSession = GetNewSession(credential?.Item2);
+                    var newSession = GetNewSession(credential?.Item1);
                     Logger.Debug($"New Session:{newSession.Id}");
                     WindowsCredentialManager.Manager.WriteCredential(CredentialBox, newSession.MachineCode, newSession.SessionId.ToString());
                     var result = WindowsCredentialManager.Manager.ReadCredential(CredentialBox);
