@@ -30,9 +30,9 @@ namespace Braletor.RalreNix.Converters
 					return null;
 				}
 
-				// The flag is true only for the active document. With no active document this
-				// throws, and the catch returns null.
-				return new ProjectEntity(new EntityId(documentId), UIApp.ActiveUIDocument.Document.DocumentId() == documentId, source.IsFamilyDocument)
+				// The flag is true only for the active document, and false for all when none is
+				// active.
+				return new ProjectEntity(new EntityId(documentId), UIApp.ActiveUIDocument?.Document.DocumentId() == documentId, source.IsFamilyDocument)
 				       {
 					       Name = source.Title,
 					       PathName = source.PathName
