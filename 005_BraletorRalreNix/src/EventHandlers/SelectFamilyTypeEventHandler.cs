@@ -49,11 +49,15 @@ namespace Braletor.RalreNix.EventHandlers
 					else
 					{
 						var                selectedFamilyType  = await ViewService.SelectFamilyType(task.Family.Name, familyTypeNames);
-						// On this path, a blank selection means no callback is made.
+						// On this path, a blank selection passes null to the callback.
 						if (!string.IsNullOrWhiteSpace(selectedFamilyType))
 						{
 							var familySymbol = familySymbols.Where((symbol, i) => familyTypeNames[i] == selectedFamilyType).FirstOrDefault();
 							EventParameter?.Invoke(familySymbol);
+						}
+						else
+						{
+							EventParameter?.Invoke(null);
 						}
 					}
 				}
