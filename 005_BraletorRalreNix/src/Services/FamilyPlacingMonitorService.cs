@@ -124,7 +124,7 @@ namespace Braletor.RalreNix.Services
                                         if ((resolvedSymbol = ResolveCurrentlyPlacingFamilySymbol(document)) != null)
                                         {
                                             OnFamilySymbolPlacingIntoDocument(resolvedSymbol);
-                                            timer?.Change(0, Timeout.Infinite);
+                                            timer?.Change(Timeout.Infinite, Timeout.Infinite);
                                             timer?.Dispose();
                                         }
                                     }
