@@ -39,7 +39,7 @@ namespace Braletor.Goujianwu.Upgrade.Logger
                 if (dir == null)
                     return;
 
-                if (!Directory.Exists(dir))
+                if (dir.Length > 0 && !Directory.Exists(dir))
                     Directory.CreateDirectory(dir);
 
                 // Setting LogFile switches the logger's writer immediately, so later lines go to
