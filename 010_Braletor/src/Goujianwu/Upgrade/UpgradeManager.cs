@@ -265,6 +265,7 @@ namespace Braletor.Goujianwu.Upgrade
                                                    catch (Exception ee)
                                                    {
                                                        Logger.Error($"Fail to copy entry file\n{ee}");
+                                                       throw;
                                                    }
 
                                                    if (saveAs.Exists) ReplaceAddin(saveAs.FullName);
