@@ -85,24 +85,33 @@ namespace Braletor.JalneBex.Upgrade
           
             Task.Factory.StartNew(() =>
             {
-                Logger.Info("Upgrade Goujianwu");
-                CopyAllAssemblies();
-                reportProgress?.Invoke(0.1);
-                AnalyzeUpgrades();
-                reportProgress?.Invoke(0.2);
-                Logger.Info("[Upgrade Files]");
-                this.FilesToUpgrade.ForEach(f => Logger.Info(f.FileName));
-                Logger.Info("[Delete Files]");
-                this.FilesToDelete.ForEach(f => Logger.Info(f.FileName));
-                //下载更新
-                if (DownloadUpgrades(reportProgress) && DoUpgrade(reportProgress))
+                try
                 {
-                    WriteRegistry();
-                    reportProgress?.Invoke(1.0);
-                    GoujianwuServices.Services.Feedback(FeedbackType.Upgrade, null);
+                    Logger.Info("Upgrade Goujianwu");
+                    CopyAllAssemblies();
+                    reportProgress?.Invoke(0.1);
+                    AnalyzeUpgrades();
+                    reportProgress?.Invoke(0.2);
+                    Logger.Info("[Upgrade Files]");
+                    this.FilesToUpgrade.ForEach(f => Logger.Info(f.FileName));
+                    Logger.Info("[Delete Files]");
+                    this.FilesToDelete.ForEach(f => Logger.Info(f.FileName));
+                    //下载更新
+                    if (DownloadUpgrades(reportProgress) && DoUpgrade(reportProgress))
+                    {
+                        WriteRegistry();
+                        reportProgress?.Invoke(1.0);
+                        GoujianwuServices.Services.Feedback(FeedbackType.Upgrade, null);
+                    }
                 }
-
-                complete?.Invoke();
+                catch (Exception exception)
+                {
+                    Logger.Error($"[Upgrade Failed]{exception}");
+                }
+                finally
+                {
+                    complete?.Invoke();
+                }
             });
             
         }
