@@ -443,7 +443,7 @@ namespace Braletor.Goujianwu.UI.AttachedServices
                     {
                         var layer = AdornerLayer.GetAdornerLayer(element);
                         // Tag is not cleared after removal.
-                        if (element.Tag is Adorner existAdorner)
+                        if (layer != null && element.Tag is Adorner existAdorner)
                             layer.Remove(existAdorner);
                     }
                 }));
