@@ -254,7 +254,7 @@ namespace Braletor.Goujianwu.UI.DependencyProperties
         passwordBox.GotFocus += PasswordBox_FocusChanged;
         passwordBox.LostFocus += PasswordBox_FocusChanged;
         //  Display prompt message on load
-        passwordBox.Loaded += (p, a) => ShowPromptText(passwordBox, e.NewValue.ToString(), true);
+        passwordBox.Loaded += (p, a) => ShowPromptText(passwordBox, e.NewValue.ToString(), string.IsNullOrWhiteSpace(passwordBox.Password));
       }
     }
 
