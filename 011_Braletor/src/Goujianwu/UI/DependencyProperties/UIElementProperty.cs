@@ -10,12 +10,9 @@ namespace Braletor.Goujianwu.UI.DependencyProperties
     /// </summary>
     class UIElementProperty
     {
-        /// <summary>
-        /// Reads IsSelectedProperty, not GotSelected, and casts to bool.
-        /// </summary>
-        public static bool GetGotSelected(DependencyObject dependencyObject)
+        public static ICommand GetGotSelected(DependencyObject dependencyObject)
         {
-            return (bool)dependencyObject.GetValue(IsSelectedProperty);
+            return (ICommand)dependencyObject.GetValue(GotSelected);
         }
 
 
