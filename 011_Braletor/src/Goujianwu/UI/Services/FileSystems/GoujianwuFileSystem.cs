@@ -231,7 +231,7 @@ namespace Braletor.Goujianwu.UI.Services.FileSystems
             }
             else
             {
-                return ResultWrapper.CreateByBoolean(true);
+                return ResultWrapper.CreateByBoolean(false, result.Reason);
             }
         }
 
