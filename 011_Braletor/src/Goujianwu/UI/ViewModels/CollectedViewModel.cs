@@ -890,17 +890,24 @@ namespace Braletor.Goujianwu.UI.ViewModels
                                     new DelegateCommand(
                                         async delegate(object parameter)
                                         {
-                                            ResultWrapper<string[]> versionsResult = await this.ContentService.GetContentVersions(this.SelectedFamilies[0].Model.Id, this.Platform);
-                                            // Version strings are parsed with Int32.Parse; a
-                                            // non-numeric value throws inside this async handler.
-                                            int[] versions = (versionsResult.Result == Result.Success) ? Enumerable.ToArray<int>(Enumerable.Select<string, int>(versionsResult.Data, (string version) => System.Int32.Parse(version))) : null;
-                                            this.DownloadOperationEntity.SubItems = ((versions != null) ? Enumerable.ToArray<OperationEntity>(Enumerable.Select<int, OperationEntity>(versions, delegate(int version)
+                                            try
                                             {
-                                                OperationEntity operationEntity = new OperationEntity();
-                                                operationEntity.Header = version.ToString();
-                                                operationEntity.Command = new CommandEntity(new CloudContentSaveAsCommand(this.SelectedFamilies[0].Model, new int?(version)));
-                                                return operationEntity;
-                                            })) : null);
+                                                ResultWrapper<string[]> versionsResult = await this.ContentService.GetContentVersions(this.SelectedFamilies[0].Model.Id, this.Platform);
+                                                // Version strings are parsed with Int32.Parse; a
+                                                // non-numeric value throws, and the error is logged.
+                                                int[] versions = (versionsResult.Result == Result.Success) ? Enumerable.ToArray<int>(Enumerable.Select<string, int>(versionsResult.Data, (string version) => System.Int32.Parse(version))) : null;
+                                                this.DownloadOperationEntity.SubItems = ((versions != null) ? Enumerable.ToArray<OperationEntity>(Enumerable.Select<int, OperationEntity>(versions, delegate(int version)
+                                                {
+                                                    OperationEntity operationEntity = new OperationEntity();
+                                                    operationEntity.Header = version.ToString();
+                                                    operationEntity.Command = new CommandEntity(new CloudContentSaveAsCommand(this.SelectedFamilies[0].Model, new int?(version)));
+                                                    return operationEntity;
+                                                })) : null);
+                                            }
+                                            catch (Exception e)
+                                            {
+                                                this.Error(e);
+                                            }
                                         },
                                         (object parameter) => this.SelectedFamilies?.Count == 1));
                         }
