@@ -618,7 +618,7 @@ namespace Braletor.Goujianwu.UI.ViewModels.Enterprise
             // Only the first partition of the space is used. When the space has none, PartitionId
             // stays null.
             var partitionListResult = await PartitionService.ListAll(SpaceId);
-            PartitionId = partitionListResult.Data.FirstOrDefault()?.Id;
+            PartitionId = partitionListResult.Data?.FirstOrDefault()?.Id;
             ShowSelectingComponentsDialogCommand = new DelegateCommand(parameter =>
             {
                 SelectingSharedComponentsView.Get().ShowDialog();
