@@ -40,6 +40,7 @@ namespace Braletor.Goujianwu.UI.ViewModels.Enterprise
         private int _pageCapacity;
         private ICommand _refreshCommand;
         private RefreshOptions _refreshOptions;
+        private bool _rteReloadPending;
         private ICommand _searchCommand;
         private CategoryFacade _selectedCategory;
         private string _selectedTemplateStatus;
@@ -580,7 +581,7 @@ namespace Braletor.Goujianwu.UI.ViewModels.Enterprise
             var partitionResponse = await this.PartitionService.ListAll(this.SpaceId);
             // Uses the first partition of the space. With no partitions, PartitionId stays null
             // for every later template request.
-            this.PartitionId = partitionResponse.Data.FirstOrDefault()?.Id;
+            this.PartitionId = partitionResponse.Data?.FirstOrDefault()?.Id;
             this.ShowSelectingTempletsDialogCommand = new DelegateCommand((Action<object>)(parameter =>
             {
                 SelectingSharedTempletsView.Get().ShowDialog();
@@ -919,8 +920,8 @@ namespace Braletor.Goujianwu.UI.ViewModels.Enterprise
         }
 
         /// <summary>
-        /// Loads one page of templates for the current filters. Calls that overlap a running load
-        /// are dropped, and stale responses are ignored by sequence number.
+        /// Loads one page of templates for the current filters. A call that overlaps a running load
+        /// is queued until it ends, and stale responses are ignored by sequence number.
         /// </summary>
         private async Task RefreshTemplateCollection()
         {
@@ -931,10 +932,10 @@ namespace Braletor.Goujianwu.UI.ViewModels.Enterprise
                 this.Items = null;
                 return;
             }
-            // A filter change made while a page is loading is dropped, so the page shown may
-            // reflect the earlier filters.
+            // A filter change made while a page is loading reloads once that load has finished.
             if (this.RteListLoading)
             {
+                this._rteReloadPending = true;
                 return;
             }
             this.RteListLoading = true;
@@ -994,6 +995,11 @@ namespace Braletor.Goujianwu.UI.ViewModels.Enterprise
                 this.IsLoading = false;
                 this.RteListLoading = false;
                 this.RaiseCanExecuteChanged();
+                if (this._rteReloadPending)
+                {
+                    this._rteReloadPending = false;
+                    await this.RefreshTemplateCollection();
+                }
             }
         }
 
