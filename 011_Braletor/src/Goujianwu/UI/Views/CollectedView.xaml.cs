@@ -42,7 +42,7 @@ namespace Braletor.Goujianwu.UI.Views
                         // ReSearch runs. ReSearch is bound at runtime and throws if the view model
                         // has no such method.
                         vm.SetProperty(nameof(CollectedViewModel.SearchFromRibbon), true);
-                        vm.SetProperty(nameof(CollectedViewModel.InputtingKeyword), ((Keyword)e.NewValue).Value);
+                        vm.SetProperty(nameof(CollectedViewModel.InputtingKeyword), ((Keyword)e.NewValue)?.Value);
                         ((dynamic)vm).ReSearch();
                     });
                 }));
