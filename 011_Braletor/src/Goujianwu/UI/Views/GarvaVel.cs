@@ -101,8 +101,8 @@ namespace Braletor.Goujianwu.UI.Views
             Window window;
             if ((window = Window.GetWindow(this)) != null)
             {
-                // A control loaded again into the same window subscribes again, so the handler can
-                // run more than once per click.
+                // A control loaded again into the same window subscribes only once.
+                window.MouseUp -= this.Window_MouseUp;
                 window.MouseUp += this.Window_MouseUp;
             }
         }

@@ -152,14 +152,14 @@ namespace Braletor.Goujianwu.UI.Views.Enterprise
 
         /// <summary>
         /// The handler is attached to the whole window so clicks outside the control can collapse
-        /// it. It is added again on every Loaded, so a control loaded repeatedly in the same window
-        /// runs the handler more than once per click.
+        /// it. A control loaded repeatedly in the same window subscribes only once.
         /// </summary>
         private void UploadView_Loaded(object sender, RoutedEventArgs e)
         {
             var window = System.Windows.Window.GetWindow(this);
             if (window != null)
             {
+                window.MouseUp -= Window_MouseUp;
                 window.MouseUp += Window_MouseUp;
             }
         }

@@ -129,6 +129,7 @@ namespace Braletor.Goujianwu.UI.Views.Enterprise
             {
                 // Mouse-up is watched on the whole window so that clicks outside the panel can
                 // collapse it.
+                win.MouseUp -= Window_MouseUp;
                 win.MouseUp += Window_MouseUp;
             }
         }
