@@ -6,6 +6,8 @@ namespace Braletor.Goujianwu.UI.Views
 {
     public class ModalWindow : BaseWindow
     {
+        private bool _keyDownSeen;
+
         public ModalWindow()
         {
             this.TitlebarHeight = 32;
@@ -15,7 +17,9 @@ namespace Braletor.Goujianwu.UI.Views
             this.ShowMaxRestoreButton = false;
 
             // Handling KeyUp rather than KeyDown means the dialog closes only after the key is
-            // released, so the same keystroke cannot reach another window.
+            // released, so the same keystroke cannot reach another window. A release counts only
+            // after a key went down in this window, not the one that opened it.
+            this.PreviewKeyDown += (sender, e) => this._keyDownSeen = true;
             this.KeyUp += this.ModalWindow_KeyUp;
 
             // Setting DialogResult closes a window opened with ShowDialog and returns true or
@@ -32,6 +36,10 @@ namespace Braletor.Goujianwu.UI.Views
 
         private void ModalWindow_KeyUp(object sender, KeyEventArgs e)
         {
+            if (!this._keyDownSeen)
+            {
+                return;
+            }
             // Escape and Enter go through the commands' CanExecute, so a subclass overriding
             // either command can block closing.
             if (e.Key == Key.Escape && this.CancelCommand.CanExecute(null))
