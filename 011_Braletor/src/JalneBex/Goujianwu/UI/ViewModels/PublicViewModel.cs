@@ -240,7 +240,7 @@ namespace Braletor.JalneBex.Goujianwu.UI.ViewModels
                     {
                         // Category replies older than the newest one already applied are ignored;
                         // the callback runs only when a fresh reply has a result.
-                        if (categoryTree.AsyncState is Tools.Rest.RequestData rd && rd.RequestTime >= LastCategoryRequestTime)
+                        if (!categoryTree.IsFaulted && categoryTree.AsyncState is Tools.Rest.RequestData rd && rd.RequestTime >= LastCategoryRequestTime)
                         {
                             LastCategoryRequestTime = rd.RequestTime;
                             if (categoryTree.Result != null)
@@ -304,7 +304,7 @@ namespace Braletor.JalneBex.Goujianwu.UI.ViewModels
                         // applied; a reply carrying an older RequestTime than
                         // LastFamilyCollectionRequestTime is dropped, so a slow early page cannot
                         // overwrite a faster later one.
-                        if (familyList.AsyncState is Tools.Rest.RequestData rd && rd.RequestTime >= LastFamilyCollectionRequestTime)
+                        if (!familyList.IsFaulted && familyList.AsyncState is Tools.Rest.RequestData rd && rd.RequestTime >= LastFamilyCollectionRequestTime)
                         {
                             dynamic requestData = rd;
                             // Even a newer reply is ignored when the category, page, page size or
@@ -376,7 +376,7 @@ namespace Braletor.JalneBex.Goujianwu.UI.ViewModels
                             // Search replies use their own timestamp, separate from the category
                             // list, so a category request and a search request never discard each
                             // other's replies.
-                            if (familyList.AsyncState is Tools.Rest.RequestData rd && rd.RequestTime >= LastSearchFamilyCollectionRequestTime)
+                            if (!familyList.IsFaulted && familyList.AsyncState is Tools.Rest.RequestData rd && rd.RequestTime >= LastSearchFamilyCollectionRequestTime)
                             {
                                 dynamic requestData = rd;
                                 // Unlike the category check, the category id is not compared here,
