@@ -99,7 +99,7 @@ namespace Braletor.JalneBex.Goujianwu.UI.ViewModels
                 // when the task actually starts.
                 if (Model == null) return;
                 action?.Invoke();
-            }).ContinueWith(t => CanSwitch = true);
+            }).ContinueWith(t => { CanSwitch = true; t.GetAwaiter().GetResult(); });
         }
         protected virtual void OnModelSwitched() { }
         protected virtual void OnModelSwitching() { }
