@@ -68,12 +68,12 @@ namespace Braletor.JalneBex.Goujianwu.Core.Entities.Business.Family {
         }
 
         /// <summary>
-        /// Both lists must be non-null. Intersect removes duplicates and compares with
+        /// Two null lists are equal. Intersect removes duplicates and compares with
         /// RfaFileEntity's Equals. A list holding duplicate entries therefore yields fewer matches
         /// than its count and never equals another list.
         /// </summary>
         protected bool Equals(RfaFileCollectionEntity other) {
-            return List.Count == other.List.Count && List.Intersect(other.List).Count() == other.List.Count
+            return (List == null || other.List == null ? List == other.List : List.Count == other.List.Count && List.Intersect(other.List).Count() == other.List.Count)
                    && Equals(Page, other.Page);
         }
     }

@@ -35,7 +35,7 @@ namespace Braletor.JalneBex.Goujianwu.Core.Entities.Business.Family {
         }
 
         protected bool Equals(RfaFilePrivateCollectionEntity other) {
-            return List.Count == other.List.Count && List.Intersect(other.List).Count() == other.List.Count
+            return (List == null || other.List == null ? List == other.List : List.Count == other.List.Count && List.Intersect(other.List).Count() == other.List.Count)
                    && Equals(Page, other.Page);
         }
     }
