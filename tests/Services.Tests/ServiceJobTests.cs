@@ -92,6 +92,22 @@ namespace Services.Tests
         }
 
         [Fact]
+        public async Task FetchedStreamReadsFromTheStartOfTheFile()
+        {
+            // 1002 has one file only (2019), which the overload without a version fetches.
+            var result = await Get<IContentService>().FetchData(SpaceEntityMixin.PublicId, PartitionEntityMixin.DefaultPartitionId,
+                new EntityId(1002L), null, "revit");
+
+            Assert.True(result.Ok(), result.Reason);
+            using (var stream = result.Data)
+            using (var read = new MemoryStream())
+            {
+                stream.CopyTo(read);
+                Assert.Equal(File.ReadAllBytes(Path.Combine(_fixture.DataFolder, "files", "1002-2019.rfa")), read.ToArray());
+            }
+        }
+
+        [Fact]
         public async Task DownloadsThreeFilesInARow()
         {
             // A host takes two connections at once: a download that keeps its response holds one, and the
