@@ -1,6 +1,4 @@
-using System;
 using System.Collections.Concurrent;
-using System.Diagnostics;
 using System.Linq;
 using System.Threading.Tasks;
 using Braletor.Goujianwu.Core.Compatibility;
@@ -63,16 +61,11 @@ namespace Services.Tests
             Assert.True(signIn.Ok(), signIn.Reason);
             var found = new ConcurrentBag<ISearchableContent>();
 
-            // The engines commit on their own threads; the search task ends with the first engine.
+            // The engines commit on their own threads; the search task ends when every engine has ended.
             await Get<IContentSearchEngine>().Search(new ContentSearchOptions("门"), contents =>
             {
                 foreach (var content in contents ?? new ISearchableContent[0]) found.Add(content);
             });
-            var watch = Stopwatch.StartNew();
-            while (watch.Elapsed < TimeSpan.FromSeconds(20) && !(found.Any(c => c.Source == "public") && found.Any(c => c.Source == "private")))
-            {
-                await Task.Delay(100);
-            }
 
             var publicNames = found.Where(c => c.Source == "public").Select(c => c.Name).ToArray();
             var privateNames = found.Where(c => c.Source == "private").Select(c => c.Name).ToArray();
