@@ -4,6 +4,7 @@ using System.Linq;
 using System.Threading.Tasks;
 using Braletor.Goujianwu.Core.Compatibility;
 using Braletor.Goujianwu.Core.Entities.Domain;
+using Braletor.Goujianwu.Core.Entities.Upload;
 using Braletor.Goujianwu.Core.Interfaces;
 using Braletor.Goujianwu.Core.Interfaces.Model;
 using Braletor.Goujianwu.Tools.Basic;
@@ -76,6 +77,32 @@ namespace Services.Tests
                 uploaded = (await List(root.Id)).FirstOrDefault(c => c.Name == Path.GetFileName(path));
             }
             Assert.NotNull(uploaded);
+        }
+
+        /// <summary>
+        /// Signing out and in again keeps the records of my uploads: the sign-in does not write the emptied
+        /// list over my records file, from which the list is read back.
+        /// </summary>
+        [Fact]
+        public async Task KeepsMyCompletedUploadListedWhenISignOutAndInAgain()
+        {
+            await SignIn();
+            var root = (await List(null)).First();
+            var path = Path.Combine(Path.GetTempPath(), "上传记录-" + Guid.NewGuid().ToString("N").Substring(0, 8) + ".rfa");
+            File.WriteAllText(path, "a family file uploaded by the tests");
+            var uploads = Get<IUploadService>();
+            uploads.NewUploads(root.Id, new[] { path });
+            for (var i = 0; i < 100 && !(await uploads.GetUploads()).Any(u => u.SourceFilePath == path && u.Status == UploadStatus.Completed); i++)
+            {
+                await Task.Delay(100);
+            }
+            Assert.Contains(await uploads.GetUploads(), u => u.SourceFilePath == path && u.Status == UploadStatus.Completed);
+
+            var signedOut = await Get<IUserService>().SignOut();
+            Assert.True(signedOut.Ok(), signedOut.Reason);
+            await SignIn();
+
+            Assert.Contains(await uploads.GetUploads(), u => u.SourceFilePath == path && u.Status == UploadStatus.Completed);
         }
 
         /// <summary>
