@@ -103,6 +103,29 @@ namespace Upgrade.Tests
             }
         }
 
+        /// <summary>A version whose manifest the server lacks (404): nothing is installed, so the steps must not succeed.</summary>
+        [Fact]
+        public async Task AnUnreadableRemoteManifestFailsTheUpgradeAndKeepsTheInstalledVersion()
+        {
+            _fixture.Serve("2.2.0", 2);
+            var manager = new UpgradeManager();
+            Assert.Equal(UpgradeStatus.HotUpgrade, await manager.CheckUpgrade(null));
+
+            try
+            {
+                Step(manager, "AnalyzeUpgrades");
+                var upgraded = (bool)Step(manager, "DownloadUpgrades") && (bool)Step(manager, "DoUpgrade");
+                if (upgraded) Step(manager, "WriteRegistry");
+
+                Assert.False(upgraded);
+                Assert.Equal(UpgradeFixture.InstalledVersion, _fixture.ReadRegistry("Version"));
+            }
+            finally
+            {
+                _fixture.WriteRegistry("Version", UpgradeFixture.InstalledVersion);
+            }
+        }
+
         private static object Step(UpgradeManager manager, string name)
         {
             return typeof(UpgradeManager).GetMethod(name, BindingFlags.Instance | BindingFlags.NonPublic).Invoke(manager, null);
