@@ -33,6 +33,14 @@ namespace AddIn.Tests
         }
 
         [Fact]
+        public void APluginWhoseConstructorThrowsLeavesTheOthersRunning()
+        {
+            new Bootstrapper().Start(new Application("2021"));
+
+            Assert.Equal(new[] { "First.Begin", "Last.Begin" }, Recorder.Events);
+        }
+
+        [Fact]
         public void EntryStartsThePluginsWithRevitsApplicationAndEndsThem()
         {
             var application = new Application("2018");

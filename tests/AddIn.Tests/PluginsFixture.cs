@@ -19,8 +19,9 @@ namespace AddIn.Tests
 
     /// <summary>
     /// Lays out the add-in folder the tests' output is (the add-in assembly sits there): Plugins/Rules/ with one
-    /// small compiled plugin a manifest, and a broken manifest. The install values go to a registry of the tests'
-    /// own (Mono's MONO_REGISTRY_PATH), so the runtime folder is %TEMP%/Braletor/GJW/addin-tests/Plugin.
+    /// small compiled plugin a manifest, a broken manifest, and (for Revit 2021 only) a plugin whose constructor
+    /// throws. The install values go to a registry of the tests' own (Mono's MONO_REGISTRY_PATH), so the runtime
+    /// folder is %TEMP%/Braletor/GJW/addin-tests/Plugin.
     /// </summary>
     public class PluginsFixture : IDisposable
     {
@@ -37,14 +38,15 @@ namespace AddIn.Tests
             Plugin("Middle", "\"Priority\": 5, \"Version\": \"2018,2019\"");
             Plugin("Disabled", "\"Priority\": 0, \"Enabled\": false");
             Plugin("Revit2016", "\"Priority\": 0, \"Version\": \"2016,2017\"");
+            Plugin("Throwing", "\"Priority\": 3, \"Version\": \"2021\"", "public Plugin() { throw new System.InvalidOperationException(\"broken plugin\"); }");
             File.WriteAllText(Path.Combine(_plugins, "Broken.gp"), "{ \"Name\": \"Broken\", \"Assembly\": ");
             // What Entry does at start-up: the plugins are loaded from the runtime folder's copy.
             new DirectoryInfo(_plugins).Copy(Path.Combine(GoujianwuAddInRuntime.CurrentRuntime.RuntimeFolder, "Plugins", "Rules"));
         }
 
-        private void Plugin(string name, string manifest)
+        private void Plugin(string name, string manifest, string constructor = "")
         {
-            var source = "namespace " + name + " { public class Plugin : Braletor.Goujianwu.Revit.AddIn.Plugins.IGoujianwuPlugin {"
+            var source = "namespace " + name + " { public class Plugin : Braletor.Goujianwu.Revit.AddIn.Plugins.IGoujianwuPlugin { " + constructor
                          + " public bool Initialize(Braletor.Goujianwu.Tools.IoC.Interfaces.IContainer c) { return true; }"
                          + " public bool Begin(Braletor.Goujianwu.Tools.IoC.Interfaces.IContainer c) { AddIn.Tests.Recorder.Events.Add(\"" + name + ".Begin\"); return true; }"
                          + " public bool End(Braletor.Goujianwu.Tools.IoC.Interfaces.IContainer c) { AddIn.Tests.Recorder.Events.Add(\"" + name + ".End\"); return true; } } }";
