@@ -12,6 +12,7 @@ using Braletor.Goujianwu.Tools.Extensions;
 using Braletor.Goujianwu.Tools.Interfaces;
 using Braletor.Goujianwu.Tools.IoC;
 using Braletor.Goujianwu.Tools.IoC.Extensions;
+using Braletor.Goujianwu.Tools.IoC.Interfaces;
 using Braletor.Goujianwu.UI.Commands;
 using Braletor.Goujianwu.UI.Converters;
 using Braletor.Goujianwu.UI.FileSystem.Entities;
@@ -35,11 +36,7 @@ namespace UI.Tests
             var folders = Path.Combine(Path.GetTempPath(), "ui-tests-favorites", Guid.NewGuid().ToString("N"));
             var libA = Directory.CreateDirectory(Path.Combine(folders, "libA")).FullName;
             var revitLibrary = Directory.CreateDirectory(Path.Combine(folders, "China")).FullName;
-            var container = SimpleContainer.Container;
-            container.UseGoujianwuServices();
-            container.Singleton<IRevitInfoService>(new Revit(revitLibrary));
-            container.Singleton<IDispatcherService>(new OffTheUiThread());
-            container.Register<IAsyncConverter<FavoriteContentEntity, FileSystemItem>>(() => new LocalContentConverter());
+            var container = UseFavorites(revitLibrary);
             var view = new Picker { Picked = libA };
             var context = new FileSystemContext(new FavoriteFileSystem(), null, view);
             var command = new FavoriteMakeDirectoryCommand();
@@ -52,6 +49,37 @@ namespace UI.Tests
             Assert.False((await service.CanCreateDirectory(new FavoriteDirectoryEntity(""), new FavoriteDirectoryEntity(libA))).Data);
             Assert.True((await service.DeleteContent(new FavoriteDirectoryEntity(libA))).Ok());
             Directory.Delete(folders, true);
+        }
+
+        /// <summary>
+        /// A favourite folder that was deleted from disk after it was listed: opening it shows no items (the
+        /// listing fails) instead of throwing.
+        /// </summary>
+        [Fact]
+        public async Task A_favourite_folder_gone_from_disk_opens_empty()
+        {
+            var folders = Path.Combine(Path.GetTempPath(), "ui-tests-favorites", Guid.NewGuid().ToString("N"));
+            var revitLibrary = Directory.CreateDirectory(Path.Combine(folders, "China")).FullName;
+            UseFavorites(revitLibrary);
+            var context = new FileSystemContext(new FavoriteFileSystem());
+            await context.OpenRootDirectory();
+            var china = (DirectoryItem)Assert.Single(context.GetItems(), item => revitLibrary.EnsureDirectorySeparator().Equals(item.Id.Value));
+            Directory.Delete(folders, true);
+
+            await context.ChangeDirectory(china);
+
+            Assert.Empty(context.GetItems());
+        }
+
+        /// <summary>The favourites' services in the container, with Revit's library at the given path.</summary>
+        private static IContainer UseFavorites(string revitLibrary)
+        {
+            var container = SimpleContainer.Container;
+            container.UseGoujianwuServices();
+            container.Singleton<IRevitInfoService>(new Revit(revitLibrary));
+            container.Singleton<IDispatcherService>(new OffTheUiThread());
+            container.Register<IAsyncConverter<FavoriteContentEntity, FileSystemItem>>(() => new LocalContentConverter());
+            return container;
         }
 
         /// <summary>The folder picker answers with the picked folder; the notice shown ends the command.</summary>
