@@ -71,6 +71,26 @@ namespace UI.Tests
             Assert.Empty(context.GetItems());
         }
 
+        /// <summary>
+        /// A favourite file found by the content service and deleted from disk before it is converted for the
+        /// listing still becomes an entry, of size 0.
+        /// </summary>
+        [Fact]
+        public async Task A_favourite_file_gone_from_disk_is_listed_with_size_0()
+        {
+            var folders = Path.Combine(Path.GetTempPath(), "ui-tests-favorites", Guid.NewGuid().ToString("N"));
+            var revitLibrary = Directory.CreateDirectory(Path.Combine(folders, "China")).FullName;
+            var door = Path.Combine(revitLibrary, "Door.rfa");
+            File.WriteAllText(door, "door");
+            var container = UseFavorites(revitLibrary);
+            var content = (await container.GetService<IFavoriteContentService>().LookUp(new EntityId(door))).Data;
+            Directory.Delete(folders, true);
+
+            var item = await container.GetService<IAsyncConverter<FavoriteContentEntity, FileSystemItem>>().ConvertAsync(content);
+
+            Assert.Equal(0L, Assert.IsType<FileItem>(item).Size);
+        }
+
         /// <summary>The favourites' services in the container, with Revit's library at the given path.</summary>
         private static IContainer UseFavorites(string revitLibrary)
         {
