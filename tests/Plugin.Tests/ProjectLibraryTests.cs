@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Threading.Tasks;
@@ -88,6 +89,34 @@ namespace Plugin.Tests
             Assert.Contains(names[0], open);
             Assert.Contains(names[1], open);
             Assert.DoesNotContain(names[2], open);
+        }
+
+        /// <summary>
+        /// Closing the active project leaves none active; a project closed after that is still closed for the
+        /// project library: ProjectClosed is raised for it and it is no longer among the open projects.
+        /// </summary>
+        [Fact]
+        public void AProjectClosedWhileNoneIsActiveIsNoLongerOpen()
+        {
+            var a = _fixture.OpenProject();
+            var b = _fixture.OpenProject();
+            var service = _fixture.Container.GetService<IRevitInfoService>();
+            var name = _fixture.Container.GetService<IConverter<Document, ProjectEntity>>().Convert(a).Name;
+            b.Close(false);
+            var closed = new List<EntityId>();
+            EventHandler<EntityId> onClosed = (sender, id) => closed.Add(id);
+            service.ProjectClosed += onClosed;
+            try
+            {
+                a.Close(false);
+            }
+            finally
+            {
+                service.ProjectClosed -= onClosed;
+            }
+
+            Assert.Equal(new[] { new EntityId(a.DocumentId()) }, closed);
+            Assert.DoesNotContain(name, service.GetOpenProjects(false).Result.Data.Select(project => project.Name));
         }
 
         private Family Load(Document document, string name)
