@@ -71,6 +71,33 @@ namespace Plugin.Tests
         }
 
         /// <summary>
+        /// A family of the server's content loaded with two types, both stamped with the content's RfaId (as the
+        /// place event stamps them): the family-symbol cache finds each type by the RfaId and its name, so placing
+        /// either type again reuses it.
+        /// </summary>
+        [Fact]
+        public void EachTypeOfALoadedContentIsFoundByItsRfaIdAndName()
+        {
+            var document = _fixture.OpenProject();
+            var file = FamilyFile("Shelf");
+            var symbols = new[] { "600", "900" }.Select(name =>
+            {
+                FamilySymbol symbol;
+                using (var transaction = new Transaction(document, "Load Family Symbol"))
+                {
+                    transaction.Start();
+                    document.LoadFamilySymbol(file, name, out symbol);
+                    transaction.Commit();
+                }
+                symbol.WriteData<GoujianwuFamilyEntity, string>(GoujianwuFamilyEntity.RfaIdFieldName, "1001");
+                return symbol;
+            }).ToArray();
+            var cache = _fixture.Container.GetService<IFamilySymbolCache>();
+
+            Assert.Equal(symbols.Select(symbol => (int?)symbol.Id.IntegerValue), symbols.Select(symbol => cache.GetFamilySymbolId(1001, symbol.Name)));
+        }
+
+        /// <summary>
         /// A family stamped with its last use time (as the place event stamps the family it placed) is a recent
         /// content; removing it from the recent contents runs the remove event, which stamps it before the start
         /// time, so it is no longer listed.
