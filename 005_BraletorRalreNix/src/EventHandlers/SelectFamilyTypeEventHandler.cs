@@ -41,19 +41,23 @@ namespace Braletor.RalreNix.EventHandlers
 					if (version > 2015)
 					{
 						var selectFamilyType = await ViewService.SelectFamilyTypeFromExternalProcess(task.Family.Name, familyTypeNames);
-						// FirstOrDefault gives null when no symbol name matches, and that null is
+						// FirstOrDefault gives null when no listed name matches, and that null is
 						// passed to the callback.
-						var familySymbol = familySymbols.FirstOrDefault(symbol => symbol.Name == selectFamilyType);
+						var familySymbol = familySymbols.Where((symbol, i) => familyTypeNames[i] == selectFamilyType).FirstOrDefault();
 						EventParameter?.Invoke(familySymbol);
 					}
 					else
 					{
 						var                selectedFamilyType  = await ViewService.SelectFamilyType(task.Family.Name, familyTypeNames);
-						// On this path, a blank selection means no callback is made.
+						// On this path, a blank selection passes null to the callback.
 						if (!string.IsNullOrWhiteSpace(selectedFamilyType))
 						{
-							var familySymbol = familySymbols.FirstOrDefault(symbol => symbol.Name == selectedFamilyType);
+							var familySymbol = familySymbols.Where((symbol, i) => familyTypeNames[i] == selectedFamilyType).FirstOrDefault();
 							EventParameter?.Invoke(familySymbol);
+						}
+						else
+						{
+							EventParameter?.Invoke(null);
 						}
 					}
 				}
