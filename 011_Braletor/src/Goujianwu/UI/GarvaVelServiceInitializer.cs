@@ -5,7 +5,7 @@ using Braletor.Goujianwu.UI.Views;
 
 namespace Braletor.Goujianwu.UI
 {
-    public class GarvaVelerviceInitializer : IServiceInitializer
+    public class GarvaVelServiceInitializer : IServiceInitializer
     {
         public void Initialize(IContainer container)
         {
