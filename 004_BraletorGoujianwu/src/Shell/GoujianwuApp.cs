@@ -246,7 +246,7 @@ namespace Braletor.Goujianwu.Shell {
                 Resolution = "[" + string.Join(",", Machine.ScreenResolutions().Select(size => $"\"{size.Width}x{size.Height}\"")) + "]",
                 DesktopVersion = GoujianwuVersion,
                 Addins = RevitAddinDetector.GetAllAddins(GetAppVersion()),
-                Os = $"{WindownsRegistry.OsVersion} x{(Environment.Is64BitOperatingSystem ? 64 : 32)}"
+                Os = $"{WindowsRegistry.OsVersion} x{(Environment.Is64BitOperatingSystem ? 64 : 32)}"
             };
         }
     }

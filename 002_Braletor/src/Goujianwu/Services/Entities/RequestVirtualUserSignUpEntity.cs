@@ -20,7 +20,7 @@ namespace Braletor.Goujianwu.Services.Entities
         [DataMember(Name = "os")]
         public string OsVersion
         {
-            get { return _osVersion ?? (_osVersion = WindownsRegistry.OsVersion); }
+            get { return _osVersion ?? (_osVersion = WindowsRegistry.OsVersion); }
             set { _osVersion = value; }
         }
 

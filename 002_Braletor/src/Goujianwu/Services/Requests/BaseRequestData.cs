@@ -75,7 +75,7 @@ namespace Braletor.Goujianwu.Services.Requests
         [RequestDataProperty(RequestDataType = RequestDataType.Header, Alias = "Local-os")]
         public string OsVersion
         {
-            get { return _osVersion ?? (_osVersion = WindownsRegistry.OsVersion); }
+            get { return _osVersion ?? (_osVersion = WindowsRegistry.OsVersion); }
         }
 
         [RequestDataProperty(RequestDataType = RequestDataType.Header, Alias = "Local-resolution")]

@@ -45,7 +45,7 @@ namespace Braletor.JalneBex.Goujianwu.Services.Request
         public string MachineCode { get { return _machineCode ?? (_machineCode = MachineIdentification.CalculateMachineIdentification()); } }
 
         [RequestDataProperty(RequestDataType = RequestDataType.Header, Alias = "Local-os")]
-        public string OsVersion { get { return _osVersion ?? (_osVersion = WindownsRegistry.OsVersion); } }
+        public string OsVersion { get { return _osVersion ?? (_osVersion = WindowsRegistry.OsVersion); } }
 
         [RequestDataProperty(RequestDataType = RequestDataType.Header, Alias = "Local-host-version")]
         public string RevitApplicationVersion

@@ -60,7 +60,7 @@ namespace Braletor.JalneBex.Goujianwu.Services.Entities.Request
                 MachineCode = string.IsNullOrWhiteSpace(machineCode)
                     ? MachineIdentification.CalculateMachineIdentification()
                     : machineCode,
-                Os = $"{WindownsRegistry.OsVersion} x{(System.Environment.Is64BitOperatingSystem ? 64 : 32)}"
+                Os = $"{WindowsRegistry.OsVersion} x{(System.Environment.Is64BitOperatingSystem ? 64 : 32)}"
             };
         }
 

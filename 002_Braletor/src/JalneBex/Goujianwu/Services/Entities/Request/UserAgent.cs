@@ -10,7 +10,7 @@ namespace Braletor.JalneBex.Goujianwu.Services.Entities.Request
         #region Properties ...
         private static string Cache { get; set; }
         private static string DesktopVersion { get { return GoujianwuRuntime.CurrentRuntime.GoujianwuVersion; } }
-        private static string OsVersion { get { return WindownsRegistry.OsVersion; } }
+        private static string OsVersion { get { return WindowsRegistry.OsVersion; } }
         private static string RevitVersion { get { return string.Format("Revit{0}", GoujianwuRuntime.CurrentRuntime.RevitVersion); } }
         private static string ScreenResolution
         {

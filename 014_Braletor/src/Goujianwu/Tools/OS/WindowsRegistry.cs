@@ -3,7 +3,7 @@ using Microsoft.Win32;
 
 namespace Braletor.Goujianwu.Tools.OS
 {
-    public static class WindownsRegistry
+    public static class WindowsRegistry
     {
         /// <summary>
         /// The product name Windows keeps in the registry, for example "Windows 10 Pro". Where the
