@@ -207,7 +207,7 @@ namespace Braletor.Goujianwu.UI.ViewModels.Enterprise
                 _enterpriseSpaceInfo = value;
                 OnPropertyChanged("EnterpriseSpaceInfo");
                 OnPropertyChanged("IsOperationsEnabled");
-                OnPropertyChanged("HasEnterprisePace");
+                OnPropertyChanged("HasEnterpriseSpace");
                 // Resetting the filters only makes sense while the view is on screen. A hidden
                 // view keeps its old filters and is not reloaded here.
                 if (View is SharedEnterpriseComponentResourceView view &&
@@ -257,7 +257,7 @@ namespace Braletor.Goujianwu.UI.ViewModels.Enterprise
         /// True only when the space info, its id and the id's IsValid are all present. A null
         /// anywhere counts as no enterprise space.
         /// </summary>
-        public bool HasEnterprisePace => EnterpriseSpaceInfo?.EnterpriseSpaceId?.IsValid == true;
+        public bool HasEnterpriseSpace => EnterpriseSpaceInfo?.EnterpriseSpaceId?.IsValid == true;
 
         public bool HasNoFamily => !(Families?.Any() ?? false);
 
@@ -712,7 +712,7 @@ namespace Braletor.Goujianwu.UI.ViewModels.Enterprise
         {
             if (!IsLoggedIn ||
                 !IsEnterpriseAccountOrSubAccount ||
-                !HasEnterprisePace)
+                !HasEnterpriseSpace)
                 return null;
             if (string.IsNullOrWhiteSpace(UserId))
                 return null;
@@ -807,7 +807,7 @@ namespace Braletor.Goujianwu.UI.ViewModels.Enterprise
             {
                 if (!IsLoggedIn ||
                     !IsEnterpriseAccountOrSubAccount ||
-                    !HasEnterprisePace)
+                    !HasEnterpriseSpace)
                 {
                     CurrentCategoryTree = null;
                     CurrentRootCategory = null;
@@ -900,7 +900,7 @@ namespace Braletor.Goujianwu.UI.ViewModels.Enterprise
         {
             if (!IsLoggedIn ||
                 !IsEnterpriseAccountOrSubAccount ||
-                !HasEnterprisePace)
+                !HasEnterpriseSpace)
             {
                 Families = null;
                 ItemsCount = 0;
