@@ -62,7 +62,7 @@ namespace Braletor.Goujianwu.Services.Requests.V1.EnterpriseContent
         ///     排序字段，支持的排序字段包括 update_time、size
         /// </summary>
         [RequestDataProperty(Alias = "sort_field")]
-        public string SortFiled { get; set; }
+        public string SortField { get; set; }
 
         /// <summary>
         ///     排序类型，支持的排序方式包括 asc、desc
