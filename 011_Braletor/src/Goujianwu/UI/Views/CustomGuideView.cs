@@ -25,7 +25,7 @@ namespace Braletor.Goujianwu.UI.Views
             }));
 
         /// <summary>
-        /// ImageLeft, ImageTop and MaxiumRectangle are computed here only; their setters are
+        /// ImageLeft, ImageTop and MaximumRectangle are computed here only; their setters are
         /// private and their properties are not exposed for outside binding.
         /// </summary>
         private static readonly DependencyProperty ImageLeftProperty =
@@ -34,8 +34,8 @@ namespace Braletor.Goujianwu.UI.Views
         private static readonly DependencyProperty ImageTopProperty =
             DependencyProperty.Register("ImageTop", typeof(double), typeof(CustomGuideView));
 
-        private static readonly DependencyProperty MaxiumRectangleProperty =
-            DependencyProperty.Register("MaxiumRectangle", typeof(Rect), typeof(CustomGuideView));
+        private static readonly DependencyProperty MaximumRectangleProperty =
+            DependencyProperty.Register("MaximumRectangle", typeof(Rect), typeof(CustomGuideView));
 
         public CustomGuideView()
         {
@@ -67,24 +67,24 @@ namespace Braletor.Goujianwu.UI.Views
             private set => SetValue(ImageTopProperty, value);
         }
 
-        public Rect MaxiumRectangle
+        public Rect MaximumRectangle
         {
-            get => (Rect) GetValue(MaxiumRectangleProperty);
-            private set => SetValue(MaxiumRectangleProperty, value);
+            get => (Rect) GetValue(MaximumRectangleProperty);
+            private set => SetValue(MaximumRectangleProperty, value);
         }
 
         /// <summary>
-        /// MaxiumRectangle always covers the whole control from the origin, refreshed on load and
+        /// MaximumRectangle always covers the whole control from the origin, refreshed on load and
         /// on every resize so it tracks the current size.
         /// </summary>
         private void GuideView_Loaded(object sender, RoutedEventArgs e)
         {
-            MaxiumRectangle = new Rect(new Point(0, 0), new Size(ActualWidth, ActualHeight));
+            MaximumRectangle = new Rect(new Point(0, 0), new Size(ActualWidth, ActualHeight));
         }
 
         private void GuideView_SizeChanged(object sender, SizeChangedEventArgs e)
         {
-            MaxiumRectangle = new Rect(new Point(0, 0), new Size(ActualWidth, ActualHeight));
+            MaximumRectangle = new Rect(new Point(0, 0), new Size(ActualWidth, ActualHeight));
         }
     }
 }
