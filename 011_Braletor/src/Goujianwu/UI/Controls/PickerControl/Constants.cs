@@ -12,9 +12,9 @@ namespace Braletor.Goujianwu.UI.Controls.PickerControl
         /// Some key strings are spelled differently from their constant names; they must match the
         /// xaml keys exactly as written.
         /// </summary>
-        public const string KeyOfDefaultKingdomTemplate = "DeafaltKingdomTemplate";
-        public const string KeyOfDefaultCiviliansPanelTemplate = "DefaultCiviliansPanelTempalte";
-        public const string KeyOfDefaultBungalowTemplate = "DefaltBungalowTemplate";
+        public const string KeyOfDefaultKingdomTemplate = "DefaultKingdomTemplate";
+        public const string KeyOfDefaultCiviliansPanelTemplate = "DefaultCiviliansPanelTemplate";
+        public const string KeyOfDefaultBungalowTemplate = "DefaultBungalowTemplate";
         public const string KeyOfDefaultCivilianDataTemplate = "DefaultCivilianDataTemplate";
 
         public const string UriOfSkeleton = "pack://application:,,,/GarvaVel;component/Controls/PickerControl/Skeleton.xaml";

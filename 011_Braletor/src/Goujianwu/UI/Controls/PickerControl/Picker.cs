@@ -23,7 +23,7 @@ namespace Braletor.Goujianwu.UI.Controls.PickerControl
         public static readonly DependencyProperty BungalowTemplateProperty =
             DependencyProperty.Register("BungalowTemplate", typeof (ControlTemplate), typeof (Picker),
                                         new PropertyMetadata(
-                                            DefaultTemplates["DefaltBungalowTemplate"] as ControlTemplate));
+                                            DefaultTemplates["DefaultBungalowTemplate"] as ControlTemplate));
 
         public static readonly DependencyProperty CivilianDataTemplateProperty =
             DependencyProperty.Register("CivilianDataTemplate", typeof (DataTemplate), typeof (Picker),
@@ -44,12 +44,12 @@ namespace Braletor.Goujianwu.UI.Controls.PickerControl
         public static readonly DependencyProperty CiviliansPanelTemplateProperty =
             DependencyProperty.Register("CiviliansPanelTemplate", typeof (ItemsPanelTemplate), typeof (Picker),
                                         new PropertyMetadata(
-                                            DefaultTemplates["DefaultCiviliansPanelTempalte"] as ItemsPanelTemplate));
+                                            DefaultTemplates["DefaultCiviliansPanelTemplate"] as ItemsPanelTemplate));
 
         public static readonly DependencyProperty KingdomTemplateProperty =
             DependencyProperty.Register("KingdomTemplate", typeof (ControlTemplate), typeof (Picker),
                                         new PropertyMetadata(
-                                            DefaultTemplates["DeafaltKingdomTemplate"] as ControlTemplate));
+                                            DefaultTemplates["DefaultKingdomTemplate"] as ControlTemplate));
 
         /// <summary>
         /// This is an optional external command. It runs after PickedItem has been updated, and a

@@ -11,7 +11,7 @@ namespace Braletor.Goujianwu.UI.Controls.WatcherControl
         /// <summary>
         /// The string value must match the xaml key as written, not the constant's name.
         /// </summary>
-        public const string KeyOfDefaultWatcherContainerTemplate = "DefaultWatcherContainerTempalte";
+        public const string KeyOfDefaultWatcherContainerTemplate = "DefaultWatcherContainerTemplate";
         public const string UriOfSkeleton = "pack://application:,,,/GarvaVel;component/Controls/WatcherControl/Skeleton.xaml";
         public const string UriOfDefaultTemplates =
                 "pack://application:,,,/GarvaVel;component/Controls/WatcherControl/DefaultTemplates.xaml";
