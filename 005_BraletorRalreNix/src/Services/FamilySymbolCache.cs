@@ -212,7 +212,7 @@ namespace Braletor.RalreNix.Services
 
         private void RemoveRecord(int id)
         {
-            ResolveCache(cache => cache.TryRemove(id, out FamilySymbolData recoder));
+            ResolveCache(cache => cache.TryRemove(id, out FamilySymbolData record));
         }
 
         private void RemoveRecords(System.Collections.Generic.IEnumerable<ElementId> symbols)

@@ -50,9 +50,9 @@ namespace Braletor.Goujianwu.Revit.Extensions
         /// </summary>
         public static double SlopeTo(this XYZ point, XYZ another)
         {
-            var delatZ = another.Z - point.Z;
+            var deltaZ = another.Z - point.Z;
             var sqrt = Math.Sqrt(Math.Pow(another.X - point.X, 2) + Math.Pow(another.Y - point.Y, 2));
-            return delatZ / sqrt;
+            return deltaZ / sqrt;
         }
     }
 }

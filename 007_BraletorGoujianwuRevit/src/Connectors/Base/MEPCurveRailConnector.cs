@@ -121,12 +121,12 @@ namespace Braletor.Goujianwu.Revit.Connectors.Base
 				// The base curve is read again because the move changed it, and the far end below
 				// must come from the moved position.
 				baseCurve = copiedOne.GetBaseCurve<Line>();
-				var toTherFarEndPoint = nearestPoint.Farthest(baseCurve.GetEndPoint(0), baseCurve.GetEndPoint(1)) - nearestPoint;
+				var toOtherFarEndPoint = nearestPoint.Farthest(baseCurve.GetEndPoint(0), baseCurve.GetEndPoint(1)) - nearestPoint;
 				var vector = context.Line1.Project(nearestPoint, false) - nearestPoint;
 				// The rotation axis is normal to the plane of the copy and the perpendicular
 				// dropped to Line1, so the rotation by Options.Angle swings the copy toward Line1
 				// within that plane.
-				var axisOfRotation = Line.CreateUnbound(nearestPoint, toTherFarEndPoint.CrossProduct(vector));
+				var axisOfRotation = Line.CreateUnbound(nearestPoint, toOtherFarEndPoint.CrossProduct(vector));
 				ElementTransformUtils.RotateElement(copiedOne.Document, copiedOne.Id, axisOfRotation, context.Options.Angle);
 				var jointPoint = copiedOne.GetJoint(context.Curve1);
 				// Trimming must come after the rotation, as the joint is where the rotated copy

@@ -42,17 +42,17 @@ namespace Braletor.Goujianwu.Revit.Connectors.Base
 			var t2P2 = context.Line2.GetEndPoint(1);
 			// Keeps the outer end of each run: the Line1 end farthest from Line2's start and the
 			// Line2 end farthest from Line1's start.
-			var farterThan = t2P1.Farthest(t1P1, t1P2);
-			var farterThanForT2 = t1P1.Farthest(t2P1, t2P2);
-			var curve1NearestConnector = context.Curve1.GetConnectorNearestToPoint(farterThan);
-			var curve2NearestConnector = context.Curve2.GetConnectorNearestToPoint(farterThanForT2);
+			var fartherThan = t2P1.Farthest(t1P1, t1P2);
+			var fartherThanForT2 = t1P1.Farthest(t2P1, t2P2);
+			var curve1NearestConnector = context.Curve1.GetConnectorNearestToPoint(fartherThan);
+			var curve2NearestConnector = context.Curve2.GetConnectorNearestToPoint(fartherThanForT2);
 			var coupledConnector1 = curve1NearestConnector.GetCoupledConnector();
 			var coupledConnector2 = curve2NearestConnector.GetCoupledConnector();
             // Outer connections are detached before Curve2 is deleted and Curve1 is stretched,
             // then reattached to the new outer connectors of Curve1.
             coupledConnector1?.DisconnectFrom( curve1NearestConnector);
             coupledConnector2?.DisconnectFrom( curve2NearestConnector);
-            Line newLine1 = Line.CreateBound(farterThan, farterThanForT2);
+            Line newLine1 = Line.CreateBound(fartherThan, fartherThanForT2);
 			// Curve2 must be deleted before Curve1 is stretched over its span, or the two would
 			// overlap.
 			context.Curve1.Document.Delete(context.Curve2.Id);
@@ -63,9 +63,9 @@ namespace Braletor.Goujianwu.Revit.Connectors.Base
             }
             else
             {
-                coupledConnector1.ConnectTo(context.Curve1.GetConnectorNearestToPoint(farterThan));
+                coupledConnector1.ConnectTo(context.Curve1.GetConnectorNearestToPoint(fartherThan));
             }
-            coupledConnector2?.ConnectTo(context.Curve1.GetConnectorNearestToPoint(farterThanForT2));
+            coupledConnector2?.ConnectTo(context.Curve1.GetConnectorNearestToPoint(fartherThanForT2));
 		}
 
 		protected override void OvalMEPCurveConnector(MEPCurveConnectContext<T> context)

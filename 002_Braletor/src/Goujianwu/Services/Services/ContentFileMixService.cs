@@ -99,10 +99,10 @@ namespace Braletor.Goujianwu.Services.Services {
                         mixedString = this.MixtureEncoding.GetString(buffer);
                     }
 
-                    var mixedFileDectected = mixedString == this.Mixture;
+                    var mixedFileDetected = mixedString == this.Mixture;
                     // The trailer is excluded from the copy. An unmarked file is copied whole and
                     // left as it is.
-                    var readLength = mixedFileDectected ? fsRead.Length - this.MixtureBytes.Length : fsRead.Length;
+                    var readLength = mixedFileDetected ? fsRead.Length - this.MixtureBytes.Length : fsRead.Length;
 
                     fsRead.Seek(0, SeekOrigin.Begin);
                     using (FileStream fsCreate = File.Open(unmixedFilePath, FileMode.Create, FileAccess.ReadWrite)) {
@@ -120,7 +120,7 @@ namespace Braletor.Goujianwu.Services.Services {
 
                         // Only a marked copy has its head negated back, and this is done after the
                         // copy is complete.
-                        if (mixedFileDectected) {
+                        if (mixedFileDetected) {
                             this.NegateBegin(fsCreate, this.MixtureBytes.Length);
                         }
 

@@ -62,13 +62,13 @@ namespace Braletor.Goujianwu.UI.Entities
         /// </summary>
         public void AddField(string fieldName, Type type)
         {
-            var fieldDeclaraction = new CodeMemberField
+            var fieldDeclaration = new CodeMemberField
             {
                 Attributes = MemberAttributes.Private,
                 Name = fieldName,
                 Type = new CodeTypeReference(type)
             };
-            TargetClass.Members.Add(fieldDeclaraction);
+            TargetClass.Members.Add(fieldDeclaration);
         }
 
         public GoujianwuClassBuilder AddImport(string import)
@@ -92,7 +92,7 @@ namespace Braletor.Goujianwu.UI.Entities
         /// Adds a private backing field plus a public get/set property over it; the field name must
         /// be unique in the class or the generated source will not compile.
         /// </summary>
-        public GoujianwuClassBuilder AddSimpleProperty<TAttibute>(string propertyName, string fieldName, Type type, IDictionary<string, string> values) where TAttibute : Attribute
+        public GoujianwuClassBuilder AddSimpleProperty<TAttribute>(string propertyName, string fieldName, Type type, IDictionary<string, string> values) where TAttribute : Attribute
         {
             AddField(fieldName, type);
             var valueExpression = new CodeFieldReferenceExpression(new CodeThisReferenceExpression(), fieldName);
@@ -113,7 +113,7 @@ namespace Braletor.Goujianwu.UI.Entities
                                }
                            };
             // The attribute is attached to the property, not to the backing field.
-            AddPropertyAttribute<TAttibute>(property, values);
+            AddPropertyAttribute<TAttribute>(property, values);
             TargetClass.Members.Add(property);
             return this;
         }

@@ -97,8 +97,8 @@ namespace Braletor.Goujianwu.UI.ViewModels
 
             // Only the first partition of the public space is used; with none, PartitionId stays
             // null.
-            var pReuslt =  await PartitionService.ListAll(SpaceId);
-            this.PartitionId = pReuslt.Data.FirstOrDefault()?.Id;
+            var pResult =  await PartitionService.ListAll(SpaceId);
+            this.PartitionId = pResult.Data.FirstOrDefault()?.Id;
         }
 
         #endregion

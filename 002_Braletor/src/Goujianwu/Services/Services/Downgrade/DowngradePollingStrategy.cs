@@ -133,7 +133,7 @@ namespace Braletor.Goujianwu.Services.Services.Downgrade
 
         #endregion
 
-        #region Private Classses
+        #region Private Classes
         private class DowngradePollingStrategyConfig
         {
             public int DefaultInternal { get; set; }
