@@ -140,10 +140,9 @@ namespace Braletor.RalreNix.Services
 
                     // Task.WhenAll returns results in the order of the tasks, so the sorted order
                     // survives the conversion.
-                    var ret = new ProjectContentEntityCollection(
+                    return new ProjectContentEntityCollection(
                         (await Task.WhenAll(tasks)).ToList(),
                         totalCount);
-                    return ret;
                 });
         }
 

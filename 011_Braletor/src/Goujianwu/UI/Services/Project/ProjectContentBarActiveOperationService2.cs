@@ -24,23 +24,6 @@ namespace Braletor.Goujianwu.UI.Services.Project
 
         public override async Task<OperationEntity[]> GetOperations(IFileSystemContext context)
         {
-            // These brushes are built but never attached to any returned operation.
-            var brushBlue = new SolidColorBrush {Color = "#00B1D1".HexToColor()};
-            var disabledBrush = new SolidColorBrush {Color = "#cccccc".HexToColor()};
-
-            var upperCasesBrushes = new BrushState
-            {
-                Normal = Brushes.White,
-                Active = Brushes.White,
-                Disabled = disabledBrush
-            };
-            var menuCommandBrushes = new BrushState
-            {
-                Normal = brushBlue,
-                Active = brushBlue,
-                Disabled = disabledBrush
-            };
-
             var layoutOperation = await base.GetOperations(context) == null ? null : GetOperation(PredefinedCommands.ProjectContentLayout, operation =>
             {
                 operation.Header = "布置";
@@ -61,7 +44,7 @@ namespace Braletor.Goujianwu.UI.Services.Project
                 layoutOperation, 
                 downloadOperation, 
                 renameOperation
-            }.ToArray();
+            };
         }
     }
 }
