@@ -21,8 +21,8 @@ namespace Braletor.Galrovio.UI.Extensions
                 rejected?.Invoke();
                 return;
             }
-            // Only a Visitor user type reaches resolved. Every other type, like a failed lookup,
-            // goes to rejected.
+            // Only a Visitor user type (UserType.RegisteredUser, a signed-in account) reaches
+            // resolved. Every other type, like a failed lookup, goes to rejected.
             if (user.Data.UserType != UserType.Visitor)
             {
                 rejected?.Invoke();

@@ -128,7 +128,8 @@ namespace Braletor.Goujianwu.UI.ViewModels.Enterprise {
         /// </summary>
         public bool IsLoggedIn {
             get {
-                // This is true only for UserType.Guest, and false when there is no user.
+                // This is true for a registered user (UserType.Guest is RegisteredUser), and false
+                // when there is no user.
                 if (User != null)
                     return User.UserType == UserType.Guest;
                 return false;
