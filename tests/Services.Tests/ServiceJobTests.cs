@@ -14,7 +14,8 @@ using Xunit;
 namespace Services.Tests
 {
     /// <summary>
-    /// One job a test, through the services the container hands out, against the server stand-in.
+    /// Sign-in, the category tree, downloads and collecting, through the services the container hands out,
+    /// against the server stand-in.
     /// </summary>
     [Collection("Services")]
     public class ServiceJobTests
