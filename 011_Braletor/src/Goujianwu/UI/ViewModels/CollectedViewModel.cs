@@ -857,7 +857,7 @@ namespace Braletor.Goujianwu.UI.ViewModels
             // PartitionId stays null until this completes; a content query before then goes out
             // without a partition.
             ResultWrapper<IEnumerable<PartitionEntity>> resultWrapper = await this.PartitionService.ListAll(SpaceId);
-            this.PartitionId = resultWrapper.Data.FirstOrDefault()?.Id;
+            this.PartitionId = resultWrapper.Data?.FirstOrDefault()?.Id;
         }
 
         /// <summary>

@@ -382,7 +382,7 @@ namespace Braletor.Goujianwu.UI.ViewModels
                 await PartitionService.ListAll(SpaceId);
             // PartitionId stays null when the space has no partitions; it is used as the first
             // partition for every content listing.
-            PartitionId = resultWrapper.Data.FirstOrDefault()?.Id;
+            PartitionId = resultWrapper.Data?.FirstOrDefault()?.Id;
         }
 
         protected async Task HoldFire([NotNull] Func<Task> handler)

@@ -98,7 +98,7 @@ namespace Braletor.Goujianwu.UI.ViewModels
             // Only the first partition of the public space is used; with none, PartitionId stays
             // null.
             var pResult =  await PartitionService.ListAll(SpaceId);
-            this.PartitionId = pResult.Data.FirstOrDefault()?.Id;
+            this.PartitionId = pResult.Data?.FirstOrDefault()?.Id;
         }
 
         #endregion

@@ -267,7 +267,7 @@ namespace Braletor.Goujianwu.UI.ViewModels.Scene
             //取分区列表
             var pResult = await PartitionService.ListAll(SpaceId);
 
-            PartitionId = pResult.Data.FirstOrDefault()?.Id;
+            PartitionId = pResult.Data?.FirstOrDefault()?.Id;
         }
 
         public override async void Refresh()
@@ -292,7 +292,7 @@ namespace Braletor.Goujianwu.UI.ViewModels.Scene
 
             // PartitionId stays null when the service returns no partitions; a load started before
             // this await completes uses the null partition.
-            PartitionId = pResult.Data.FirstOrDefault()?.Id;
+            PartitionId = pResult.Data?.FirstOrDefault()?.Id;
         }
 
         private async void OnFilterChanged(string filterName)
