@@ -404,39 +404,39 @@ namespace Braletor.Goujianwu.UI.ViewModels
             IsLoading = true;
             try
             {
-            var categoryResult = await CategoryService.GetCategory(CategoryService.RootCategoryId, RevitVersion, null, true);
-            // Requests are compared by RequestTime, so an older reply that arrives late cannot
-            // overwrite newer data.
-            if (categoryResult.RequestTime >= LastCategoryRequestTime)
-            {
-                LastCategoryRequestTime = categoryResult.RequestTime;
-                if (categoryResult.Result == Result.OK)
+                var categoryResult = await CategoryService.GetCategory(CategoryService.RootCategoryId, RevitVersion, null, true);
+                // Requests are compared by RequestTime, so an older reply that arrives late cannot
+                // overwrite newer data.
+                if (categoryResult.RequestTime >= LastCategoryRequestTime)
                 {
-                    var tree = new PublicCategoryFacade(categoryResult.Data, this).Children;
-                    // The search tab goes last, so the model indexes line up with the tree order
-                    // and the search tab is always present.
-                    tree.Add(SearchTab);
-                    tree.ForEach(category =>
+                    LastCategoryRequestTime = categoryResult.RequestTime;
+                    if (categoryResult.Result == Result.OK)
                     {
-                        category.SelectionChanged += (o, e) =>
+                        var tree = new PublicCategoryFacade(categoryResult.Data, this).Children;
+                        // The search tab goes last, so the model indexes line up with the tree order
+                        // and the search tab is always present.
+                        tree.Add(SearchTab);
+                        tree.ForEach(category =>
                         {
-                            if (category.IsSelected)
+                            category.SelectionChanged += (o, e) =>
                             {
-                                SelectedRootCategory = category;
-                                // Keeps at most one root category selected.
-                                CategoryTree.Where(c => !c.Equals(category)).ToList().ForEach(c =>
+                                if (category.IsSelected)
                                 {
-                                    c.IsSelected = false;
-                                });
-                            }
-                        };
-                        // Models are added in tree order, once for each load; a reload appends
-                        // models instead of replacing them.
-                        AddModel(new FamilyListModel(category));
-                    });
-                    CategoryTree = tree;
+                                    SelectedRootCategory = category;
+                                    // Keeps at most one root category selected.
+                                    CategoryTree.Where(c => !c.Equals(category)).ToList().ForEach(c =>
+                                    {
+                                        c.IsSelected = false;
+                                    });
+                                }
+                            };
+                            // Models are added in tree order, once for each load; a reload appends
+                            // models instead of replacing them.
+                            AddModel(new FamilyListModel(category));
+                        });
+                        CategoryTree = tree;
+                    }
                 }
-            }
             }
             finally
             {
@@ -545,40 +545,40 @@ namespace Braletor.Goujianwu.UI.ViewModels
                 IsLoading = true;
                 try
                 {
-                var criteria = new ListContentCriteriaEntity
-                {
-                    Version = RevitVersion,
-                    Page = CurrentPage,
-                    PageCapacity = PageCapacity,
-                    Keyword = Keyword,
-                    IsParametric = ParametricOnly,
-                    Subject = Subject,
-                    FromRibbon = SearchFromRibbon,
-                    Sort = Sort,
-                    TriggerRegion = "Shop_Gjw"
-                };
-                // Ids that are invalid or zero mean no category, so the search covers every
-                // category.
-                if (SelectedCategory != null && SelectedCategory.CategoryId != EntityId.InvalidEntityId
-                    && SelectedCategory.CategoryId.AsInt32()!=0)
-                {
-                    criteria.CategoryId = SelectedCategory.CategoryId;
-                }
-                var result = await ContentService.ListAll(SpaceId, PartitionId, criteria);
-                if (result.RequestTime >= LastSearchFamilyCollectionRequestTime)
-                {
-                    LastSearchFamilyCollectionRequestTime = result.RequestTime;
-                    if (result.Result == Result.OK)
+                    var criteria = new ListContentCriteriaEntity
                     {
-                        SearchTab.IsSelected = true;
-                        SearchTab.Show = true;
-                        ShowCategoryTree = true;
-
-                        FamilyCollection = result.Data.Select(content => new ContentEntityFacade(content)).ToList();
-                        ItemsCount = result.Data.TotalCount;
-                        OnPropertyChanged("HasSubCategory");
+                        Version = RevitVersion,
+                        Page = CurrentPage,
+                        PageCapacity = PageCapacity,
+                        Keyword = Keyword,
+                        IsParametric = ParametricOnly,
+                        Subject = Subject,
+                        FromRibbon = SearchFromRibbon,
+                        Sort = Sort,
+                        TriggerRegion = "Shop_Gjw"
+                    };
+                    // Ids that are invalid or zero mean no category, so the search covers every
+                    // category.
+                    if (SelectedCategory != null && SelectedCategory.CategoryId != EntityId.InvalidEntityId
+                        && SelectedCategory.CategoryId.AsInt32()!=0)
+                    {
+                        criteria.CategoryId = SelectedCategory.CategoryId;
                     }
-                }
+                    var result = await ContentService.ListAll(SpaceId, PartitionId, criteria);
+                    if (result.RequestTime >= LastSearchFamilyCollectionRequestTime)
+                    {
+                        LastSearchFamilyCollectionRequestTime = result.RequestTime;
+                        if (result.Result == Result.OK)
+                        {
+                            SearchTab.IsSelected = true;
+                            SearchTab.Show = true;
+                            ShowCategoryTree = true;
+
+                            FamilyCollection = result.Data.Select(content => new ContentEntityFacade(content)).ToList();
+                            ItemsCount = result.Data.TotalCount;
+                            OnPropertyChanged("HasSubCategory");
+                        }
+                    }
                 }
                 finally
                 {

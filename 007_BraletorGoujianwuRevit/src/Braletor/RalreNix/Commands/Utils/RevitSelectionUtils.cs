@@ -91,31 +91,31 @@ namespace Braletor.RalreNix.Commands.Utils
             Element selectedElement;
             try
             {
-            selectedElement = (isSelectionFilterNotNull & isStatusPromptNotNullOrWhiteSpace)
-                ? document.GetElement(selection.PickObject(ObjectType.Element, selectionFilter, statusPrompt))
-                : isSelectionFilterNotNull
-                    ? document.GetElement(selection.PickObject(ObjectType.Element, selectionFilter))
-                    : isStatusPromptNotNullOrWhiteSpace
-                        ? document.GetElement(selection.PickObject(ObjectType.Element, statusPrompt))
-                        : document.GetElement(selection.PickObject(ObjectType.Element));
+                selectedElement = (isSelectionFilterNotNull & isStatusPromptNotNullOrWhiteSpace)
+                    ? document.GetElement(selection.PickObject(ObjectType.Element, selectionFilter, statusPrompt))
+                    : isSelectionFilterNotNull
+                        ? document.GetElement(selection.PickObject(ObjectType.Element, selectionFilter))
+                        : isStatusPromptNotNullOrWhiteSpace
+                            ? document.GetElement(selection.PickObject(ObjectType.Element, statusPrompt))
+                            : document.GetElement(selection.PickObject(ObjectType.Element));
             }
             finally
             {
-            // Restore runs whether PickObject returns or throws because the user cancels.
-            if (preSelectedElementsInfos?.Any() == true)
-            {
-                document.Transaction(() =>
+                // Restore runs whether PickObject returns or throws because the user cancels.
+                if (preSelectedElementsInfos?.Any() == true)
                 {
-                    try
+                    document.Transaction(() =>
                     {
-                        preSelectedElementsInfos.ForEach(info => info.Item1.SetOverrides(info.Item2));
-                        uiDocument.RefreshActiveView();
-                    }
-                    catch (Exception)
-                    {
-                    }
-                }, new TransactionOptions("restore appearance of preSelectedElements"));
-            }
+                        try
+                        {
+                            preSelectedElementsInfos.ForEach(info => info.Item1.SetOverrides(info.Item2));
+                            uiDocument.RefreshActiveView();
+                        }
+                        catch (Exception)
+                        {
+                        }
+                    }, new TransactionOptions("restore appearance of preSelectedElements"));
+                }
             }
 
             return selectedElement;

@@ -238,12 +238,12 @@ namespace Braletor.Goujianwu.UI.ViewModels.Local
         async void Feedback(ProjectEntity project){
             try
             {
-            // Counts the project contents with an empty criteria object so the object count goes
-            // into the feedback.
-            var objectCount = (await ProjectContentService.GetContents(project.Id, new ListProjectContentCriteriaEntity())).Count;
-            // fullName uses the path when one is set and falls back to the name.
-            var feedback = new FeedbackEntity { Type = FeedbackType.OpenProject, Content = new { fullName = !string.IsNullOrWhiteSpace(project.PathName) ? project.PathName : project.Name, name = project.Name, objectCount}, Module = "私有构件_本地构件" };
-            await ApplicationService.Feedback(feedback);
+                // Counts the project contents with an empty criteria object so the object count goes
+                // into the feedback.
+                var objectCount = (await ProjectContentService.GetContents(project.Id, new ListProjectContentCriteriaEntity())).Count;
+                // fullName uses the path when one is set and falls back to the name.
+                var feedback = new FeedbackEntity { Type = FeedbackType.OpenProject, Content = new { fullName = !string.IsNullOrWhiteSpace(project.PathName) ? project.PathName : project.Name, name = project.Name, objectCount}, Module = "私有构件_本地构件" };
+                await ApplicationService.Feedback(feedback);
             }
             catch (Exception ex)
             {
