@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using System.Linq;
+using System.Security.Cryptography.X509Certificates;
 using System.Threading.Tasks;
 using Braletor.Goujianwu.Core;
 using Braletor.Goujianwu.Core.Config;
@@ -8,6 +9,7 @@ using Braletor.Goujianwu.Core.Entities.Misc;
 using Braletor.Goujianwu.Core.Interfaces;
 using Braletor.Goujianwu.Tools.Interfaces;
 using Braletor.Goujianwu.Tools.Basic;
+using Braletor.Goujianwu.Tools.Extensions;
 using Braletor.Goujianwu.Tools.Message;
 using Braletor.Goujianwu.Tools.OS;
 using Braletor.Goujianwu.Tools.Serialization;
@@ -182,8 +184,10 @@ namespace Braletor.Goujianwu.Services.Services
                         {
                             using (var wc = new System.Net.WebClient())
                             {
-                                var tempFile = Path.GetTempPath() + "/gdp.exe";
+                                // A new file name each time, and only an installer whose signature verifies is run.
+                                var tempFile = new FileInfo("gdp.exe").GenerateTempFile().FullName;
                                 wc.DownloadFile(Meta.GdpSetupUrl, tempFile);
+                                if (!new X509Certificate2(X509Certificate.CreateFromSignedFile(tempFile)).Verify()) return false;
 
                                 var proc = new System.Diagnostics.Process
                                 {
