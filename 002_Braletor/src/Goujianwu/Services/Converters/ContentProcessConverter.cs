@@ -28,7 +28,7 @@ namespace Braletor.Goujianwu.Services.Converters
             var process = new ResponseContentProcessEntity
             {
                 ContentId = target.Id.AsInt64(),
-                Status = (byte)target.Status
+                Status = (sbyte)target.Status
             };
             return process;
         }

@@ -17,6 +17,6 @@ namespace Braletor.Goujianwu.Services.Entities
 
         [JsonProperty(PropertyName = "status")]
         [DataMember(Name = "status")]
-        internal byte Status { get; set; }
+        internal sbyte Status { get; set; }
     }
 }
