@@ -7,11 +7,11 @@ namespace Braletor.Goujianwu.UI.CommandHandlers.Project
     internal abstract class ProjectContentAnalyzeHandler : AnalyzeHandler
     {
         /// <summary>
-        /// Same module string as the favourite handlers, so only the feedback type separates them.
+        /// The project-space module, as in the rename handler.
         /// </summary>
         protected override string GetModule()
         {
-            return "私有构件_本地构件";
+            return "项目空间_项目构件";
         }
     }
 }
