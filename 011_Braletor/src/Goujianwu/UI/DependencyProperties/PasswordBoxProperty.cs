@@ -232,9 +232,10 @@ namespace Braletor.Goujianwu.UI.DependencyProperties
       }
 
       // These three setters run on every keystroke. Setting PasswordText here also re-enters its
-      // callback, which writes the same password back and moves the caret.
-      PasswordBoxProperty.SetPasswordText(passwordBox, passwordBox.Password);
+      // callback, which writes the same password back and moves the caret to PasswordLength, so
+      // the length is set first.
       PasswordBoxProperty.SetPasswordLength(passwordBox, passwordBox.Password.Length);
+      PasswordBoxProperty.SetPasswordText(passwordBox, passwordBox.Password);
       PasswordBoxProperty.SetHasPassword(passwordBox, passwordBox.Password.Length > 0);
     }
 
