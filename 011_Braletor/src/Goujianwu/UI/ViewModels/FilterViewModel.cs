@@ -53,15 +53,15 @@ namespace Braletor.Goujianwu.UI.ViewModels
             set
             {
                 _keyword = value;
-                // Unlike the other filters, the change is announced before the model is reset to
-                // page 1 and ParametricOnly is cleared.
-                FireOnFilterChanged(nameof(Keyword));
+                // The model is reset to page 1 and ParametricOnly is cleared before the change is
+                // announced, so a reload reads the reset filter.
                 MutateModel(() =>
                 {
                     if (Model == null) return;
                     Model.ParametricOnly = false;
                     if (Model.Page != null) Model.Page.CurrentPage = 1;
                 });
+                FireOnFilterChanged(nameof(Keyword));
                 OnPropertyChanged();
             }
         }
