@@ -182,9 +182,8 @@ namespace Braletor.Goujianwu.Services.Services
                             // The keyword is split on single spaces and each word becomes a
                             // lookahead, so every word must appear somewhere in the name in any
                             // order; words are inserted raw, so regex metacharacters in them act
-                            // as pattern syntax. The split runs even when there is no keyword, so
-                            // a null keyword throws here and the catch falls back to the root
-                            // listing.
+                            // as pattern syntax. The criteria store a null keyword as empty, which
+                            // matches every name.
                             var directoryKeyword = ".*" + string.Join("", criteria.Keyword.Split(' ').Select(word => "(?=.*" + word + ")")) + ".*";
                             // The unescaped dot before the extension matches any character, so the
                             // file pattern requires the name to end in any character followed by
