@@ -55,9 +55,9 @@ namespace Braletor.Goujianwu.UI.Commands
                 }
                 var input = await context.GetViewService()
                     .PromptForInput<RenameInputEntity>(new RenameInputEntity {Name = name});
-                // An empty name or one equal to the current name skips the rename, so nothing is
-                // changed.
-                if (!string.IsNullOrWhiteSpace(input.Name) && input.Name != name)
+                // A cancel, an empty name or one equal to the current name skips the rename, so
+                // nothing is changed.
+                if (!string.IsNullOrWhiteSpace(input?.Name) && input.Name != name)
                 {
                     // For example "Door" plus ".rfa" gives "Door.rfa".
                     var newName = input.Name + extension;

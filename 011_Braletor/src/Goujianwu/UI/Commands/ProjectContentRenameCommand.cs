@@ -108,7 +108,7 @@ namespace Braletor.Goujianwu.UI.Commands
                         });
                         // A name equal to the current one, or one that is only whitespace, counts
                         // as a cancel, so no service call is made and no notice is shown.
-                        if (input.Name != file.NameWithoutExtension && !string.IsNullOrWhiteSpace(input.Name))
+                        if (input?.Name != file.NameWithoutExtension && !string.IsNullOrWhiteSpace(input?.Name))
                         {
                             var succeed = await ProjectContentService.RenameContent(entity, input.Name);
                             if (succeed)
@@ -151,7 +151,7 @@ namespace Braletor.Goujianwu.UI.Commands
                     {
                         Name = file.NameWithoutExtension,
                     });
-                    if (input.Name != file.NameWithoutExtension && !string.IsNullOrWhiteSpace(input.Name))
+                    if (input?.Name != file.NameWithoutExtension && !string.IsNullOrWhiteSpace(input?.Name))
                     {
                         var succeed = await ProjectContentService.RenameContent(entity, input.Name);
                         if (succeed)

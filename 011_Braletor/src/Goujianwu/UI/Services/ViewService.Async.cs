@@ -79,8 +79,8 @@ namespace Braletor.Goujianwu.UI.Services
         }
 
         /// <summary>
-        /// Completes with the same input object, edited by the input window, only when the user
-        /// confirms. Cancelling or an exception leaves the task without a result.
+        /// Completes with the same input object, edited by the input window, when the user
+        /// confirms. Cancelling or an exception completes it with default(T), null for the inputs.
         /// </summary>
         public Task<T> PromptForInput<T>(T input)
         {
@@ -92,14 +92,12 @@ namespace Braletor.Goujianwu.UI.Services
                     {
                         var box = new GeneralInputWindow(input, null);
                         var result = box.ShowDialog();
-                        if (result == true)
-                        {
-                            tcs.TrySetResult(input);
-                        }
+                        tcs.TrySetResult(result == true ? input : default(T));
                     }
                     catch (Exception ex)
                     {
                         Error(ex);
+                        tcs.TrySetResult(default(T));
                     }
 
                 });
