@@ -142,12 +142,11 @@ namespace Braletor.Goujianwu.UI.ViewModels.Enterprise {
         public string SelectedCategoryText {
             get {
                 // When the root is selected, the display falls back to the child named "其他", and
-                // CategoryId is set to it as a side effect. This throws if the root has no such
-                // child.
+                // CategoryId is set to it as a side effect. Without such a child both are null.
                 if (SelectedCategory.Parent == null) {
                     var defaultCategory = FindDefaultCategory(CurrentRootCategory);
-                    CategoryId = defaultCategory.CategoryId;
-                    return defaultCategory.Name;
+                    CategoryId = defaultCategory?.CategoryId;
+                    return defaultCategory?.Name;
                 }
                 var category = SelectedCategory;
                 var nameStack = new List<string>();

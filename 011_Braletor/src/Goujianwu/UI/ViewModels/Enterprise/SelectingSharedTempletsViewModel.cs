@@ -172,11 +172,11 @@ namespace Braletor.Goujianwu.UI.ViewModels.Enterprise
                 // of choosing the upload target.
                 if (SelectedCategory.Parent == null)
                 {
-                    // Needs the root to have a child matching FindDefaultCategory; if none is
-                    // found defaultCategory is null and the next line throws.
+                    // Without a child matching FindDefaultCategory, CategoryId and the text are
+                    // null.
                     var defaultCategory = FindDefaultCategory(CurrentRootCategory);
-                    CategoryId = defaultCategory.CategoryId;
-                    return defaultCategory.Name;
+                    CategoryId = defaultCategory?.CategoryId;
+                    return defaultCategory?.Name;
                 }
 
                 // Walks up to, but not including, the root, so the root's own name never appears
