@@ -5,8 +5,8 @@ using Braletor.Goujianwu.Tools.IoC;
 namespace Braletor.Goujianwu.Core.Folders
 {
     /// <summary>
-    /// The constructor does not call Initialize, so RootPath stays empty until something
-    /// initializes it.
+    /// Rooted at the default temporary folder, whose subfolders are created on first use, as the
+    /// other folders do; that needs the registered IRuntime.
     /// </summary>
     public sealed class TemporaryFolder : AbstractFolder
     {
@@ -14,6 +14,7 @@ namespace Braletor.Goujianwu.Core.Folders
 
         private TemporaryFolder() : base()
         {
+            Initialize();
         }
 
         private string InstallerFolder => Path.Combine(RootPath, Constants.InstallerFolderName);
