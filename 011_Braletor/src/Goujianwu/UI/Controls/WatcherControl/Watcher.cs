@@ -142,6 +142,9 @@ namespace Braletor.Goujianwu.UI.Controls.WatcherControl
         public Watcher()
         {
             Initialize();
+            // WatchedTarget and ExcludedValue both start null, which is the excluded state; no
+            // change callback runs while a binding leaves the target null.
+            OnExcludedEnter();
         }
 
 
