@@ -499,35 +499,42 @@ namespace Braletor.Goujianwu.UI.FileSystems
         /// </summary>
         public async void Store(EntityId targetId, string folderPath, string pattern, OperationRelatedData data = null)
         {
-            // A blank folder path is ignored instead of being handed to DirectoryInfo.
-            if (string.IsNullOrWhiteSpace(folderPath))
-                return;
-            var localDir = new System.IO.DirectoryInfo(folderPath);
-            // AllDirectories makes the check cover the whole subtree, so a folder whose files all
-            // sit in deeper subfolders still gets its remote folder, which those subfolders need
-            // as their parent.
-            if (localDir.EnumerateFiles(pattern, System.IO.SearchOption.AllDirectories).Any())
+            try
             {
-                var wrapper = await this.MakeDirectory(targetId, localDir.Name, data)
-                                        .ConfigureAwait(false);
-                if (wrapper.Result == Result.Success)
+                // A blank folder path is ignored instead of being handed to DirectoryInfo.
+                if (string.IsNullOrWhiteSpace(folderPath))
+                    return;
+                var localDir = new System.IO.DirectoryInfo(folderPath);
+                // AllDirectories makes the check cover the whole subtree, so a folder whose files all
+                // sit in deeper subfolders still gets its remote folder, which those subfolders need
+                // as their parent.
+                if (localDir.EnumerateFiles(pattern, System.IO.SearchOption.AllDirectories).Any())
                 {
-                    var directory = wrapper.Data;
-                    // Only the top level of this folder is listed here. Files deeper down are
-                    // reached by the recursive calls below, so no file is queued twice.
-                    this.Store(
-                        directory,
-                        localDir.EnumerateFiles(pattern)
-                                .Where(file => this.SupportedExtensions.Contains(file.Extension.ToLower()))
-                                .Select(file => file.FullName)
-                                .ToArray());
-                    // Subfolders are only handled after the remote folder exists, because they are
-                    // created under its id.
-                    localDir.EnumerateDirectories()
-                            .Select(dir => dir.FullName)
-                            .ToList()
-                            .ForEach(path => this.Store(directory, path, pattern));
+                    var wrapper = await this.MakeDirectory(targetId, localDir.Name, data)
+                                            .ConfigureAwait(false);
+                    if (wrapper.Result == Result.Success)
+                    {
+                        var directory = wrapper.Data;
+                        // Only the top level of this folder is listed here. Files deeper down are
+                        // reached by the recursive calls below, so no file is queued twice.
+                        this.Store(
+                            directory,
+                            localDir.EnumerateFiles(pattern)
+                                    .Where(file => this.SupportedExtensions.Contains(file.Extension.ToLower()))
+                                    .Select(file => file.FullName)
+                                    .ToArray());
+                        // Subfolders are only handled after the remote folder exists, because they are
+                        // created under its id.
+                        localDir.EnumerateDirectories()
+                                .Select(dir => dir.FullName)
+                                .ToList()
+                                .ForEach(path => this.Store(directory, path, pattern));
+                    }
                 }
+            }
+            catch (Exception ex)
+            {
+                this.Error(ex);
             }
         }
 
