@@ -268,7 +268,13 @@ namespace Braletor.Goujianwu.Upgrade
                                                        throw;
                                                    }
 
-                                                   if (saveAs.Exists) ReplaceAddin(saveAs.FullName);
+                                                   if (saveAs.Exists)
+                                                   {
+                                                       ReplaceAddin(saveAs.FullName);
+                                                       // Backed up so that a later failure points the add-in back at the current entry.
+                                                       var entry = new FileInfo(UpgradeRuntime.CurrentRuntime.ProgramPath + file.FileName);
+                                                       if (entry.Exists) entry.Copy(backupDir.FullName + file.FileName, true);
+                                                   }
                                                }
                                                else
                                                {

@@ -170,6 +170,9 @@ namespace Braletor.JalneBex.Upgrade.Entities {
                             }
                             if (entranceFile.Exists) {
                                 ReplaceAddin(entranceFile.FullName);
+                                // Backed up so that a later failure points the add-in back at the current entrance.
+                                var currentEntrance = FileUnder(UpgradeRuntime.CurrentRuntime.ProgramPath, file.FileName);
+                                if (currentEntrance.Exists) currentEntrance.Copy(FileUnder(backupDir.FullName, file.FileName).FullName, true);
                             }
                         } else {
                             var currentFile = FileUnder(UpgradeRuntime.CurrentRuntime.ProgramPath, file.FileName);
