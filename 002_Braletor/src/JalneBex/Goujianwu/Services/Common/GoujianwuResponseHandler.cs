@@ -15,7 +15,7 @@ namespace Braletor.JalneBex.Goujianwu.Services.Common
             // A response with no code throws a NullReferenceException here rather than a service
             // exception.
             if (!response.Code.Equals("success", StringComparison.InvariantCultureIgnoreCase)) throw ExceptionFactory.Factory.GenerateException(response.Code, response.Message);
-            return response.Data;
+            return response.GetData();
         }
             }
 }
