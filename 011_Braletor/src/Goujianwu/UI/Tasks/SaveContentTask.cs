@@ -51,7 +51,7 @@ namespace Braletor.Goujianwu.UI.Tasks
                 PopupMessage.Message = $"正在另存为\"{task.Name}\"";
                 // The cast is guarded by the type check, so a missing or non-bool option counts as
                 // failure rather than throwing.
-                return (options is bool && (bool)options) ? await SaveContent(task, Path.Combine(await GetSavePath(task), task.Name)) : false;
+                return (options is bool && (bool)options) ? await SaveContent(task, await GetSavePath(task)) : false;
             } catch (System.Exception ex)
             {
                 Error(ex);
@@ -60,9 +60,9 @@ namespace Braletor.Goujianwu.UI.Tasks
         }
 
         /// <summary>
-        /// The folder the content is saved in: SavePath itself here.
+        /// The file the content is saved as: its name inside SavePath here.
         /// </summary>
-        protected virtual Task<string> GetSavePath(ProjectContentEntity content) => Task.FromResult(SavePath);
+        protected virtual Task<string> GetSavePath(ProjectContentEntity content) => Task.FromResult(Path.Combine(SavePath, content.Name));
 
         private async Task<bool> SaveContent(ProjectContentEntity content, string path)
         {
