@@ -8,10 +8,10 @@ namespace Braletor.JalneBex.Goujianwu.Core.Entities.Business.Family {
     public class RfaFilePrivateEntity : RfaFileEntity {
 
         /// <summary>
-        /// Defaults to UNKNOWN when the field is absent. An explicit null still overwrites it.
+        /// Defaults to NotFound when the field is absent. An explicit null still overwrites it.
         /// </summary>
         [DataMember(Name = "jobStatus")]
         [JsonProperty(PropertyName = "jobStatus")]
-        public RfaJobStatus? JobStatus { get; set; } = RfaJobStatus.UNKNOWN;
+        public RfaJobStatus? JobStatus { get; set; } = RfaJobStatus.NotFound;
     }
 }

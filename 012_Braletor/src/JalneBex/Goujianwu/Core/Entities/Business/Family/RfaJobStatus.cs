@@ -9,6 +9,11 @@ namespace Braletor.JalneBex.Goujianwu.Core.Entities.Business.Family
         Prepare = 0,
         Processing = 1,
         Success = 0x63,
-        Failed = -1
+        Failed = -1,
+
+        /// <summary>
+        /// No job was found for the file.
+        /// </summary>
+        NotFound = -2
     }
 }
