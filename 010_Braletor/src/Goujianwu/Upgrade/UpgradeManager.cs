@@ -375,7 +375,7 @@ namespace Braletor.Goujianwu.Upgrade
 
         private void RollBackUpgrade(DirectoryInfo backupDir)
         {
-            if (!backupDir.Exists || backupDir.GetFiles().Length == 0) return;
+            if (!backupDir.Exists || backupDir.GetFiles("*", SearchOption.AllDirectories).Length == 0) return;
 
             FilesToUpgrade.ForEach(file =>
             {
